@@ -1,0 +1,20 @@
+public class Packet_HC
+{
+	public enum PACKET_HC
+	{
+		HC_PING = 40000,
+		HC_CONNECT_OK,
+		HC_ERROR,
+		HC_LOGIN,
+		HC_JOIN_ROOM,
+		HC_LEAVE_ROOM,
+		HC_CHAT,
+		HC_USER_MEGAPHONE,
+		HC_GUILD_LOGIN,
+		HC_GUILD_CHAT,
+		HC_GUILD_HISTORY_NOT,
+		HC_SYSTEM_MESSAGE
+	}
+
+	public const int PACKET_VERSION_HC = 8;
+}

@@ -1,0 +1,7 @@
+public class GAME_RESULT
+{
+    public long win;
+    public long lose;
+    public long rankPoint;
+    public long gameMoney;
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class ITEM_banner_notice : MonoBehaviour {
+
+	int _notice_index = 0;
+	string _link_url = string.Empty;
+
+	public void SetIndex(int index)
+	{
+		this._notice_index = index;
+	}
+	
+	public int GetIndex()
+	{
+		return this._notice_index;
+	}
+
+	public void SetLinkUrl(string url)
+	{
+		this._link_url = url;
+	}
+
+	public string GetLinkUrl()
+	{
+		return this._link_url;
+	}
+}

@@ -1,0 +1,8 @@
+public class GLOBAL_DATA_INFO
+{
+	public long value;
+
+	public GLOBAL_DATA_INFO()
+	{
+	}
+};

@@ -1,0 +1,14 @@
+public class P_GC_BUY_ITEM_CHARACTER : PACKET_BASE
+{
+	public USER_ITEM_CHARACTER userItemInfo = new USER_ITEM_CHARACTER();
+	public WALLET_INFO walletInfo = new WALLET_INFO();
+
+	public override int Decoding(byte[] buffer, int startOffset)
+	{
+		int startOffset2 = startOffset;
+		startOffset2 = base.Decoding(buffer, startOffset2);
+		startOffset2 = this.userItemInfo.Decoding(buffer, startOffset2);
+		startOffset2 = this.walletInfo.Decoding(buffer, startOffset2);
+		return startOffset2;
+	}
+}

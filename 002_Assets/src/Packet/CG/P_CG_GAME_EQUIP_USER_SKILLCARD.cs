@@ -1,0 +1,33 @@
+using UnityEngine;
+using System;
+using System.IO;
+using System.Text;
+
+public class P_CG_GAME_EQUIP_USER_SKILLCARD : PACKET_BASE 
+{
+	public int		index;
+
+	public P_CG_GAME_EQUIP_USER_SKILLCARD() 
+	{ 
+		type = (int)PACKET_CG.CG_GAME_EQUIP_USER_SKILLCARD;
+	}
+
+	public override byte[] Encoding()
+	{
+		System.IO.MemoryStream stream = new System.IO.MemoryStream();
+
+		byte[] buffer = base.Encoding();
+		stream.Write(buffer, 0, buffer.Length);
+
+		stream.Write(System.BitConverter.GetBytes(index), 0, (int)MEM_SIZE.INT);
+		
+		int nextOffset = (int)stream.Length;
+		size = nextOffset;
+
+		buffer = base.Encoding();
+		stream.Seek(0, SeekOrigin.Begin);
+		stream.Write(buffer, 0, buffer.Length);
+
+		return stream.ToArray();
+	}
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+using System.IO;
+using System.Text;
+
+public class P_CG_PASS_TURN : PACKET_BASE 
+{
+	public P_CG_PASS_TURN() 
+	{ 
+		type = (int)PACKET_CG.CG_PASS_TURN;
+	}
+
+	public override byte[] Encoding()
+	{
+		MemoryStream stream = new MemoryStream();
+
+		byte[] buffer = base.Encoding();
+		stream.Write(buffer, 0, buffer.Length);
+
+		int nextOffset = (int)stream.Length;
+		size = nextOffset;
+
+		buffer = base.Encoding();
+		stream.Seek(0, SeekOrigin.Begin);
+		stream.Write(buffer, 0, buffer.Length);
+
+		return stream.ToArray();
+	}
+
+	public override int Decoding(byte[] buffer, int startOffset)
+	{
+		int offset = base.Decoding(buffer, startOffset);
+
+		return offset;
+	}
+}

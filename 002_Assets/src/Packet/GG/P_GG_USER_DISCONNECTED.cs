@@ -1,0 +1,29 @@
+using UnityEngine;
+using System.IO;
+using System.Text;
+
+public class P_GG_USER_DISCONNECTED : PACKET_BASE 
+{
+	public P_GG_USER_DISCONNECTED() 
+	{ 
+		type = (int)PACKET_GG.GG_USER_DISCONNECTED;
+	}
+
+	public override byte[] Encoding()
+	{
+		System.IO.MemoryStream stream = new System.IO.MemoryStream();
+
+		byte[] buffer = base.Encoding();
+		stream.Write(buffer, 0, buffer.Length);
+
+
+		int nextOffset = (int)stream.Length;
+		size = nextOffset;
+
+		buffer = base.Encoding();
+		stream.Seek(0, SeekOrigin.Begin);
+		stream.Write(buffer, 0, buffer.Length);
+
+		return stream.ToArray();
+	}
+}

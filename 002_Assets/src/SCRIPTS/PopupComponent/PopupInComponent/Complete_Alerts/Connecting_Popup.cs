@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Connecting_Popup : POPUP_Base
+{
+    
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+
+public class POPUP_character_popup_info : POPUP_Base
+{
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class Special_Shop_Set_03_Popup : Special_Shop_Base
+{
+	const int _MAX = 3;
+	private void InitComponent()
+	{
+		MAX = _MAX;
+		base.InitComponent();
+	}
+
+	public override void Initialize ()
+	{
+		base.Initialize ();
+		
+		InitComponent();
+		
+		_isClassDown = false;
+	}
+}

@@ -1,0 +1,27 @@
+using System;
+
+public class P_GC_GET_BLOCK : PACKET_GAME_BASE
+{
+	public Int32                blockID;
+	public Int32                grade;
+	public int                  causeType;
+
+	public P_GC_GET_BLOCK()
+	{
+		blockID = -1;
+		grade = -1;
+		causeType = -1;
+	}
+	public override int Decoding( byte[] buffer, int startOffset)
+	{
+		  int offset = startOffset;
+		  offset = base.Decoding( buffer, offset);
+		blockID = BitConverter.ToInt32( buffer, offset);
+		offset += sizeof( Int32);
+		grade = BitConverter.ToInt32( buffer, offset);
+		offset += sizeof( Int32);
+		causeType = BitConverter.ToInt32( buffer, offset);
+		offset += sizeof( Int32);
+		return offset;
+	}
+}

@@ -1,0 +1,20 @@
+using System;
+
+public class P_GC_PAUSE_TURN : PACKET_GAME_BASE
+{
+	// On : True, Off : False
+	public bool                 bIs;
+
+	public P_GC_PAUSE_TURN()
+	{
+		bIs				= false;
+	}
+	public override int Decoding( byte[] buffer, int startOffset)
+	{
+		  int offset = startOffset;
+		  offset = base.Decoding( buffer, offset);
+		bIs = BitConverter.ToBoolean( buffer, offset);
+		offset += sizeof( Boolean);
+		return offset;
+	}
+}
