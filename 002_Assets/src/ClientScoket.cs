@@ -5,7 +5,6 @@ using System.Timers;
 using System.Runtime.InteropServices;
 
 using Object = UnityEngine.Object;
-using Debug = UnityEngine.Debug;
 
 public class ClientScoket
 {	
@@ -134,6 +133,7 @@ public class ClientScoket
 			_circularBuffer.Flush();
 			
 			Close(false);
+			host = NetworkSettings.SocketHost(host);
 
 			AddressFamily addressFamily = AddressFamily.InterNetwork;
 
@@ -264,7 +264,7 @@ public class ClientScoket
 
             PACKET_BASE packetBase = new PACKET_BASE();
 	        packetBase.Decoding(buffer, 0);
-            if (packetBase.type != (int)Packet_CG.PACKET_CG.PING && packetBase.type != (int)Packet_CG.PACKET_CG.PING_ACK)
+            if (packetBase.type != (int)Packet_CG.PACKET_CG.CG_PING && packetBase.type != (int)Packet_CG.PACKET_CG.CG_PONG)
             {
 
                 GodLib.MLog.Log

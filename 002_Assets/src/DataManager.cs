@@ -9,7 +9,7 @@ using GodLib;
 using DamageNumbersPro;
 using UnityStandardAssets.ImageEffects;
 using Facebook.Unity;
-using ABTest;
+using static ABTest;
 
 public partial class DataManager : MonoBehaviour
 {

@@ -358,7 +358,7 @@ public class GUIPopupSettingStep0 : MonoBehaviour
 		{
 			bool bHideJoyToast = false;
 
-			if (GameGlobal.IsAllowedContentByMCC ("shop_hide_joy") || ResourceManager.LangType == ResourceManager.SupportLanguageType.KR)		//국내에서는 요구이상잇어서 토스트만
+			if (GameGlobal.IsAllowedContentByMCC ("shop_hide_joy") || ResourceManager.LangType == ResourceManager.LANGUAGE_TYPE.LT_KOREAN)		//국내에서는 요구이상잇어서 토스트만
 				bHideJoyToast = true;
 
 			if (bHideJoyToast == true) {
@@ -409,7 +409,7 @@ public class GUIPopupSettingStep0 : MonoBehaviour
 		{
 			bool bHideJoyToast = false;
 			
-			if (GameGlobal.IsAllowedContentByMCC ("shop_hide_joy") || ResourceManager.LangType == ResourceManager.SupportLanguageType.KR)		//국내에서는 요구이상잇어서 토스트만
+			if (GameGlobal.IsAllowedContentByMCC ("shop_hide_joy") || ResourceManager.LangType == ResourceManager.LANGUAGE_TYPE.LT_KOREAN)		//국내에서는 요구이상잇어서 토스트만
 				bHideJoyToast = true;
 			
 			if (bHideJoyToast == true) {

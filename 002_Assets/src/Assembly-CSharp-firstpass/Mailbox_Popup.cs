@@ -279,7 +279,7 @@ public class Mailbox_Popup : POPUP_Base
 
 	public void OnMailItemRandomBoxReceive(P_GC_RECEIVE_MAIL_RANDOMBOX packet, USER_MAIL_INFO recieveMailInfo)
 	{
-		if (recieveMailInfo.itemType != (int)Define.ITEM_TYPE.RANDOMBOX)
+		if (recieveMailInfo.itemType != (int)Define.ITEM_TYPE.ITEM_TYPE_RANDOM_BOX)
 		{
 			MLog.LogCritical("Invalid mailInfo.itemtype : " + recieveMailInfo.itemType);
 			Refresh();
@@ -353,10 +353,10 @@ public class Mailbox_Popup : POPUP_Base
 
 	private bool IsAllReceiveType(USER_MAIL_INFO mailInfo)
 	{
-		if (mailInfo.itemType == (int)Define.ITEM_TYPE.SPOINT
-		    || mailInfo.itemType == (int)Define.ITEM_TYPE.ITEM
-		    || mailInfo.itemType == (int)Define.ITEM_TYPE.CHARACTER
-		    || mailInfo.itemType == (int)Define.ITEM_TYPE.RANDOMBOX)
+		if (mailInfo.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_MILEAGE_POINT
+		    || mailInfo.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD
+		    || mailInfo.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER
+		    || mailInfo.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_RANDOM_BOX)
 		{
 			return false;
 		}
@@ -517,7 +517,7 @@ public class Mailbox_Popup : POPUP_Base
 		if (!ProcessCanReceive(mailInfo))
 			return;
 
-		if (mailInfo.itemType == (int)Define.ITEM_TYPE.RANDOMBOX)
+		if (mailInfo.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_RANDOM_BOX)
 			_ReceiveMsg = string.Empty;
 		else
 		{

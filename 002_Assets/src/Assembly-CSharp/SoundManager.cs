@@ -149,7 +149,7 @@ public class SoundManager : MonoBehaviour
 	{
 		if ( BuildSetting._useResources)
 		{
-			if( ResourceManager.LangType != ResourceManager.Language_Type.LANG_NONE )
+			if( ResourceManager.LangType != ResourceManager.LANGUAGE_TYPE.LT_MAX )
 			{
                 string path 	= string.Format(string.Format("Sound_{1}/{0}", dataName, ResourceManager.GetLanguage(ResourceManager.LangType)));
 
@@ -334,7 +334,7 @@ public class SoundManager : MonoBehaviour
 
 			}
 			else
-				if( ResourceManager.LangType != ResourceManager.Language_Type.LANG_NONE )
+				if( ResourceManager.LangType != ResourceManager.LANGUAGE_TYPE.LT_MAX )
 			{
 				string path 	= soundInfo.soundName;
 

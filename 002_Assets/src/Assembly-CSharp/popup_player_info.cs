@@ -1,12 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Coroutine;
-using GameResource;
-using GameSupport;
-using Mobile.ContentsTools;
-using Packet;
-using Packet.Error;
 using UnityEngine;
 
 public class popup_player_info : popup_base

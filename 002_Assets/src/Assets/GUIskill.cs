@@ -893,7 +893,7 @@ public class GUIskill : UIRootEx
 		{
 			ProcessLargeItemDrag(item as ITEM_skillcard_large_list);
 		}
-		else if (item._Type == GUIGodDragDropItem.Type.SKILL_SMALL)
+		else if (item._Type == GUIGodDragDropItem.Type.SKILL_SMALL_EQUIP)
 		{
 			ProcessEquipItemDrag(item as ITEM_skillcard_small_list);
 		}

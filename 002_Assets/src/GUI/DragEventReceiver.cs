@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 [System.Serializable]
-public class GUIGodDragDropItem : UIDragDropItem
+public partial class GUIGodDragDropItem : UIDragDropItem
 {
   public enum Type
   {
@@ -18,6 +18,7 @@ public class GUIGodDragDropItem : UIDragDropItem
 
     CHARACTER_LARGE_SELL,
     CHARACTER_LARGE,
+    SKILL_SMALL_INVEN,                   // a small skill card of the inventory list (the skill equip screen swaps it with an equipped one)
   }
 
   [SerializeField] private Type _type;

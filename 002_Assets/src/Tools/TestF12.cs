@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Events;
 
 using GodLib;
-using GodLib.Debug;
+// using GodLib.Debug;  (GodLib has no Debug namespace; one would hide Debug inside GodLib)
 using GodLib.Scene;
 
 using GameMessage.Private;

@@ -821,7 +821,7 @@ public class util
 
     public static void SetGuildRankIco(UITexture tex, Define.GUILD_RANK_GRADE grade)
     {
-        if(Define.GUILD_RANK_GRADE.BEGIN == grade)
+        if(Define.GUILD_RANK_GRADE.NONE == grade)
         {
             tex.mainTexture = null;
             return;
@@ -962,7 +962,7 @@ public class util
 
     public static Define.SNSTYPE GetUserSnsType()
     {
-        if (PlayerPrefs.GetInt("LOGIN_MODE") == (int)Define.LOGIN_MODE.LM_FACEBOOK &&
+        if (PlayerPrefs.GetInt("LOGIN_MODE") == (int)Define.LOGIN_MODE.FACEBOOK &&
             !string.IsNullOrEmpty(Aether.Facebook.Manager.userAdapter.GetUserId()))
         {
             return Define.SNSTYPE.SNS_FACEBOOK;

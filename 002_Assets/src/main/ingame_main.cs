@@ -10,6 +10,7 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 using URLDefines;
+using GodLib;
 
 public partial class ingame_main : MonoBehaviour
 {

@@ -1,4 +1,4 @@
-public class Define
+public partial class Define
 {
     //////////////////////////////////////////////////
     // 기본 정의
@@ -187,7 +187,10 @@ public class Define
         ITEM_TYPE_SPECIAL_PRODUCT,              // 스페셜 상품
         ITEM_TYPE_SUBSCRIPTION,									// 구독
 
-        ITEM_TYPE_END
+        ITEM_TYPE_END,
+
+        GEM = 1001, EM, STAMINA, SUPER_STAMINA, RESURRECTION, FEVER, PET, RUNE, RUNE_CHOICE_NORMAL, RUNE_CHOICE_SPECIAL, EQUIP, EQUIP_CHOICE_NORMAL, EQUIP_CHOICE_SPECIAL, PET_CHOICE, GOODS_LEGEND,   // kinds the cheat toast table (Cheat_Toast_Popup) names; no item of this game is one
+        ITEM_TYPE_GIFT_SHOP_DISPLAY_DIRECT = 2001,   // the mailbox row's (ITEM_common_popup_mailbox_list) shop gift shown by its own picture; no item of this game is one
     }
 
     public enum CREATE_ITEM_RESULT
@@ -464,7 +467,10 @@ public class Define
 
         PLAY_TYPE_PROXY,							// 테스트 용 플레이
 
-        PLAY_TYPE_TERMINATE					    // 서버테스트 용 우승자 강제 결정 호출
+        PLAY_TYPE_TERMINATE,					    // 서버테스트 용 우승자 강제 결정 호출
+
+        PT_SOLO = PLAY_TYPE_FREE_INDIVIDUAL_2,			// dummy_server: test play, 2 players, free
+        PT_SP_CLASSICTUTO = PLAY_TYPE_SINGLE_TEST,	// dummy_server: the ingame tutorial, a single play
     }
 
     public enum VIP_LEVEL
@@ -547,7 +553,8 @@ public class Define
     {
         TEAM_NONE = 0,
         TEAM_RED,
-        TEAM_BLUE
+        TEAM_BLUE,
+        TEAM_TYPE_SOLO = TEAM_NONE
     }
 
     public enum RIBBON_TYPE
@@ -750,7 +757,9 @@ public class Define
 
         GUILD,
 
-        MAX
+        MAX,
+
+        CLASS_NONE = INVAILD, CLASS_FREE = PRACTICE, CLASS_COUNT = GUILD,   // GameGuideManager's names: no class, the free (practice) class, the count of the playing classes
     }
 
     public enum CLASS_ENTER_TYPE

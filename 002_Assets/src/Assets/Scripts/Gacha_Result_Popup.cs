@@ -177,7 +177,7 @@ public class Gacha_Result_Popup : POPUP_Base
 
 	string GetCharacterAnim(Character character)
 	{
-		if(character.grade == Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_0)
+		if(character.grade == Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_2)
 			return "gacha_character_blue_level_02";
 		else if(character.grade == Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_3)
 			return "gacha_character_blue_level_03";
@@ -327,8 +327,8 @@ public class Gacha_Result_Popup : POPUP_Base
 		}
 		else
 		{
-			GodLib.MLog.Log(secondSound.toneSoundName[firstSound.tone.IndexOf(1)]);
-			SoundManager.instance.Play(new SoundInfo { soundName = secondSound.toneSoundName[firstSound.tone.IndexOf(1)], isBGM = false, isNext = true });
+			GodLib.MLog.Log(secondSound.toneSoundName[System.Array.IndexOf(firstSound.tone, 1)]);
+			SoundManager.instance.Play(new SoundInfo { soundName = secondSound.toneSoundName[System.Array.IndexOf(firstSound.tone, 1)], isBGM = false, isNext = true });
 		}
 
 		yield return new Ev.WaitForCondition(() => !CoroutineEx.IsCoroutineEx(SoundManager.instance.GetSound(SoundManager.SoundType.SFX)));

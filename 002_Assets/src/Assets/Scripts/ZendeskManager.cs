@@ -20,7 +20,7 @@ class ZendeskManager : Singleton<ZendeskManager> {
 
     public void ShowRequestsList() { }
 
-    public void RequestsListUpdated(System.Action callback) {
+    public void RequestsListUpdated(System.Action callback = null) {
         if (callback != null)
             callback();
     }

@@ -98,7 +98,7 @@ public class dummy_server : MonoBehaviour
 					users[i]._userSkillDeck.iteminfo_skill_ID_list[0] = new long[9];
 					for (int j = 0; j < 9; j++)
 					{
-						users[i]._equipInfo.skillList.skillList[j].iteminfo_skill_ID = (long)iteminfo_skill_ID_list_arr[j];
+						users[i]._equipInfo.skillList.skillList[j].iteminfo_skill_ID = iteminfo_skill_ID_list_arr[j];
 						users[i]._userSkillDeck.iteminfo_skill_ID_list[0][j] = (long)iteminfo_skill_ID_list_arr[j];
 					}
 					users[i]._playInfo._buyoutCount = 0;
@@ -212,7 +212,7 @@ public class dummy_server : MonoBehaviour
             nowUserCount = 2,
             playType = (int)PLAY_TYPE.PT_SOLO,
             maxUserCount = 2,
-            state = (int)ROOM_STATE.RS_PLAY
+            state = (int)Define.ROOM_STATE.ROOM_STATE_PLAY
         };
 
 		long accountSeq = GameGlobal.Instance().OwnerInfo.accountSeq;
@@ -248,7 +248,7 @@ public class dummy_server : MonoBehaviour
             nowUserCount = 2,
             playType = (int)PLAY_TYPE.PT_SP_CLASSICTUTO,
             maxUserCount = 2,
-            state = (int)ROOM_STATE.RS_PLAY,
+            state = (int)Define.ROOM_STATE.ROOM_STATE_PLAY,
             roomStartTime = TimeManager.GetCurrntUTCTime()
         };
 

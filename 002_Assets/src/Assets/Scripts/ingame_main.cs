@@ -3,7 +3,7 @@ using GodLib;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Define;
+using static Define;
 using ICSharpCode.SharpZipLib.Zip;
 using Join;
 
@@ -33,7 +33,7 @@ public partial class ingame_main : MonoBehaviour
 				continue;
 			}
 
-			P_GAME data = queue.Dequeue() as P_GAME;
+			PACKET_GAME_BASE data = queue.Dequeue();
 			_latest_DeferrendRun_GamePacket_type = (Packet_GC.PACKET_GC)data.type;
 			IngameTriggerConditionBase.EventData_ReceivePacketGC ev_rp_gc_data = new IngameTriggerConditionBase.EventData_ReceivePacketGC();
 			ev_rp_gc_data._playerID = data.playerID;
@@ -194,7 +194,7 @@ public partial class ingame_main : MonoBehaviour
 
 							if (Me.EquipInfo.character.iteminfo_char_ID == 3) // 오스카
 							{
-								ingame_character ic = GetPlayInfo(pGiveTurn.toId);
+								GamePlayer ic = GetPlayInfo(pGiveTurn.toId);
 								Transform bone = util.FindChildRecursive(ic.transform, "ef_bone");
 								util.EffectAddAndDestroy(bone.gameObject, "Effect/Prefab/Ingame_ab/fx_cha_bomb_inTurn_wickSpark");
 							}
@@ -216,7 +216,7 @@ public partial class ingame_main : MonoBehaviour
 						}
 						else if (currBuff.buffType == BUFF_TYPE.BFT_LONG_JUMP)
 						{
-							StartCoroutine(_particleEffectRoot.GetComponent<buffEffect_control>().StartBuffEffect("eff_skill_longjump1", layer: 0, handle: false));
+							StartCoroutine(_particleEffectRoot.GetComponent<buffEffect_control>().StartBuffEffect("eff_skill_longjump1", 0, false));
 							// 맵 3에서는 스킬 이펙트 위치 보정
 							if (_mapLogicInfo.mapID == 3)
 								_particleEffectRoot.GetComponent<buffEffect_control>().CurBuffEffect[0].transform.position = new Vector3(-1.6f, 0.21f, 0.0f);
@@ -311,7 +311,7 @@ public partial class ingame_main : MonoBehaviour
 						var skillUser = GetPlayInfo(pData.playerID);
 						if( null != skillUser )
 						{
-							ItemInfo charaterInfo = null;
+							ITEM_CHARACTER charaterInfo = null;
 							DataManager.instance.GetItemInfo(GetPlayers()[pData.playerID].EquipInfo.character.iteminfo_char_ID, out charaterInfo);
 
 							string skillName = string.Empty;
@@ -394,7 +394,7 @@ public partial class ingame_main : MonoBehaviour
 							ingame_alert_char_skill iacs = go.GetComponent<ingame_alert_char_skill>();
 
 							bool bIsTeam = DataManager.instance.IsPlayTypeTeam((Define.PLAY_TYPE)(GameGlobal.Instance().RoomInfo.playType));
-							colorset colorset = GetColorset(bIsTeam, skillUser.SortIndex, skillUser.EquipInfo.character.iteminfo_char_ID);
+							CHARACTER_HUD_COLORSET colorset = GetColorset(bIsTeam, skillUser.SortIndex, skillUser.EquipInfo.character.iteminfo_char_ID);
 							iacs.SetColor(colorset);
 
 							float time = go.GetComponent<Animation>().GetClip("ingame_alert_char_skill").length;
@@ -513,7 +513,7 @@ public partial class ingame_main : MonoBehaviour
 							{
 								if (currPlayerBuff.value <= dice[0] + dice[1])
 								{
-									StartCoroutine(_particleEffectRoot.GetComponent<buffEffect_control>().StartBuffEffect("eff_skill_longjump2", layer: 0, handle: true));
+									StartCoroutine(_particleEffectRoot.GetComponent<buffEffect_control>().StartBuffEffect("eff_skill_longjump2", 0, true));
 									if (_mapLogicInfo.mapID == 3)
 										_particleEffectRoot.GetComponent<buffEffect_control>().CurBuffEffect[0].transform.position = new Vector3(-1.6f, 0.21f, 0.0f);
 									//mini, island 만 총알이펙트 파티클 위치달라서 보정
@@ -523,7 +523,7 @@ public partial class ingame_main : MonoBehaviour
 								}
 								else
 								{
-									StartCoroutine(_particleEffectRoot.GetComponent<buffEffect_control>().StartBuffEffect("eff_skill_longjump3", layer: 0, handle: true));
+									StartCoroutine(_particleEffectRoot.GetComponent<buffEffect_control>().StartBuffEffect("eff_skill_longjump3", 0, true));
 									if (_mapLogicInfo.mapID == 3)
 										_particleEffectRoot.GetComponent<buffEffect_control>().CurBuffEffect[0].transform.position = new Vector3(-1.6f, 0.21f, 0.0f);
 
@@ -746,7 +746,7 @@ public partial class ingame_main : MonoBehaviour
 							}
 						}
 
-						MultiplyTollAlert mta = GetBlockMultiplyTollAllert(data_GetBlock.blockID);
+						BlockMultipleToll mta = GetBlockMultiplyTollAllert(data_GetBlock.blockID);
 						if ( true == mta.IsEnableActive() )
                             StartCoroutine(mta.Show(true));
 
@@ -1066,7 +1066,7 @@ public partial class ingame_main : MonoBehaviour
 
 						var buff = player.GetBuffInfo();
 
-						if (buff.buffType == Define.BUFF_TYPE.BFT_APPLY_TOLL_DECREASE)
+						if (buff.buffType == BUFF_TYPE.BFT_APPLY_TOLL_DECREASE)
 						{
 							var ui = GetPlayInfo(data_payToll.playerID);
 							ui.EnlargeBuffUI();
@@ -1075,7 +1075,7 @@ public partial class ingame_main : MonoBehaviour
 							AddFakeEmoticon(Define.FAKE_USER_EMOTICION_CONDITION.FEC_RECV_TOLL_BAD, data_payToll.toId);
 							AddFakeEmoticon(Define.FAKE_USER_EMOTICION_CONDITION.FEC_PAY_TOLL_GOOD, data_payToll.playerID);
 						}
-						else if (buff.buffType == Define.BUFF_TYPE.BFT_APPLY_TOLL_INCREASE )
+						else if (buff.buffType == BUFF_TYPE.BFT_APPLY_TOLL_INCREASE )
 						{
 							var ui = GetPlayInfo(data_payToll.playerID);
 							ui.EnlargeBuffUI();
@@ -1083,7 +1083,7 @@ public partial class ingame_main : MonoBehaviour
 							AddFakeEmoticon(Define.FAKE_USER_EMOTICION_CONDITION.FEC_RECV_TOLL_GOOD, data_payToll.toId);
 							AddFakeEmoticon(Define.FAKE_USER_EMOTICION_CONDITION.FEC_PAY_TOLL_BAD, data_payToll.playerID);
 						}
-						else if (buff.buffType == Define.BUFF_TYPE.BFT_SHIPWRECK && data_payToll.playerID == _turnControl.CurrentTurnUserId())
+						else if (buff.buffType == BUFF_TYPE.BFT_SHIPWRECK && data_payToll.playerID == _turnControl.CurrentTurnUserId())
 						{
 							var ui = GetPlayInfo(data_payToll.playerID);
 							ui.EnlargeBuffUI();
@@ -1113,7 +1113,7 @@ public partial class ingame_main : MonoBehaviour
 
 						if (GameGlobal.Instance().IsOwner(data_TakeSkill.playerID) && _mapLogicInfo.useSkillRandomDraw == 1)
 						{
-							SkillCardInfo skillCard = DataManager.instance.GetEventSkillCardInfo(data_TakeSkill.skillId);
+							EVENT_GET_SKILL_CARD_INFO skillCard = DataManager.instance.GetEventSkillCardInfo(data_TakeSkill.skillId);
 							if (skillCard != null)
 							{
 								_goEventDrawSkillToastPopup.SetActive(true);
@@ -1139,7 +1139,7 @@ public partial class ingame_main : MonoBehaviour
 
 				case Packet_GC.PACKET_GC.GC_USE_SKILLCARD:
 					{
-						ItemInfo item = null;
+						ITEM_SKILLCARD item = null;
 						P_GC_USE_SKILLCARD data_UseSkill = data as P_GC_USE_SKILLCARD;
 					
 						if (data_UseSkill.result == 1) // 사용 실패
@@ -1257,7 +1257,7 @@ public partial class ingame_main : MonoBehaviour
 										if(block.BlockType() == Block.Type.BT_DEAL)
 										{
 											var effect = GetRegion(block.Id()).GetComponent<buffEffect_control>();
-											StartCoroutine(effect.StartBuffEffect("eff_skill_OpenFire", layer: 0, handle: true, loop: false, sec: UnityEngine.Random.Range(0f, .3f)));
+											StartCoroutine(effect.StartBuffEffect("eff_skill_OpenFire", 0, true, false, UnityEngine.Random.Range(0f, .3f)));
 										}
 									}
 									yield return new WaitForSeconds(1.5f);
@@ -1400,8 +1400,8 @@ public partial class ingame_main : MonoBehaviour
 								if (block.BlockType() == Block.Type.BT_DEAL || block.BlockType() == Block.Type.BT_RESORT)
 								{
 									var cHudElement = GetBlockMultiplyTollAllert(block.Id());
-									BlockBuffControl bbf = block.GetBuffControl();
-									BUFF_INFO binfo = bbf.GetBuffByType(Define.BUFF_TYPE.BFT_GOLD_COW);
+									blockBuff_control bbf = block.GetBuffControl();
+									BUFF_INFO binfo = bbf.GetBuffByType(BUFF_TYPE.BFT_GOLD_COW);
 
 									if (!block.IsEmpty() && IsSameTeam(block.Owner, data_onGoldCow.playerID))
 									{
@@ -1429,7 +1429,7 @@ public partial class ingame_main : MonoBehaviour
 									}
 									else if (null != binfo)
 									{
-										bbf.RemoveBuffByType(Define.BUFF_TYPE.BFT_GOLD_COW);
+										bbf.RemoveBuffByType(BUFF_TYPE.BFT_GOLD_COW);
 										if (!cHudElement.IsEnableActive())
 											StartCoroutine(cHudElement.Show(false));
 										else
@@ -1734,11 +1734,11 @@ public partial class ingame_main : MonoBehaviour
 					{
 						P_GC_REMOVE_BUFF_FROM_BLOCK data_RemoveBuffBlock = data as P_GC_REMOVE_BUFF_FROM_BLOCK;
 						BUFF_TYPE buffType = (BUFF_TYPE)data_RemoveBuffBlock.buffType;
-						BlockBuffControl bbc = GetBlockBuff(data_RemoveBuffBlock.blockID);
+						blockBuff_control bbc = GetBlockBuff(data_RemoveBuffBlock.blockID);
 
 						bbc.RemoveBuffByID(data_RemoveBuffBlock.buffID, buffType);
 
-						MultiplyTollAlert mta = GetBlockMultiplyTollAllert(data_RemoveBuffBlock.blockID);
+						BlockMultipleToll mta = GetBlockMultiplyTollAllert(data_RemoveBuffBlock.blockID);
 						if (null != mta)
 						{
 							if (false == mta.IsEnableActive())
@@ -1787,7 +1787,7 @@ public partial class ingame_main : MonoBehaviour
 						if (BUFF_TYPE.BFT_WANTED_UNTIL_PASS_START != playerBuff.buffType || 0 == playerBuff.remainTurnCount)
 						{
 							RemoveBuffFromChar(targetPlayer);
-							ingame_character ui = GetPlayInfo(data_RemoveBuff.targetPlayerID);
+							GamePlayer ui = GetPlayInfo(data_RemoveBuff.targetPlayerID);
 							StartCoroutine(ui.RefreshPlayerBuffUI());
 
 							if (IsOwnerTurn() == true && IsShowBlockTollUIByDice == true && data_RemoveBuff.targetPlayerID == GameGlobal.Instance().OwnerInfo.accountSeq)
@@ -1837,8 +1837,8 @@ public partial class ingame_main : MonoBehaviour
 
 							GameObject popupMain = util.Find(_goMapAbilityToastPopup, "main");
 
-							List<MapAbilityInfo> lstMapAbilityInfos = DataManager.instance.GetMapAbilityInfoList(MapLogicInfo.mapAbilityID);
-							MapAbilityInfo info = lstMapAbilityInfos[data_ShowPopup.arg - 1];
+							List<MAP_ABILITY_INFO> lstMapAbilityInfos = DataManager.instance.GetMapAbilityInfoList(MapLogicInfo.mapAbilityID);
+							MAP_ABILITY_INFO info = lstMapAbilityInfos[data_ShowPopup.arg - 1];
 
 							util.Find(popupMain, "text_title").GetComponent<UILabel>().text = StringManager.Instance().GetString(info.nameIndex);
 							util.Find(popupMain, "text_sub/Sprite").GetComponent<UITexture>().mainTexture = ResourceManager.Load(string.Format("Sprite/icon_group/icon_money/{0}", info.iconName)) as Texture;
@@ -2139,7 +2139,7 @@ public partial class ingame_main : MonoBehaviour
 								var SaveBuffControl = GetBlockBuff(region.blockID);
 								SaveBuffControl.AddBuff(region.buffID, buffInfo);
 								// 신기루일때만
-								if (buffInfo.buffType == Define.BUFF_TYPE.BFT_INCREASE_TOLL_BY_TODAY_EFFECT)
+								if (buffInfo.buffType == BUFF_TYPE.BFT_INCREASE_TOLL_BY_TODAY_EFFECT)
 								{
 									var go = GetRegion(region.blockID);
                                     if (GetBlock(region.blockID).Owner == -1)
@@ -2184,7 +2184,7 @@ public partial class ingame_main : MonoBehaviour
 
 							for (int i = 0; i < blockBuffIDList.Count; ++i)
 							{
-								MultiplyTollAlert cHudElement = GetBlockMultiplyTollAllert(blockBuffIDList[i]);
+								BlockMultipleToll cHudElement = GetBlockMultiplyTollAllert(blockBuffIDList[i]);
 								if (cHudElement.IsEnableActive() == true)
 								{
 									StartCoroutine(cHudElement.Show(true));
@@ -2522,7 +2522,7 @@ public partial class ingame_main : MonoBehaviour
 
 						for (int i = 0; i < data_GameEnd.playResultInfoList.Length; ++i)
 						{
-							P_GC_GAME_END_CLIENT playResult = data_GameEnd.playResultInfoList[i];
+							BATTLE_RESULT_PLAYER_INFO playResult = data_GameEnd.playResultInfoList[i];
 							if (GameGlobal.Instance().OwnerInfo.accountSeq == playResult._playerId)
 							{
 								GameGlobal.Instance().OwnerInfo.exp += playResult._exp;

@@ -900,7 +900,7 @@ public class Action_DestroyWithTag : IngameTriggerActionBase
 
     public override void DoAction()
     {
-        List<GameObject> objects = _main.GetGameObejctWithTag(_tag);
+        GameObject[] objects = _main.GetGameObejctWithTag(_tag);
         foreach (var obj in objects)
         {
             GameObject.Destroy(obj);

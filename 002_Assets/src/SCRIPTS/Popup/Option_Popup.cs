@@ -482,7 +482,7 @@ public class Option_Popup : POPUP_Base
                     if (success)
                     {
 
-                        PopupManager.CloseAndShowPopupEx(_owner._PopupInfo, _owner.gameObject, new PopupInfo() { popupType = PopupManager.POPUPTYPE.MANAGEMENT_DRADEVO_ACCOUNT });
+                        PopupManager.CloseAndShowPopupEx(_owner._PopupInfo, _owner.gameObject, new PopupInfo() { popupType = PopupManager.POPUPTYPE.MANAGEMENT_JOYPLE_ACCOUNT });
                     }
                     else
                     {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 using GodLib;
 
-using Define;
+using static Define;
 
 public class CharacterMotionControl : MonoBehaviour
 {

@@ -368,10 +368,10 @@ public class Character_Book_Popup : POPUP_Base
             GameGlobal.Instance().SetLayerChild(temp, temp.layer);
             temp.name = "bird";
 
-			Vector3 v3 = temp.transform.localScale * _character.charaterInfo.scale_Collection;
+			Vector3 v3 = temp.transform.localScale * (float)_character.charaterInfo.scale_Collection;
 			temp.transform.localScale = v3;
 			temp.transform.eulerAngles =
-                new Vector3(temp.transform.eulerAngles.x, temp.transform.eulerAngles.y + itemCharacter.character_Rotate,temp.transform.eulerAngles.z);
+                new Vector3(temp.transform.eulerAngles.x, temp.transform.eulerAngles.y + (float)itemCharacter.character_Rotate,temp.transform.eulerAngles.z);
 
             GameObject _objPrefab = (GameObject)Instantiate(ResourceManager.Load<GameObject>("Model/character/Character_Shadow_Lobby"));
 						

@@ -41,7 +41,7 @@ public class Character_Gacha_Result_Popup : POPUP_Base
 		    GameObject middleObject = NGUITools.AddChild(_goCharacter, charPrefab);
 		    GameGlobal.Instance().SetLayerChild(middleObject, middleObject.layer);
 		
-		    Vector3 v3 = middleObject.transform.localScale * character.charaterInfo.scale_GachaResult;
+		    Vector3 v3 = middleObject.transform.localScale * (float)character.charaterInfo.scale_GachaResult;
 		    middleObject.transform.localScale = v3;
 
 		    middleObject.transform.eulerAngles =

@@ -137,7 +137,7 @@ public class GUIclass : UIRootEx {
 			Singleton<WinningStreaksManager>.instance.MakeStatusInfo();
 
 			_classEnterType = Define.CLASS_ENTER_TYPE.IMPOSSIBLE;
-			if(Singleton<WinningStreaksManager>.instance.GetCurrentStatus() == WinningStreaksManager.STATUS_LOBBY){
+			if(Singleton<WinningStreaksManager>.instance.GetCurrentStatus() == WinningStreaksManager.Status.STATUS_OPENED){
 				_classEnterType = Define.CLASS_ENTER_TYPE.POSSIBLE;
 			}
 			
@@ -287,7 +287,7 @@ public class GUIclass : UIRootEx {
 		if(_initiazlied == false){
 			if(_lstBtn == null) _lstBtn = new Dictionary<UIDefine.CLASS_UI_TYPE, GUIclass.BtnClass>();
 			
-			for(UIDefine.CLASS_UI_TYPE i = UIDefine.CLASS_UI_TYPE.START; i < UIDefine.CLASS_UI_TYPE.COUNT; i++){
+			for(UIDefine.CLASS_UI_TYPE i = UIDefine.CLASS_UI_TYPE.START; i < UIDefine.CLASS_UI_TYPE.MAX; i++){
 				_lstBtn.Add(i, new BtnClass());
 			}
 			
@@ -314,7 +314,7 @@ public class GUIclass : UIRootEx {
 	}
 	public void Refresh(){
 		_lbMyJoy.text = StringManager.Instance().GetStringFromMoney( GameGlobal.Instance().WalletInfo.joy_value, true);
-		for(UIDefine.CLASS_UI_TYPE i = UIDefine.CLASS_UI_TYPE.START; i < UIDefine.CLASS_UI_TYPE.COUNT; i++){
+		for(UIDefine.CLASS_UI_TYPE i = UIDefine.CLASS_UI_TYPE.START; i < UIDefine.CLASS_UI_TYPE.MAX; i++){
 			RefreshClassButton(i);
 		}
 		UIDefine.CLASS_UI_TYPE curClassUIType = GetCurClassUIType();
@@ -436,7 +436,7 @@ public class GUIclass : UIRootEx {
 
 	#region [UI Event Handler]
 	void OnButton_btn_back(GameObject btnobj){		
-		for(UIDefine.CLASS_UI_TYPE i = UIDefine.CLASS_UI_TYPE.START; i < UIDefine.CLASS_UI_TYPE.COUNT; i++){
+		for(UIDefine.CLASS_UI_TYPE i = UIDefine.CLASS_UI_TYPE.START; i < UIDefine.CLASS_UI_TYPE.MAX; i++){
 			_lstBtn[i].StopTime();
 		}
 		GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);			
@@ -529,12 +529,12 @@ public class GUIclass : UIRootEx {
 				return;
 			}
 			
-			if(GameGlobal.Instance().GetCurClassType() < Define.CLASS_TYPE.CLASS_TYPE_GRADE_INDIVIDUAL_3){
+			if(GameGlobal.Instance().GetCurClassType() < WinningStreaksManager.MINIMUM_CLASS_TYPE){
 				PopupManager.ShowToast(StringManager.Instance().GetString("Winning_Streak_Toast1"));
 				return;
 			}
 			
-			if(Singleton<WinningStreaksManager>.instance.GetCurrentStatus() != WinningStreaksManager.STATUS_LOBBY){
+			if(Singleton<WinningStreaksManager>.instance.GetCurrentStatus() != WinningStreaksManager.Status.STATUS_OPENED){
 				PopupManager.ShowToast(StringManager.Instance().GetString("Winning_Streak_Toast4"));
 				return;
 			}
@@ -711,7 +711,7 @@ public class GUIclass : UIRootEx {
 			return;
 		
 		bool bLegalUs = false;
-		if(GameGlobal.IsAllowedContentByMCC("shop_hide_joy") == true || ResourceManager.LangType == MCC_TYPE.AMERICA){
+		if(GameGlobal.IsAllowedContentByMCC("shop_hide_joy") == true || ResourceManager.LangType == ResourceManager.LANGUAGE_TYPE.LT_ENGLISH){
 			// 미국MCC는 무조건
 			bLegalUs = true;
 		}

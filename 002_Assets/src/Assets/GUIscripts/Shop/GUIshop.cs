@@ -151,7 +151,7 @@ public class GUIshop : UIRootEx
         InitShopList();
         SetTab();
 
-        if (GameGlobal.IsAllowedContentByMCC("shop_hide_joy") || ResourceManager.LangType == ResourceManager.LanguageType.LANGUAGE_KOR)
+        if (GameGlobal.IsAllowedContentByMCC("shop_hide_joy") || ResourceManager.LangType == ResourceManager.LANGUAGE_TYPE.LT_KOREAN)
         {
             _goTab[(int)TAB_TYPE.JOY].SetActive(false);
             _goTab[(int)TAB_TYPE.SUBSCRIPTION].transform.localPosition = _goTab[(int)TAB_TYPE.JOY].transform.localPosition;

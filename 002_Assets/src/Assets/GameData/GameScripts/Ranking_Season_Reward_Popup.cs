@@ -113,7 +113,7 @@ public class Ranking_Season_Reward_Popup : POPUP_Base
 
 				_txItemReward.gameObject.SetActive(true);
 
-				if (reward_item_type == (int)Define.ITEM_TYPE.ITEM_TYPE_GEM)
+				if (reward_item_type == (int)Define.ITEM_TYPE.ITEM_TYPE_CASH)
 				{
 					_lbItemReward.text = string.Format("{0}", reward_count.ToString("N0"));
 				}

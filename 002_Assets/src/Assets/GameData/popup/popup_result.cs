@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using GodLib;
 
 public class popup_result : MonoBehaviour
 {
@@ -337,7 +338,7 @@ public class popup_result : MonoBehaviour
 		{
 			currentStreaks = popup_winning_streak.POPUP_TYPE.WIN_TYPE;
 		}
-		else if(Singleton<WinningStreaksManager>.instance.GetCurrentStatus() != WinningStreaksManager.RESULT.LOSE_PERFECT)
+		else if(!Singleton<WinningStreaksManager>.instance.IsTodayAllDefeated())
 		{
 			currentStreaks = popup_winning_streak.POPUP_TYPE.END_TYPE;
 		}

@@ -4,8 +4,6 @@ using System;
 using System.Collections.Generic;
 using GodLib;
 
-using Protocol = GameServerProtocol;
-using Define = ClientDataDefine;
 
 public class GUIcharacter : UIRootEx
 {
@@ -202,8 +200,8 @@ public class GUIcharacter : UIRootEx
 
 		lstSortingCharacter.Sort(delegate(int lhs, int rhs)
 			{
-				bool isNewLhs = DataManager.instance._gameToolManager.IsNewItem(Protocol.GAMETOOL_ITEM_TYPE.GIT_GACHA_BEGIN, lhs);
-				bool isNewRhs = DataManager.instance._gameToolManager.IsNewItem(Protocol.GAMETOOL_ITEM_TYPE.GIT_GACHA_BEGIN, rhs);
+				bool isNewLhs = DataManager.instance._gameToolManager.IsNewItem(GAMETOOL_ITEM_TYPE.GIT_GACHA_BEGIN, lhs);
+				bool isNewRhs = DataManager.instance._gameToolManager.IsNewItem(GAMETOOL_ITEM_TYPE.GIT_GACHA_BEGIN, rhs);
 
 				int comp = isNewLhs.CompareTo(isNewRhs);
 				if( comp != 0 )
@@ -272,7 +270,7 @@ public class GUIcharacter : UIRootEx
 			{
 				if(DataManager.instance._charShop.ContainsKey(lstSortingCharacter[idx]))
 				{
-					bool isNew = DataManager.instance._gameToolManager.IsNewItem(Protocol.GAMETOOL_ITEM_TYPE.GIT_GACHA_BEGIN, lstSortingCharacter[idx]);
+					bool isNew = DataManager.instance._gameToolManager.IsNewItem(GAMETOOL_ITEM_TYPE.GIT_GACHA_BEGIN, lstSortingCharacter[idx]);
 					cmp.New(isNew);
 				}
 				else
@@ -390,7 +388,7 @@ public class GUIcharacter : UIRootEx
 
 			enchantLevel = (int)inventoryCharacter.enchant_value;
 
-			int limitLv = DataManager.instance._charEnchantInfoList[inventoryCharacter.grade].limitLevel;
+			int limitLv = DataManager.instance._charEnchantInfoList[(int)inventoryCharacter.grade].limitLevel;
 
 			if( enchantLevel < limitLv )
 			{
@@ -426,7 +424,7 @@ public class GUIcharacter : UIRootEx
 			if (inventoryCharacter == null)
 				return;
 
-			_selectGrade = inventoryCharacter.grade;
+			_selectGrade = (int)inventoryCharacter.grade;
 		}
 
 		_lbSpecialAbilityName.text = GetCharacterSpecialAbilityName(characterID, _selectGrade);
@@ -572,7 +570,7 @@ public class GUIcharacter : UIRootEx
 		else
 		{
 			Character character = GameGlobal.Instance().Inventory.GetCharacter(characterID);
-			int characterGrade = character.grade;
+			int characterGrade = (int)character.grade;
 			int characterEnchantValue = (int)character.enchant_value;
 
 			int limitLevel = DataManager.instance._charEnchantInfoList[characterGrade].limitLevel;
@@ -721,7 +719,7 @@ public class GUIcharacter : UIRootEx
 		string count = StringManager.Instance().GetCountStringFromItemType((Define.ITEM_TYPE)characterShop.sellAssetType, characterShop.sellPrice);
 		
 		string message = string.Empty;
-		if (characterShop.sellAssetType == (int)Define.ITEM_TYPE.ASSET_GEM)
+		if (characterShop.sellAssetType == (int)Define.ITEM_TYPE.ITEM_TYPE_CASH)
 			message = "Character_Buy_Gem_PopUp_Context";
 		else
 			message = "Character_Buy_Gold_PopUp_Context";
@@ -825,7 +823,7 @@ public class GUIcharacter : UIRootEx
 	{
 		Character upgradableChar = GameGlobal.Instance().Inventory.GetCharacter(_selectCharacterID);
 
-		CHARACTER_QUICK_UPGRADE quickUpgradeInfo = DataManager.instance._charQuickUpgrade[upgradableChar.grade];
+		CHARACTER_QUICK_UPGRADE quickUpgradeInfo = DataManager.instance._charQuickUpgrade[(int)upgradableChar.grade];
 		string count = StringManager.Instance().GetCountStringFromItemType((Define.ITEM_TYPE)quickUpgradeInfo.assetType, quickUpgradeInfo.assetPrice);
 		PopupManager.ShowPopupEx(new PopupInfo()
 			{
@@ -844,7 +842,7 @@ public class GUIcharacter : UIRootEx
 		}
 		_state = STATE.UPGRADE;
 
-		_selectGrade = (int)ClientDataDefine.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_MAX;
+		_selectGrade = (int)Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_MAX;
 		NetworkProcess.Instance().Send_CG_BUY_ITEM_CHARACTER(_selectCharacterID, _selectGrade);
 	}
 	
@@ -856,7 +854,7 @@ public class GUIcharacter : UIRootEx
 			return false;
 		}
 		
-		int grade = checkUpgradable.grade;
+		int grade = (int)checkUpgradable.grade;
 		
 		if (DataManager.instance._charQuickUpgrade.ContainsKey(grade) == false)
 		{
@@ -878,7 +876,7 @@ public class GUIcharacter : UIRootEx
 
 		Character upgradableChar = GameGlobal.Instance().Inventory.GetCharacter(_selectCharacterID);
 
-		CHARACTER_UPGRADE upgradeInfo = DataManager.instance._charUpgrade[upgradableChar.grade];
+		CHARACTER_UPGRADE upgradeInfo = DataManager.instance._charUpgrade[(int)upgradableChar.grade];
 		string count = StringManager.Instance().GetCountStringFromItemType((Define.ITEM_TYPE)upgradeInfo.assetType, upgradeInfo.assetPrice);
 		string msg = StringManager.Instance().GetSpecialString("Character_Advancement_PopUp_Context", count);
 		PopupManager.ShowPopupEx(new PopupInfo()
@@ -905,16 +903,16 @@ public class GUIcharacter : UIRootEx
 	{
 		Character upgradableChar = GameGlobal.Instance().Inventory.GetCharacter(_selectCharacterID);
 
-		if (DataManager.instance._charEnchantInfoList.Count > upgradableChar.grade)
+		if (DataManager.instance._charEnchantInfoList.Count > (int)upgradableChar.grade)
 		{
-			CHARACTER_ENCHANT_INFO charRankInfo = DataManager.instance._charEnchantInfoList[upgradableChar.grade];
+			CHARACTER_ENCHANT_INFO charRankInfo = DataManager.instance._charEnchantInfoList[(int)upgradableChar.grade];
 			if (charRankInfo.limitLevel > upgradableChar.enchant_value)
 			{
 				return false;
 			}
 		}
 
-		int nextGrade = upgradableChar.grade;
+		int nextGrade = (int)upgradableChar.grade;
 
 		if (DataManager.instance._charUpgrade.ContainsKey(nextGrade) == false)
 		{
@@ -999,7 +997,7 @@ public class GUIcharacter : UIRootEx
 		RefreshLevel(characterID);
 		RefreshButton(characterID, !checkTutorial);
 
-		RefreshStats(characterID, character.grade, character.enchant_value, _state == STATE.LEVELUP);
+		RefreshStats(characterID, (int)character.grade, character.enchant_value, _state == STATE.LEVELUP);
 
 		if (_current_coroutine != null) StopCoroutine(_current_coroutine);
 
@@ -1029,7 +1027,7 @@ public class GUIcharacter : UIRootEx
 		s.Play(info);
 
 
-		int grade = character.grade;
+		int grade = (int)character.grade;
 		int enchant_value = (int)character.enchant_value;
 
 		int limitLevel = DataManager.instance._charEnchantInfoList[grade].limitLevel;
@@ -1109,23 +1107,23 @@ public class GUIcharacter : UIRootEx
 	private void OnButton_btn_tutorial(GameObject btnobj)
 	{
 		MLog.Log("OnButton_btn_tutorial");
-		int step = (int)ClientDataDefine.TUTORIAL_STEP.NEW_USERTUTORIAL_4;
+		int step = (int)Define.TUTORIAL_STEP.NEW_USERTUTORIAL_4;
 		// get tutorial step
-		if (GameGuideManager.Instance().IsFinishedTutorial((int)ClientDataDefine.TUTORIAL_COMPLETE_GAME.NEW_USERTUTORIAL) == true)
+		if (GameGuideManager.Instance().IsFinishedTutorial((int)Define.TUTORIAL_COMPLETE_GAME.NEW_USERTUTORIAL) == true)
 		{
-			step = (int)ClientDataDefine.TUTORIAL_STEP.NEW_USERTUTORIAL_4;
+			step = (int)Define.TUTORIAL_STEP.NEW_USERTUTORIAL_4;
 		}
-		else if (GameGuideManager.Instance().IsFinishedTutorial((int)ClientDataDefine.TUTORIAL_COMPLETE_GAME.SIMPLECOMBAT) == true)
+		else if (GameGuideManager.Instance().IsFinishedTutorial((int)Define.TUTORIAL_COMPLETE_GAME.SIMPLECOMBAT) == true)
 		{
-			step = (int)ClientDataDefine.TUTORIAL_STEP.NEW_USERTUTORIAL_2;
+			step = (int)Define.TUTORIAL_STEP.NEW_USERTUTORIAL_2;
 		}
-		else if (GameGuideManager.Instance().IsFinishedTutorial((int)ClientDataDefine.TUTORIAL_COMPLETE_GAME.BATTLEPREPARATION) == true)
+		else if (GameGuideManager.Instance().IsFinishedTutorial((int)Define.TUTORIAL_COMPLETE_GAME.BATTLEPREPARATION) == true)
 		{
-			step = (int)ClientDataDefine.TUTORIAL_STEP.NEW_USERTUTORIAL_1;
+			step = (int)Define.TUTORIAL_STEP.NEW_USERTUTORIAL_1;
 		}
 		else
 		{
-			step = (int)ClientDataDefine.TUTORIAL_STEP.NEW_USERTUTORIAL_0;
+			step = (int)Define.TUTORIAL_STEP.NEW_USERTUTORIAL_0;
 		}
 		
 		// Menu open

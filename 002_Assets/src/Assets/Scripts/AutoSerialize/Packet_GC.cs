@@ -8,6 +8,7 @@ public class Packet_GC
 	public const int PACKET_VERSION_GC = 96;
 	public enum PACKET_GC
 	{
+		PACKET_CONNECT = 0,		// no game packet yet (ingame_main._latest_DeferrendRun_GamePacket_type)
 		GC_PING = 20000,
 		GC_PONG,
 		GC_CONNECT_OK,

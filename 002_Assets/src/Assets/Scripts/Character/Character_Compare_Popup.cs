@@ -19,7 +19,7 @@ public class Character_Compare_Popup : POPUP_Base
             _lblLevel = util.GetComponent<UILabel>(go, "Lv_name/level");
 
             _dicGoStar.Clear();
-            for (int i = (int)Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_2_STAR; i <= (int)Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_5_STAR; i++)
+            for (int i = (int)Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_2; i <= (int)Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_5_NORMAL; i++)
             {
                 GameObject goStar = util.Find(go, string.Format("{0}star", i + 2));
                 _dicGoStar.Add((Define.CHARACTER_GRADE_TYPE)i, goStar);

@@ -28,7 +28,7 @@ public static class TimeManager {
         return ToCSharpTime(utcLocal);
     }
 
-    public static long ToUTCTime(DateTime date) {
+    public static long ToUTCTime(this DateTime date) {
         DateTime dtStart = new DateTime(1970, 1, 1, 0, 0, 0, 0);
         return Convert.ToInt64((date - dtStart).TotalSeconds);
     }

@@ -354,7 +354,7 @@ public class GUIGuildInfo : MonoBehaviour
 			
 			PopupManager.ShowToastID("GUILD_STAMP_REWARD_SUCCESS");
 			
-			GuildManager.instance.SendOwnerInfo();
+			GuildManager.instance.SendOwnerInfo(null);
 			GuildManager.instance.SendGuildUserInfoList( rs => 
 			                                             {
 				// not null check

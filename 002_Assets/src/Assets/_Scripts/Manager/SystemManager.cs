@@ -227,7 +227,7 @@ public class SystemManager : MonoBehaviour
 				{
 					if( CheckDebugConsoleOpenCondition( Input.GetTouch(0).position ) )
 					{
-						DebugConsole.Instance.Open();
+						DebugConsole.Instance.Open(false);
 					}
 
 

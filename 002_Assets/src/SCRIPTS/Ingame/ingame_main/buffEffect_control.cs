@@ -5,6 +5,7 @@ using GodLib;
 
 public class buffEffect_control : MonoBehaviour
 {
+    public enum TYPE { NONE = 0, MULTIPLE_TOLLS = 1 }	// the two effect slots (CurBuffEffect): 0 the buff, 1 the toll multiplier
     Dictionary<string, GameObject> _buffEffectMap = new Dictionary<string, GameObject>();
 
     GameObject[] _curBuffEffect = new GameObject[2];

@@ -94,11 +94,11 @@ public class GUILobbyCharacterInfo : MonoBehaviour
 					GameGlobal.Instance().SetLayerChild(characterObj, characterObj.layer);
                     characterObj.name = "bird";
                     characterObj.transform.localScale = new Vector3(100, 100, 100);
-					Vector3 scale = characterObj.transform.localScale * character.scale_Lobby;
+					Vector3 scale = characterObj.transform.localScale * (float)character.scale_Lobby;
                     characterObj.transform.localScale = scale;
                   
 					characterObj.transform.eulerAngles = new Vector3(characterObj.transform.eulerAngles.x,
-						characterObj.transform.eulerAngles.y + character.character_Rotate, characterObj.transform.eulerAngles.z);
+						characterObj.transform.eulerAngles.y + (float)character.character_Rotate, characterObj.transform.eulerAngles.z);
 
 					GameObject objShadow = (GameObject)Instantiate(ResourceManager.Load<GameObject>("Model/character/Character_Shadow_Lobby"));
 
@@ -108,7 +108,7 @@ public class GUILobbyCharacterInfo : MonoBehaviour
 					GameGlobal.Instance().SetLayerChild(objShadow, objShadow.layer);
 					objShadow.transform.parent = transformShadow;
 					objShadow.transform.position = transformShadow.transform.position;
-					objShadow.transform.localScale = new Vector3(character.scale_Shadow, character.scale_Shadow, objShadow.transform.localScale.z);
+					objShadow.transform.localScale = new Vector3((float)character.scale_Shadow, (float)character.scale_Shadow, objShadow.transform.localScale.z);
                                         
                     _charAnimation = characterObj.GetComponentInChildren<Animation>();
                 }

@@ -298,9 +298,7 @@ public class GUILobbyImageNotice : MonoBehaviour
             
             PopupInfo info = new PopupInfo();
             info.popupType = PopupManager.POPUPTYPE.IMG_NOTICE;
-            info.arg = new Notice_Popup.ARG();
-            ((Notice_Popup.ARG)info.arg)._IsBannerClick = true;                 // 배너 클릭요청 처리
-            ((Notice_Popup.ARG)info.arg)._bannerClickIndex = _bannerIndex;      // 요청 배너 인덱스 처리
+            info.arg = new Notice_Popup.ARG { _IsBannerClick = true, _bannerClickIndex = _bannerIndex };     // 배너 클릭요청 처리, 요청 배너 인덱스 처리
             PopupManager.ShowPopupEx(info);
         }
 

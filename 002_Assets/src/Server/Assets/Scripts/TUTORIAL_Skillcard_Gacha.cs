@@ -122,7 +122,7 @@ public class TUTORIAL_Skillcard_Gacha : MonoBehaviour
 
 		materialName = "Model/skillcard_pack/Materials/skillcard_pack_class_" + class_type.ToString().ToLower();
 		m = ResourceManager.Load(materialName, typeof(Material)) as Material;
-		string lang_type = ResourceManager.LangType == ResourceManager.LANGUAGE_TYPE.NONE ? "local" : ResourceManager.GetLanguage(ResourceManager.LangType);
+		string lang_type = ResourceManager.LangType == ResourceManager.LANGUAGE_TYPE.LT_MAX ? "local" : ResourceManager.GetLanguage(ResourceManager.LangType);
 		m.mainTexture = ResourceManager.Load(materialName + "_" + lang_type) as Texture;
 		NgMaterial.SetMaskTexture(m, true, ResourceManager.Load(materialName + "_" + lang_type + "_A") as Texture);
 		for(int i=0;i<_skinnedMeshRenderer_Class.Length;++i)

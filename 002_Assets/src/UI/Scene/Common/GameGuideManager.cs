@@ -1999,6 +1999,14 @@ public class GameGuideManager : MonoBehaviour
 		return true;
 	}
 
+    public enum STEP			// the steps of the ingame tutorial menu (Tutorial_Menu._finishStep; 4: all done, DataManager.TUTORIAL_STEP_GROUP.FREE_CAMERA)
+    {
+        NONE = 0,
+        STEP_1 = 1,
+        STEP_2 = 2,
+        STEP_3 = 3,
+    }
+
     public enum MATCH_TUTORIAL_TYPE
     {
         BUYOUT = 0,

@@ -107,7 +107,7 @@ public class GUIPopupSettingStep1 : MonoBehaviour {
 		_lblDesc.gameObject.SetActive( true );
 
 		if(type == TYPE.FREE) {
-			if(_owner._Step0._SelectType == GUIPopupSettingStep0.SELECT_TYPE.NORMAL) {
+			if(_owner._Step0._SelectType == GUIPopupSettingStep0.SELECT_TYPE.ORIGINAL) {
 				_goFree.SetActive(true);
 			}
 			else if(_owner._Step0._SelectType == GUIPopupSettingStep0.SELECT_TYPE.SMALL) {
@@ -117,7 +117,7 @@ public class GUIPopupSettingStep1 : MonoBehaviour {
 			_lblDesc.text = StringManager.Instance().GetString( "s2344" );
 		}
 		else if(type == TYPE.RANKING) {
-			if(_owner._Step0._SelectType == GUIPopupSettingStep0.SELECT_TYPE.NORMAL) {
+			if(_owner._Step0._SelectType == GUIPopupSettingStep0.SELECT_TYPE.ORIGINAL) {
 				_goRanking.SetActive(true);
 			}
 			else if(_owner._Step0._SelectType == GUIPopupSettingStep0.SELECT_TYPE.SMALL) {
@@ -167,7 +167,7 @@ public class GUIPopupSettingStep1 : MonoBehaviour {
 		if(_Type == TYPE.FREE) {
 			//----------------------------------------------------------------------
 			// 일반
-			if(_owner._Step0._SelectType == GUIPopupSettingStep0.SELECT_TYPE.NORMAL) {
+			if(_owner._Step0._SelectType == GUIPopupSettingStep0.SELECT_TYPE.ORIGINAL) {
 				if(_SelectType == SELECT_TYPE._1vs1vs1) {
 					yield return WaitAnimation(_btnFree1vs1vs1);
 
@@ -213,12 +213,12 @@ public class GUIPopupSettingStep1 : MonoBehaviour {
 		else if(_Type == TYPE.RANKING) {
 			//----------------------------------------------------------------------
 			// 일반
-			if(_owner._Step0._SelectType == GUIPopupSettingStep0.SELECT_TYPE.NORMAL) {
+			if(_owner._Step0._SelectType == GUIPopupSettingStep0.SELECT_TYPE.ORIGINAL) {
 				if(_SelectType == SELECT_TYPE._1vs1vs1) {
 					yield return WaitAnimation(_btnRanking1vs1vs1);
 
 					_owner.ChangeGradeTypeFor_Ranking_1vs1vs1();
-					_owner.ShowInstancePopup(false);
+					_owner.ShowInstancePopup(false, false);
 				}
 				else if(_SelectType == SELECT_TYPE._2vs2) {
 					yield return WaitAnimation(_btnRanking2vs2);
@@ -233,13 +233,13 @@ public class GUIPopupSettingStep1 : MonoBehaviour {
 					yield return WaitAnimation(_btnRankingSmall1vs1vs1);
 
 					_owner.ChangeGradeTypeFor_Ranking_1vs1vs1();
-					_owner.ShowInstancePopup(false);
+					_owner.ShowInstancePopup(false, false);
 				}
 				else if(_SelectType == SELECT_TYPE._1vs1) {
 					yield return WaitAnimation(_btnRankingSmall1vs1);
 
 					_owner.ChangeGradeTypeFor_Ranking_1vs1();
-					_owner.ShowInstancePopup(false);
+					_owner.ShowInstancePopup(false, false);
 				}
 			}
 		}

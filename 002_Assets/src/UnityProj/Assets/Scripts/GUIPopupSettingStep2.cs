@@ -251,7 +251,7 @@ public class GUIPopupSettingStep2 : MonoBehaviour {
 			_owner.ChangeGradeTypeFor_Ranking_2vs2();
 
 			yield return StartCoroutine( util.WaitAnimation(_btnRandom._Go.GetComponent<Animation>(), "btn_select") );
-			_owner.ShowInstancePopup(false);
+			_owner.ShowInstancePopup(false, false);
 		}
 
 		Hide();

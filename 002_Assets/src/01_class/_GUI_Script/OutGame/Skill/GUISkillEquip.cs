@@ -420,7 +420,7 @@ public class GUISkillEquip : MonoBehaviour
         else
         {
             if (util.CheckWallet(
-                    (Defines.Define.ITEM_TYPE)shopInfo.sell_ItemType,
+                    (Define.ITEM_TYPE)shopInfo.sell_ItemType,
                     shopInfo.sell_value) == false)
                 return false;
         }

@@ -18,6 +18,7 @@ public class LoginSceneMessage : SceneMessageEx
     public enum Login_State
     {
         NONE,
+        TOUCH_SCREEN = NONE,
         PREPARE_LOGIN,
         CONNECT_LOGIN,
         CONNECT_SERVER,
@@ -664,7 +665,7 @@ public class LoginSceneMessage : SceneMessageEx
         Action<PacketWrapper> OnReceiveHandler = (packetWrapper) =>
         {
             MLog.Log("GameLogin Received");
-            if (packetWrapper._wwwErrorCode != WWW_ERROR_CODE.SUCCESS)
+            if (packetWrapper._wwwErrorCode != WWW_ERROR_CODE.OK)
             {
                 MLog.LogWarning("GameLogin Error:" + packetWrapper._wwwErrorCode);
                 LoginFailed();

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-class WinningStreaksManager : Singleton<WinningStreaksManager>
+partial class WinningStreaksManager : Singleton<WinningStreaksManager>
 {
 	public enum Status
 	{
@@ -114,7 +114,7 @@ class WinningStreaksManager : Singleton<WinningStreaksManager>
 	public void MakeStartTime()
 	{
 		long now = TimeManager.NowDayTime();
-		DateTime thisDay = new DateTime(now * DateTime.TicksPerSecond + _baseTimeTick);
+		DateTime thisDay = new DateTime(now * TimeSpan.TicksPerSecond + _baseTimeTick);
 		int thisDayOfWeek = ((int)(thisDay.DayOfWeek));
 
 		long sunday00OfThisWeekTime = now - thisDayOfWeek * 86400;
@@ -131,7 +131,7 @@ class WinningStreaksManager : Singleton<WinningStreaksManager>
             {
 				break;
 			}
-			DateTime toDay = new DateTime(day * DateTime.TicksPerSecond + _baseTimeTick);
+			DateTime toDay = new DateTime(day * TimeSpan.TicksPerSecond + _baseTimeTick);
 			if(_endDayOfWeek > _startDayOfWeek)
             {
 				if(_startDayOfWeek <= (int)toDay.DayOfWeek && (int)toDay.DayOfWeek <= _endDayOfWeek)
@@ -156,7 +156,7 @@ class WinningStreaksManager : Singleton<WinningStreaksManager>
             {
 				continue;
 			}
-			DateTime toDay = new DateTime(day * DateTime.TicksPerSecond + _baseTimeTick);
+			DateTime toDay = new DateTime(day * TimeSpan.TicksPerSecond + _baseTimeTick);
 			if(_endDayOfWeek > _startDayOfWeek)
 			{
 				if(_startDayOfWeek <= (int)toDay.DayOfWeek && (int)toDay.DayOfWeek <= _endDayOfWeek)
@@ -187,7 +187,7 @@ class WinningStreaksManager : Singleton<WinningStreaksManager>
 
 		long nowDay = TimeManager.NowDayTime();
 		long now = TimeManager.GetCurrntUTCTime();
-		DateTime dateTime = new DateTime(TimeManager.GetCurrntUTCTime() * DateTime.TicksPerSecond + _baseTimeTick);
+		DateTime dateTime = new DateTime(TimeManager.GetCurrntUTCTime() * TimeSpan.TicksPerSecond + _baseTimeTick);
 		int currentWeek = ((int)(dateTime.DayOfWeek));
 		int currentHour = dateTime.Hour;
 
@@ -232,7 +232,7 @@ class WinningStreaksManager : Singleton<WinningStreaksManager>
 		for(int i = 0; i <= 7; ++i)
         {
 			long day = nowDay + i * 86400;
-			DateTime toDay = new DateTime(day * DateTime.TicksPerSecond + _baseTimeTick);
+			DateTime toDay = new DateTime(day * TimeSpan.TicksPerSecond + _baseTimeTick);
 			if(_endDayOfWeek > _startDayOfWeek)
 			{
 				if(_startDayOfWeek > (int)(toDay.DayOfWeek) || (int)(toDay.DayOfWeek) > _endDayOfWeek)

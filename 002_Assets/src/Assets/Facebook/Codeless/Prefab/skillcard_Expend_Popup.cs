@@ -68,7 +68,7 @@ public class Skillcard_Expend_Popup : POPUP_Base
 		if( bIncreased )
 		{
         	string txt = StringManager.Instance().GetString("SKILLCARD_INVENTORY_RESULT", curInventorySize);
-			PopupManager.ShowToast(txt, null, -1.0f);
+			PopupManager.ShowToast(txt);
 		}
 
 		if( curInventoryInfoIndex >= maxInventoryInfoIndex )

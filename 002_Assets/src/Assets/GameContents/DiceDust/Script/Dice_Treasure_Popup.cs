@@ -62,7 +62,7 @@ public class Dice_Treasure_Popup : POPUP_Base
         {
             UtilForNGUI.SetTexture2(_textureRewardItem[i], rewardItems[i].displayResource);
             string rewardValue = rewardItems[i].rewardItemInfo.reward_iteminfo_value.ToString("N0");
-            if (rewardItems[i].rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_MONEY)
+            if (rewardItems[i].rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOLD)
                 rewardValue = StringManager.Instance().GetSimpleStringFromMoney(rewardItems[i].rewardItemInfo.reward_iteminfo_value);
             _lblRewardName[i].text = rewardValue;
         }

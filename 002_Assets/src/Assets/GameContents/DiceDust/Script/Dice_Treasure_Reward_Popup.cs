@@ -35,7 +35,7 @@ public class Dice_Treasure_Reward_Popup : POPUP_Base
         string textureName = StringManager.Instance().GetTextureNameFromItemType((Define.ITEM_TYPE)_rewardItemInfo.reward_ItemType, _rewardItemInfo.reward_iteminfoID);
         UtilForNGUI.SetTexture2(_txtrItemImg, textureName);
 
-        if (_rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_MONEY)
+        if (_rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOLD)
             _lblItemCount.text = StringManager.Instance().GetStringFromMoney(_rewardItemInfo.reward_iteminfo_value);
         else
             _lblItemCount.text = _rewardItemInfo.reward_iteminfo_value.ToString();

@@ -136,7 +136,7 @@ public class ITEM_shop_list : UIRootEx
 		Clear();
 
 		curSlot = GameGlobal.SHOP_SLOT_TYPES.GOLD;
-		if(shopInfo.rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_JP)
+		if(shopInfo.rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_JOY)
 		{
 			curSlot = GameGlobal.SHOP_SLOT_TYPES.JOY;
 		}
@@ -189,7 +189,7 @@ public class ITEM_shop_list : UIRootEx
 		_lbBonus.text = StringManager.Instance().GetSpecialString("MALL_GEM_BONUS", tierPrice.ToString("N0"));
 
 		// bonus_joy
-		if (_inapInfo.bonusItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_JP)
+		if (_inapInfo.bonusItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_JOY)
 		{
 			_goBonusJoy.SetActive(true);
 			_lbBonusJoy.text = StringManager.Instance().GetStringFromMoney(_inapInfo.bonusItemInfo.reward_iteminfo_value);
@@ -532,7 +532,7 @@ public class ITEM_shop_list : UIRootEx
 	
 	private void SetIcon(Define.ITEM_TYPE type)
 	{
-		if (type <= Define.ITEM_TYPE.ITEM_TYPE_BEGIN || type >= Define.ITEM_TYPE.ITEM_TYPE_MAX)
+		if (type <= Define.ITEM_TYPE.ITEM_TYPE_BEGIN || type >= Define.ITEM_TYPE.ITEM_TYPE_END)
 		{
 			HideIcon();
 			return;
@@ -554,7 +554,7 @@ public class ITEM_shop_list : UIRootEx
 
 	private void SetPrice(Define.ITEM_TYPE itemType, string sSellValue)
 	{
-		if (itemType <= Define.ITEM_TYPE.ITEM_TYPE_BEGIN || itemType >= Define.ITEM_TYPE.ITEM_TYPE_MAX)
+		if (itemType <= Define.ITEM_TYPE.ITEM_TYPE_BEGIN || itemType >= Define.ITEM_TYPE.ITEM_TYPE_END)
 		{
 			HideIcon();
 			_lbPriceNoIcon.text = sSellValue;

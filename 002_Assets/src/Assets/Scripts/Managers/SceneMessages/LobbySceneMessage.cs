@@ -335,9 +335,9 @@ public class LobbySceneMessage : SceneMessageEx
 							}
 						}
 					}
-				});
+				}, false);
 			}
-		});
+		}, false);
 		#endregion
 	}
 
@@ -578,7 +578,7 @@ public class LobbySceneMessage : SceneMessageEx
 			if ((currentGameRecordInfo.lastType == (int)Define.GAME_TYPE.GAME_TYPE_DISCONNETED) && (currentGameRecordInfo.lastWin == 0) && currentGameRecordInfo.lastChallengeWinningStreak == true && currentGameRecordInfo.winningStreaksDailyTime == WinningStreaksManager.instance.TodayStartTime)
 			{
 				WinningStreaksManager.Status curStatus = WinningStreaksManager.instance.GetCurrentStatus();
-				if (curStatus != WinningStreaksManager.Status.PLAYING)
+				if (curStatus != WinningStreaksManager.Status.STATUS_OPENED)
 				{
 					bShowTimeoutPopup = true;
 				}
@@ -668,7 +668,7 @@ public class LobbySceneMessage : SceneMessageEx
 				else
 				{
 					// XXX : json 파일에서 레벨별 Joy값을 읽어옵니다.
-					CLASS_GRADE_INFO rookeyClassInfo = DataManager.instance._classGradeInfoMap[(int)Define.CLASS_TYPE.CLASS_TYPE_UP];
+					CLASS_GRADE_INFO rookeyClassInfo = DataManager.instance._classGradeInfoMap[(int)Define.CLASS_TYPE.ROOKIE];
 					if (GameGlobal.Instance().WalletInfo.joy_value < rookeyClassInfo.limitJoyMin)
 					{
 						PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.FREE_CHARGE });
@@ -1168,13 +1168,13 @@ public class LobbySceneMessage : SceneMessageEx
 		}
 
 		// 브론즈와 실버에서는 하락 인이벤트 발동 안함
-		if (GameGlobal.Instance()._lastClassType < (int)Define.CLASS_TYPE.CLASS_TYPE_SILVER)
+		if (GameGlobal.Instance()._lastClassType < (int)Define.CLASS_TYPE.PROFESSIONAL)
 		{// 즉, lest < 3
 			return false;
 		}
 
 		// 다이아 리그에서는 하락 인이벤트 발동 안함
-		if (GameGlobal.Instance()._lastClassType > (int)Define.CLASS_TYPE.CLASS_TYPE_DIA)
+		if (GameGlobal.Instance()._lastClassType > (int)Define.CLASS_TYPE.UNIVERSE)
 		{// 위의 조건과 합치면  3 <=lest <= 6 에서 인이벤트가 발동하도록 한다.
 			return false;
 		}

@@ -5,7 +5,7 @@ using System;
 using UnityEngine;
 using GameMessage;
 using GodLib;
-using GodLib.Debug;
+// using GodLib.Debug;  (GodLib has no Debug namespace; one would hide Debug inside GodLib)
 using UnityEngine.SocialPlatforms;
 using GameMessage.Private;
 

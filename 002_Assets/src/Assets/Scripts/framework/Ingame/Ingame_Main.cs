@@ -586,7 +586,7 @@ public partial class ingame_main : MonoBehaviour {
     #endregion
     public void SendOnceInTurn_CG_SHARED_STATUS(string status)
     {
-        ingame_character myIngameChar = GetCharAlert(GameGlobal.Instance().OwnerInfo.accountSeq);
+        alert_control myIngameChar = GetCharAlert(GameGlobal.Instance().OwnerInfo.accountSeq);
         myIngameChar.SendOnceInTurn_CG_SHARED_STATUS(status);        
     }
 

@@ -307,7 +307,7 @@ public class ITEM_skillcard_large_list : GUIGodDragDropItem
     {
         if (4 <= _skillCardItem._SkillCard.grade)
         {
-            PopupManager.PopupInfo info = new PopupManager.PopupInfo();
+            PopupInfo info = new PopupInfo();
             info.okAction = delegate ()
             {
                 SendDisenchatSkillcard();
@@ -324,7 +324,7 @@ public class ITEM_skillcard_large_list : GUIGodDragDropItem
 
             if (dustMax <= dustCurrent)
             {
-                PopupManager.PopupInfo info = new PopupManager.PopupInfo();
+                PopupInfo info = new PopupInfo();
                 info.popupType = PopupManager.POPUPTYPE.OK;
                 info.message = StringManager.Instance().GetString("skill_dust_full");
                 PopupManager.ShowPopupEx(info);

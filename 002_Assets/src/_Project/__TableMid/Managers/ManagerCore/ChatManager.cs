@@ -366,7 +366,7 @@ public class ChatManager : MonoBehaviour
 
         if (ResourceManager.LangType == ResourceManager.LANGUAGE_TYPE.LT_ENGLISH && hasEN == true)
             return true;
-        if (ResourceManager.LangType == ResourceManager.LANGUAGE_TYPE.LT_KOREA && hasKO == true)
+        if (ResourceManager.LangType == ResourceManager.LANGUAGE_TYPE.LT_KOREAN && hasKO == true)
             return true;
         if (ResourceManager.LangType == ResourceManager.LANGUAGE_TYPE.LT_JAPANESE && hasJP == true)
             return true;
@@ -553,7 +553,7 @@ public class ChatManager : MonoBehaviour
     private T Decoding<T>(byte[] packet) where T : PACKET_BASE, new() {
         try {
             T msg = new T();
-            msg.Decoding(packet);
+            msg.Decoding(packet, 0);
             return msg;
         }
         catch (Exception ex) {

@@ -1,6 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using Define;
+using static Define;
 using GodLib;
 
 public class Dice_Dust_Compose_Popup : POPUP_Base {

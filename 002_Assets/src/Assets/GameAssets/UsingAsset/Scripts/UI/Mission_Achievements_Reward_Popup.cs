@@ -26,7 +26,7 @@ public class Mission_Achievements_Reward_Popup : POPUP_Base {
 
 		var count_text = arg.reward.reward_iteminfo_value.ToString();
 
-		if (arg.reward.reward_ItemType == (int)ePropType.money)
+		if (arg.reward.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOLD)
 		{
 			count_text = StringManager.Instance().GetStringFromMoney(arg.reward.reward_iteminfo_value);
 		}

@@ -85,34 +85,34 @@ public class GUIguild : UIRootEx
 
 		GuildManager.instance.SendOwnerGuildInfo
 		(
-			send: () =>
+			finishCb: () =>
 			{
 				this._bOwnerGuildInfo = true;
 			},
-			showVeil: true
+			isLock: true
 		);
 
 		GuildManager.instance.SendOwnerInfo
 		(
-			callback: (bool s) =>
+			finishCb: (bool s) =>
 			{
 				this._bOwnerInfo = true;
 			},
-			log: false
+			isLock: false
 		);
 
 		GuildManager.instance.SendGuildSeasonInfo
 		(
-			send: (bool s) =>
+			finishCb: (bool s) =>
 			{
 				this._bGuildSeasonInfo = true;
 			},
-			showVeil: true
+			isLock: true
 		);
 
 		GuildManager.instance.SendGuildRankInfo
 		(
-			callback: (bool s) =>
+			finishCb: (bool s) =>
 			{
 				this._bGuildRankInfo = true;
 			}
@@ -120,16 +120,16 @@ public class GUIguild : UIRootEx
 
 		GuildManager.instance.SendGuildUserInfoList
 		(
-			callback: (bool s) =>
+			finishCb: (bool s) =>
 			{
 				this._bGuildUserInfoList = true;
 			},
-			log: true
+			isLock: true
 		);
 
 		GuildManager.instance.SendGuildStampInfo
 		(
-			callback: (bool pw) =>
+			finishCb: (bool pw) =>
 			{
 				this._bGuildStampInfo = true;
 			}
@@ -137,20 +137,20 @@ public class GUIguild : UIRootEx
 
 		GuildManager.instance.SendGuildBoardList
 		(
-			send: () =>
+			finishCb: () =>
 			{
 				this._bGuildBoardList = true;
 			},
-			showVeil: true
+			isLock: true
 		);
 
 		GuildManager.instance.SendGuildHistory
 		(
-			send: () =>
+			finishCb: () =>
 			{
 				this._bGuildHistory = true;
 			},
-			showVeil: true
+			isLock: true
 		);
 
 		GuildManager.instance.ClearUserDetailInfo();

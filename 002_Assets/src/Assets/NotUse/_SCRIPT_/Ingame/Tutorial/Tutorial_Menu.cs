@@ -557,7 +557,7 @@ public class Tutorial_Menu : MonoBehaviour
 		{
 			if(_main != null)
 			{
-				_tutorialManager.ProcessGuideFunc (GameTutorialManager.GuideType.TUTORIAL_1_1);
+				_tutorialManager.ProcessGuideFunc (PlayTutorialManager.GuideType.TUTORIAL_1_1);
 				GameGlobal.Instance()._playTutorialStep = 1;
 				StartCoroutine(CoClose());
 			}

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using DataTable;
-using Debug = UnityEngine.Debug;
 using ObveVik.Packet;
 
 public class Ranking_Reward_Popup : POPUP_Base

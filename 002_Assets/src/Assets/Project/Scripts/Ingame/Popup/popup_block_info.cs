@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using static Define;
 
 public class popup_block_info : popup_base
 {
@@ -142,7 +143,7 @@ public class popup_block_info : popup_base
 		_noTransAtlas = uiSprite.atlas;
 
 		string path = "UI/Atlas/local/Ingame/Ingame_Localizing_String_Atals";
-		if(BuildSetting._useResources && ResourceManager.LangType != ResourceManager.Lang.English)
+		if(BuildSetting._useResources && ResourceManager.LangType != ResourceManager.LANGUAGE_TYPE.LT_ENGLISH)
 		{
 			path = string.Format("UI/Atlas/{0}/Ingame/Ingame_Localizing_String_Atals", ResourceManager.GetLanguage(ResourceManager.LangType));
 		}

@@ -464,7 +464,7 @@ public class GUIskill_gacha : UIRootEx
             if (_lstGrid[i].GetComponent<Skillcard_Drawing_Popup_List_Item>().GetProductID() == productID)
             {
                 //! 1회 뽑기를 sell_PriceType에 정의된 값으로 뽑기를 시도한다.
-                bool ret = _lstGrid[i].GetComponent<Skillcard_Drawing_Popup_List_Item>().TryPurchace();
+                bool ret = _lstGrid[i].GetComponent<Skillcard_Drawing_Popup_List_Item>().TryPurchace(null);
                 
                 //! 시도 했음에도 뽑기가 안되었을 경우.
                 if (!ret)

@@ -267,7 +267,7 @@ public class GUIlobby : UIRootEx {
             long remainTime = Singleton<WinningStreaksManager>.instance.GetStatusRemainTime();
 
             bool bNeedShow = false;
-            if(status == WinningStreaksManager.Status.READY && remainTime > 0)
+            if(status == WinningStreaksManager.Status.STATUS_STOPPED && remainTime > 0)
             {
                 bNeedShow = true;
             }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DataStructs;
 using SocketLib;
-using Packet;
+using static Packet;
 using Prime31;
 
 public partial class ingame_main : MonoBehaviour

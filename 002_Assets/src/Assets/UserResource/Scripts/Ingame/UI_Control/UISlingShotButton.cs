@@ -1,6 +1,5 @@
 using UnityEngine;
 using GodLib;
-using GameSettings;
 
 public class UISlingShotButton : MonoBehaviour
 {

@@ -200,7 +200,7 @@ public class MissionManager
 				return true;
 			}
 			
-			if(info.expire_time > 0 && GodLib.TimeManager.GetCurrntUTCTime() > info.expire_time)
+			if(info.expire_time > 0 && TimeManager.GetCurrntUTCTime() > info.expire_time)
 			{
 				return true;
 			}

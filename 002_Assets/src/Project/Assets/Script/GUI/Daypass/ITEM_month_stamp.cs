@@ -80,7 +80,7 @@ public class ITEM_month_stamp : MonoBehaviour
         UtilForNGUI.SetTexture2(_txtrItem, iconName);
 
         string countText = string.Empty;
-        if(_monthStampInfo.rewardItemInfo.reward_ItemType==(int)Define.ITEM_TYPE.ITEM_TYPE_GPS_ITEM)
+        if(_monthStampInfo.rewardItemInfo.reward_ItemType==(int)Define.ITEM_TYPE.ITEM_TYPE_JOY)
         {
             countText = StringManager.Instance().GetStringFromMoney(_monthStampInfo.rewardItemInfo.reward_iteminfo_value);
         }

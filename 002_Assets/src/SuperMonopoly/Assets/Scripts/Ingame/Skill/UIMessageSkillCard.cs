@@ -224,7 +224,7 @@ public class UIMessageSkillCard : MonoBehaviour
 
         GameObject _INGAME_MAIN = GameObject.Find("MainMessage");
         ingame_main ingameMainMessage = _INGAME_MAIN.GetComponent<ingame_main>();
-        if (ingameMainMessage.IsOwnerTurn() && ingameMainMessage.CurTurnPhase == eTurnPhase.eTurnPhase_RollDice)
+        if (ingameMainMessage.IsOwnerTurn() && ingameMainMessage.CurTurnPhase == ingame_main.TURN_PHASE.BEFORE_SKILL_PHASE)
         {
             ingameMainMessage.SendOnceInTurn_CG_SHARED_STATUS("INGAME_STATUS_ALERT_SKILL_TRY");
         }
@@ -299,7 +299,7 @@ public class UIMessageSkillCard : MonoBehaviour
         {
             result = SKILL_USE_RESTRICTIONS_TYPE.SUT_MY_TURN;
         }
-        else if (ingameMainMessage.CurTurnPhase != eTurnPhase.eTurnPhase_RollDice)
+        else if (ingameMainMessage.CurTurnPhase != ingame_main.TURN_PHASE.BEFORE_SKILL_PHASE)
         {
             result = SKILL_USE_RESTRICTIONS_TYPE.SUT_ALEADY_USE_SKILL;
         }
@@ -420,7 +420,7 @@ public class UIMessageSkillCard : MonoBehaviour
 
         GameObject _INGAME_MAIN = GameObject.Find("MainMessage");
         ingame_main ingameMainMessage = _INGAME_MAIN.GetComponent<ingame_main>();
-        if (ingameMainMessage.CurTurnPhase != eTurnPhase.eTurnPhase_RollDice)
+        if (ingameMainMessage.CurTurnPhase != ingame_main.TURN_PHASE.BEFORE_SKILL_PHASE)
             return;
 
         if (ingameMainMessage.UseDummyServer == true)

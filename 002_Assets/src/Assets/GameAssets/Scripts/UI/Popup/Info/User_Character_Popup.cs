@@ -112,14 +112,14 @@ public class User_Character_Popup : POPUP_Base
 
 				GameObject goModel = NGUITools.AddChild(goRoot, goRes);
 				goModel.name = "bird";
-				var newScale = goModel.transform.localScale * characterItem.scale_UserCharacter;
+				var newScale = goModel.transform.localScale * (float)characterItem.scale_UserCharacter;
 				goModel.transform.localScale = newScale;
 
 				GameObject goShadow = UnityEngine.Object.Instantiate(ResourceManager.Load<GameObject>("Model/character/Character_Shadow_Lobby")) as GameObject;
 				Transform tfShadowMount = util.FindChildRecursive(goModel.transform, "shadow_mount");
 				goShadow.transform.parent = tfShadowMount;
 				goShadow.transform.position = tfShadowMount.transform.position;
-				goShadow.transform.localScale = new Vector3(characterItem.scale_Shadow, characterItem.scale_Shadow, goShadow.transform.localScale.z);
+				goShadow.transform.localScale = new Vector3((float)characterItem.scale_Shadow, (float)characterItem.scale_Shadow, goShadow.transform.localScale.z);
 
 				NGUITools.SetLayer(goCharacter3DRoot, goCharacter3DRoot.layer);
 				this._charAnimation = goModel.GetComponentInChildren<Animation>();

@@ -1,5 +1,6 @@
 using UnityEngine;
 using GodLib;
+using System.Linq;
 using Aether.Facebook;
 
 public class User_Info_Popup : POPUP_Base {

@@ -1,4 +1,4 @@
-using GUIskill;
+using static GUIskill;
 using System.Collections;
 using UnityEngine;
 

@@ -458,7 +458,7 @@ public class WinningStreaks_Try_Popup : POPUP_Base
             index = 0;
         }
 
-        if (rewardInfo.rewardItemInfo[index].reward_ItemType == (int)Define.ITEM_TYPE.ITEM_GOLD)
+        if (rewardInfo.rewardItemInfo[index].reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOLD)
         {
             label.text = StringManager.Instance().GetStringFromMoney(rewardInfo.rewardItemInfo[index].reward_iteminfo_value, false);
         }
@@ -592,7 +592,7 @@ public class WinningStreaks_Try_Popup : POPUP_Base
 
     void OnButton_btn_ok(GameObject go)
     {
-        if (WinningStreaksManager.instance.GetCurrentStatus() != WinningStreaksManager.WINNING_STREAKS_STATUS.NO_RECORD)
+        if (WinningStreaksManager.instance.GetCurrentStatus() != WinningStreaksManager.Status.STATUS_OPENED)
         {
             GameGlobal.Instance()._autoWinningStreaksPopupCase = 2;
             GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);

@@ -5,7 +5,6 @@ using ObveVik;
 using ObveVik.Packet;
 using UnityEngine;
 
-using Debug = UnityEngine.Debug;
 
 public class Friends_Popup : POPUP_Base
 {

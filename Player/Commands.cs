@@ -1,0 +1,96 @@
+// The host's typed input: what Unity's touch input (through NGUI's UICamera) and a person's eyes
+// would do here. One line a frame.
+using System;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Player
+{
+	public static class Commands
+	{
+		public const int Quit = -1;
+
+		/// <summary>Runs one typed line; returns the frames to wait after it, or Quit.</summary>
+		public static int Run(string line)
+		{
+			line = line.Trim();
+			if (line.Length == 0) return 0;
+			var parts = line.Split(new[] { ' ' }, 2);
+			var arg = parts.Length > 1 ? parts[1].Trim() : "";
+			switch (parts[0])
+			{
+				case "quit": return Quit;
+				case "wait": return int.TryParse(arg, out var n) ? n : 0;
+				case "show": Console.Out.Write(Show()); return 0;
+				case "click":
+				{
+					var go = FindObject(arg);
+					if (go == null) { Debug.Log("[host] no active object '" + arg + "'"); return 0; }
+					Click(go);
+					return 0;
+				}
+				case "type":
+				{
+					var sp = arg.Split(new[] { ' ' }, 2);
+					var go = FindObject(sp[0]);
+					var input = go != null ? go.GetComponents<UIInput>().FirstOrDefault() : null;
+					if (input == null) { Debug.Log("[host] no input at '" + sp[0] + "'"); return 0; }
+					input.value = sp.Length > 1 ? sp[1] : "";
+					input.Submit();
+					return 0;
+				}
+				default:
+					Debug.Log("[host] commands: click <path>, type <path> <text>, show, wait <frames>, quit");
+					return 0;
+			}
+		}
+
+		/// <summary>A touch on the object: what UICamera does with a tap.</summary>
+		public static void Click(GameObject go)
+		{
+			Debug.Log("[host] click " + PathOf(go.transform));
+			UICamera.Click(go);
+		}
+
+		/// <summary>An active object by its hierarchy path ("UI Root/Login/btn") or by a unique name.</summary>
+		public static GameObject FindObject(string path)
+		{
+			if (string.IsNullOrEmpty(path)) return null;
+			var all = Object.FindObjectsOfType<Transform>();
+			var byPath = all.FirstOrDefault(t => PathOf(t) == path);
+			if (byPath != null) return byPath.gameObject;
+			var byEnd = all.Where(t => PathOf(t).EndsWith("/" + path)).ToArray();
+			if (byEnd.Length >= 1) return byEnd[0].gameObject;
+			return GameObject.Find(path);
+		}
+
+		public static string PathOf(Transform t)
+		{
+			return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+		}
+
+		/// <summary>The active objects of the current screen, with the text of their labels.</summary>
+		public static string Show()
+		{
+			var sb = new StringBuilder();
+			sb.AppendLine("== scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			foreach (var root in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).ToArray())
+				Write(sb, root, 0);
+			return sb.ToString();
+		}
+
+		static void Write(StringBuilder sb, Transform t, int depth)
+		{
+			if (!t.gameObject.activeInHierarchy) return;
+			sb.Append(' ', depth * 2).Append(t.name);
+			var label = t.GetComponents<UILabel>().FirstOrDefault();
+			if (label != null && !string.IsNullOrEmpty(label.text)) sb.Append("  \"").Append(label.text.Replace("\n", "\\n")).Append('"');
+			if (t.GetComponents<UIButton>().Length > 0) sb.Append("  [button]");
+			if (t.GetComponents<UIInput>().Length > 0) sb.Append("  [input]");
+			sb.AppendLine();
+			for (int i = 0; i < t.childCount; i++) Write(sb, t.GetChild(i), depth + 1);
+		}
+	}
+}

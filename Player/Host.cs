@@ -1,0 +1,175 @@
+// The host's part of what Unity's player and the game's scenes and prefabs would do: the build settings
+// of a player build, the scene table (which objects each scene holds) and the prefabs whose objects
+// the code needs. Everything else comes from the game's own code.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Player
+{
+	public static class Host
+	{
+		public const string FirstScene = "scene_splash";
+
+		/// <summary>Scene name to the scene message component its "MainMessage" object holds.</summary>
+		static readonly Dictionary<string, string> s_sceneMessages = new Dictionary<string, string>
+		{
+			{ "scene_login", "LoginSceneMessage" },
+			{ "scene_charcreate", "CreateSceneMessage" },
+			{ "scene_lobby", "LobbySceneMessage" },
+			{ "scene_room", "RoomSceneMessage" },
+			{ "scene_shop", "ShopSceneMessage" },
+			{ "scene_guild", "GuildSceneMessage" },
+			{ "scene_guild_create", "GuildCreateSceneMessage" },
+			{ "scene_inventory", "InventorySceneMessage" },
+			{ "scene_class", "ClassSceneMessage" },
+			{ "scene_complete", "CompleteSceneMessage" },
+			{ "scene_dice", "DiceSceneMessage" },
+			{ "scene_dice_gacha", "DiceGachaSceneMessage" },
+			{ "scene_character", "CharacterSceneMessage" },
+			{ "scene_skill", "SkillSceneMessage" },
+			{ "scene_skill_gacha", "SkillGachaSceneMessage" },
+		};
+
+		/// <summary>Sets up the player (build settings, scenes, prefabs) and loads the first scene.</summary>
+		public static void Boot(string firstScene = FirstScene)
+		{
+			// A player build without asset bundles: everything loads from Resources; the log is on.
+			BuildSetting._useResources = true;
+			BuildSetting._isShowLog = true;
+			BuildSetting._isLiveBinary = false;
+
+			RegisterScenes();
+			RegisterPrefabs();
+			SceneManager.LoadNow(firstScene);
+		}
+
+		static void RegisterScenes()
+		{
+			SceneManager.Register("scene_splash", BuildSplash);
+			SceneManager.Register("scene_update", () => { });
+			SceneManager.Register("scene_clear", () => { });
+			foreach (GameGlobal.SCENE scene in Enum.GetValues(typeof(GameGlobal.SCENE)))
+			{
+				string name = GameGlobal.GetSceneName(scene);
+				if (name == "scene_splash" || name == "scene_none")
+					continue;
+				string message;
+				s_sceneMessages.TryGetValue(name, out message);
+				SceneManager.Register(name, () => BuildSceneMessage(name, message));
+			}
+		}
+
+		/// <summary>The first scene: the splash screen's UI Root with the Splash script and its logos.</summary>
+		static void BuildSplash()
+		{
+			var root = new GameObject("UI Root");
+			root.AddComponent<UIRoot>();
+			AddChild<UITexture>(root, "title_bg");
+			AddChild<UIWidget>(root, "cytavik_ci").alpha = 0f;
+			AddChild<UIWidget>(root, "welmeza_ci").alpha = 0f;
+			root.AddComponent<Splash>();
+		}
+
+		/// <summary>A game scene: its "MainMessage" object with the scene's message component.</summary>
+		static void BuildSceneMessage(string scene, string messageType)
+		{
+			var go = new GameObject("MainMessage");
+			Type type = messageType == null ? null : typeof(GameGlobal).Assembly.GetType(messageType);
+			if (type == null)
+			{
+				Debug.Log("[host] scene " + scene + " holds no scene message in this build");
+				return;
+			}
+			go.AddComponent(type);
+		}
+
+		static void RegisterPrefabs()
+		{
+			// The sound mixer asset: its master group with the BGM, SFX and Voice groups.
+			var mixer = Resources.Load<UnityEngine.Audio.AudioMixer>("ExcludeAssetBundle/Sound/AudioMixer/AM_Default");
+			foreach (var group in new[] { "BGM", "SFX", "Voice" })
+				mixer.AddGroup("Master/" + group);
+
+			Resources.RegisterPrefab("UI/Prefab/OutGame/Login_UI_Root", () => BuildPrefab("Login_UI_Root", s_loginRoot));
+			Resources.RegisterPrefab("ExcludeAssetBundle/UpdateLogic", () =>
+			{
+				var go = new GameObject("UpdateLogic");
+				var popup = GameObject.CreatePlaceholder("Update_Popup");
+				popup.addsMissingComponents = false;
+				popup.transform.SetParent(go.transform, false);
+				var logic = go.AddComponent<UpdateLogic>();
+				logic._popup = popup.AddComponent<Update_Popup>();
+				return go;
+			});
+		}
+
+		/// <summary>The objects of the login screen's prefab that the login code looks up by path (component after ':').</summary>
+		static readonly string[] s_loginRoot =
+		{
+			"_GoBI/LOGIN_TITLE",
+			"_GoBI/LOGIN_TITLE_EN",
+			"_GoBI/LOGIN_TITLE_JP",
+			"_GoBI/LOGIN_TITLE_CS",
+			"_GoBI/LOGIN_TITLE_CT",
+			":BIControl",
+			"Anchor/Login/Background:UITexture",
+			"Anchor/Login/Anchor - TopRight/Panel/Label:UILabel",
+			"Anchor/Login/Anchor - TopRight/Panel/lbl_TempStringKey_checker:UILabel",
+			"Anchor/Create",
+			"Anchor_Fake/FakeLogin/Label:UILabel",
+			"Anchor_Fake/FakeLogin/Tab",
+			"Anchor_Fake/FakeLogin/lbl_cur_server_info:UILabel",
+			"Anchor_Fake/FakeLogin/lbl_ip:UILabel",
+			"Anchor_Fake/FakeLogin/input_id/lbl_id:UILabel",
+			"Anchor_Fake/FakeLogin/input_ip/lbl_ip:UILabel",
+			"Anchor_Fake/FakeLogin/input_uselocalwebserver",
+			"Anchor_Fake/FakeLogin/input_developer_log",
+			"Anchor_bottom/panel/TouchScreen:UIButton",
+			"Anchor_bottom/panel/Progress Bar:UISlider",
+			"Anchor_bottom/panel/Progress Bar/Label:UILabel",
+			"Anchor_bottom/panel/JoypleLogin/btn_GuestLogin:UIButton",
+			"Anchor_bottom/panel/JoypleLogin/btn_GuestLogin/Label:UILabel=Guest",
+			"Anchor_bottom/panel/JoypleLogin/btn_FacebookLogin:UIButton",
+			"Anchor_bottom/panel/JoypleLogin/btn_FacebookLogin/Label:UILabel=Facebook",
+			"Anchor_bottom/panel/JoypleLogin/btn_EmailLogin:UIButton",
+			"Anchor_bottom/panel/JoypleLogin/btn_EmailLogin/Label:UILabel=E-mail",
+			"Anchor_bottom/panel/JoypleLogin_china",
+			"Anchor_Contract/panel/Terms/check_privacy:UIToggle",
+			"Anchor_Contract/panel/Terms/check_provision:UIToggle",
+			"Anchor_China_License/panel/china/lb_china_license:UILabel",
+			"SocFX_text_logo/SocFX_text_angryBirds",
+			"SocFX_text_logo/SocFX_text_neonDice",
+		};
+
+		/// <summary>A prefab: a placeholder root with the named objects (path[:Component[=label text]]).</summary>
+		static GameObject BuildPrefab(string name, string[] objects)
+		{
+			var root = GameObject.CreatePlaceholder(name);
+			root.addsMissingComponents = false;
+			foreach (var entry in objects)
+			{
+				var parts = entry.Split(new[] { ':' }, 2);
+				var child = parts[0].Length == 0 ? root : root.transform.Find(parts[0]).gameObject;
+				for (var t = child.transform; t != root.transform; t = t.parent)
+					t.gameObject.addsMissingComponents = false;
+				if (parts.Length < 2)
+					continue;
+				var comp = parts[1].Split(new[] { '=' }, 2);
+				var type = typeof(UIWidget).Assembly.GetType(comp[0]) ?? typeof(GameGlobal).Assembly.GetType(comp[0]);
+				var component = child.AddComponent(type);
+				if (comp.Length > 1 && component is UILabel label)
+					label.text = comp[1];
+			}
+			return root;
+		}
+
+		static T AddChild<T>(GameObject parent, string name) where T : Component
+		{
+			var go = new GameObject(name);
+			go.transform.SetParent(parent.transform, false);
+			return go.AddComponent<T>();
+		}
+	}
+}

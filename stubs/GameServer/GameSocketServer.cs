@@ -1,0 +1,159 @@
+// Stand-in of the game server's lobby side: the login on the game socket (CG_LOGIN checked against the
+// session key the web login gave; user creation; the owner's data) and the owner's lists (empty until the
+// jobs that fill them). It does not play the game's rules.
+using System;
+
+namespace GameServer
+{
+	public class GameSocketServer : SocketServer
+	{
+		public GameSocketServer(Store store, int port) : base(store, port, "game") { }
+
+		protected override void Handle(Session session, PacketReader packet)
+		{
+			int type = packet.Type;
+			switch (type)
+			{
+				case PacketType.CG_PONG:
+				case PacketType.CG_PING:
+					return;
+				case PacketType.CG_LOGIN:
+					Login(session, packet);
+					return;
+				case PacketType.CG_CREATE_USER:
+					CreateUser(session, packet);
+					return;
+			}
+			if (session.Account == null)
+			{
+				Log.Write("game: packet " + type + " before login");
+				return;
+			}
+			switch (type)
+			{
+				case PacketType.CG_USER_MAIL_LIST:
+					session.Send(new PacketWriter(PacketType.GC_USER_MAIL_LIST).Long(0).Zeros(20 * Sizes.USER_MAIL_INFO).ToArray(), "GC_USER_MAIL_LIST");
+					return;
+				case PacketType.CG_USER_ITEM_CHARACTER_LIST:
+					session.Send(EmptyList(PacketType.GC_USER_ITEM_CHARACTER_LIST, Sizes.USER_ITEM_CHARACTER), "GC_USER_ITEM_CHARACTER_LIST");
+					return;
+				case PacketType.CG_USER_ITEM_DICE_LIST:
+					session.Send(EmptyList(PacketType.GC_USER_ITEM_DICE_LIST, Sizes.USER_ITEM_DICE), "GC_USER_ITEM_DICE_LIST");
+					return;
+				case PacketType.CG_USER_ITEM_SKILLCARD_LIST:
+					session.Send(EmptyList(PacketType.GC_USER_ITEM_SKILLCARD_LIST, Sizes.USER_ITEM_SKILL), "GC_USER_ITEM_SKILLCARD_LIST");
+					return;
+				case PacketType.CG_USER_ITEM_OTHER_LIST:
+					session.Send(EmptyList(PacketType.GC_USER_ITEM_OTHER_LIST, Sizes.USER_ITEM_OTHER), "GC_USER_ITEM_OTHER_LIST");
+					return;
+			}
+			if (OutgameGame.Handle(_store, session, packet))
+				return;
+			Log.Write("game: no answer for packet " + type);
+		}
+
+		static byte[] EmptyList(int type, int itemSize)
+		{
+			return new PacketWriter(type).Int(0).Zeros(20 * itemSize).ToArray();
+		}
+
+		/// <summary>CG_LOGIN: version_CG, version_GC, accountSeq, checkSum, ...</summary>
+		void Login(Session session, PacketReader packet)
+		{
+			packet.Int();
+			packet.Int();
+			long accountSeq = packet.Long();
+			int checkSum = packet.Int();
+			Log.Write("game: CG_LOGIN account " + accountSeq);
+			Account account = _store.Find(accountSeq);
+			if (account == null || account.CheckSum != checkSum)
+			{
+				session.Send(new PacketWriter(PacketType.GC_LOGIN).Int((int)LoginResult.RC_INVALID_SERVICE_KEY).Int(-1).ToArray(), "GC_LOGIN RC_INVALID_SERVICE_KEY");
+				return;
+			}
+			session.Account = account;
+			if (!account.HasUser)
+			{
+				session.Send(new PacketWriter(PacketType.GC_LOGIN).Int((int)LoginResult.RC_CREATE_USER).Int(-1).ToArray(), "GC_LOGIN RC_CREATE_USER");
+				return;
+			}
+			session.Send(LoginUserInfo(account), "GC_LOGIN_USER_INFO");
+		}
+
+		/// <summary>CG_CREATE_USER: sex, itemInfoID_Char, national_flag_id.</summary>
+		void CreateUser(Session session, PacketReader packet)
+		{
+			if (session.Account == null)
+			{
+				Log.Write("game: CG_CREATE_USER before login");
+				return;
+			}
+			packet.Int();
+			packet.Int();
+			int flag = packet.Int();
+			_store.CreateUser(session.Account, flag);
+			Log.Write("game: CG_CREATE_USER account " + session.Account.AccountSeq + " nick " + session.Account.NickName);
+			session.Send(LoginUserInfo(session.Account), "GC_LOGIN_USER_INFO");
+		}
+
+		/// <summary>P_GC_LOGIN_USER_INFO, as its Decoding reads it; the parts the server keeps nothing of are blank.</summary>
+		static byte[] LoginUserInfo(Account a)
+		{
+			PacketWriter w = new PacketWriter(PacketType.GC_LOGIN_USER_INFO);
+			w.Long(DateTime.UtcNow.Ticks).Int(0);
+			// USER_INFO
+			w.Int(0).Long(a.AccountSeq).Text(a.NickName, Sizes.NickName).Text("", Sizes.PicUrl).Int(0).Int(0)
+				.Long(DateTime.UtcNow.Ticks).Bool(false).Bool(false).Int(0).Long(a.Exp).Int(a.Mcc).Int(a.NationalFlag)
+				.Long(-1).Text("", Sizes.GuildName);
+			w.Zeros(Sizes.USER_CHARGE_INFO);
+			// WALLET_INFO
+			w.Long(a.Cash).Long(0).Long(a.Gold).Long(a.Joy).Long(a.Dust).Long(a.Mileage).Int(a.SkillcardDust);
+			w.Zeros(Sizes.USER_EQUIP_INFO).Zeros(Sizes.USER_PRIVILEGE_INFO).Zeros(Sizes.USER_TUTORIAL_INFO)
+				.Zeros(Sizes.USER_GAME_RECORD).Zeros(Sizes.USER_MONTH_STAMP_INFO).Zeros(Sizes.USER_EQUIP_ITEM_SKILL_LIST_DECK)
+				.Zeros(Sizes.USER_TODAY_TREASURE_BOX_INFO).Zeros(7 * Sizes.USER_MISSION_INFO);
+			w.Short(4).Byte(0).Long(a.CreateTime).Bool(false).Bool(false).Byte(0);
+			return w.ToArray();
+		}
+	}
+
+	/// <summary>Stand-in of the chat and guild chat servers: login and ping; chat itself is for the chat job.</summary>
+	public class ChatSocketServer : SocketServer
+	{
+		readonly bool _guild;
+
+		public ChatSocketServer(Store store, int port, bool guild) : base(store, port, guild ? "guild chat" : "chat")
+		{
+			_guild = guild;
+		}
+
+		/// <summary>HC_CONNECT_OK (connectedChatServerID) greets each new connection; the client logs in after it.</summary>
+		protected override void Connected(Session session)
+		{
+			session.Send(new PacketWriter(PacketType.HC_CONNECT_OK).Int(_guild ? 2 : 1).ToArray(), "HC_CONNECT_OK");
+		}
+
+		protected override void Handle(Session session, PacketReader packet)
+		{
+			switch (packet.Type)
+			{
+				case PacketType.CH_PONG:
+					return;
+				case PacketType.CH_LOGIN:
+				case PacketType.CH_GUILD_LOGIN:
+					{
+						packet.Int();
+						packet.Int();
+						long accountSeq = packet.Long();
+						session.Account = _store.Find(accountSeq);
+						int answer = packet.Type == PacketType.CH_LOGIN ? PacketType.HC_LOGIN : PacketType.HC_GUILD_LOGIN;
+						if (session.Account == null)
+							session.Send(new PacketWriter(PacketType.HC_ERROR).Int(1).Int(0).ToArray(), "HC_ERROR (unknown account)");
+						else
+							session.Send(new PacketWriter(answer).ToArray(), answer == PacketType.HC_LOGIN ? "HC_LOGIN" : "HC_GUILD_LOGIN");
+						return;
+					}
+			}
+			Log.Write((_guild ? "guild chat" : "chat") + ": no answer for packet " + packet.Type);
+		}
+	}
+}

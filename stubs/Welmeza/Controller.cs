@@ -1,0 +1,182 @@
+// Stand-in of the publisher SDK's controller and user (global namespace, as the game's files call them):
+// Login() signs in to the local guest account and loads its profile before it returns; permissions are
+// granted; the publisher's image notices and friend list are empty; push on/off is only kept.
+// JoypleController is the SDK's former name of the same controller.
+using System;
+using System.Collections;
+using System.Security.Cryptography;
+using System.Text;
+using UnityEngine;
+using Welmeza;
+
+public class DradevoController
+{
+	static DradevoController s_instance;
+	public static DradevoController instance { get { return s_instance ?? (s_instance = new DradevoController()); } }
+
+	protected DradevoController() { }
+
+	public bool joypleLoginConnecting;
+	public bool profileWaiting;
+	public bool friendsWaiting;
+	bool _pushOn = true;
+	string _pushToken;
+
+	// ---- start-up
+	public void SetDradevoGlobalInfoSdkConfig(string branchServerURL, DradevoSettings.LogLevel logLevel)
+	{
+		DradevoSettings.CurrentLogLevel = logLevel;
+		var server = DradevoInfoSettings.Instance.Server;
+		server.SetAll(DradevoInfoSettings.ServerUrlFromEnvironment());
+		server.isSetting = true;
+		Debug.Log("[Dradevo] branch " + branchServerURL + " answered locally: servers at " + server.game_server);
+	}
+
+	public void RequestPermission(string permission)
+	{
+		Debug.Log("[Dradevo] permission " + permission + " granted");
+	}
+
+	/// <summary>Ends at once: every permission is granted.</summary>
+	public IEnumerator WaitPermissionGranted(string permission)
+	{
+		yield break;
+	}
+
+	// ---- session
+	public void Login()
+	{
+		joypleLoginConnecting = true;
+		LocalAccount.Open(AuthType.GUEST);
+		joypleLoginConnecting = false;
+		profileWaiting = true;
+		JoypleUser.Instance.LoadProfile();
+		profileWaiting = false;
+	}
+
+	public bool isOpened() { return LocalAccount.opened; }
+
+	public void Logout(bool forced)
+	{
+		LocalAccount.Close();
+		JoypleUser.Instance.LocalUser = null;
+		Debug.Log("[Dradevo] logged out" + (forced ? " (forced)" : ""));
+	}
+
+	public string getAccessToken() { return LocalAccount.accessToken ?? ""; }
+	public string getRefreshToken() { return LocalAccount.refreshToken ?? ""; }
+
+	public void RequestMergeAccount(string userKey, Action<bool> callback)
+	{
+		bool ok = false;
+		if (LocalAccount.opened && long.TryParse(userKey, out var key) && key > 0)
+		{
+			ok = true;
+			LocalAccount.Adopt(key);
+			JoypleUser.Instance.LoadProfile();
+		}
+		callback?.Invoke(ok);
+	}
+
+	// ---- profile
+	public bool IsEmailConnected() { return LocalAccount.email != null; }
+	public string EmailAddress() { return LocalAccount.email ?? ""; }
+	public bool IsEmailCertificated() { return LocalAccount.emailCertified; }
+	public string GetProfileImage() { return JoypleUser.Instance.LocalUser != null ? JoypleUser.Instance.LocalUser.profileImage : ""; }
+
+	public string GetMCC(bool refresh = false) { return DradevoInfoSettings.Instance.Account.mcc; }
+	public string GetCountryCode() { return DradevoInfoSettings.Instance.Account.countryCode; }
+
+	/// <summary>The device language as the SDK names it: "ko", "ja", "zh-Hans", "zh-Hant", "en", ...</summary>
+	public string GetCurrentLanguage()
+	{
+		switch (Application.systemLanguage)
+		{
+			case SystemLanguage.Korean: return "ko";
+			case SystemLanguage.Japanese: return "ja";
+			case SystemLanguage.Chinese:
+			case SystemLanguage.ChineseSimplified: return "zh-Hans";
+			case SystemLanguage.ChineseTraditional: return "zh-Hant";
+			case SystemLanguage.French: return "fr";
+			case SystemLanguage.German: return "de";
+			case SystemLanguage.Spanish: return "es";
+			case SystemLanguage.Thai: return "th";
+			case SystemLanguage.Vietnamese: return "vi";
+			default: return "en";
+		}
+	}
+
+	// ---- friends
+	/// <summary>The publisher's friend list of a guest is empty: loaded at once.</summary>
+	public void GetFriends()
+	{
+		friendsWaiting = false;
+	}
+
+	// ---- image notices: the publisher has none to show here
+	public int GetImageNoticeCount() { return 0; }
+	public void GetImageNotice(Action onLoaded) { onLoaded?.Invoke(); }
+	public string GetImageNoticeURL(int index) { return ""; }
+	public string GetImageNoticeSmallURL(int index) { return ""; }
+	public string GetImageNoticeTargetURL(int index) { return ""; }
+
+	// ---- push
+	public void PushAlarmOn() { _pushOn = true; }
+	public void PushAlarmOff() { _pushOn = false; }
+	public void GCMOnRegistered(string registrationId)
+	{
+		_pushToken = registrationId;
+		Debug.Log("[Dradevo] push token " + registrationId + (_pushOn ? "" : " (alarms off)"));
+	}
+}
+
+/// <summary>The SDK's former name of <see cref="DradevoController"/>: the same controller.</summary>
+public class JoypleController : DradevoController
+{
+	protected JoypleController() { }
+}
+
+public class JoypleUser
+{
+	public class User
+	{
+		public long userKey;
+		public string profileImage = "";
+		public string email;
+	}
+
+	static readonly JoypleUser s_instance = new JoypleUser();
+	public static JoypleUser Instance { get { return s_instance; } }
+
+	/// <summary>The signed-in user, null while signed out.</summary>
+	public User LocalUser;
+
+	internal void LoadProfile()
+	{
+		LocalUser = LocalAccount.opened ? new User { userKey = LocalAccount.userKey, email = LocalAccount.email } : null;
+	}
+}
+
+public static class DradevoHelper
+{
+	/// <summary>The language code the publisher's web pages take: "KO", "JA", "ZH", "EN", ...</summary>
+	public static string DradevoLanguage
+	{
+		get { return DradevoController.instance.GetCurrentLanguage().Substring(0, 2).ToUpperInvariant(); }
+	}
+}
+
+public static class DradevoCrypto
+{
+	/// <summary>AES-256-CBC with a key made from the client secret key; hex text (safe in a URL).</summary>
+	public static string AESEncrypt(string plain)
+	{
+		using (var aes = Aes.Create())
+		{
+			aes.Key = SHA256.HashData(Encoding.UTF8.GetBytes(DradevoSettings.ForceAppKey ?? DradevoInfoSettings.ClientSecretKey));
+			aes.IV = new byte[16];
+			var bytes = Encoding.UTF8.GetBytes(plain ?? "");
+			return Convert.ToHexString(aes.EncryptCbc(bytes, aes.IV)).ToLowerInvariant();
+		}
+	}
+}

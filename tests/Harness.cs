@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Tests that drive the one engine loop run one at a time.</summary>
+	[CollectionDefinition("Player", DisableParallelization = true)]
+	public class PlayerCollection { }
+
+	/// <summary>Starts the server stand-in once and the player as Player/Program does, and runs frames.</summary>
+	public static class Harness
+	{
+		static bool s_serverStarted;
+		static bool s_booted;
+
+		public static void StartServer()
+		{
+			if (s_serverStarted)
+				return;
+			s_serverStarted = true;
+			GameServer.Program.Start();
+		}
+
+		/// <summary>The player from its first scene, with its own PlayerPrefs, talking to the server stand-in.
+		/// A process holds one player (the game keeps static state, as in Unity), so it is started once.</summary>
+		public static void Boot()
+		{
+			if (s_booted)
+				return;
+			s_booted = true;
+			StartServer();
+			EngineLoop.Reset();
+			var prefs = Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+			Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
+			PlayerPrefs.Reload();
+			Player.Host.Boot();
+		}
+
+		/// <summary>Runs frames (with a little real time for the network) until the condition holds or the seconds pass.</summary>
+		public static bool RunUntil(Func<bool> condition, double seconds)
+		{
+			var until = DateTime.UtcNow.AddSeconds(seconds);
+			while (DateTime.UtcNow < until)
+			{
+				if (condition())
+					return true;
+				EngineLoop.Frame();
+				Thread.Sleep(1);
+			}
+			return condition();
+		}
+	}
+}
