@@ -39,6 +39,7 @@ namespace Player
 			BuildSetting._useResources = true;
 			BuildSetting._isShowLog = true;
 			BuildSetting._isLiveBinary = false;
+			PlayerPrefs.SetInt(PlayerPrefsKey.LOG_ON, 1);
 
 			RegisterScenes();
 			RegisterPrefabs();

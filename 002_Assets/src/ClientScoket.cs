@@ -46,7 +46,7 @@ public class ClientScoket
 
 		lock (_thisLock)
 		{
-		    if(_callBackConnect)
+		    if(_callBackConnect && null != _actionConnect)
 		    {
 			    if (null != _actionConnect)
 			        _actionConnect(_conncet);
@@ -158,12 +158,12 @@ public class ClientScoket
 			IPEndPoint endPoint = new IPEndPoint(connIpAddress, port);
 			
 			GodLib.MLog.Log("connIpAddress:" + connIpAddress.ToString() +", addressFamily:" + addressFamily.ToString());
-			//asyncCallback이 수행되면, _socket 을 argument로 전달됩니다.
-			_socket.BeginConnect(endPoint, asyncCallback, _socket);
-
 			// 접속 실패시 Timeout 설정
 			_connectTimeout.Elapsed += new ElapsedEventHandler(CallBack_ConnectTimeout);
 			_connectTimeout.Start ();
+
+			//asyncCallback이 수행되면, _socket 을 argument로 전달됩니다.
+			_socket.BeginConnect(endPoint, asyncCallback, _socket);
 
 			_disconnectPacket = disconnectPacket;
 		}

@@ -82,6 +82,9 @@ public partial class NetworkProcess
 					if (info.userInfo.accountSeq > 0)
 						global._account_Seq = info.userInfo.accountSeq;
 					MLog.Log("GC_LOGIN_USER_INFO " + Utility.ByteToString(info.userInfo.nickName) + " seq " + info.userInfo.accountSeq);
+					// logged in: a new account that hasn't played the ingame tutorial goes there, the others to the lobby
+					if (global.GetCurrentScene() == GameGlobal.SCENE.SCENE_LOGIN && !GameGuideManager.Instance().ProcessTutorialInGame())
+						global.ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
 					return true;
 				}
 			case Packet_GC.PACKET_GC.GC_USER_INFO:
