@@ -27,8 +27,9 @@ namespace Player
 				case "click":
 				{
 					var go = FindObject(arg);
-					if (go == null) { Debug.Log("[host] no active object '" + arg + "'"); return 0; }
-					Click(go);
+					if (go != null) { Click(go); return 0; }
+					if (GUI.TakeDrawn().Contains("[" + arg + "]")) { Debug.Log("[host] click button " + arg); GUI.QueueClick(arg); return 0; }
+					Debug.Log("[host] no active object or button '" + arg + "'");
 					return 0;
 				}
 				case "type":
@@ -78,6 +79,9 @@ namespace Player
 			sb.AppendLine("== scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 			foreach (var root in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).ToArray())
 				Write(sb, root, 0);
+			var drawn = GUI.TakeDrawn();
+			if (drawn.Count > 0)
+				sb.AppendLine("-- drawn: " + string.Join(" ", drawn));
 			return sb.ToString();
 		}
 

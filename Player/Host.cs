@@ -49,6 +49,7 @@ namespace Player
 		static void RegisterScenes()
 		{
 			SceneManager.Register("scene_splash", BuildSplash);
+			SceneManager.Register("testapp", BuildTestApp);
 			SceneManager.Register("scene_update", () => { });
 			SceneManager.Register("scene_clear", () => { });
 			foreach (GameGlobal.SCENE scene in Enum.GetValues(typeof(GameGlobal.SCENE)))
@@ -73,6 +74,16 @@ namespace Player
 			root.AddComponent<Splash>();
 		}
 
+		/// <summary>The SDK test screens: the SDK sample's menu with every test view of the game.</summary>
+		static void BuildTestApp()
+		{
+			var go = new GameObject("TutorialMenu");
+			go.AddComponent<TutorialMenu>();
+			foreach (var type in typeof(GameGlobal).Assembly.GetTypes())
+				if (typeof(TutorialView).IsAssignableFrom(type) && !type.IsAbstract)
+					go.AddComponent(type);
+		}
+
 		/// <summary>A game scene: its "MainMessage" object with the scene's message component.</summary>
 		static void BuildSceneMessage(string scene, string messageType)
 		{
@@ -94,6 +105,7 @@ namespace Player
 				mixer.AddGroup("Master/" + group);
 
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Login_UI_Root", () => BuildPrefab("Login_UI_Root", s_loginRoot));
+			Resources.RegisterPrefab("UI/Prefab/OutGame/Lobby_UI_Root", () => BuildPrefab("Lobby_UI_Root", s_lobbyRoot));
 			Resources.RegisterPrefab("ExcludeAssetBundle/UpdateLogic", () =>
 			{
 				var go = new GameObject("UpdateLogic");
@@ -142,6 +154,33 @@ namespace Player
 			"Anchor_China_License/panel/china/lb_china_license:UILabel",
 			"SocFX_text_logo/SocFX_text_angryBirds",
 			"SocFX_text_logo/SocFX_text_neonDice",
+		};
+
+		/// <summary>The objects of the lobby's prefab that GUIlobby looks up by path or by name (component after ':').</summary>
+		static readonly string[] s_lobbyRoot =
+		{
+			"Anchor/User_Info/user_name/lb_nickname:UILabel",
+			"Anchor/User_Info/user_name/ico_vip:UITexture",
+			"Anchor/User_Info/Level/lb_level:UILabel",
+			"Anchor/User_Info/Level_gauge:UIProgressBar",
+			"Anchor/User_Info/Level_gauge/lb_gauge:UILabel",
+			"Anchor/User_Info/btn_vip",
+			"Anchor/User_Info/national_flag/tx_flag:UITexture",
+			"Anchor/character_info/joy/lb_joy:UILabel",
+			"Anchor/character_info/dice_info/dice_Texture:UITexture",
+			"Anchor/Menu/btn_inventory:UIButton",
+			"Anchor/Menu/btn_community:UIButton",
+			"Anchor/Menu/btn_shop:UIButton",
+			"Anchor/Menu/btn_mission:UIButton",
+			"Anchor/Menu/btn_mailbox",
+			"Anchor/Game_start/btn_quick_start",
+			"Anchor/Game_start/btn_champion:UIButton",
+			"Anchor/Game_start/btn_champion/notice/balloon/lb_time:UILabel",
+			"AnchorTop/grp_notice",
+			"AnchorTop/google_sidemenu/menu_1",
+			"AnchorTop/google_sidemenu/menu_2",
+			"AnchorTop/google_sidemenu/btn_android/menu/btn_achievement",
+			"AnchorTop/google_sidemenu/btn_android/menu/btn_ranking",
 		};
 
 		/// <summary>A prefab: a placeholder root with the named objects (path[:Component[=label text]]).</summary>

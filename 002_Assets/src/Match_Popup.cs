@@ -48,7 +48,7 @@ public class Match_Popup : POPUP_Base
 		_goFlipNone 	= util.Find(gameObject, "flip/none", false);
 		_goMatch2Sec 	= util.Find(gameObject, "eff_end_match_2sec", false);
 
-		if(ResourceManager.LangType == E_LANG.KOR)
+		if(ResourceManager.LangType == ResourceManager.LANGUAGE_TYPE.LT_KOREAN)
 		{
 			_goFlip1 		= util.Find(gameObject, "flip/KOR_01", false);
 			_goFlip2 		= util.Find(gameObject, "flip/KOR_02", false);						

@@ -77,6 +77,7 @@ namespace GameServer
 				session.Send(new PacketWriter(PacketType.GC_LOGIN).Int((int)LoginResult.RC_CREATE_USER).Int(-1).ToArray(), "GC_LOGIN RC_CREATE_USER");
 				return;
 			}
+			StartingItems.SendLists(session, account);
 			session.Send(LoginUserInfo(account), "GC_LOGIN_USER_INFO");
 		}
 
@@ -93,6 +94,7 @@ namespace GameServer
 			int flag = packet.Int();
 			_store.CreateUser(session.Account, flag);
 			Log.Write("game: CG_CREATE_USER account " + session.Account.AccountSeq + " nick " + session.Account.NickName);
+			StartingItems.SendLists(session, session.Account);
 			session.Send(LoginUserInfo(session.Account), "GC_LOGIN_USER_INFO");
 		}
 
@@ -108,7 +110,8 @@ namespace GameServer
 			w.Zeros(Sizes.USER_CHARGE_INFO);
 			// WALLET_INFO
 			w.Long(a.Cash).Long(0).Long(a.Gold).Long(a.Joy).Long(a.Dust).Long(a.Mileage).Int(a.SkillcardDust);
-			w.Zeros(Sizes.USER_EQUIP_INFO).Zeros(Sizes.USER_PRIVILEGE_INFO).Zeros(Sizes.USER_TUTORIAL_INFO)
+			StartingItems.EquipInfo(w, a);
+			w.Zeros(Sizes.USER_PRIVILEGE_INFO).Zeros(Sizes.USER_TUTORIAL_INFO)
 				.Zeros(Sizes.USER_GAME_RECORD).Zeros(Sizes.USER_MONTH_STAMP_INFO).Zeros(Sizes.USER_EQUIP_ITEM_SKILL_LIST_DECK)
 				.Zeros(Sizes.USER_TODAY_TREASURE_BOX_INFO).Zeros(7 * Sizes.USER_MISSION_INFO);
 			w.Short(4).Byte(0).Long(a.CreateTime).Bool(false).Bool(false).Byte(0);

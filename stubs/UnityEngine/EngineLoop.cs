@@ -65,6 +65,7 @@ namespace UnityEngine
 			StepCoroutines(false);
 			foreach (var mb in s_behaviours.ToArray())
 				if (mb._started && mb.isActiveAndEnabled) Safe(() => mb.Call("LateUpdate"));
+			GUI.NewFrame();
 			foreach (var mb in s_behaviours.ToArray())
 				if (mb._started && mb.isActiveAndEnabled && MonoBehaviour.FindMethod(mb.GetType(), "OnGUI") != null) Safe(() => mb.Call("OnGUI"));
 			StepCoroutines(true);

@@ -90,6 +90,9 @@ namespace UnityEngine
 				return s;
 			}
 		}
+
+		/// <summary>The render queue the shader draws in (the geometry queue; nothing is drawn).</summary>
+		public int renderQueue { get { return 2000; } }
 	}
 
 	public class Material : Object

@@ -191,6 +191,7 @@ public partial class Define
 
         GEM = 1001, EM, STAMINA, SUPER_STAMINA, RESURRECTION, FEVER, PET, RUNE, RUNE_CHOICE_NORMAL, RUNE_CHOICE_SPECIAL, EQUIP, EQUIP_CHOICE_NORMAL, EQUIP_CHOICE_SPECIAL, PET_CHOICE, GOODS_LEGEND,   // kinds the cheat toast table (Cheat_Toast_Popup) names; no item of this game is one
         ITEM_TYPE_GIFT_SHOP_DISPLAY_DIRECT = 2001,   // the mailbox row's (ITEM_common_popup_mailbox_list) shop gift shown by its own picture; no item of this game is one
+        ITEM_TYPE_CH_PIECE = 3001, ITEM_TYPE_SKILLCARD_PIECE, ITEM_TYPE_RWD_ITEM,   // the crafting list row's (COMPLETE_complete_item) parts: character piece, skill card piece, reward item; no item of this game is one
     }
 
     public enum CREATE_ITEM_RESULT

@@ -1,7 +1,7 @@
 using GodLib;
 using GodLib.Sound;
 using LitJson;
-using Packet_GC;
+using static Packet_GC;
 using System;
 using System.Collections;
 using UnityEngine;

@@ -175,7 +175,7 @@ public class Community_Popup : POPUP_Base
 
 		System.Action _onTouchEvent;
 
-		GameContentsDefine.ContentOpenEventManager.Type _type;
+		ContentOpenEventManager.Type _type;
 		int _limitLevel;
 
 		bool _bFinishLockOpenEvent;
@@ -185,7 +185,7 @@ public class Community_Popup : POPUP_Base
 		{
 			if(_initiazlied) return;
 
-			_type = (GameContentsDefine.ContentOpenEventManager.Type)type;
+			_type = (ContentOpenEventManager.Type)type;
 			_onTouchEvent = cbOnTouch;
 			_limitLevel = limitLevel;
 
@@ -204,7 +204,7 @@ public class Community_Popup : POPUP_Base
 				_goOn.SetActive (true);
 				_goOff.SetActive (false);
 
-				if(Singleton<GameContentsDefine.ContentOpenEventManager>.instance.EnableShowOpenEffect(_type))
+				if(Singleton<ContentOpenEventManager>.instance.EnableShowOpenEffect(_type))
 				{
 					_aniLockOpen.gameObject.SetActive(true);
 					_aniLockOpen.Stop();
@@ -242,7 +242,7 @@ public class Community_Popup : POPUP_Base
 
 		IEnumerator CoLockOpenEffect()
 		{
-			if(Singleton<GameContentsDefine.ContentOpenEventManager>.instance.EnableShowOpenEffect(_type) == false)
+			if(Singleton<ContentOpenEventManager>.instance.EnableShowOpenEffect(_type) == false)
 			{
 				_bFinishLockOpenEvent = true;
 				yield break;
@@ -254,7 +254,7 @@ public class Community_Popup : POPUP_Base
 
 			_bFinishLockOpenEvent = true;
 
-			Singleton<GameContentsDefine.ContentOpenEventManager>.instance.SetOpenEffectState(_type);
+			Singleton<ContentOpenEventManager>.instance.SetOpenEffectState(_type);
 
 			yield return null;
 		}

@@ -69,7 +69,7 @@ public class Guild_Ranking_Reward_Result_Popup : POPUP_Base {
 				);
 			UtilForNGUI.SetTexture2(_texIco, texName);
 
-			if( info.itemType == (int)Define.ITEM_TYPE.GOLD ) {
+			if( info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOLD ) {
 				_lblCount.text = StringManager.Instance().GetStringFromMoney(info.itemValue, false);
 			}
 			else {

@@ -49,7 +49,7 @@ public class Temporary_Password_Popup : POPUP_Base
 		else
 		{
 			LoginSceneMessage lm = GameGlobal.Instance().currentSceneMsg as LoginSceneMessage;
-			lm.RollbackStateToNone ();
+			lm.RollbackStateToNone (false);
 		}
 	}
 

@@ -6,10 +6,7 @@ using SimpleJSON;
 using GodLib;
 using Aether;
 using ObveVik;
-using Rewards;
-using Classes;
 using LitJson;
-using LottoLucky;
 using Welmeza;
 
 public class RoomSceneMessage : SceneMessageEx

@@ -7,7 +7,7 @@ using GameMessage;
 using GameMessage.Private;
 
 using GodLib;
-using GodLib.Debug;
+// using GodLib.Debug;  (GodLib has no Debug namespace; one would hide Debug inside GodLib)
 using GodLib.Scene;
 
 

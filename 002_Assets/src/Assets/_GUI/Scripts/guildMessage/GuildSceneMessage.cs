@@ -1,5 +1,5 @@
 using UnityEngine;
-using Packet_GC;
+using static Packet_GC;
 
 public class GuildSceneMessage : SceneMessageEx {
 	public override GameGlobal.SCENE _SceneType

@@ -145,7 +145,7 @@ public partial class WebNetworkMgr : MonoBehaviour
 	{
 		Dictionary<string, string> form = new Dictionary<string, string>();
 		packet.PacketToForm(form);
-		StringBuilder sb = new StringBuilder(NetworkSettings.WebUrl(Util.GetSendURL(packet)));
+		StringBuilder sb = new StringBuilder(NetworkSettings.WebUrl(ObveVik.Util.GetSendURL(packet)));
 		char separator = '?';
 		foreach (KeyValuePair<string, string> pair in form)
 		{
@@ -179,7 +179,7 @@ public partial class WebNetworkMgr : MonoBehaviour
 			}
 			else
 			{
-				wrapper._wwwErrorCode = Util.GetWWWErrorCode(www.error);
+				wrapper._wwwErrorCode = ObveVik.Util.GetWWWErrorCode(www.error);
 				if (wrapper._wwwErrorCode == WWW_ERROR_CODE.OK)
 					wrapper._JsonRoot = JSON.Parse(www.text);
 				else
@@ -187,7 +187,7 @@ public partial class WebNetworkMgr : MonoBehaviour
 			}
 		}
 
-		Util.ExtractPacket<T>(wrapper);
+		ObveVik.Util.ExtractPacket<T>(wrapper);
 		MLog.Log("WebReceive = " + packet._SendType + " success " + wrapper._Success);
 		if (wrapper._FinishCb != null)
 			wrapper._FinishCb(wrapper);

@@ -1,4 +1,5 @@
 using System;
+using GodLib;
 using UnityEngine;
 
 public class Complete_Character_Info_Popup : POPUP_Base

@@ -255,7 +255,7 @@ public class Complete_Reward_Alert_Popup : POPUP_Base
                     _go_grade_info._go_large_grade[2].SetActive(true);
                 }
             }
-            else if (type >= Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_NORMAL)
+            else if (type >= Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_BEGIN)
             {
                 _go_grade_info._go_small_root.SetActive(true);
                 _go_grade_info._go_small_grade[grade].SetActive(true);

@@ -4,9 +4,7 @@ using System.Text;
 using UnityEngine;
 using Aether.Facebook;
 
-using ClientCommon;
 using GodLib;
-using GrpcProtocol;
 
 using ObveVik;
 using ObveVik.Packet;
@@ -238,15 +236,15 @@ public class Room_Invite_Popup : POPUP_Base
                 {
                     Singleton<FriendManager>.instance.LoadFriend(() =>
                     {
-                        Manager.friendAdapter.LoadUserInfoForFacebookFriend(OnFinishGetFriendList);
-                    });
+                        Manager.friendAdapter.LoadUserInfoForFacebookFriend(OnFinishGetFriendList, false);
+                    }, false);
                 }
                 else
                 {
                     Singleton<FriendManager>.instance.LoadFriend(() =>
                     {
                         OnFinishGetFriendList(true);
-                    });
+                    }, false);
                 }
             }
             else

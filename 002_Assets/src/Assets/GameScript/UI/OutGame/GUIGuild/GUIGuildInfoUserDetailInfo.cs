@@ -310,7 +310,7 @@ public class GUIGuildInfoUserDetailInfo : MonoBehaviour
 		public void Show(USER_ITEM_DICE dice)
 		{
 			SetInfo(dice);
-			SetStar(dice.enchant_value + 2);
+			SetStar((int)dice.enchant_value + 2);
 		}
 
 		void SetInfo(USER_ITEM_DICE dice)

@@ -97,7 +97,7 @@ public class GUIguild_create : UIRootEx
 		this._state = State.NONE;
 
 		BackButtonController.instance.AddComponentEvent(this, "OnButton_btn_back");
-		this._guiLeft.Refresh();
+		this._guiLeft.Refresh(null);
 
 		yield return null;
 

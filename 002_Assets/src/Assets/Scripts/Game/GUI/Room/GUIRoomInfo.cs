@@ -240,7 +240,7 @@ public class GUIRoomInfo : MonoBehaviour
             Define.PLAY_TYPE playType = (Define.PLAY_TYPE) GameGlobal.Instance().RoomInfo.playType;
 
             if (playType >= Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE_NEWBE &&
-                playType <= Define.PLAY_TYPE.PLAY_TYPE_GRADE_TEAM_4_MASTER_FORCE)
+                playType <= Define.PLAY_TYPE.PLAY_TYPE_GRADE_TEAM_4_GUILD_MAJOR)
             {
                 var info = new PopupInfo();
                 info.popupType = PopupManager.POPUPTYPE.ROOM_WAITING_USER;

@@ -144,10 +144,10 @@ public class ITEM_room_user_list : MonoBehaviour
 
             model.name = "bird";
 
-            var scale = model.transform.localScale * itemCharacter.scale_GuiildWaiting;
+            var scale = model.transform.localScale * (float)itemCharacter.scale_GuiildWaiting;
             model.transform.localScale = scale;
             model.transform.eulerAngles = new Vector3(model.transform.eulerAngles.x,
-                model.transform.eulerAngles.y + itemCharacter.character_Rotate, model.transform.eulerAngles.z);
+                model.transform.eulerAngles.y + (float)itemCharacter.character_Rotate, model.transform.eulerAngles.z);
 
             GameObject tempGameObject =
                 (GameObject) Object.Instantiate(ResourceManager.Load<GameObject>("Model/character/Character_Shadow_Lobby"));
@@ -157,7 +157,7 @@ public class ITEM_room_user_list : MonoBehaviour
 
             tempGameObject.transform.position = shadow_mountTransform.transform.position;
 
-            tempGameObject.transform.localScale = new Vector3(itemCharacter.scale_Shadow, itemCharacter.scale_Shadow,
+            tempGameObject.transform.localScale = new Vector3((float)itemCharacter.scale_Shadow, (float)itemCharacter.scale_Shadow,
                 shadow_mountTransform.transform.localScale.z);
 
             _charAnimation = model.GetComponentInChildren<Animation>();

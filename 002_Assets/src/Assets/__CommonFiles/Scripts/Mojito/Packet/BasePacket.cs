@@ -40,6 +40,8 @@ namespace ObveVik.Packet
 		RequestFriend, AcceptFriend, DenyFriend, DeleteFriend, GetFacebookAchievementList, CompleteSnsAchievement,
 		// the daily login reward (WebNetworkMgr.LoginReward.cs)
 		CheckLoginReward,
+		// a guild member's weekly rank, friend joy gifts, the match waiting time (WebNetworkMgr.GiftsRanks.cs)
+		GetMyRank, GetSendGiftJoyCount, GetFriendGiftJoyRecords, MatchWaitingTimeExpectation,
 	}
 
 	/// <summary>The answer codes of the web servers (ErrorServerType gives each server's range).</summary>

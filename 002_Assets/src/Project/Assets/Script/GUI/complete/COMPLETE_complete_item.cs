@@ -174,7 +174,7 @@ public class COMPLETE_complete_item : MonoBehaviour
         if (_part_info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CH_PIECE)
         {
             Define.CHARACTER_GRADE_TYPE type = (Define.CHARACTER_GRADE_TYPE)grade;
-            if ((int)type > (int)Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_3_RED)
+            if ((int)type > (int)Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_4)
             {
                 _go_grade_info._go_large_root.SetActive(true);
                 if (type == Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_5_GOLD)
@@ -204,7 +204,7 @@ public class COMPLETE_complete_item : MonoBehaviour
         }
         else if (_part_info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD_PIECE)
         {
-            int index = grade - (int)Define.CARD_GRADE_TYPE.CARD_GRADE_TYPE_2_SILVER;
+            int index = grade - (int)Define.SKILLCARD_GRADE_TYPE.SKILLCARD_GRADE_TYPE_2;
             _go_grade_info._go_small_root.SetActive(true);
             if (index < _go_grade_info._go_small_grade.Length &&
                 null != _go_grade_info._go_small_grade[index])

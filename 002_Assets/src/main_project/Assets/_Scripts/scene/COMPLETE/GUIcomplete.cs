@@ -1066,7 +1066,7 @@ public class GUIcomplete : UIRootEx
     }
     private string GetStringKey(int item_type)
     {
-        if( item_type == (int)Define.ITEM_TYPE.ITEM_TYPE_DICE || item_type == (int)Define.ITEM_TYPE.ITEM_TYPE_DICE_TICKET )
+        if( item_type == (int)Define.ITEM_TYPE.ITEM_TYPE_DICE || item_type == (int)Define.ITEM_TYPE.ITEM_TYPE_DICE_DUST_TICKET )
         {
             return "s1978";
         }
@@ -1346,7 +1346,7 @@ public class GUIcomplete : UIRootEx
                         arr_useItem[i, j] = complete_info._current_complete_item_info[i][j];
                     }
                 }
-                else if( itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_MONEY )
+                else if( itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOLD )
                 {
                     arr_useItem[i, 0] = complete_info._current_complete_item_info[i][0];
                     arr_useItem[i, 0].itemValue = complete_info._complete_item_info.partsInfo[i].itemValue;

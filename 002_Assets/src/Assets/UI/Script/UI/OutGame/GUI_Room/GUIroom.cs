@@ -109,9 +109,9 @@ public class GUIroom : UIRootEx
 
 		if (type == Define.PLAY_TYPE.PLAY_TYPE_GRADE_TEAM_4_GUILD_MINOR || type == Define.PLAY_TYPE.PLAY_TYPE_GRADE_TEAM_4_GUILD_MAJOR)
 			return RoomType.GUILD_TEAM;
-		else if (Define.PLAY_TYPE.PLAY_TYPE_GRADE_LEV1_TEAM4 <= type && type <= Define.PLAY_TYPE.PLAY_TYPE_GRADE_SUPER_TEAM3)
+		else if (Define.PLAY_TYPE.PLAY_TYPE_GRADE_TEAM_4_ROOKIE <= type && type <= Define.PLAY_TYPE.PLAY_TYPE_GRADE_TEAM_4_HEAVEN)
 			return RoomType.RANK_TEAM;
-		else if (Define.PLAY_TYPE.PLAY_TYPE_FREE_INDIVISUAL_A <= type && type <= Define.PLAY_TYPE.PLAY_TYPE_FREE_INDIVISUAL_C)
+		else if (Define.PLAY_TYPE.PLAY_TYPE_FREE_INDIVIDUAL_2 <= type && type <= Define.PLAY_TYPE.PLAY_TYPE_FREE_INDIVIDUAL_4)
 			return RoomType.FREE_INDIVISUAL;
 		else if (type == Define.PLAY_TYPE.PLAY_TYPE_FREE_TEAM_4 || type == Define.PLAY_TYPE.PLAY_TYPE_FREE_TEAM_INVITE_4)
 			return RoomType.FREE_TEAM;

@@ -4,6 +4,7 @@ using Aether.Facebook;
 using ObveVik;
 using ObveVik.Packet;
 using UnityEngine;
+using Mojito;
 
 
 public class Friends_Popup : POPUP_Base
@@ -104,14 +105,14 @@ public class Friends_Popup : POPUP_Base
                 FriendManager.instance.LoadFriend(() =>
                 {
                     Manager.friendAdapter.LoadUserInfoForFacebookFriend(UserInfoForFacebookFriendLoaded, false);
-                }, bLoadUserInfo: true);
+                }, forced: true);
             }
             else
             {
                 FriendManager.instance.LoadFriend(() =>
                 {
                     UserInfoForFacebookFriendLoaded(false);
-                }, bLoadUserInfo: true);
+                }, forced: true);
             }
         });
     }
@@ -348,14 +349,14 @@ public class Friends_Popup : POPUP_Base
                     FriendManager.instance.LoadFriend(() =>
                     {
                         Manager.friendAdapter.LoadUserInfoForFacebookFriend(UserInfoForFacebookFriendLoaded, false);
-                    }, bLoadUserInfo: true);
+                    }, forced: true);
                 }
                 else
                 {
                     FriendManager.instance.LoadFriend(() =>
                     {
                         UserInfoForFacebookFriendLoaded(false);
-                    }, bLoadUserInfo: true);
+                    }, forced: true);
                 }
             });
         }
@@ -375,7 +376,7 @@ public class Friends_Popup : POPUP_Base
     void OnButton_btn_InviteFacebookFriend(GameObject gp)
     {
         string message = string.Format(StringManager.Instance().GetString("FB_ui_051"), GameGlobal.Instance().OwnerInfo.nickName);
-        Manager.friendAdapter.ShowInviteDialog(StringManager.Instance().GetString("FB_ui_050"), message);
+        Manager.friendAdapter.ShowInviteDialog(StringManager.Instance().GetString("FB_ui_050"), message, null);
     }
 
     void OnButton_btn_openGameFriendPopup(GameObject go)
