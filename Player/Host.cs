@@ -48,6 +48,7 @@ namespace Player
 
 		static void RegisterScenes()
 		{
+			SceneManager.Register(GameGlobal.GetSceneName(GameGlobal.SCENE.SCENE_GAME), BuildGame);
 			SceneManager.Register("scene_splash", BuildSplash);
 			SceneManager.Register("testapp", BuildTestApp);
 			SceneManager.Register("scene_update", () => { });
@@ -55,7 +56,7 @@ namespace Player
 			foreach (GameGlobal.SCENE scene in Enum.GetValues(typeof(GameGlobal.SCENE)))
 			{
 				string name = GameGlobal.GetSceneName(scene);
-				if (name == "scene_splash" || name == "scene_none")
+				if (name == "scene_splash" || name == "scene_none" || scene == GameGlobal.SCENE.SCENE_GAME)
 					continue;
 				string message;
 				s_sceneMessages.TryGetValue(name, out message);
@@ -72,6 +73,18 @@ namespace Player
 			AddChild<UIWidget>(root, "cytavik_ci").alpha = 0f;
 			AddChild<UIWidget>(root, "welmeza_ci").alpha = 0f;
 			root.AddComponent<Splash>();
+		}
+
+		/// <summary>The game scene: the board's camera (camera_control finds "Main Camera"), its "MainMessage" object with the client's own server for tutorial and test play
+		/// (ingame_main finds it in its Awake) and the game itself.</summary>
+		static void BuildGame()
+		{
+			var camera = new GameObject("Main Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>().orthographic = true;
+			var go = new GameObject("MainMessage");
+			go.AddComponent<dummy_server>();
+			go.AddComponent<ingame_main>();
 		}
 
 		/// <summary>The SDK test screens: the SDK sample's menu with every test view of the game.</summary>
@@ -106,6 +119,11 @@ namespace Player
 
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Login_UI_Root", () => BuildPrefab("Login_UI_Root", s_loginRoot));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Lobby_UI_Root", () => BuildPrefab("Lobby_UI_Root", s_lobbyRoot));
+			Resources.RegisterPrefab("UI/Prefab/OutGame/Community_Popup", () => BuildPrefab("Community_Popup", s_communityPopup, true));
+			Resources.RegisterPrefab("UI/Prefab/OutGame/Inventory_Popup", () => BuildPrefab("Inventory_Popup", s_inventoryPopup, true));
+			Resources.RegisterPrefab("UI/Prefab/OutGame/User_Info_Popup", () => BuildPrefab("User_Info_Popup", s_userInfoPopup, true));
+			Resources.RegisterPrefab("UI/Prefab/OutGame/National_Flag_Setting_Popup", () => BuildPrefab("National_Flag_Setting_Popup", s_nationalFlagPopup));
+			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_UI_ROOT", () => BuildPrefab("INGAME_UI_ROOT", s_ingameRoot, true));
 			Resources.RegisterPrefab("ExcludeAssetBundle/UpdateLogic", () =>
 			{
 				var go = new GameObject("UpdateLogic");
@@ -183,17 +201,74 @@ namespace Player
 			"AnchorTop/google_sidemenu/btn_android/menu/btn_ranking",
 		};
 
+		/// <summary>The objects of the game scene's UI root that ingame_main looks up by path or by (part of) its name; the
+		/// code finds them by searching the hierarchy, so they must exist (their components are added when asked for).</summary>
+		static readonly string[] s_ingameRoot =
+		{
+			"Anchor/popup_panel/img_blackbox",
+			"Anchor/Reconnected/Sprite",
+			"Anchor/Panel/btn_movable_tolls",
+			"Anchor/Panel/new_emoticon/btn_emoticon",
+			"Anchor/Panel/new_emoticon/emo_btn_1",
+			"Anchor/Panel/new_emoticon/emo_btn_2",
+			"Anchor/Panel/new_emoticon/emo_btn_3",
+			"Anchor/Panel/new_emoticon/emo_btn_4",
+			"Anchor/Panel/auto_progress/btn_auto_progress",
+			"Anchor/Panel/alert_mount",
+			"Anchor/Panel/ingame_chat",
+			"Anchor/Panel/game_finish_alert",
+			"Anchor/Panel/select_target_alert",
+			"Anchor/Panel/INGAME_UI_EFFECT_MYTURN",
+			"Anchor/Panel/INGAME_UI_EFFECT_DANGER_TURN_END",
+			"Anchor/Panel/INGAME_UI_EFFECT_TOLL_INCREASE",
+			"Anchor/Panel/INGAME_DICE_NUM",
+			"Anchor/Panel/INGAME_DICE_CONTROL",
+			"Anchor/Panel/Empty_Click",
+			"Anchor/Panel/HUD_Money",
+			"Anchor/Panel/HUD_Money_stat",
+			"Anchor/Panel/btn_SkillCancel",
+			"Anchor/Panel/skill_history",
+			"Anchor/Panel/skillcard_select_center",
+			"Anchor/Panel/turn_info/bg_turn",
+			"Anchor/Panel/turn_info/count_flip",
+			"Anchor/Panel/turn_info/draw_turn_remaining_label",
+			"Anchor/Panel/turn_info/total_betting_money_label",
+			"Anchor/Panel/turn_info/txt_type_betting",
+			"Anchor/Panel/turn_info/txt_type_default",
+			"Anchor/Panel/turn_info/txt_type_skillcard_drow",
+			"Anchor/Panel/turn_info/txt_type_skillcard_next_drow",
+			"Anchor/Panel/turn_info/txt_type_turn_remaining",
+			"AlwaysOnTop/Panel",
+			"AnchorTop/HUD_03",
+			"AnchorTop/HUD_04",
+			"AnchorTop/ai_mode_btn_exit",
+			"AnchorBottom/HUD_01/gold_cow_lose_alert",
+			"AnchorBottom/HUD_02",
+			"AnchorBottom/btn_exit/main/btn_exit",
+			"AnchorBottom/slingshot_rollbutton",
+		};
+
+		/// <summary>The lobby's popups: the objects their code finds by searching the hierarchy (the rest, and components, are added when asked for).</summary>
+		static readonly string[] s_communityPopup = { "btn_friend", "btn_ranking", "btn_guild", "btn_close" };
+		static readonly string[] s_inventoryPopup = { "btn_dice", "btn_character", "btn_skillcard", "btn_treasure_box", "btn_close" };
+		static readonly string[] s_nationalFlagPopup = { "panel/Grid", "btn_close:UIButton" };
+		static readonly string[] s_userInfoPopup =
+		{
+			"btn_close", "lb_user_nick", "txtr_char", "lb_user_level", "national_flag", "btn_vip_info", "btn_change_nick",
+			"lblRemainDay", "ico_record", "lb_record_value", "lb_no_record_value", "btn_share_record", "sp_vip_card",
+		};
+
 		/// <summary>A prefab: a placeholder root with the named objects (path[:Component[=label text]]).</summary>
-		static GameObject BuildPrefab(string name, string[] objects)
+		static GameObject BuildPrefab(string name, string[] objects, bool addsMissingComponents = false)
 		{
 			var root = GameObject.CreatePlaceholder(name);
-			root.addsMissingComponents = false;
+			root.addsMissingComponents = addsMissingComponents;
 			foreach (var entry in objects)
 			{
 				var parts = entry.Split(new[] { ':' }, 2);
 				var child = parts[0].Length == 0 ? root : root.transform.Find(parts[0]).gameObject;
 				for (var t = child.transform; t != root.transform; t = t.parent)
-					t.gameObject.addsMissingComponents = false;
+					t.gameObject.addsMissingComponents = addsMissingComponents;
 				if (parts.Length < 2)
 					continue;
 				var comp = parts[1].Split(new[] { '=' }, 2);

@@ -41,5 +41,27 @@ namespace Game.Tests
 			Assert.NotNull(gold);
 			Assert.Equal("10,000", gold.GetComponent<UILabel>().text);
 		}
+
+		[Fact]
+		public void The_shop_button_changes_to_the_shop_scene()
+		{
+			Harness.Boot();
+			Assert.True(Harness.RunUntil(() => InLobby() || LoggedIn() || UnityEngine.Object.FindObjectOfType<GUIlogin>() != null, 60));
+			if (!InLobby() && !LoggedIn())
+			{
+				Commands.Run("click TouchScreen");
+				EngineLoop.Frame();
+				Commands.Run("click btn_GuestLogin");
+			}
+			Assert.True(Harness.RunUntil(InLobby, 60), "the lobby did not come up");
+
+			Commands.Run("click btn_shop");
+			bool inShop = Harness.RunUntil(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_SHOP, 30);
+
+			// back to the lobby for the tests that follow in this process
+			GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
+			Assert.True(inShop, "the shop button did not change to the shop scene");
+			Assert.True(Harness.RunUntil(InLobby, 60), "the lobby did not come back");
+		}
 	}
 }

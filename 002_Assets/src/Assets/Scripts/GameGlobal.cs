@@ -139,11 +139,14 @@ public partial class GameGlobal : MonoBehaviour
 		return Math.Max(0L, endTime - TimeManager.GetCurrntUTCTime());
 	}
 
-	/// <summary>Starts the ingame tutorial at the step (-1: from the beginning) in the game scene.</summary>
+	/// <summary>Starts the ingame tutorial at the step (-1: from the beginning) in the game scene: a room of two
+	/// users, the owner and the tutorial's opponent (dummy_server.InitTutorialRoom names and seats them).</summary>
 	public void PlayTutorialInGame(int step = -1)
 	{
 		isIngameTutorial = true;
 		_playTutorialStep = step;
+		MyInfoSetting();
+		Users.Add(new GameUser());
 		ChangeScene(SCENE.SCENE_GAME);
 	}
 
