@@ -75,15 +75,17 @@ namespace Player
 			root.AddComponent<Splash>();
 		}
 
-		/// <summary>The game scene: the board's camera (camera_control finds "Main Camera"), its "MainMessage" object with the client's own server for tutorial and test play
-		/// (ingame_main finds it in its Awake) and the game itself.</summary>
+		/// <summary>The game scene: the board's camera (camera_control finds "Main Camera"), the client's own server for tutorial and test play
+		/// (ingame_main finds it in its Awake) and the "MainMessage" object with the game itself.</summary>
 		static void BuildGame()
 		{
 			var camera = new GameObject("Main Camera");
 			camera.tag = "MainCamera";
 			camera.AddComponent<Camera>().orthographic = true;
+			// the client's own server on an object of its own: dummy_server.BuildBlockMap names its object after the blocks it reads
+			new GameObject("dummy_server").AddComponent<dummy_server>();
 			var go = new GameObject("MainMessage");
-			go.AddComponent<dummy_server>();
+			go.AddComponent<Block_Pick>();
 			go.AddComponent<ingame_main>();
 		}
 
@@ -123,7 +125,11 @@ namespace Player
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Inventory_Popup", () => BuildPrefab("Inventory_Popup", s_inventoryPopup, true));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/User_Info_Popup", () => BuildPrefab("User_Info_Popup", s_userInfoPopup, true));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/National_Flag_Setting_Popup", () => BuildPrefab("National_Flag_Setting_Popup", s_nationalFlagPopup));
-			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_UI_ROOT", () => BuildPrefab("INGAME_UI_ROOT", s_ingameRoot, true));
+			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_UI_ROOT", () => BuildPrefab("INGAME_UI_ROOT", IngameRootObjects(), true));
+			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_POPUP_BLOCK_INFO", () => BuildPrefab("INGAME_POPUP_BLOCK_INFO", s_blockInfoPopup, true));
+			Resources.RegisterPrefab("Model/character/char_01/char_01_ingame", () => BuildPrefab("char_01_ingame", s_ingameCharacter, true));
+			Resources.RegisterPrefab("UI/Prefab/InGame/TUTORIAL_INGAME", () => BuildPrefab("TUTORIAL_INGAME", s_tutorialIngame, true));
+			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_MAP_BLOCK_WORLD", () => BuildBoard("INGAME_MAP_BLOCK_WORLD", "Map_Data/world_map"));
 			Resources.RegisterPrefab("ExcludeAssetBundle/UpdateLogic", () =>
 			{
 				var go = new GameObject("UpdateLogic");
@@ -248,6 +254,52 @@ namespace Player
 			"AnchorBottom/slingshot_rollbutton",
 		};
 
+		/// <summary>The ingame UI root's objects, with the digit flips of the turn counter (GameStatusAlert.SetFlip: "01"/"02", flip_00..flip_09).</summary>
+		static string[] IngameRootObjects()
+		{
+			var objects = new List<string>(s_ingameRoot);
+			foreach (var digit in new[] { "01", "02" })
+				for (int i = 0; i <= 9; i++)
+					objects.Add("Anchor/Panel/turn_info/count_flip/" + digit + "/flip_0" + i);
+			for (int hud = 1; hud <= 4; hud++)
+			{
+				var root = (hud <= 2 ? "AnchorBottom" : "AnchorTop") + "/HUD_0" + hud + "/";
+				foreach (var part in s_ingameHud)
+					objects.Add(root + part);
+				foreach (var part in new[] { "img_emo", "up_balloon", "bottom_balloon" })
+					objects.Add("Anchor/Panel/HUD_0" + hud + "_emoticon_balloon/" + part);
+			}
+			return objects.ToArray();
+		}
+
+		/// <summary>A player's HUD: the objects GamePlayer.SetupPlayerHUD finds by searching.</summary>
+		static readonly string[] s_ingameHud =
+		{
+			"main/hud_bg", "main/bg_moneyinfo", "main/img_portrait:UITexture", "main/txt_name:UILabel", "main/bg_character/line:UISprite",
+			"main/Progress Bar/Foreground:UISprite", "main/Progress Bar_white", "main/iocn_grade", "main/img_red_team", "main/img_blue_team",
+			"main/bankruptcy", "main/skill_status_infomation/img_buff_icon", "main/skill_status_infomation/img_debuff_icon",
+			"main/skill_status_infomation/buff_text:ScrollText", "main/ability_status_infomation/buff_text:ScrollText",
+			"main/own_building/label:UILabel", "main/ranking/rank_ani/txt_rankingNum/txt:UILabel", "main/BuyoutInfo/label:UILabel", "main/SkillInfo/label:UILabel",
+			"main/bg_moneyinfo/txt_money:UILabel", "main/bg_moneyinfo/txt_joy:UILabel", "main/bg_moneyinfo/img_text_FREE", "main/JAILBREAK_REMAINING_TURN",
+			"main/INGAME_MONEY_IN", "main/INGAME_MONEY_OUT", "main/INGAME_LOAN_IN", "main/INGAME_LOAN_OUT",
+		};
+
+		/// <summary>The ingame block info popup: the boards' labels and sprites that popup_block_info finds by searching.</summary>
+		static readonly string[] s_blockInfoPopup =
+		{
+			"main/special_block/img_explanation:UISprite", "main/special_block/text_explanation:UILabel",
+			"main/special_block/text_name:UILabel", "main/special_block/text_name2:UILabel",
+			"main/resort_block/text_name:UILabel", "main/resort_block/text_money:UILabel", "main/resort_block/text_tolls_increase:UILabel",
+			"main/normal_block/text_name:UILabel", "main/normal_block/text_money:UILabel", "main/normal_block/text_tolls_increase:UILabel",
+		};
+
+		/// <summary>A character's board model: its "main_root" bone with the model under it (ingame_character takes the object after
+		/// main_root as its animated root) and the mounts its shadow and marks stand on.</summary>
+		static readonly string[] s_ingameCharacter = { "main_root/model", "shadow_mount", "mark_mount" };
+
+		/// <summary>The ingame tutorial's root: what direction_tutorial finds by searching.</summary>
+		static readonly string[] s_tutorialIngame = { "touch_effect_10" };
+
 		/// <summary>The lobby's popups: the objects their code finds by searching the hierarchy (the rest, and components, are added when asked for).</summary>
 		static readonly string[] s_communityPopup = { "btn_friend", "btn_ranking", "btn_guild", "btn_close" };
 		static readonly string[] s_inventoryPopup = { "btn_dice", "btn_character", "btn_skillcard", "btn_treasure_box", "btn_close" };
@@ -276,6 +328,64 @@ namespace Player
 				var component = child.AddComponent(type);
 				if (comp.Length > 1 && component is UILabel label)
 					label.text = comp[1];
+			}
+			return root;
+		}
+
+		/// <summary>A map's block prefab, from the same map JSON that dummy_server.LoadMap reads: a root whose children are
+		/// the blocks in id order ("START" first, as ingame_main.AllocBlockID numbers them), each with its block_link (type,
+		/// next/prev/by wired), block_deal (toll id, group) or block_resort (toll id) and the "char_mount" the pieces stand on.
+		/// The blocks go round a square ring, a side a quarter of them.</summary>
+		static GameObject BuildBoard(string name, string mapJson)
+		{
+			var map = System.Text.Json.JsonDocument.Parse(Resources.Load<TextAsset>(mapJson).text).RootElement.GetProperty("BLOCKS");
+			var root = new GameObject(name);
+			var blocks = new Dictionary<int, GameObject>();
+			int count = map.GetArrayLength(), side = Math.Max(1, count / 4);
+			foreach (var b in map.EnumerateArray())
+			{
+				int id = b.GetProperty("id").GetInt32(), along = id % side, edge = id / side;
+				var go = new GameObject(b.GetProperty("name").GetString());
+				go.transform.SetParent(root.transform, false);
+				float x = edge == 0 ? -along : edge == 1 ? -side : edge == 2 ? -side + along : 0f;
+				float y = edge == 0 ? 0f : edge == 1 ? along : edge == 2 ? side : side - along;
+				go.transform.position = new Vector3(x, y, 0f);
+				new GameObject("char_mount").transform.SetParent(go.transform, false);
+				if ((ingame_main.Block.Type)b.GetProperty("type").GetInt32() == ingame_main.Block.Type.BT_MINI_BATTLE)
+				{
+					var ani = new GameObject("block_ani");
+					ani.transform.SetParent(go.transform, false);
+					var number = new GameObject("minibattle_number");
+					number.transform.SetParent(ani.transform, false);
+					for (int i = 0; i < 3; i++)
+					{
+						var position = new GameObject("number_position_" + i);
+						position.transform.SetParent(number.transform, false);
+						for (int j = 0; j < 10; j++)
+							new GameObject("number_" + j).transform.SetParent(position.transform, false);
+					}
+					number.AddComponent<MiniBattleStep>();
+				}
+				var link = go.AddComponent<block_link>();
+				link.blockType = (ingame_main.Block.Type)b.GetProperty("type").GetInt32();
+				link.blockName = go.name;
+				if (link.blockType == ingame_main.Block.Type.BT_DEAL)
+				{
+					var deal = go.AddComponent<block_deal>();
+					deal._tollID = b.GetProperty("tollID").GetInt32();
+					deal._group = b.GetProperty("group").GetInt32();
+				}
+				else if (link.blockType == ingame_main.Block.Type.BT_RESORT)
+					go.AddComponent<block_resort>()._tollID = b.GetProperty("tollID").GetInt32();
+				blocks[id] = go;
+			}
+			foreach (var b in map.EnumerateArray())
+			{
+				var link = blocks[b.GetProperty("id").GetInt32()].GetComponent<block_link>();
+				link.nextBlock = blocks[b.GetProperty("next").GetInt32()];
+				link.prevBlock = blocks[b.GetProperty("prev").GetInt32()];
+				if (b.TryGetProperty("by", out var by))
+					link.byBlock = blocks[by.GetInt32()];
 			}
 			return root;
 		}

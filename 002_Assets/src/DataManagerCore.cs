@@ -200,6 +200,7 @@ public partial class DataManager : MonoBehaviour
 		LoadAdLimitedContentsInfo();
 		LoadLevelLimitedContentsInfo();
 		LoadCharPortraitReverse();
+		LoadCharacterIdleMotion();
 		LoadBasicPushInfo();
 		LoadABTestInfo();
 		LoadAutoNickNameKeyInfo();
