@@ -44,6 +44,6 @@ public partial class NetworkProcess
 	{
 		P_CG_USE_CHAT_EVENT packet = new P_CG_USE_CHAT_EVENT();
 		packet.chateventIndex = chateventIndex;
-		NetworkManager.Instance.Post_Send(packet.Encoding());
+		Post(packet);
 	}
 }

@@ -12,7 +12,7 @@ public partial class NetworkProcess
 		P_CG_CHEAT_COMMAND packet = new P_CG_CHEAT_COMMAND();
 		byte[] bytes = Utility.StringToByte(command ?? string.Empty);
 		Buffer.BlockCopy(bytes, 0, packet.command, 0, Math.Min(bytes.Length, packet.command.Length - 1));
-		NetworkManager.Instance.Post_Send(packet.Encoding());
+		Post(packet);
 	}
 
 	/// <summary>Runs the client's handling of a game server error as if the server had sent it (GC_ERROR).</summary>

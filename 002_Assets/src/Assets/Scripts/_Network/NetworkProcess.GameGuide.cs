@@ -29,7 +29,7 @@ public partial class NetworkProcess
 		packet.freeMakeDiceDustSeq = freeMakeDiceDustSeq;
 		packet.freeEnchantType = freeEnchantType;
 		packet.giveMeReward = giveMeReward;
-		NetworkManager.Instance.Post_Send(packet.Encoding());
+		Post(packet);
 		return true;
 	}
 
@@ -38,7 +38,7 @@ public partial class NetworkProcess
 	{
 		P_CG_EQUIP_USER_DICE packet = new P_CG_EQUIP_USER_DICE();
 		packet.userItemSeq = userItemSeq;
-		NetworkManager.Instance.Post_Send(packet.Encoding());
+		Post(packet);
 	}
 
 	/// <summary>Takes the owner's wallet from an answer; with <paramref name="updateHud"/> the money HUD shows it.</summary>

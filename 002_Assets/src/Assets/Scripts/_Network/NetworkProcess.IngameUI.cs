@@ -9,7 +9,7 @@ public partial class NetworkProcess
 	public void Send_CG_LOADING_SUCCESS()
 	{
 		P_CG_LOADING_SUCCESS packet = new P_CG_LOADING_SUCCESS();
-		NetworkManager.Instance.Post_Send(packet.Encoding());
+		Post(packet);
 	}
 
 	/// <summary>Sends a chat line to the players of the game (cut to the packet's length).</summary>
@@ -18,6 +18,6 @@ public partial class NetworkProcess
 		P_CG_INGAME_CHAT packet = new P_CG_INGAME_CHAT();
 		byte[] bytes = Utility.StringToByte(text ?? string.Empty);
 		Array.Copy(bytes, packet.chat, Math.Min(bytes.Length, packet.chat.Length - 1));
-		NetworkManager.Instance.Post_Send(packet.Encoding());
+		Post(packet);
 	}
 }

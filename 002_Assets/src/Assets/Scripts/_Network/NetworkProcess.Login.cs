@@ -33,7 +33,7 @@ public partial class NetworkProcess
 					P_GC_PING ping = (P_GC_PING)obj;
 					P_CG_PONG pong = new P_CG_PONG();
 					pong.time = ping.time;
-					NetworkManager.Instance.Post_Send(pong.Encoding());
+					Post(pong);
 					return false;
 				}
 			case Packet_GC.PACKET_GC.GC_ERROR:
@@ -145,7 +145,7 @@ public partial class NetworkProcess
 		byte[] pic = Utility.StringToByte(global._profileImage ?? string.Empty, packet.picURL.Length - 1);
 		if (pic != null)
 			Buffer.BlockCopy(pic, 0, packet.picURL, 0, pic.Length);
-		NetworkManager.Instance.Post_Send(packet.Encoding());
+		Post(packet);
 	}
 
 	/// <summary>Creates the account's user: the nickname is the server's to give (the packet has no room for it).</summary>
@@ -155,7 +155,7 @@ public partial class NetworkProcess
 		P_CG_CREATE_USER packet = new P_CG_CREATE_USER();
 		packet.itemInfoID_Char = itemInfoID_Char;
 		packet.national_flag_id = nationalFlagID;
-		NetworkManager.Instance.Post_Send(packet.Encoding());
+		Post(packet);
 	}
 
 	// ------------------------------------------------------------------------------------------------------------

@@ -8,6 +8,7 @@ using GodLib;
 
 public partial class NetworkProcess
 {
+	/// <summary>Sends a packet to the game server.</summary>
 	static void Post(PACKET_BASE packet)
 	{
 		NetworkManager.Instance.Post_Send(packet.Encoding());
