@@ -13,19 +13,7 @@ public partial class WebNetworkMgr
 	void SendForOwner<T>(AccountSendPacket packet, Action<PacketWrapper> finishCb, bool isLock) where T : BaseReceivePacket, new()
 	{
 		packet.accountSeq = GameGlobal.Instance()._account_Seq;
-		if (!isLock)
-		{
-			Send<T>(packet, finishCb);
-			return;
-		}
-
-		PopupManager.ShowWaitLockPacket();
-		Send<T>(packet, (packetWrapper) =>
-		{
-			PopupManager.HideWaitLockPacket();
-			if (finishCb != null)
-				finishCb(packetWrapper);
-		});
+		SendMaybeLocked<T>(packet, finishCb, isLock);
 	}
 
 	// ------------------------------------------------------------------------------------------------------------

@@ -15,7 +15,7 @@ namespace ObveVik.Packet
 		public override void JsonToPacket(JSONNode root)
 		{
 			base.JsonToPacket(root);
-			lstUserInfo = SocialJson.ReadUserInfoList(root["users"]);
+			lstUserInfo = SocialJson.ReadList(root["users"], SocialJson.ReadUserInfo);
 		}
 	}
 

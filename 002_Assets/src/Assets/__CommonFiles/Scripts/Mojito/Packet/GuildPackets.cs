@@ -20,7 +20,7 @@ namespace ObveVik.Packet
 		public override void JsonToPacket(JSONNode root)
 		{
 			base.JsonToPacket(root);
-			lstItem = SocialJson.ReadGuildInfoList(root["guilds"]);
+			lstItem = SocialJson.ReadList(root["guilds"], SocialJson.ReadGuildInfo);
 		}
 	}
 
@@ -132,7 +132,7 @@ namespace ObveVik.Packet
 		public override void JsonToPacket(JSONNode root)
 		{
 			base.JsonToPacket(root);
-			lstItem = SocialJson.ReadGuildUserInfoList(root["members"]);
+			lstItem = SocialJson.ReadList(root["members"], SocialJson.ReadGuildUserInfo);
 		}
 	}
 
@@ -305,8 +305,8 @@ namespace ObveVik.Packet
 			base.JsonToPacket(root);
 			info = new GuildRankInfo();
 			info._totalRankerCount = root["total_ranker_count"].AsInt;
-			info._lstTopRank = SocialJson.ReadGuildInfoList(root["top_rank"]);
-			info._lstMyRankAround = SocialJson.ReadGuildInfoList(root["my_rank_around"]);
+			info._lstTopRank = SocialJson.ReadList(root["top_rank"], SocialJson.ReadGuildInfo);
+			info._lstMyRankAround = SocialJson.ReadList(root["my_rank_around"], SocialJson.ReadGuildInfo);
 		}
 	}
 
@@ -322,7 +322,7 @@ namespace ObveVik.Packet
 		public override void JsonToPacket(JSONNode root)
 		{
 			base.JsonToPacket(root);
-			lstGuildInfo = SocialJson.ReadGuildInfoList(root["guilds"]);
+			lstGuildInfo = SocialJson.ReadList(root["guilds"], SocialJson.ReadGuildInfo);
 		}
 	}
 

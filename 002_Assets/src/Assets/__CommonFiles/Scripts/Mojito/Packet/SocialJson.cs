@@ -52,11 +52,12 @@ namespace ObveVik.Packet
 			return info;
 		}
 
-		public static List<UserInfo> ReadUserInfoList(JSONNode array)
+		/// <summary>Each item of a JSON array, read by read.</summary>
+		public static List<T> ReadList<T>(JSONNode array, System.Func<JSONNode, T> read)
 		{
-			List<UserInfo> list = new List<UserInfo>();
+			List<T> list = new List<T>();
 			foreach (JSONNode node in array.Childs)
-				list.Add(ReadUserInfo(node));
+				list.Add(read(node));
 			return list;
 		}
 
@@ -81,14 +82,6 @@ namespace ObveVik.Packet
 			info.week_rankname = node["week_rankname"].Value;
 			info.inviteeventSeq = node["invite_event_seq"].AsLong;
 			return info;
-		}
-
-		public static List<GuildInfo> ReadGuildInfoList(JSONNode array)
-		{
-			List<GuildInfo> list = new List<GuildInfo>();
-			foreach (JSONNode node in array.Childs)
-				list.Add(ReadGuildInfo(node));
-			return list;
 		}
 
 		/// <summary>A guild member: {"seq", "account_seq", "guild_seq", "nickname", "exp", "national_flag", "grade",
@@ -119,14 +112,6 @@ namespace ObveVik.Packet
 			info.week_rankname = node["week_rankname"].Value;
 			info.reward_rankname = node["reward_rankname"] == null ? null : node["reward_rankname"].Value;
 			return info;
-		}
-
-		public static List<GuildUserInfo> ReadGuildUserInfoList(JSONNode array)
-		{
-			List<GuildUserInfo> list = new List<GuildUserInfo>();
-			foreach (JSONNode node in array.Childs)
-				list.Add(ReadGuildUserInfo(node));
-			return list;
 		}
 
 		/// <summary>The week of the guild ranking: {"this_week_start_time", "this_week_end_time",
