@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 
 namespace Player
 {
-	public static class Host
+	public static partial class Host
 	{
 		public const string FirstScene = "scene_splash";
 

@@ -39,6 +39,28 @@ namespace Game.Tests
 			Player.Host.Boot();
 		}
 
+		public static bool InLobby()
+		{
+			return GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_LOBBY
+				&& UnityEngine.Object.FindObjectOfType<GUIlobby>() != null;
+		}
+
+		/// <summary>Boots (once), logs in as a guest unless another test did, and waits for the lobby.
+		/// Tests that leave the lobby go back to it (GameGlobal.ChangeScene(SCENE_LOBBY)) before they end.</summary>
+		public static void EnterLobby()
+		{
+			Boot();
+			Func<bool> loggedIn = () => GameGlobal.Instance().OwnerInfo.nickName != null && Utility.ByteToString(GameGlobal.Instance().OwnerInfo.nickName).Length > 0;
+			Xunit.Assert.True(RunUntil(() => InLobby() || loggedIn() || UnityEngine.Object.FindObjectOfType<GUIlogin>() != null, 60));
+			if (!InLobby() && !loggedIn())
+			{
+				Player.Commands.Run("click TouchScreen");
+				EngineLoop.Frame();
+				Player.Commands.Run("click btn_GuestLogin");
+			}
+			Xunit.Assert.True(RunUntil(InLobby, 60), "the lobby did not come up");
+		}
+
 		/// <summary>Runs frames (with a little real time for the network) until the condition holds or the seconds pass.</summary>
 		public static bool RunUntil(Func<bool> condition, double seconds)
 		{
