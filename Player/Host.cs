@@ -43,6 +43,13 @@ namespace Player
 
 			RegisterScenes();
 			RegisterPrefabs();
+			RegisterLobbyPrefabs();
+			RegisterRoomPrefabs();
+			RegisterIngamePrefabs();
+			RegisterInventoryPrefabs();
+			RegisterShopPrefabs();
+			RegisterSocialPrefabs();
+			RegisterOptionsPrefabs();
 			SceneManager.LoadNow(firstScene);
 		}
 
@@ -111,6 +118,15 @@ namespace Player
 			}
 			go.AddComponent(type);
 		}
+
+		// each screen group's prefab tables, in Host.<Topic>.cs
+		static partial void RegisterLobbyPrefabs();
+		static partial void RegisterRoomPrefabs();
+		static partial void RegisterIngamePrefabs();
+		static partial void RegisterInventoryPrefabs();
+		static partial void RegisterShopPrefabs();
+		static partial void RegisterSocialPrefabs();
+		static partial void RegisterOptionsPrefabs();
 
 		static void RegisterPrefabs()
 		{
