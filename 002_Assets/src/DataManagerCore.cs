@@ -201,6 +201,7 @@ public partial class DataManager : MonoBehaviour
 		LoadLevelLimitedContentsInfo();
 		LoadCharPortraitReverse();
 		LoadCharacterIdleMotion();
+		LoadInteractionMotion();
 		LoadBasicPushInfo();
 		LoadABTestInfo();
 		LoadAutoNickNameKeyInfo();

@@ -1,6 +1,7 @@
 // The project's packet hub, the owner's items (missing from the sources, written from their packets): the lists the
 // game server sends at login (characters, dice) fill GameGlobal's Inventory, and the login answer's equip info
-// says which of them the owner has equipped.
+// says which of them the owner has equipped; the equip answers change what is equipped and the skill card decks
+// (the skill card screen, whose scene message takes no packets, hears of its deck answers here).
 using GodLib;
 
 public partial class NetworkProcess
@@ -32,9 +33,58 @@ public partial class NetworkProcess
 					}
 					return true;
 				}
-			case Packet_GC.PACKET_GC.GC_LOGIN_USER_INFO:
-				global.EquipInfo = ((P_GC_LOGIN_USER_INFO)obj).equipInfo;
+			case Packet_GC.PACKET_GC.GC_USER_ITEM_SKILLCARD_LIST:
+				foreach (USER_ITEM_SKILL item in ((P_GC_USER_ITEM_SKILLCARD_LIST)obj).itemlList)
+				{
+					if (item != null && item.seq > 0)
+						global.Inventory.AddSkillCard(item);
+				}
 				return true;
+			case Packet_GC.PACKET_GC.GC_USER_ITEM_OTHER_LIST:
+				foreach (USER_ITEM_OTHER item in ((P_GC_USER_ITEM_OTHER_LIST)obj).itemlList)
+				{
+					if (item != null && item.seq > 0)
+						global.Inventory.AddOrUpdateOtherItem(item);
+				}
+				return true;
+			case Packet_GC.PACKET_GC.GC_LOGIN_USER_INFO:
+				{
+					P_GC_LOGIN_USER_INFO info = (P_GC_LOGIN_USER_INFO)obj;
+					global.EquipInfo = info.equipInfo;
+					global.SkillDeckInfo = info.skillDeckInfo;
+					global.Inventory.skillCardMaxCount = info.maxSkillSlotCount;
+					return true;
+				}
+			case Packet_GC.PACKET_GC.GC_EQUIP_USER_ITEM_CHARACTER:
+				global.EquipInfo.character = ((P_GC_EQUIP_USER_ITEM_CHARACTER)obj).userItemInfo;
+				return true;
+			case Packet_GC.PACKET_GC.GC_EQUIP_USER_ITEM_DICE:
+				global.Inventory.EquipDice(((P_GC_EQUIP_USER_ITEM_DICE)obj).userItemInfo.seq);
+				return true;
+			case Packet_GC.PACKET_GC.GC_EQUIP_USER_ITEM_SKILLCARD_DECK:
+				{
+					P_GC_EQUIP_USER_ITEM_SKILLCARD_DECK packet = (P_GC_EQUIP_USER_ITEM_SKILLCARD_DECK)obj;
+					USER_EQUIP_ITEM_SKILL_LIST_DECK decks = global.SkillDeckInfo;
+					for (int i = 0; i < packet.userItemSeq.Length; ++i)
+					{
+						SkillCard card = global.Inventory.GetSkillCard(packet.userItemSeq[i]);
+						decks.seq_list[packet.index][i] = packet.userItemSeq[i];
+						decks.iteminfo_skill_ID_list[packet.index][i] = card == null ? 0 : card.iteminfo_skill_ID;
+					}
+					GUIskill screen = UnityEngine.Object.FindObjectOfType<GUIskill>();
+					if (screen != null)
+						screen.OnFinishEquipSkillCardDeck(packet);
+					return true;
+				}
+			case Packet_GC.PACKET_GC.GC_EQUIP_USER_ITEM_SKILLCARD:
+				{
+					P_GC_EQUIP_USER_ITEM_SKILLCARD packet = (P_GC_EQUIP_USER_ITEM_SKILLCARD)obj;
+					global.SkillDeckInfo.index = packet.index;
+					GUIskill screen = UnityEngine.Object.FindObjectOfType<GUIskill>();
+					if (screen != null)
+						screen.OnFinishEquipSkillCard(packet);
+					return true;
+				}
 		}
 		return true;
 	}

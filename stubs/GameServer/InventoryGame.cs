@@ -1,0 +1,215 @@
+// Stand-in of the game server's item requests of the inventory screens: the owner's item lists; characters (buy from
+// the character shop table, level up and grade up at the level and advance price tables, equip); dice (equip, make and
+// enchant with the dice's dust and gold at the dice enchant tables, sell dust at its resell value); skill card decks
+// (fill a deck with owned cards, choose the deck in use). Each answer is computed from what the account keeps; a
+// request the account can't pay or doesn't own the items of is refused (GC_ERROR with the request's packet type).
+using System;
+
+namespace GameServer
+{
+	public static class InventoryGame
+	{
+		public const int CG_BUY_ITEM_CHARACTER = 10033, CG_BUY_ITEM_DICE = 10035, CG_EQUIP_USER_CHARACTER = 10039, CG_EQUIP_USER_DICE = 10040,
+			CG_EQUIP_USER_SKILLCARD = 10041, CG_EQUIP_USER_SKILLCARD_DECK = 10042, CG_ENCHANT_CHARACTER = 10043, CG_ENCHANT_DICE = 10044,
+			CG_RESELL_DICE_DUST = 10045;
+		public const int GC_BUY_ITEM_CHARACTER = 20043, GC_BUY_ITEM_DICE = 20050, GC_EQUIP_USER_ITEM_CHARACTER = 20054, GC_EQUIP_USER_ITEM_DICE = 20055,
+			GC_EQUIP_USER_ITEM_SKILLCARD = 20056, GC_EQUIP_USER_ITEM_SKILLCARD_DECK = 20057, GC_ENCHANT_CHARACTER = 20058, GC_ENCHANT_DICE = 20059,
+			GC_RESELL_DICE_DUST = 20060;
+
+		/// <summary>The error code of a refused item request (GC_ERROR.errorCode; errorValue is the request's packet type).</summary>
+		public const int ERROR_ITEM_REQUEST = 20040;
+
+		/// <summary>Answers the packet when it is one of these; false otherwise.</summary>
+		public static bool Handle(Store store, Session session, PacketReader packet)
+		{
+			int type = packet.Type;
+			if (type >= PacketType.CG_USER_ITEM_CHARACTER_LIST && type <= PacketType.CG_USER_ITEM_OTHER_LIST)
+			{
+				StartingItems.SendList(session, session.Account, type + 10000);
+				return true;
+			}
+			Account a = session.Account;
+			Items items = a.Items;
+			string refused;
+			lock (store.Lock)
+				lock (items)
+					refused = Answer(session, a, items, packet);
+			if (refused == NotMine)
+				return false;
+			if (refused == null)
+				return true;
+			Log.Write("game: account " + a.AccountSeq + " refused packet " + type + ": " + refused);
+			session.Send(new PacketWriter(OutgameGame.GC_ERROR).Int(ERROR_ITEM_REQUEST).Int(type).ToArray(), "GC_ERROR (" + refused + ")");
+			return true;
+		}
+
+		const string NotMine = "not an item request";
+
+		/// <summary>Does the request and sends its answer; the reason when it is refused, else null.</summary>
+		static string Answer(Session session, Account a, Items items, PacketReader packet)
+		{
+			switch (packet.Type)
+			{
+				case CG_EQUIP_USER_CHARACTER:
+					{
+						OwnedCharacter c;
+						if (!items.Characters.TryGetValue(packet.Int(), out c))
+							return "character not owned";
+						items.EquippedCharacter = c.Id;
+						Send(session, StartingItems.Character(new PacketWriter(GC_EQUIP_USER_ITEM_CHARACTER), c), "GC_EQUIP_USER_ITEM_CHARACTER " + c.Id);
+						return null;
+					}
+				case CG_BUY_ITEM_CHARACTER:
+					{
+						int id = packet.Int();
+						var shop = Store.Row("character__Character_Shop", "ItemInfoID", id);
+						if (shop == null || items.Characters.ContainsKey(id))
+							return "not sold or already owned";
+						if (!Pay(a, shop, "sell_asset_type", "sell_price"))
+							return "not enough money";
+						var c = new OwnedCharacter { Id = id, Grade = Grade(Store.Number(shop, "Grade")), Enchant = 1 };
+						items.Characters[id] = c;
+						Send(session, Wallet(StartingItems.Character(new PacketWriter(GC_BUY_ITEM_CHARACTER), c), a), "GC_BUY_ITEM_CHARACTER " + id);
+						return null;
+					}
+				case CG_ENCHANT_CHARACTER:
+					{
+						OwnedCharacter c;
+						if (!items.Characters.TryGetValue(packet.Int(), out c))
+							return "character not owned";
+						bool upgrade = packet.Bytes(1)[0] != 0;
+						long fake = FakeGrade(c.Grade);
+						var price = upgrade ? Store.Row("character__Character_Advance_Price", "group", fake)
+							: Store.Rows("character__Character_Level_Price").Find(r => Store.Number(r, "group") == fake && Store.Number(r, "Level") == c.Enchant);
+						if (price == null)
+							return "no price for the character's grade and level";
+						if (!(upgrade ? Pay(a, price, "AdcanceInRank_asset_type", "AdcanceInRank_asset_price") : Pay(a, price, "LevelUp_asset_type", "LevelUp_price")))
+							return "not enough money";
+						if (upgrade)
+							c.Grade++;
+						else
+							c.Enchant++;
+						Send(session, Wallet(StartingItems.Character(new PacketWriter(GC_ENCHANT_CHARACTER), c), a), "GC_ENCHANT_CHARACTER " + c.Id + " grade " + c.Grade + " level " + c.Enchant);
+						return null;
+					}
+				case CG_EQUIP_USER_DICE:
+					{
+						long seq = packet.Long();
+						OwnedDice d = items.Dice.Find(x => x.Seq == seq);
+						if (d == null)
+							return "dice not owned";
+						items.EquippedDice = seq;
+						Send(session, StartingItems.Dice(new PacketWriter(GC_EQUIP_USER_ITEM_DICE), d), "GC_EQUIP_USER_ITEM_DICE " + d.Id);
+						return null;
+					}
+				case CG_BUY_ITEM_DICE:
+				case CG_ENCHANT_DICE:
+					{
+						bool make = packet.Type == CG_BUY_ITEM_DICE;
+						long dustSeq = packet.Long();
+						OwnedDice d = null;
+						int id;
+						if (make)
+							id = packet.Int();
+						else
+						{
+							long diceSeq = dustSeq;
+							dustSeq = packet.Long();
+							d = items.Dice.Find(x => x.Seq == diceSeq);
+							if (d == null)
+								return "dice not owned";
+							id = d.Id;
+						}
+						OwnedOther dust = items.Others.Find(o => o.Seq == dustSeq && o.Id == id);
+						if (dust == null || (make && items.Dice.Exists(x => x.Id == id)))
+							return "no dust of the dice, or the dice is owned";
+						// the cost of the next enchant value (Grade_N: N the enchant value after it; a new dice has 1)
+						long next = make ? 1 : d.Enchant + 1;
+						var limits = Store.Row("dice__Dice_Enchant", "ItemInfoID_Dice", id);
+						long needDust = Store.Number(Store.Row("dice__Dice_Enchant_Dice_Dust", "ItemInfoID_Dice", id), "Grade_" + next);
+						long needGold = Store.Number(Store.Row("dice__Dice_Enchant_Gold", "ItemInfoID_Dice", id), "Grade_" + next);
+						if (limits == null || next > Store.Number(limits, "MaxEnchantValue") || needDust <= 0)
+							return "the dice is at its top grade";
+						if (dust.Value < needDust || a.Gold < needGold)
+							return "not enough dust or gold";
+						dust.Value -= needDust;
+						a.Gold -= needGold;
+						if (make)
+							items.Dice.Add(d = new OwnedDice { Seq = Store.NextItemSeq(), Id = id, Enchant = 1 });
+						else
+							d.Enchant = next;
+						PacketWriter w = StartingItems.Other(StartingItems.Dice(new PacketWriter(make ? GC_BUY_ITEM_DICE : GC_ENCHANT_DICE), d), dust);
+						Send(session, make ? Wallet(w, a).Zeros(Sizes.USER_MAIL_INFO) : Wallet(w, a), (make ? "GC_BUY_ITEM_DICE " : "GC_ENCHANT_DICE ") + id + " enchant " + d.Enchant);
+						return null;
+					}
+				case CG_RESELL_DICE_DUST:
+					{
+						long seq = packet.Long(), count = packet.Long();
+						OwnedOther dust = items.Others.Find(o => o.Seq == seq);
+						var row = dust == null ? null : Store.Row("dicedust__Item_Dice_Dust", "iteminfo_ID", dust.Id);
+						if (row == null || count <= 0 || dust.Value < count)
+							return "not that much dust";
+						dust.Value -= count;
+						Store.AddWallet(a, (int)Store.Number(row, "resell_itemtype"), count * Store.Number(row, "resell_itemvalue"));
+						Send(session, Wallet(StartingItems.Other(new PacketWriter(GC_RESELL_DICE_DUST), dust), a), "GC_RESELL_DICE_DUST " + count);
+						return null;
+					}
+				case CG_EQUIP_USER_SKILLCARD:
+					{
+						int index = packet.Int();
+						if (index < 0 || index >= items.Decks.Length)
+							return "no such deck";
+						items.DeckIndex = index;
+						Send(session, new PacketWriter(GC_EQUIP_USER_ITEM_SKILLCARD).Int(index), "GC_EQUIP_USER_ITEM_SKILLCARD " + index);
+						return null;
+					}
+				case CG_EQUIP_USER_SKILLCARD_DECK:
+					{
+						int index = packet.Int();
+						long[] seqs = new long[9];
+						for (int i = 0; i < 9; i++)
+							seqs[i] = packet.Long();
+						if (index < 0 || index >= items.Decks.Length)
+							return "no such deck";
+						if (Array.Exists(seqs, s => s > 0 && !items.Skills.Exists(k => k.Seq == s)))
+							return "skill card not owned";
+						seqs.CopyTo(items.Decks[index], 0);
+						PacketWriter w = new PacketWriter(GC_EQUIP_USER_ITEM_SKILLCARD_DECK).Int(index);
+						foreach (long s in seqs)
+							w.Long(s);
+						Send(session, w, "GC_EQUIP_USER_ITEM_SKILLCARD_DECK " + index + ": " + string.Join(",", seqs));
+						return null;
+					}
+			}
+			return NotMine;
+		}
+
+		static void Send(Session session, PacketWriter w, string what)
+		{
+			Log.Write("game: " + what);
+			session.Send(w.ToArray(), what);
+		}
+
+		/// <summary>Takes the price (the row's wallet type and value) from the wallet; false when it can't pay.</summary>
+		static bool Pay(Account a, System.Collections.Generic.Dictionary<string, string> row, string typeColumn, string valueColumn)
+		{
+			int type = (int)Store.Number(row, typeColumn);
+			long value = Store.Number(row, valueColumn);
+			if (Store.WalletValue(a, type) < value)
+				return false;
+			Store.AddWallet(a, type, -value);
+			return true;
+		}
+
+		/// <summary>WALLET_INFO as its Decoding reads it.</summary>
+		static PacketWriter Wallet(PacketWriter w, Account a)
+		{
+			return w.Long(a.Cash).Long(0).Long(a.Gold).Long(a.Joy).Long(a.Dust).Long(a.Mileage).Int(a.SkillcardDust);
+		}
+
+		/// <summary>The tables' character grade (Define.CHARACTER_FAKE_GRADE_TYPE: 20, 30, 40, 50-53, 60) and the kept grade (0-7).</summary>
+		static readonly long[] s_fakeGrades = { 20, 30, 40, 50, 51, 52, 53, 60 };
+		static int Grade(long fake) { return Math.Max(0, Array.IndexOf(s_fakeGrades, fake)); }
+		static long FakeGrade(int grade) { return s_fakeGrades[Math.Min(grade, s_fakeGrades.Length - 1)]; }
+	}
+}
