@@ -13,6 +13,13 @@ namespace Player
 				string name = "char_0" + id + "_lobby";
 				Resources.RegisterPrefab("Model/character/char_0" + id + "/" + name, () => BuildPrefab(name, new[] { "shadow_mount" }, true));
 			}
+			// popups whose buttons are bound by name when they wake (UIRootEx: OnButton_<name>); the rest is found later
+			Popup("Dice_Dust_Compose_Popup", "RightInfo/DiceDust/btnCompose:UIButton", "btnClose:UIButton");
+		}
+
+		static void Popup(string name, params string[] buttons)
+		{
+			Resources.RegisterPrefab("UI/Prefab/OutGame/" + name, () => BuildPrefab(name, buttons));
 		}
 	}
 }

@@ -64,5 +64,23 @@ namespace Game.Tests
 			Assert.True(Commands.FindObject("btn_selected") != null && Commands.FindObject("btn_select") == null);
 			BackToLobby();
 		}
+	
+		[Fact]
+		public void Enchanting_a_die_takes_its_dust_and_gold_and_raises_its_level()
+		{
+			Open<GUIdice>("btn_dice");
+			var kept = Kept();
+			GameServer.OwnedDice die = kept.Items.Dice.Find(d => d.Id == 1);
+			long level = die.Enchant, gold = kept.Gold, dust = kept.Items.Other(18, 1).Value;
+			Click("DICE_ITEM_1/btn_plus");
+			Click("btnCompose");
+			Assert.True(Until(() => GameGlobal.Instance().Inventory.GetDice(1).enchant_value == level + 1), "the die was not enchanted");
+			Assert.Equal(level + 1, die.Enchant);
+			Assert.True(kept.Gold < gold && kept.Items.Other(18, 1).Value < dust);
+			Assert.Equal(kept.Gold, GameGlobal.Instance().WalletInfo.gold_value);
+			Assert.Equal(kept.Items.Other(18, 1).Value, GameGlobal.Instance().Inventory.GetOwnDiceDustCount(1));
+			Click("btnClose");
+			BackToLobby();
+		}
 	}
 }

@@ -1,7 +1,6 @@
 // The project's packet hub, the owner's items (missing from the sources, written from their packets): the lists the
 // game server sends at login (characters, dice) fill GameGlobal's Inventory, and the login answer's equip info
-// says which of them the owner has equipped; the equip answers change what is equipped and the skill card decks
-// (the skill card screen, whose scene message takes no packets, hears of its deck answers here).
+// says which of them the owner has equipped; the equip answers change the equipped character and the skill card decks.
 using GodLib;
 
 public partial class NetworkProcess
@@ -58,9 +57,6 @@ public partial class NetworkProcess
 			case Packet_GC.PACKET_GC.GC_EQUIP_USER_ITEM_CHARACTER:
 				global.EquipInfo.character = ((P_GC_EQUIP_USER_ITEM_CHARACTER)obj).userItemInfo;
 				return true;
-			case Packet_GC.PACKET_GC.GC_EQUIP_USER_ITEM_DICE:
-				global.Inventory.EquipDice(((P_GC_EQUIP_USER_ITEM_DICE)obj).userItemInfo.seq);
-				return true;
 			case Packet_GC.PACKET_GC.GC_EQUIP_USER_ITEM_SKILLCARD_DECK:
 				{
 					P_GC_EQUIP_USER_ITEM_SKILLCARD_DECK packet = (P_GC_EQUIP_USER_ITEM_SKILLCARD_DECK)obj;
@@ -71,20 +67,11 @@ public partial class NetworkProcess
 						decks.seq_list[packet.index][i] = packet.userItemSeq[i];
 						decks.iteminfo_skill_ID_list[packet.index][i] = card == null ? 0 : card.iteminfo_skill_ID;
 					}
-					GUIskill screen = UnityEngine.Object.FindObjectOfType<GUIskill>();
-					if (screen != null)
-						screen.OnFinishEquipSkillCardDeck(packet);
 					return true;
 				}
 			case Packet_GC.PACKET_GC.GC_EQUIP_USER_ITEM_SKILLCARD:
-				{
-					P_GC_EQUIP_USER_ITEM_SKILLCARD packet = (P_GC_EQUIP_USER_ITEM_SKILLCARD)obj;
-					global.SkillDeckInfo.index = packet.index;
-					GUIskill screen = UnityEngine.Object.FindObjectOfType<GUIskill>();
-					if (screen != null)
-						screen.OnFinishEquipSkillCard(packet);
-					return true;
-				}
+				global.SkillDeckInfo.index = ((P_GC_EQUIP_USER_ITEM_SKILLCARD)obj).index;
+				return true;
 		}
 		return true;
 	}

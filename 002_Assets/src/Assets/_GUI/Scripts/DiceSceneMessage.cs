@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The dice scene (SCENE_DICE): the owner's dice and dice dust (GUIdice). The answers of the dice requests refresh the
-/// screen: an enchant or a new dice from its dust, a dust sold.
+/// screen: an enchant or a new dice from its dust (the compose popup shows it), the equipped dice, a dust sold.
 /// </summary>
 public class DiceSceneMessage : SceneMessageEx
 {
@@ -29,7 +29,14 @@ public class DiceSceneMessage : SceneMessageEx
 				}
 				break;
 			case Packet_GC.PACKET_GC.GC_BUY_ITEM_DICE:
+				_guiDice.OnResultComposeDiceDust(((P_GC_BUY_ITEM_DICE)packetObj).userItemInfo_Dice, Dice_Dust_Compose_Popup.COMPOSE_RESULT_TOAST.CREATED);
+				break;
 			case Packet_GC.PACKET_GC.GC_ENCHANT_DICE:
+				_guiDice.OnResultComposeDiceDust(((P_GC_ENCHANT_DICE)packetObj).userItemInfo, Dice_Dust_Compose_Popup.COMPOSE_RESULT_TOAST.ENCHANTED);
+				break;
+			case Packet_GC.PACKET_GC.GC_EQUIP_USER_ITEM_DICE:
+				_guiDice.SuccesssEquipDice(((P_GC_EQUIP_USER_ITEM_DICE)packetObj).userItemInfo.seq);
+				break;
 			case Packet_GC.PACKET_GC.GC_BUY_ITEM_OTHER:
 			case Packet_GC.PACKET_GC.GC_BUY_ITEM_WALLET:
 				_guiDice.RefreshDiceCount();

@@ -1,11 +1,23 @@
 using UnityEngine;
 
-/// <summary>The skill card scene (SCENE_SKILL, GUIskill): the owner's skill cards and decks.</summary>
+/// <summary>The skill card scene (SCENE_SKILL, GUIskill): the owner's skill cards and decks; the deck answers go to the screen.</summary>
 public class SkillSceneMessage : SceneMessageEx
 {
 	void OnEnable()
 	{
 		Initialize();
+		NetworkProcess.Instance().SetDelegateUpdateScene(ReceiverObj);
+	}
+
+	public void ReceiverObj(int packetType, object packetObj)
+	{
+		GUIskill screen = _CurrentRoot as GUIskill;
+		if (screen == null)
+			return;
+		if (packetType == (int)Packet_GC.PACKET_GC.GC_EQUIP_USER_ITEM_SKILLCARD_DECK)
+			screen.OnFinishEquipSkillCardDeck((P_GC_EQUIP_USER_ITEM_SKILLCARD_DECK)packetObj);
+		else if (packetType == (int)Packet_GC.PACKET_GC.GC_EQUIP_USER_ITEM_SKILLCARD)
+			screen.OnFinishEquipSkillCard((P_GC_EQUIP_USER_ITEM_SKILLCARD)packetObj);
 	}
 
 	public override GameGlobal.SCENE _SceneType
