@@ -29,6 +29,8 @@ namespace GameServer
 				Log.Write("game: packet " + type + " before login");
 				return;
 			}
+			if (RoomGame.Handle(_store, session, packet))
+				return;
 			switch (type)
 			{
 				case PacketType.CG_USER_MAIL_LIST:

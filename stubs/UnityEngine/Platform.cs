@@ -158,6 +158,8 @@ namespace UnityEngine
 		public static int touchCount { get { return s_touches.Count; } }
 		public static Touch[] touches { get { return s_touches.ToArray(); } }
 		public static Touch GetTouch(int i) { return s_touches[i]; }
+		/// <summary>A tap (a finger put down and lifted) at the position, seen by the next frame's scripts.</summary>
+		public static void Tap(Vector2 position) { s_touches.Add(new Touch { position = position, phase = TouchPhase.Ended, tapCount = 1 }); }
 		/// <summary>The host presses a key for this frame.</summary>
 		public static void PressKey(KeyCode key) { s_down.Add(key); s_up.Add(key); }
 		internal static void EndFrame() { s_down.Clear(); s_up.Clear(); s_touches.Clear(); }

@@ -14,3 +14,19 @@ public partial class GameGlobal
 	/// <summary>True once the match is made and the ingame can be entered; the room and match screens wait on it.</summary>
 	public bool isInGameReady = false;
 }
+
+public partial class GameGlobal
+{
+	/// <summary>Lays out the room's four slots in Users (by _inputNum; the host's is 0): the room's users keep their
+	/// slots, the others are empty (no account yet). A guest's room starts empty until the server names its slots.</summary>
+	public void SetRoomSlots()
+	{
+		if (!isHost)
+			Users.Clear();
+		for (int i = 0; i < 4; i++)
+		{
+			if (!Users.Exists(x => x._inputNum == i))
+				Users.Add(new GameUser { _inputNum = i });
+		}
+	}
+}

@@ -124,6 +124,8 @@ public partial class GameGlobal : MonoBehaviour
 		{
 			currentSceneMsg.Release();
 		}
+		if (scene == SCENE.SCENE_ROOM)
+			SetRoomSlots();
 		NotePrevScene(_currentScene, scene);
 		_currentScene = scene;
 		_RealTimeSinceStartUpAtChangeScene = Time.realtimeSinceStartup;

@@ -23,6 +23,8 @@ public partial class NetworkProcess
 			return false;
 		if (!ProcessInventory(type, obj))
 			return false;
+		if (!ProcessRoom(type, obj))
+			return false;
 		if (type >= Packet_GC.PACKET_GC.GC_PACKET_LOCK_TYPE_BEGIN && type <= Packet_GC.PACKET_GC.GC_PACKET_LOCK_TYPE_END)
 			_LastSendLockPacketCG = 0;
 
@@ -90,7 +92,8 @@ public partial class NetworkProcess
 					return true;
 				}
 			case Packet_GC.PACKET_GC.GC_USER_INFO:
-				GameGlobal.Instance().OwnerInfo = ((P_GC_USER_INFO)obj).userInfo;
+				if (GameGlobal.Instance().IsOwner(((P_GC_USER_INFO)obj).userInfo.accountSeq))
+					GameGlobal.Instance().OwnerInfo = ((P_GC_USER_INFO)obj).userInfo;
 				return true;
 		}
 		return true;

@@ -111,7 +111,7 @@ public class GUIroom : UIRootEx
 			return RoomType.GUILD_TEAM;
 		else if (Define.PLAY_TYPE.PLAY_TYPE_GRADE_TEAM_4_ROOKIE <= type && type <= Define.PLAY_TYPE.PLAY_TYPE_GRADE_TEAM_4_HEAVEN)
 			return RoomType.RANK_TEAM;
-		else if (Define.PLAY_TYPE.PLAY_TYPE_FREE_INDIVIDUAL_2 <= type && type <= Define.PLAY_TYPE.PLAY_TYPE_FREE_INDIVIDUAL_4)
+		else if (Define.PLAY_TYPE.PLAY_TYPE_FREE_INDIVIDUAL_INVITE_2 <= type && type <= Define.PLAY_TYPE.PLAY_TYPE_FREE_INDIVIDUAL_INVITE_4)
 			return RoomType.FREE_INDIVISUAL;
 		else if (type == Define.PLAY_TYPE.PLAY_TYPE_FREE_TEAM_4 || type == Define.PLAY_TYPE.PLAY_TYPE_FREE_TEAM_INVITE_4)
 			return RoomType.FREE_TEAM;

@@ -1,0 +1,225 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
+using GameServer;
+using Player;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>A second player on the server stand-in's game protocol: an account logged in as the web login makes it,
+	/// its game socket logged in as the client does, and the packets the server sends it.</summary>
+	sealed class ProtocolClient : IDisposable
+	{
+		readonly TcpClient _tcp;
+		readonly List<byte[]> _received = new List<byte[]>();
+		public readonly Account Account;
+
+		public ProtocolClient()
+		{
+			Store store = Store.Current;
+			Account = store.Login("room-test-" + Guid.NewGuid().ToString("N"));
+			store.CreateUser(Account, 0);
+			store.Social.Touch(Account.AccountSeq);
+			_tcp = new TcpClient("127.0.0.1", store.GamePort);
+			new Thread(Read) { IsBackground = true }.Start();
+			Send(new PacketWriter(PacketType.CG_LOGIN).Int(96).Int(96).Long(Account.AccountSeq).Int(Account.CheckSum));
+			Send(new PacketWriter(PacketType.CG_USER_MAIL_LIST).Long(0));
+		}
+
+		public void Send(PacketWriter packet)
+		{
+			byte[] bytes = packet.ToArray();
+			_tcp.GetStream().Write(bytes, 0, bytes.Length);
+		}
+
+		void Read()
+		{
+			try
+			{
+				var stream = _tcp.GetStream();
+				while (true)
+				{
+					byte[] header = new byte[8];
+					stream.ReadExactly(header, 0, 8);
+					byte[] packet = new byte[BitConverter.ToInt32(header, 0)];
+					header.CopyTo(packet, 0);
+					stream.ReadExactly(packet, 8, packet.Length - 8);
+					lock (_received)
+						_received.Add(packet);
+				}
+			}
+			catch (Exception) { }
+		}
+
+		/// <summary>The next packet of the type the server sent (the player's frames run meanwhile); null when none came.</summary>
+		public PacketReader WaitFor(int type, double seconds = 30)
+		{
+			byte[] found = null;
+			Harness.RunUntil(() =>
+			{
+				lock (_received)
+				{
+					found = _received.Find(p => BitConverter.ToInt32(p, 4) == type);
+					_received.Remove(found);
+				}
+				return found != null;
+			}, seconds);
+			return found == null ? null : new PacketReader(found);
+		}
+
+		public void Dispose()
+		{
+			_tcp.Close();
+		}
+	}
+
+	/// <summary>The room job: an owner opens a room from the room settings, invites a friend, the friend joins, both see the
+	/// two members and the owner's start of the full room moves both to the game; and the rules the room rests on.</summary>
+	[Collection("Player")]
+	public class RoomTests
+	{
+		const int INVITE_2 = (int)Define.PLAY_TYPE.PLAY_TYPE_FREE_INDIVIDUAL_INVITE_2;
+		const int INVITE_3 = (int)Define.PLAY_TYPE.PLAY_TYPE_FREE_INDIVIDUAL_INVITE_3;
+
+		static GameGlobal Global { get { return GameGlobal.Instance(); } }
+
+		static int Members()
+		{
+			return Global.Users.FindAll(x => x._userInfo.gameDBNo != -1).Count;
+		}
+
+		/// <summary>The room settings as the class screen's practice button opens them; then the world map's 1 vs 1 vs 1 room.</summary>
+		static void OpenRoom()
+		{
+			Global.SetCurGradeType(Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE_NEWBE);
+			PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.SETTINGS, arg = new Setting_Popup.ARG { _IsFree = true } });
+			Assert.True(Harness.RunUntil(() => GUIManager.Instance.GetPopupRoot<Setting_Popup>() != null && GUIManager.Instance.GetPopupRoot<Setting_Popup>()._Step0.IsTouchEnabled(), 10));
+			Commands.Run("click step0_map/btn_original");
+			Assert.True(Harness.RunUntil(() => Commands.FindObject("step1_free/btn_1vs1vs1") != null, 10));
+			Commands.Run("click step1_free/btn_1vs1vs1");
+			Assert.True(Harness.RunUntil(() => UnityEngine.Object.FindObjectOfType<GUIroom>() != null && UICamera.isEnableInput, 30), "the room did not come up");
+		}
+
+		/// <summary>The owner invites the guest from the room's second slot, finding him by his user key; the guest gets the invitation.</summary>
+		static PacketReader Invite(ProtocolClient guest)
+		{
+			Commands.Run("click User2/Room_User_List(Clone)/invite/btn_friend");
+			Assert.True(Harness.RunUntil(() => Commands.FindObject("tab/tab3") != null, 10), "the invitation popup did not open");
+			Commands.Run("click tab/tab3");
+			Commands.Run("type search/Input " + guest.Account.AccountSeq);
+			Commands.Run("click search/btn_search");
+			Assert.True(Harness.RunUntil(() => Commands.FindObject("frame_on/btn_invite") != null, 10), "the guest was not found");
+			Commands.Run("click frame_on/btn_invite");
+			return guest.WaitFor(RoomGame.GC_SUGGEST_GUEST);
+		}
+
+		/// <summary>The guest joins the host's room (CG_JOIN_HOST: play type, map, host's server, host, slot, items, ticket).</summary>
+		static void Join(ProtocolClient guest, int pt, int map, long host, int slot)
+		{
+			guest.Send(new PacketWriter(RoomGame.CG_JOIN_HOST).Int(pt).Int(map).Int(1).Long(host).Int(slot).Zeros(12 + 24 + 8));
+		}
+
+		static void Join(ProtocolClient guest, PacketReader suggest)
+		{
+			int pt = suggest.Int(), map = suggest.Int();
+			suggest.Int();
+			Join(guest, pt, map, suggest.Long(), suggest.Int());
+		}
+
+		static void BackToLobby()
+		{
+			Global.ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
+			Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come back");
+		}
+
+		[Fact]
+		public void A_friend_joins_the_owners_room_and_the_start_of_the_full_room_moves_them_to_the_game()
+		{
+			Harness.EnterLobby();
+			using var guest = new ProtocolClient();
+			using var third = new ProtocolClient();
+			OpenRoom();
+			PacketReader suggest = Invite(guest);
+			Assert.NotNull(suggest);
+			Join(guest, suggest);
+
+			// both see two members: the owner's room slots, the guest's user infos of the two
+			Assert.True(Harness.RunUntil(() => Members() == 2, 30), "the owner does not see two members");
+			Assert.NotNull(guest.WaitFor(RoomGame.GC_USER_INFO));
+			Assert.NotNull(guest.WaitFor(RoomGame.GC_USER_INFO));
+
+			// a third player takes the last slot: the full room counts down and the owner starts it
+			Join(third, INVITE_3, 1, Global._account_Seq, 2);
+			Assert.True(Harness.RunUntil(() => Global.GetCurrentScene() == GameGlobal.SCENE.SCENE_GAME, 30), "the owner did not go to the game");
+			Assert.NotNull(guest.WaitFor(RoomGame.GC_GAME_START));
+			Assert.NotNull(third.WaitFor(RoomGame.GC_GAME_START));
+			Assert.Equal(INVITE_3, Global.RoomInfo.playType);
+			Assert.Equal(new[] { Global._account_Seq, guest.Account.AccountSeq, third.Account.AccountSeq }, Global.Users.ConvertAll(x => x._userInfo.accountSeq).ToArray());
+			BackToLobby();
+		}
+
+		/// <summary>A protocol client's host invites the owner (the Player) into his room; the owner accepts from the invitation popup.</summary>
+		static void AcceptInvitation(ProtocolClient host, int pt)
+		{
+			host.Send(new PacketWriter(RoomGame.CG_INVITE_GUEST).Int(pt).Int(1).Long(Global._account_Seq).Int(1).Long(0));
+			Assert.True(Harness.RunUntil(() => Commands.FindObject("message_invite/btn_on") != null, 10), "no invitation popup");
+			Commands.Run("click message_invite/btn_on");
+		}
+
+		[Fact]
+		public void A_full_room_sends_the_joining_owner_back_to_the_lobby()
+		{
+			Harness.EnterLobby();
+			using var host = new ProtocolClient();
+			using var other = new ProtocolClient();
+			AcceptInvitation(host, INVITE_2);
+			// the host gave the slot to another player who took it first: the room is full when the owner's join comes
+			host.Send(new PacketWriter(RoomGame.CG_INVITE_GUEST).Int(INVITE_2).Int(1).Long(other.Account.AccountSeq).Int(1).Long(0));
+			Join(other, INVITE_2, 1, host.Account.AccountSeq, 1);
+			Assert.NotNull(other.WaitFor(RoomGame.GC_FRIENDS_INFO));
+			Assert.True(Harness.RunUntil(() => Global.GetCurrentScene() == GameGlobal.SCENE.SCENE_LOBBY && Harness.InLobby(), 30), "the owner stayed in the full room");
+			Assert.Equal(new[] { host.Account, other.Account }, Store.Current.Rooms[host.Account.AccountSeq].Slots);
+		}
+
+		[Fact]
+		public void A_guest_who_leaves_frees_his_slot_and_the_owner_who_leaves_closes_the_room()
+		{
+			Harness.EnterLobby();
+			using var guest = new ProtocolClient();
+			OpenRoom();
+			Join(guest, Invite(guest));
+			Assert.True(Harness.RunUntil(() => Members() == 2, 30), "the guest did not join");
+
+			guest.Send(new PacketWriter(RoomGame.CG_LEAVE_MATCH));
+			Assert.True(Harness.RunUntil(() => Members() == 1 && Commands.FindObject("User2/Room_User_List(Clone)/invite/btn_friend") != null, 30), "the guest's slot was not freed");
+
+			Commands.Run("click title_title/btn_back");
+			Assert.True(Harness.RunUntil(Harness.InLobby, 30), "the owner did not go back to the lobby");
+			Assert.False(Store.Current.Rooms.ContainsKey(Global._account_Seq));
+		}
+
+		[Fact]
+		public void A_room_of_a_class_the_owner_cannot_enter_sends_him_back_to_the_lobby()
+		{
+			Harness.EnterLobby();
+			using var host = new ProtocolClient();
+			Account owner = Store.Current.Find(Global._account_Seq);
+			long joy = owner.Joy;
+			owner.Joy = 1;	// above the rookie team class's limit (Class_Grade_Info Limit_Joy_Max)
+			try
+			{
+				AcceptInvitation(host, (int)Define.PLAY_TYPE.PLAY_TYPE_GRADE_TEAM_4_ROOKIE);
+				Assert.True(Harness.RunUntil(() => Global.GetCurrentScene() == GameGlobal.SCENE.SCENE_ROOM, 10));
+				Assert.True(Harness.RunUntil(Harness.InLobby, 30), "the owner stayed in the room");
+				Assert.DoesNotContain(owner, Store.Current.Rooms[host.Account.AccountSeq].Slots.Where((a, i) => Store.Current.Rooms[host.Account.AccountSeq].Joined[i]));
+			}
+			finally
+			{
+				owner.Joy = joy;
+			}
+		}
+	}
+}
