@@ -30,6 +30,8 @@ namespace GameServer
 				return;
 			}
 			if (InventoryGame.Handle(_store, session, packet)) return;
+			if (RoomGame.Handle(_store, session, packet))
+				return;
 			switch (type)
 			{
 				case PacketType.CG_USER_MAIL_LIST:
