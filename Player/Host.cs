@@ -90,10 +90,12 @@ namespace Player
 			camera.tag = "MainCamera";
 			camera.AddComponent<Camera>().orthographic = true;
 			// the client's own server on an object of its own: dummy_server.BuildBlockMap names its object after the blocks it reads
-			new GameObject("dummy_server").AddComponent<dummy_server>();
+			SetUpDummyServer(new GameObject("dummy_server").AddComponent<dummy_server>());
 			var go = new GameObject("MainMessage");
+			go.SetActive(false);	// the scene's values are set before Awake
 			go.AddComponent<Block_Pick>();
-			go.AddComponent<ingame_main>();
+			go.AddComponent<ingame_main>().UseDummyServer = TestPlay;
+			go.SetActive(true);
 		}
 
 		/// <summary>The SDK test screens: the SDK sample's menu with every test view of the game.</summary>
@@ -267,13 +269,16 @@ namespace Player
 			"AnchorBottom/HUD_01/gold_cow_lose_alert",
 			"AnchorBottom/HUD_02",
 			"AnchorBottom/btn_exit/main/btn_exit",
-			"AnchorBottom/slingshot_rollbutton",
+			"AnchorBottom/slingshot_rollbutton/StartPoint",
+			"AnchorBottom/slingshot_rollbutton/EndPoint",
+			"AnchorBottom/slingshot_rollbutton:UISlingShotButton",
 		};
 
 		/// <summary>The ingame UI root's objects, with the digit flips of the turn counter (GameStatusAlert.SetFlip: "01"/"02", flip_00..flip_09).</summary>
 		static string[] IngameRootObjects()
 		{
 			var objects = new List<string>(s_ingameRoot);
+			objects.AddRange(s_ingameRootParts);
 			foreach (var digit in new[] { "01", "02" })
 				for (int i = 0; i <= 9; i++)
 					objects.Add("Anchor/Panel/turn_info/count_flip/" + digit + "/flip_0" + i);
@@ -282,7 +287,7 @@ namespace Player
 				var root = (hud <= 2 ? "AnchorBottom" : "AnchorTop") + "/HUD_0" + hud + "/";
 				foreach (var part in s_ingameHud)
 					objects.Add(root + part);
-				foreach (var part in new[] { "img_emo", "up_balloon", "bottom_balloon" })
+				foreach (var part in new[] { "img_emo", "up_balloon", "bottom_balloon", "img_emo_1", "img_emo_2", "img_emo_3", "img_emo_4" })
 					objects.Add("Anchor/Panel/HUD_0" + hud + "_emoticon_balloon/" + part);
 			}
 			return objects.ToArray();
@@ -350,7 +355,8 @@ namespace Player
 
 		/// <summary>A map's block prefab, from the same map JSON that dummy_server.LoadMap reads: a root whose children are
 		/// the blocks in id order ("START" first, as ingame_main.AllocBlockID numbers them), each with its block_link (type,
-		/// next/prev/by wired), block_deal (toll id, group) or block_resort (toll id) and the "char_mount" the pieces stand on.
+		/// next/prev/by wired), block_deal (toll id, group) or block_resort (toll id) and its "block_ani" with the "char_mount" the
+		/// pieces stand on, the "ground" and the "building_mount" buildings go on.
 		/// The blocks go round a square ring, a side a quarter of them.</summary>
 		static GameObject BuildBoard(string name, string mapJson)
 		{
@@ -366,11 +372,12 @@ namespace Player
 				float x = edge == 0 ? -along : edge == 1 ? -side : edge == 2 ? -side + along : 0f;
 				float y = edge == 0 ? 0f : edge == 1 ? along : edge == 2 ? side : side - along;
 				go.transform.position = new Vector3(x, y, 0f);
-				new GameObject("char_mount").transform.SetParent(go.transform, false);
+				var ani = new GameObject("block_ani");
+				ani.transform.SetParent(go.transform, false);
+				foreach (var part in new[] { "char_mount", "ground", "building_mount" })
+					new GameObject(part).transform.SetParent(ani.transform, false);
 				if ((ingame_main.Block.Type)b.GetProperty("type").GetInt32() == ingame_main.Block.Type.BT_MINI_BATTLE)
 				{
-					var ani = new GameObject("block_ani");
-					ani.transform.SetParent(go.transform, false);
 					var number = new GameObject("minibattle_number");
 					number.transform.SetParent(ani.transform, false);
 					for (int i = 0; i < 3; i++)

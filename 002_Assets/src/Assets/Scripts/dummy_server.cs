@@ -1028,6 +1028,11 @@ public class dummy_server : MonoBehaviour
 	{
 		P_GC_GAME_END result = new P_GC_GAME_END();
 		result.type = (int)PACKETID.S2C_GAME_END;
+		List<GameUser> users = GameGlobal.Instance().Users;
+		long best = -1;
+		foreach (GameUser u in users) best = Math.Max(best, u._playInfo._playMoney);
+		for (int i = 0; i < result.playResultInfoList.Length; i++)
+			result.playResultInfoList[i] = new BATTLE_RESULT_PLAYER_INFO { _playerId = i < users.Count ? users[i]._userInfo.accountSeq : -1, _isWin = i < users.Count && users[i]._playInfo._playMoney == best };
 
 		_inGame.Receiver((int)PACKETID.S2C_GAME_END, result);
 	}

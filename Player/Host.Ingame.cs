@@ -1,0 +1,43 @@
+// The game scene's prefabs and its test play switch.
+using System;
+using UnityEngine;
+
+namespace Player
+{
+	public static partial class Host
+	{
+		/// <summary>The game scene's test play switch (ingame_main.UseDummyServer, ticked on the scene to play a game on the client's own
+		/// dummy_server instead of the game server): the setting INGAME_TEST_PLAY=1 (environment variable or PlayerPrefs key).</summary>
+		public static bool TestPlay = (Environment.GetEnvironmentVariable("INGAME_TEST_PLAY") ?? PlayerPrefs.GetString("INGAME_TEST_PLAY", "")) == "1";
+
+		/// <summary>The scene's dummy_server: in test play it throws the dice set on it (3 and 4).</summary>
+		static void SetUpDummyServer(dummy_server server)
+		{
+			if (!TestPlay)
+				return;
+			server.diceNum1 = 3;
+			server.diceNum2 = 4;
+		}
+
+		/// <summary>More objects of the ingame UI root that the board's controls find by searching.</summary>
+		static readonly string[] s_ingameRootParts =
+		{
+			"Anchor/Panel/INGAME_DICE_NUM/dice_number_frame/img_frame_nomal", "Anchor/Panel/INGAME_DICE_NUM/dice_number_frame/text_nuber_nomal:UILabel",
+			"Anchor/Panel/INGAME_DICE_NUM/dice_number_frame/img_frame_controller", "Anchor/Panel/INGAME_DICE_NUM/dice_number_frame/text_nuber_controller:UILabel",
+			"Anchor/Panel/INGAME_DICE_NUM/dice_number_frame/img_controller_wing_R", "Anchor/Panel/INGAME_DICE_NUM/dice_number_frame/img_controller_wing_L",
+			"Anchor/Panel/INGAME_DICE_NUM/dice_number_frame/angry_red", "Anchor/Panel/INGAME_DICE_NUM/dice_random", "Anchor/Panel/INGAME_DICE_NUM/dice_plus",
+			"Anchor/Panel/INGAME_DICE_NUM/dice_double", "Anchor/Panel/INGAME_DICE_NUM/dice_single", "Anchor/Panel/INGAME_DICE_NUM/dice_triple",
+			"Anchor/Panel/INGAME_DICE_NUM/eff_num_controller", "Anchor/Panel/INGAME_DICE_NUM/eff_num_normal",
+			"Anchor/Panel/HUD_Money/effect_MoneyInfo/txt_money:UILabel", "Anchor/Panel/HUD_Money_stat/effect_MoneyInfo/txt_money:UILabel",
+			"Anchor/Panel/HUD_Money_stat/effect_MoneyInfo/txt_stat:UILabel",
+		};
+
+		static partial void RegisterIngamePrefabs()
+		{
+			foreach (var id in new[] { "05", "06", "07" })
+				Resources.RegisterPrefab("Model/character/char_" + id + "/char_" + id + "_ingame", () => BuildPrefab("char_" + id + "_ingame", s_ingameCharacter, true));
+			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_STATUS_ALERT_PAY_TOLL", () => BuildPrefab("INGAME_STATUS_ALERT_PAY_TOLL", new[] { "txt_money:UILabel", "TOLL_DISCOUNT/text_02:UILabel" }, true));
+			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_OBJECT_BUILDING", () => BuildPrefab("INGAME_OBJECT_BUILDING", new[] { "building4" }, true));
+		}
+	}
+}

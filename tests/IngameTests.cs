@@ -1,0 +1,70 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The game scene on the client's own dummy_server: a test play game to its end, and the rules it rests on.</summary>
+	[Collection("Player")]
+	public class IngameTests
+	{
+		static long s_owner;
+
+		/// <summary>Test play plays as account 1 (dummy_server.InitTestOwner): the logged-in owner comes back for the other tests.</summary>
+		public static void EndTestPlay()
+		{
+			GameGlobal.Instance().OwnerInfo.accountSeq = GameGlobal.Instance()._account_Seq = s_owner;
+			if (!Harness.InLobby())
+				GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
+			Assert.True(Harness.RunUntil(Harness.InLobby, 60));
+		}
+
+		static ingame_main Main { get { return Object.FindObjectOfType<ingame_main>(); } }
+
+		/// <summary>Test play (the scene's UseDummyServer ticked) in a room of the owner and one other player, as a room seats them.</summary>
+		public static void StartTestPlay(long money)
+		{
+			Harness.EnterLobby();
+			var g = GameGlobal.Instance();
+			s_owner = g.OwnerInfo.accountSeq;
+			Player.Host.TestPlay = true;
+			g.MyInfoSetting();
+			g.Users.Add(new GameUser());
+			foreach (var u in g.Users)
+				u._playInfo._playMoney = money;
+			g.ChangeScene(GameGlobal.SCENE.SCENE_GAME);
+			Assert.True(Harness.RunUntil(() => Main != null && Main._turnControl != null && Main._turnControl.CurrentTurnUserId() > 0, 60), "the test game did not start");
+			Player.Host.TestPlay = false;
+		}
+
+		/// <summary>One turn: the dice key of test play, then the game plays the turn until the next player's turn (or the end).</summary>
+		public static bool PlayTurn()
+		{
+			long turn = Main._turnControl.CurrentTurnUserId();
+			Input.PressKey(KeyCode.Space);
+			bool next = Harness.RunUntil(() => Main._turnControl.CurrentTurnUserId() != turn || Object.FindObjectOfType<popup_result>() != null, 30);
+			Harness.RunUntil(() => false, 0.2);
+			return next;
+		}
+
+		[Fact]
+		public void TestPlayGoesFromDiceToResult()
+		{
+			StartTestPlay(300000);
+			try
+			{
+			Assert.True(PlayTurn());		// player 1 throws 3 and 4 and takes the free city 7
+			Assert.Equal(1L, Main.GetBlock(7).Owner);
+			Assert.True(PlayTurn());		// player 2 lands there and pays the toll
+			Assert.True(Main.GetPlayers()[2].PlayMoney < 300000);
+			for (int i = 0; i < 60 && Object.FindObjectOfType<popup_result>() == null; i++)
+				PlayTurn();
+			Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<popup_result>() != null && Object.FindObjectOfType<popup_result>().GetComponent<UIEventTrigger>() != null, 30), "no result popup");
+			Assert.True(Main.GetPlayers()[2].Bankruptcy);	// the game ended when player 2 could not pay a toll
+			Player.Commands.Click(Object.FindObjectOfType<popup_result>().gameObject);
+			Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come back");
+			}
+			finally { EndTestPlay(); }
+		}
+	}
+}
