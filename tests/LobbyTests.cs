@@ -21,17 +21,64 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void The_shop_button_changes_to_the_shop_scene()
+		public void The_shop_button_changes_to_the_shop_scene_which_starts_its_guide()
 		{
 			Harness.EnterLobby();
 
 			Commands.Run("click btn_shop");
 			bool inShop = Harness.RunUntil(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_SHOP, 30);
+			// SceneMessageEx.CoSetGameGuide: the shop's entry guide (game_guide__outgame) as a tooltip on the screen
+			Func<GameObject> guide = () => Commands.FindObject("Shop_UI_Root/Anchor/Tutorial_Tooltip(Clone)/Label");
+			bool guided = Harness.RunUntil(() => guide() != null && guide().GetComponent<UILabel>().text.Length > 0, 10);
+			string text = guided ? guide().GetComponent<UILabel>().text : null;
 
 			// back to the lobby for the tests that follow in this process
 			GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
 			Assert.True(inShop, "the shop button did not change to the shop scene");
+			Assert.Equal(StringManager.Instance().GetString("GUIDE_SHOP_ENTER"), text);
 			Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come back");
+		}
+
+		[Fact]
+		public void A_new_account_takes_todays_newbie_stamp_in_its_popup()
+		{
+			Harness.EnterLobby();
+			// the lobby shows the popup by itself to a new account; once shown, the lobby's stamp button opens it
+			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().isShowMonthStamp, 30), "the newbie stamp popup did not come up");
+			if (PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.NEWBIE_STAMP) == null)
+				Commands.Run("click Lobby_Newbie_Stamp_Item(Clone)");
+			Assert.True(Harness.RunUntil(() => PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.NEWBIE_STAMP) != null, 10));
+			Assert.True(GameGlobal.Instance().monthStampInfo.isNewbe);
+			Assert.Equal(0, GameGlobal.Instance().monthStampInfo.newbeStampCount);
+			Assert.True(GameGlobal.Instance().GetRemindTime(GameGlobal.TIMER_TYPE.NEWBIE_STAMP) < 0, "today's stamp is due");
+
+			Commands.Run("click Newbie_Stamp_Popup/7days/1");
+			bool taken = Harness.RunUntil(() => GameGlobal.Instance().monthStampInfo.newbeStampCount == 1, 10);
+			Commands.Run("click Newbie_Stamp_Popup/btn_close");
+
+			Assert.True(taken, "the server did not give the stamp");
+			Assert.True(GameGlobal.Instance().GetRemindTime(GameGlobal.TIMER_TYPE.NEWBIE_STAMP) > 0, "the next stamp is due later");
+			Assert.True(Harness.RunUntil(() => PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.NEWBIE_STAMP) == null, 10));
+		}
+
+		[Fact]
+		public void The_lobby_shows_the_servers_buff_of_the_day_and_its_guide_tooltip()
+		{
+			Harness.EnterLobby();
+			Commands.Run("click Newbie_Stamp_Popup/btn_close");
+			// the buff comes with the first lobby entry; its popup shows once the popups before it are closed (or on the next entry)
+			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().todayBuffEvent != Define.DAY_BUFF_EVENT.DAY_BUFF_BEGIN, 30));
+			GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
+			Assert.True(Harness.RunUntil(Harness.InLobby, 60));
+			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().lastDisplayedBuffEvent == GameGlobal.Instance().todayBuffEvent, 30), "the buff popup did not show");
+			var info = DataManager.instance.GetTodayBuffEventInfo(GameGlobal.Instance().todayBuffEvent);
+			var title = Commands.FindObject("Todaybuff_Popup/sub_title/sub_title_Label");
+			if (title != null)
+				Assert.Equal(StringManager.Instance().GetString(info.titleIndex), title.GetComponent<UILabel>().text);
+
+			// after the popups, the lobby's guide points at the shop button
+			string guide = StringManager.Instance().GetString("GUIDE_LOBBY_SHOP");
+			Assert.True(Harness.RunUntil(() => Commands.FindObject("btn_shop/Tutorial_Tooltip(Clone)/Label")?.GetComponent<UILabel>().text == guide, 30), "no lobby guide");
 		}
 	}
 }

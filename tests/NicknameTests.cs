@@ -23,6 +23,9 @@ namespace Game.Tests
 			Assert.False(StringManager.Instance().ProcessCheckNick(nick, "Enter a nickname"));
 			EngineLoop.Frame();
 			Assert.Contains(UnityEngine.Object.FindObjectsOfType<UILabel>(), label => label.text == message);
+			// close the popup: the lobby shows its own popups only while no other is open
+			Player.Commands.Run("click Resize_Ok_Popup/Anchor/btn_ok");
+			Assert.True(Harness.RunUntil(() => !UnityEngine.Object.FindObjectsOfType<UILabel>().Any(label => label.text == message), 10));
 		}
 
 		[Fact]

@@ -204,6 +204,7 @@ public partial class DataManager : MonoBehaviour
 		LoadBasicPushInfo();
 		LoadABTestInfo();
 		LoadAutoNickNameKeyInfo();
+		LoadGameGuideInfo();
 
 		// items, characters, shop
 		LoadPriceTier();

@@ -49,6 +49,8 @@ namespace GameServer
 			}
 			if (OutgameGame.Handle(_store, session, packet))
 				return;
+			if (LobbyGame.Handle(_store, session, packet))
+				return;
 			Log.Write("game: no answer for packet " + type);
 		}
 
@@ -99,7 +101,7 @@ namespace GameServer
 		}
 
 		/// <summary>P_GC_LOGIN_USER_INFO, as its Decoding reads it; the parts the server keeps nothing of are blank.</summary>
-		static byte[] LoginUserInfo(Account a)
+		byte[] LoginUserInfo(Account a)
 		{
 			PacketWriter w = new PacketWriter(PacketType.GC_LOGIN_USER_INFO);
 			w.Long(DateTime.UtcNow.Ticks).Int(0);
@@ -112,7 +114,8 @@ namespace GameServer
 			w.Long(a.Cash).Long(0).Long(a.Gold).Long(a.Joy).Long(a.Dust).Long(a.Mileage).Int(a.SkillcardDust);
 			StartingItems.EquipInfo(w, a);
 			w.Zeros(Sizes.USER_PRIVILEGE_INFO).Zeros(Sizes.USER_TUTORIAL_INFO)
-				.Zeros(Sizes.USER_GAME_RECORD).Zeros(Sizes.USER_MONTH_STAMP_INFO).Zeros(Sizes.USER_EQUIP_ITEM_SKILL_LIST_DECK)
+				.Zeros(Sizes.USER_GAME_RECORD);
+			LobbyGame.MonthStamp(w, _store, a).Zeros(Sizes.USER_EQUIP_ITEM_SKILL_LIST_DECK)
 				.Zeros(Sizes.USER_TODAY_TREASURE_BOX_INFO).Zeros(7 * Sizes.USER_MISSION_INFO);
 			w.Short(4).Byte(0).Long(a.CreateTime).Bool(false).Bool(false).Byte(0);
 			return w.ToArray();

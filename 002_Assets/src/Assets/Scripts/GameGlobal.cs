@@ -130,13 +130,13 @@ public partial class GameGlobal : MonoBehaviour
 		SceneManager.LoadScene(GetSceneName(scene));
 	}
 
-	/// <summary>Seconds until the timer is due; 0 when it is due (or was never set).</summary>
+	/// <summary>Seconds until the timer is due; below 0 once it is past due, 0 when it was never set.</summary>
 	public long GetRemindTime(TIMER_TYPE type)
 	{
 		long endTime;
 		if (!_remindEndTime.TryGetValue(type, out endTime))
 			return 0L;
-		return Math.Max(0L, endTime - TimeManager.GetCurrntUTCTime());
+		return endTime - TimeManager.GetCurrntUTCTime();
 	}
 
 	/// <summary>Starts the ingame tutorial at the step (-1: from the beginning) in the game scene: a room of two

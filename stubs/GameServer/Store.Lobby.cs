@@ -1,0 +1,28 @@
+// Stand-in of the game's databases, the lobby part: each account's newbie stamps (how many, when the next is due).
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	public class NewbieStamp
+	{
+		public int Count;
+		public long Due;
+	}
+
+	public partial class Store
+	{
+		readonly Dictionary<long, NewbieStamp> _stamps = new Dictionary<long, NewbieStamp>();
+
+		/// <summary>The account's newbie stamps; the first is due from the start of the day the account is made.</summary>
+		public NewbieStamp Stamp(Account a)
+		{
+			lock (_lock)
+			{
+				NewbieStamp s;
+				if (!_stamps.TryGetValue(a.AccountSeq, out s))
+					_stamps[a.AccountSeq] = s = new NewbieStamp { Due = new System.DateTime(a.CreateTime).Date.Ticks };
+				return s;
+			}
+		}
+	}
+}
