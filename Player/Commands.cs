@@ -52,6 +52,7 @@ namespace Player
 		public static void Click(GameObject go)
 		{
 			Debug.Log("[host] click " + PathOf(go.transform));
+			Input.Tap();
 			UICamera.Click(go);
 		}
 

@@ -156,7 +156,7 @@ public partial class DataManager : MonoBehaviour
 	// key: skill card hot deal ticket item info id
 	public Dictionary<int, HotDealSkillCardInfo> _hotDealSkillCardInfoMap = new Dictionary<int, HotDealSkillCardInfo>();
 	// key: product id
-	public Dictionary<int, IAP_INFO> _iapInfoMap = new Dictionary<int, IAP_INFO>();
+	public IapInfoMap _iapInfoMap = new IapInfoMap();
 	public Dictionary<int, CHEAT_POPUP_INFO> _lstCheatPopup = new Dictionary<int, CHEAT_POPUP_INFO>();
 	public Dictionary<int, CHEAT_TOAST_INFO> _lstCheatToast = new Dictionary<int, CHEAT_TOAST_INFO>();
 	public List<GAME_GUIDE_OVERVIEW_INFO> _lstGameGuideOverviewInfo = new List<GAME_GUIDE_OVERVIEW_INFO>();
@@ -207,6 +207,7 @@ public partial class DataManager : MonoBehaviour
 
 		// items, characters, shop
 		LoadPriceTier();
+		LoadIapInfo();
 		LoadValuePerAbility();
 		LoadItemCharacter();
 		LoadItemCharacterTicket();

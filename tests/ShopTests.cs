@@ -1,0 +1,105 @@
+using System.Linq;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The shop job: the lobby's shop button opens GUIshop with the shop table's products; buying one goes
+	/// through ITEM_shop_list's wallet checks and the buy popup to the server stand-in (CG_BUY_ITEM), whose answer
+	/// (GC_BUY_ITEM_WALLET, from the wallet it keeps) is the wallet the HUD shows.</summary>
+	[Collection("Player")]
+	public class ShopTests
+	{
+		static void OpenShopTab(string tab)
+		{
+			Harness.EnterLobby();
+			Commands.Run("click btn_shop");
+			// GUIshop sets up its tabs over its first frames (the shown tab "on", the others "off")
+			Harness.RunUntil(() => Commands.FindObject(tab + "/off")?.activeInHierarchy == true || Commands.FindObject(tab + "/on")?.activeInHierarchy == true, 30);
+			Frames(10);
+			Commands.Run("click " + tab);
+			Harness.RunUntil(() => Commands.FindObject("Shop_List")?.activeInHierarchy == true, 5);
+		}
+
+		static void Frames(int count)
+		{
+			for (int i = 0; i < count; i++)
+				EngineLoop.Frame();
+		}
+
+		static void BackToLobby()
+		{
+			GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
+			Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come back");
+		}
+
+		/// <summary>Clicks the buy button of the shown product with that name.</summary>
+		static void ClickBuy(string productName)
+		{
+			var item = Object.FindObjectsOfType<ITEM_shop_list>().First(i => i.gameObject.activeInHierarchy
+				&& i.GetComponentsInChildren<UILabel>().Any(l => l.text == productName));
+			Commands.Click(item.transform.Find("Anchor/ItemInfo/art_cam_4_panel/btn_purchase").gameObject);
+			EngineLoop.Frame();
+		}
+
+		[Fact]
+		public void Buying_joy_with_gold_lowers_the_gold_and_adds_the_joy()
+		{
+			OpenShopTab("btn_tab_joy");
+			SHOP_INFO product = DataManager.instance._shopInfoMap[201];
+			long gold = GameGlobal.Instance().WalletInfo.gold_value, joy = GameGlobal.Instance().WalletInfo.joy_value;
+
+			ClickBuy(StringManager.Instance().GetString(product.nameIndex));
+			Assert.NotNull(Object.FindObjectOfType<Shop_Buy_Fool_Popup>());
+			Commands.Run("click btn_ok");
+			bool bought = Harness.RunUntil(() => GameGlobal.Instance().WalletInfo.joy_value != joy, 10);
+
+			var wallet = GameGlobal.Instance().WalletInfo;
+			var hudGold = Commands.FindObject("Hud/AnchorTop/Panel/gold/cell/label").GetComponent<UILabel>().text;
+			BackToLobby();
+			Assert.True(bought, "the server did not answer the purchase");
+			Assert.Equal(gold - product.sell_value, wallet.gold_value);
+			Assert.Equal(joy + product.rewardItemInfo.reward_iteminfo_value, wallet.joy_value);
+			Assert.Equal(wallet.gold_value.ToString("N0"), hudGold);
+		}
+
+		/// <summary>A store product (the gem tab's in-app product) goes to the store's billing, which answers unpaid:
+		/// no receipt reaches the server and the wallet keeps its gems.</summary>
+		[Fact]
+		public void A_store_product_stays_unpaid_and_gives_no_gems()
+		{
+			OpenShopTab("btn_tab_gem");
+			IAP_INFO product = DataManager.instance._iapInfoMap[1001];
+			long cash = GameGlobal.Instance().WalletInfo.cash_value;
+
+			ClickBuy(StringManager.Instance().GetString(product.nameIndex));
+			Commands.Run("click btn_ok");
+			Frames(30);
+
+			long after = GameGlobal.Instance().WalletInfo.cash_value;
+			BackToLobby();
+			Assert.Equal(cash, after);
+		}
+
+		[Fact]
+		public void A_product_the_gold_cannot_pay_is_refused_with_the_move_to_shop_popup()
+		{
+			OpenShopTab("btn_tab_joy");
+			SHOP_INFO product = DataManager.instance._shopInfoMap[202];
+			long gold = GameGlobal.Instance().WalletInfo.gold_value;
+			Assert.True(gold < product.sell_value);
+
+			ClickBuy(StringManager.Instance().GetString(product.nameIndex));
+			Commands.Run("click btn_ok");
+			Frames(30);
+
+			bool refused = Object.FindObjectsOfType<UILabel>().Any(l => l.text == StringManager.Instance().GetString("s1928"));
+			long after = GameGlobal.Instance().WalletInfo.gold_value;
+			Commands.Run("click btn_cancel");
+			BackToLobby();
+			Assert.True(refused, "no move-to-shop popup");
+			Assert.Equal(gold, after);
+		}
+	}
+}
