@@ -47,6 +47,8 @@ namespace GameServer
 					session.Send(EmptyList(PacketType.GC_USER_ITEM_OTHER_LIST, Sizes.USER_ITEM_OTHER), "GC_USER_ITEM_OTHER_LIST");
 					return;
 			}
+			if (OptionsGame.Handle(_store, session, packet))
+				return;
 			if (OutgameGame.Handle(_store, session, packet))
 				return;
 			Log.Write("game: no answer for packet " + type);
@@ -99,7 +101,7 @@ namespace GameServer
 		}
 
 		/// <summary>P_GC_LOGIN_USER_INFO, as its Decoding reads it; the parts the server keeps nothing of are blank.</summary>
-		static byte[] LoginUserInfo(Account a)
+		byte[] LoginUserInfo(Account a)
 		{
 			PacketWriter w = new PacketWriter(PacketType.GC_LOGIN_USER_INFO);
 			w.Long(DateTime.UtcNow.Ticks).Int(0);
@@ -113,7 +115,8 @@ namespace GameServer
 			StartingItems.EquipInfo(w, a);
 			w.Zeros(Sizes.USER_PRIVILEGE_INFO).Zeros(Sizes.USER_TUTORIAL_INFO)
 				.Zeros(Sizes.USER_GAME_RECORD).Zeros(Sizes.USER_MONTH_STAMP_INFO).Zeros(Sizes.USER_EQUIP_ITEM_SKILL_LIST_DECK)
-				.Zeros(Sizes.USER_TODAY_TREASURE_BOX_INFO).Zeros(7 * Sizes.USER_MISSION_INFO);
+				.Zeros(Sizes.USER_TODAY_TREASURE_BOX_INFO);
+			OptionsGame.LoginMissions(_store, w, a);
 			w.Short(4).Byte(0).Long(a.CreateTime).Bool(false).Bool(false).Byte(0);
 			return w.ToArray();
 		}

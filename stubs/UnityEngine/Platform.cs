@@ -10,6 +10,8 @@ namespace UnityEngine
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, string> s_values;
+		// as Unity's player does, the preferences are written when the application quits
+		static PlayerPrefs() { AppDomain.CurrentDomain.ProcessExit += (s, e) => { if (s_values != null) Save(); }; }
 		/// <summary>The file the preferences are kept in (PLAYERPREFS_FILE, or PlayerPrefs.txt in the working folder).</summary>
 		public static string file
 		{
@@ -160,6 +162,8 @@ namespace UnityEngine
 		public static Touch GetTouch(int i) { return s_touches[i]; }
 		/// <summary>The host presses a key for this frame.</summary>
 		public static void PressKey(KeyCode key) { s_down.Add(key); s_up.Add(key); }
+		/// <summary>The host's touch at a screen position for this frame (a click on an object is one).</summary>
+		public static void Touch(Vector2 position) { s_touches.Add(new Touch { position = position, phase = TouchPhase.Began, tapCount = 1 }); }
 		internal static void EndFrame() { s_down.Clear(); s_up.Clear(); s_touches.Clear(); }
 		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }

@@ -121,6 +121,7 @@ public class SoundManager : MonoBehaviour
 		_controllerBase.transform.localRotation = Quaternion.identity;
 
 		transform.parent = _controllerBase.transform;
+		CheckPlayerPrefs();
 	}
 
 	/// <summary>

@@ -23,6 +23,8 @@ public partial class NetworkProcess
 			return false;
 		if (!ProcessInventory(type, obj))
 			return false;
+		if (!ProcessOptions(type, obj))
+			return false;
 		if (type >= Packet_GC.PACKET_GC.GC_PACKET_LOCK_TYPE_BEGIN && type <= Packet_GC.PACKET_GC.GC_PACKET_LOCK_TYPE_END)
 			_LastSendLockPacketCG = 0;
 
