@@ -50,6 +50,8 @@ namespace GameServer
 					session.Send(EmptyList(PacketType.GC_USER_ITEM_OTHER_LIST, Sizes.USER_ITEM_OTHER), "GC_USER_ITEM_OTHER_LIST");
 					return;
 			}
+			if (OptionsGame.Handle(_store, session, packet))
+				return;
 			if (OutgameGame.Handle(_store, session, packet))
 				return;
 			if (LobbyGame.Handle(_store, session, packet))
@@ -119,7 +121,8 @@ namespace GameServer
 			w.Zeros(Sizes.USER_PRIVILEGE_INFO).Zeros(Sizes.USER_TUTORIAL_INFO)
 				.Zeros(Sizes.USER_GAME_RECORD);
 			LobbyGame.MonthStamp(w, _store, a);
-			StartingItems.Decks(w, a).Zeros(Sizes.USER_TODAY_TREASURE_BOX_INFO).Zeros(7 * Sizes.USER_MISSION_INFO);
+			StartingItems.Decks(w, a).Zeros(Sizes.USER_TODAY_TREASURE_BOX_INFO);
+			OptionsGame.LoginMissions(_store, w, a);
 			w.Short(4).Byte(0).Long(a.CreateTime).Bool(false).Bool(false).Byte(0);
 			return w.ToArray();
 		}
