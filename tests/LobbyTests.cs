@@ -40,10 +40,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void The_lobby_shows_the_publishers_image_notices_in_its_banner_and_popup()
+		{
+			Harness.EnterLobby();
+			Assert.Equal(1, DradevoController.instance.GetImageNoticeCount());
+			Assert.NotNull(Commands.FindObject("grp_notice/ScrollView/grid/Lobby_Image_Notice_Item(Clone)"));
+			// the notice popup shows once a session, by itself, when the lobby comes up
+			Assert.True(Harness.RunUntil(() => GameGlobal.Instance()._IsImageNoticePopupShowed, 30), "the notice popup did not show");
+			var page = Commands.FindObject("Notice_Popup/Anchor/page/Label");
+			if (page != null)
+				Assert.Equal("/ 1", page.GetComponent<UILabel>().text);
+			Commands.Run("click Notice_Popup/Anchor/btn_cancel");
+			Assert.True(Harness.RunUntil(() => PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.IMG_NOTICE) == null, 10));
+		}
+
+		[Fact]
 		public void A_new_account_takes_todays_newbie_stamp_in_its_popup()
 		{
 			Harness.EnterLobby();
-			// the lobby shows the popup by itself to a new account; once shown, the lobby's stamp button opens it
+			Commands.Run("click Notice_Popup/Anchor/btn_cancel");
+			// the lobby shows the popup by itself to a new account (after the notices); once shown, the lobby's stamp button opens it
 			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().isShowMonthStamp, 30), "the newbie stamp popup did not come up");
 			if (PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.NEWBIE_STAMP) == null)
 				Commands.Run("click Lobby_Newbie_Stamp_Item(Clone)");
@@ -65,6 +81,7 @@ namespace Game.Tests
 		public void The_lobby_shows_the_servers_buff_of_the_day_and_its_guide_tooltip()
 		{
 			Harness.EnterLobby();
+			Commands.Run("click Notice_Popup/Anchor/btn_cancel");
 			Commands.Run("click Newbie_Stamp_Popup/btn_close");
 			// the buff comes with the first lobby entry; its popup shows once the popups before it are closed (or on the next entry)
 			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().todayBuffEvent != Define.DAY_BUFF_EVENT.DAY_BUFF_BEGIN, 30));

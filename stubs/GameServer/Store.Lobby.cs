@@ -1,4 +1,5 @@
-// Stand-in of the game's databases, the lobby part: each account's newbie stamps (how many, when the next is due).
+// Stand-in of the game's databases, the lobby part: each account's newbie stamps (how many, when the next is due)
+// and the publisher's image notices (one welcome notice to begin with).
 using System.Collections.Generic;
 
 namespace GameServer
@@ -9,8 +10,18 @@ namespace GameServer
 		public long Due;
 	}
 
+	public class ImageNotice
+	{
+		public string Image, Small, Target;
+	}
+
 	public partial class Store
 	{
+		public readonly List<ImageNotice> ImageNotices = new List<ImageNotice>
+		{
+			new ImageNotice { Image = "/notice/welcome.png", Small = "/notice/welcome_small.png", Target = "" },
+		};
+
 		readonly Dictionary<long, NewbieStamp> _stamps = new Dictionary<long, NewbieStamp>();
 
 		/// <summary>The account's newbie stamps; the first is due from the start of the day the account is made.</summary>

@@ -90,8 +90,8 @@ namespace GameServer
 			switch (path)
 			{
 				case "/mcc":
-					// WebNetworkMgr.CheckMCCnRequest: the contents the country allows (none are switched on here)
-					return new JsonObject { ["result"] = 0, ["mcc"] = query["mcc"] ?? "", ["contents"] = new JsonArray() };
+					// WebNetworkMgr.CheckMCCnRequest: the contents the country allows (the lobby's image notice popup)
+					return new JsonObject { ["result"] = 0, ["mcc"] = query["mcc"] ?? "", ["contents"] = new JsonArray("lobby_show_banner_popup") };
 				case "/login/LoginProcess":
 					{
 						// ReceiveLoginProcess
@@ -132,7 +132,7 @@ namespace GameServer
 				case "/login/RollbackWithdraw":
 					return new JsonObject { ["result"] = 0 };
 			}
-			return SocialRoutes.Answer(_store, path, query) ?? OutgameRoutes.Answer(_store, path, query) ?? GiftRankRoutes.Answer(_store, path, query);
+			return SocialRoutes.Answer(_store, path, query) ?? OutgameRoutes.Answer(_store, path, query) ?? GiftRankRoutes.Answer(_store, path, query) ?? LobbyRoutes.Answer(_store, path, query);
 		}
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in of the publisher SDK's controller and user (global namespace, as the game's files call them):
 // Login() signs in to the local guest account and loads its profile before it returns; permissions are
-// granted; the publisher's image notices and friend list are empty; push on/off is only kept.
+// granted; the image notices are the publisher server's (the server stand-in's), the friend list is empty; push on/off is only kept.
 // JoypleController is the SDK's former name of the same controller.
 using System;
 using System.Collections;
@@ -113,12 +113,26 @@ public class DradevoController
 		friendsWaiting = false;
 	}
 
-	// ---- image notices: the publisher has none to show here
-	public int GetImageNoticeCount() { return 0; }
-	public void GetImageNotice(Action onLoaded) { onLoaded?.Invoke(); }
-	public string GetImageNoticeURL(int index) { return ""; }
-	public string GetImageNoticeSmallURL(int index) { return ""; }
-	public string GetImageNoticeTargetURL(int index) { return ""; }
+	// ---- image notices: the publisher's notice list, asked of its server (the server stand-in's /notice/image)
+	System.Text.Json.Nodes.JsonArray _notices = new System.Text.Json.Nodes.JsonArray();
+	public int GetImageNoticeCount() { return _notices.Count; }
+	public void GetImageNotice(Action onLoaded)
+	{
+		try
+		{
+			using (var http = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(5) })
+				_notices = System.Text.Json.Nodes.JsonNode.Parse(http.GetStringAsync(DradevoInfoSettings.ServerUrlFromEnvironment().TrimEnd('/') + "/notice/image").Result)["notices"].AsArray();
+		}
+		catch (Exception e)
+		{
+			Debug.Log("[Dradevo] no image notices: " + e.Message);
+		}
+		onLoaded?.Invoke();
+	}
+	string Notice(int index, string key) { return index >= 0 && index < _notices.Count ? (string)_notices[index][key] : ""; }
+	public string GetImageNoticeURL(int index) { return Notice(index, "image"); }
+	public string GetImageNoticeSmallURL(int index) { return Notice(index, "small"); }
+	public string GetImageNoticeTargetURL(int index) { return Notice(index, "target"); }
 
 	// ---- push
 	public void PushAlarmOn() { _pushOn = true; }
