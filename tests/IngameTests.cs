@@ -19,6 +19,13 @@ namespace Game.Tests
 			Assert.True(Harness.RunUntil(Harness.InLobby, 60));
 		}
 
+		static bool Touch(Component c)
+		{
+			if (c != null)
+				Player.Commands.Click(c.gameObject);
+			return true;
+		}
+
 		static ingame_main Main { get { return Object.FindObjectOfType<ingame_main>(); } }
 
 		/// <summary>Test play (the scene's UseDummyServer ticked) in a room of the owner and one other player, as a room seats them.</summary>
@@ -65,6 +72,38 @@ namespace Game.Tests
 			Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come back");
 			}
 			finally { EndTestPlay(); }
+		}
+
+		/// <summary>The ingame tutorial of a new player (GameGlobal.PlayTutorialInGame(-1)): its menu's first step, a tooltip that waits
+		/// for a touch, the tutorial's own dice (a block taken, a toll paid by the opponent), its result and the menu with the next step.</summary>
+		[Fact]
+		public void TutorialRunsFromItsMenuToItsEnd()
+		{
+			Harness.EnterLobby();
+			var g = GameGlobal.Instance();
+			try
+			{
+				g.PlayTutorialInGame(-1);
+				Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("step1/step1_action/btn_challenge") != null, 60), "no tutorial menu");
+				Player.Commands.Run("click step1/step1_action/btn_challenge");
+				Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("Tutorial_Tooltip(Clone)/Tap") != null, 30), "no tooltip");
+				var manager = Object.FindObjectOfType<PlayTutorialManager>();
+				Harness.RunUntil(() => false, 2);
+				Assert.Equal(0, manager.CurTutorialPhase.index);		// the tooltip holds the tutorial until a touch
+				Player.Commands.Run("click Tap");
+				Assert.True(Harness.RunUntil(() => Main.GetBlock(7).Owner == g.OwnerInfo.accountSeq, 30), "the owner did not take city 7");
+				Assert.True(Harness.RunUntil(() => Main.GetPlayers()[g.OwnerInfo.accountSeq + 1].PlayMoney < 10000000, 30), "the opponent paid no toll");
+				Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<popup_result>() != null && Object.FindObjectOfType<popup_result>().GetComponent<UIEventTrigger>() != null, 60), "no tutorial result");
+				// a touch on the result (once the screen takes touches again) brings the tutorial menu with the next step
+				Assert.True(Harness.RunUntil(() => Touch(Object.FindObjectOfType<popup_result>()) && Player.Commands.FindObject("step2/step2_action/btn_challenge") != null, 30), "the menu does not offer the next step");
+			}
+			finally
+			{
+				g.isIngameTutorial = false;
+				g.OutMatchRoom();
+				g.ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
+				Assert.True(Harness.RunUntil(Harness.InLobby, 60));
+			}
 		}
 	}
 }

@@ -8,7 +8,7 @@ public partial class DataManager
 	/// <summary>The tutorial steps that the ingame starts with (ProcessGuideFunc / Tutorial_Menu.Initialize).</summary>
 	public static class TUTORIAL_STEP_GROUP
 	{
-		public const int FREE_CAMERA = 4;		// the last step of the menu tutorial: the player plays freely
+		public const int FREE_CAMERA = 0;		// the first guide of the play tutorial (the menu's first step, Tutorial_Menu STEP.NONE)
 	}
 
 	/// <summary>The standard times in seconds (GAME_END_AD: one day between two result ads).</summary>

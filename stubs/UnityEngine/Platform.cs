@@ -160,6 +160,8 @@ namespace UnityEngine
 		public static Touch GetTouch(int i) { return s_touches[i]; }
 		/// <summary>The host presses a key for this frame.</summary>
 		public static void PressKey(KeyCode key) { s_down.Add(key); s_up.Add(key); }
+		/// <summary>The host touches the screen for this frame: the mouse button 0 goes down and up.</summary>
+		public static void Touch() { s_down.Add(KeyCode.Mouse0); s_up.Add(KeyCode.Mouse0); }
 		internal static void EndFrame() { s_down.Clear(); s_up.Clear(); s_touches.Clear(); }
 		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
@@ -167,8 +169,8 @@ namespace UnityEngine
 		public static bool GetKeyDown(string key) { return Enum.TryParse<KeyCode>(key, true, out var k) && GetKeyDown(k); }
 		public static bool GetKeyUp(string key) { return Enum.TryParse<KeyCode>(key, true, out var k) && GetKeyUp(k); }
 		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && s_down.Contains(KeyCode.Mouse0); }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && s_up.Contains(KeyCode.Mouse0); }
 		public static float GetAxis(string axis) { return 0f; }
 		public static bool GetButtonDown(string name) { return false; }
 	}

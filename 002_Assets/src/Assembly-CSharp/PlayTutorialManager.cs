@@ -49,8 +49,8 @@ public class PlayTutorialPhase
 /// Runs the ingame play tutorial (dummy_server._tutorialManager): loads a tutorial's phases and guides from
 /// Resources "Data/Tutorial/&lt;name&gt;" ({"PHASE": [...], "GUIDE": [...]}, each entry {"TYPE", "ARG", "ARG_EX",
 /// "END_TRIGGER": [{"TYPE", "ARG"}]}), hands the current phase / guide to direction_tutorial
-/// (ProcessTutorialPhase / ProcessTutorialGuide) and moves on by itself on the CONTINUOUS and TIME end triggers;
-/// the other end triggers are direction_tutorial's (MoveNextPhase / MoveNextGuide).
+/// (ProcessTutorialPhase / ProcessTutorialGuide), which moves on at their end triggers (MoveNextPhase / MoveNextGuide);
+/// after the last phase the tutorial ends (direction_tutorial.ShowTutorialMenu).
 /// </summary>
 public class PlayTutorialManager : MonoBehaviour
 {
@@ -142,7 +142,10 @@ public class PlayTutorialManager : MonoBehaviour
 	{
 		if (idx < 0 || idx >= _phaseList.Count)
 		{
-			MLog.Log("PlayTutorialManager: no phase " + idx + " in " + _loadedName);
+			// the last phase is done: the tutorial's end (its result and the tutorial menu)
+			MLog.Log("PlayTutorialManager: " + _loadedName + " done");
+			if (_directionTutorial != null && idx == _phaseList.Count)
+				_directionTutorial.ShowTutorialMenu();
 			return;
 		}
 
@@ -150,7 +153,6 @@ public class PlayTutorialManager : MonoBehaviour
 		PlayTutorialPhase phase = _phaseList[idx];
 		if (_directionTutorial != null)
 			_directionTutorial.SendMessage("ProcessTutorialPhase", phase, SendMessageOptions.DontRequireReceiver);
-		StartEndTrigger(phase, false);
 	}
 
 	/// <summary>Makes the guide at idx the current one and hands it to direction_tutorial.</summary>
@@ -166,39 +168,5 @@ public class PlayTutorialManager : MonoBehaviour
 		PlayTutorialPhase guide = _guideList[idx];
 		if (_directionTutorial != null)
 			_directionTutorial.SendMessage("ProcessTutorialGuide", guide, SendMessageOptions.DontRequireReceiver);
-		StartEndTrigger(guide, true);
-	}
-
-	void StartEndTrigger(PlayTutorialPhase phase, bool guide)
-	{
-		if (phase._endTriggerList.Count == 0)
-			return;
-
-		PlayTutorialEndTrigger end = phase._endTriggerList[0];
-		if (end.type == PLAYTUTORIAL_END_TRIGGER_TYPE.CONTINUOUS)
-		{
-			StartCoroutine(CoMoveNext(phase, guide, 0f));
-		}
-		else if (end.type == PLAYTUTORIAL_END_TRIGGER_TYPE.TIME)
-		{
-			float seconds = 0f;
-			if (end._argList.Count > 0)
-				float.TryParse(end._argList[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds);
-			StartCoroutine(CoMoveNext(phase, guide, seconds));
-		}
-	}
-
-	IEnumerator CoMoveNext(PlayTutorialPhase phase, bool guide, float seconds)
-	{
-		if (seconds > 0f)
-			yield return new WaitForSeconds(seconds);
-		else
-			yield return null;
-
-		// only when nothing else moved on meanwhile
-		if (guide && CurTutorialGuide == phase)
-			MoveNextGuide();
-		else if (!guide && CurTutorialPhase == phase)
-			MoveNextPhase();
 	}
 }
