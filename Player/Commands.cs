@@ -24,6 +24,7 @@ namespace Player
 				case "quit": return Quit;
 				case "wait": return int.TryParse(arg, out var n) ? n : 0;
 				case "show": Console.Out.Write(Show()); return 0;
+				case "key": if (Enum.TryParse<KeyCode>(arg, true, out var key)) Input.PressKey(key); return 0;	// a key press (test play's dice: Space)
 				case "click":
 				{
 					var go = FindObject(arg);
@@ -43,7 +44,7 @@ namespace Player
 					return 0;
 				}
 				default:
-					Debug.Log("[host] commands: click <path>, type <path> <text>, show, wait <frames>, quit");
+					Debug.Log("[host] commands: click <path>, type <path> <text>, key <KeyCode>, show, wait <frames>, quit");
 					return 0;
 			}
 		}
