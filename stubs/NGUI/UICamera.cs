@@ -72,7 +72,7 @@ public class UICamera : MonoBehaviour
 		foreach (var col in go.GetComponents<Collider>()) if (!col.enabled) return false;
 		foreach (var btn in go.GetComponents<UIButton>()) if (!btn.isEnabled) return false;
 		touchCount = 1;
-		Input.Touch();
+		Input.Touch(new Vector2(Screen.width / 2f, Screen.height / 2f));
 		try
 		{
 			Notify(go, "OnPress", true);

@@ -10,6 +10,8 @@ namespace UnityEngine
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, string> s_values;
+		// as Unity's player does, the preferences are written when the application quits
+		static PlayerPrefs() { AppDomain.CurrentDomain.ProcessExit += (s, e) => { if (s_values != null) Save(); }; }
 		/// <summary>The file the preferences are kept in (PLAYERPREFS_FILE, or PlayerPrefs.txt in the working folder).</summary>
 		public static string file
 		{
@@ -160,8 +162,8 @@ namespace UnityEngine
 		public static Touch GetTouch(int i) { return s_touches[i]; }
 		/// <summary>The host presses a key for this frame.</summary>
 		public static void PressKey(KeyCode key) { s_down.Add(key); s_up.Add(key); }
-		/// <summary>The host touches the screen for this frame: the mouse button 0 goes down and up.</summary>
-		public static void Touch() { s_down.Add(KeyCode.Mouse0); s_up.Add(KeyCode.Mouse0); }
+		/// <summary>The host's touch at a screen position for this frame (a click on an object is one).</summary>
+		public static void Touch(Vector2 position) { s_touches.Add(new Touch { position = position, phase = TouchPhase.Began, tapCount = 1 }); }
 		internal static void EndFrame() { s_down.Clear(); s_up.Clear(); s_touches.Clear(); }
 		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
@@ -169,8 +171,9 @@ namespace UnityEngine
 		public static bool GetKeyDown(string key) { return Enum.TryParse<KeyCode>(key, true, out var k) && GetKeyDown(k); }
 		public static bool GetKeyUp(string key) { return Enum.TryParse<KeyCode>(key, true, out var k) && GetKeyUp(k); }
 		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && s_down.Contains(KeyCode.Mouse0); }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && s_up.Contains(KeyCode.Mouse0); }
+		// a touch is also the mouse button 0 (Unity's simulateMouseWithTouches)
+		public static bool GetMouseButtonDown(int button) { return button == 0 && s_touches.Count > 0; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && s_touches.Count > 0; }
 		public static float GetAxis(string axis) { return 0f; }
 		public static bool GetButtonDown(string name) { return false; }
 	}
