@@ -32,8 +32,20 @@ namespace Player
 			"Anchor/Panel/HUD_Money_stat/effect_MoneyInfo/txt_stat:UILabel",
 		};
 
+		/// <summary>An ingame question popup: its popup_base with the OK and cancel buttons wired to Ok / Cancel.</summary>
+		static GameObject BuildQuestionPopup(string name)
+		{
+			var root = BuildPrefab(name, new[] { ":popup_base", "btn_ok:UIButton", "btn_cancel:UIButton", "text_question:UILabel" }, true);
+			var popup = root.GetComponent<popup_base>();
+			root.transform.Find("btn_ok").GetComponent<UIButton>().onClick.Add(new EventDelegate(popup, "Ok"));
+			root.transform.Find("btn_cancel").GetComponent<UIButton>().onClick.Add(new EventDelegate(popup, "Cancel"));
+			return root;
+		}
+
 		static partial void RegisterIngamePrefabs()
 		{
+			foreach (var popup in new[] { "TUTORIAL_POPUP_EXIT", "TUTORIAL_POPUP_EXIT_REPLAY" })
+				Resources.RegisterPrefab("UI/Prefab/InGame/" + popup, () => BuildQuestionPopup(popup));
 			foreach (var id in new[] { "05", "06", "07" })
 				Resources.RegisterPrefab("Model/character/char_" + id + "/char_" + id + "_ingame", () => BuildPrefab("char_" + id + "_ingame", s_ingameCharacter, true));
 			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_STATUS_ALERT_PAY_TOLL", () => BuildPrefab("INGAME_STATUS_ALERT_PAY_TOLL", new[] { "txt_money:UILabel", "TOLL_DISCOUNT/text_02:UILabel" }, true));

@@ -75,7 +75,8 @@ namespace Game.Tests
 		}
 
 		/// <summary>The ingame tutorial of a new player (GameGlobal.PlayTutorialInGame(-1)): its menu's first step, a tooltip that waits
-		/// for a touch, the tutorial's own dice (a block taken, a toll paid by the opponent), its result and the menu with the next step.</summary>
+		/// for a touch, the tutorial's own dice (a block taken, a toll paid by the opponent), its result, the menu with the next step,
+		/// and its close button back to the lobby.</summary>
 		[Fact]
 		public void TutorialRunsFromItsMenuToItsEnd()
 		{
@@ -96,13 +97,23 @@ namespace Game.Tests
 				Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<popup_result>() != null && Object.FindObjectOfType<popup_result>().GetComponent<UIEventTrigger>() != null, 60), "no tutorial result");
 				// a touch on the result (once the screen takes touches again) brings the tutorial menu with the next step
 				Assert.True(Harness.RunUntil(() => Touch(Object.FindObjectOfType<popup_result>()) && Player.Commands.FindObject("step2/step2_action/btn_challenge") != null, 30), "the menu does not offer the next step");
+				// the menu's close button asks twice, then the tutorial is left for the lobby
+				Player.Commands.Run("click TUTORIAL_MENU(Clone)/btn_close");
+				Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("TUTORIAL_POPUP_EXIT(Clone)/btn_ok") != null, 10), "no exit question");
+				Player.Commands.Run("click TUTORIAL_POPUP_EXIT(Clone)/btn_ok");
+				Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("TUTORIAL_POPUP_EXIT_REPLAY(Clone)/btn_ok") != null, 10), "no second exit question");
+				Player.Commands.Run("click TUTORIAL_POPUP_EXIT_REPLAY(Clone)/btn_ok");
+				Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come back");
 			}
 			finally
 			{
-				g.isIngameTutorial = false;
-				g.OutMatchRoom();
-				g.ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
-				Assert.True(Harness.RunUntil(Harness.InLobby, 60));
+				if (!Harness.InLobby())
+				{
+					g.isIngameTutorial = false;
+					g.OutMatchRoom();
+					g.ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
+					Assert.True(Harness.RunUntil(Harness.InLobby, 60));
+				}
 			}
 		}
 	}
