@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -8,14 +7,17 @@ namespace Game.Tests
 	[Collection("Player")]
 	public class IngameTests
 	{
-		static long s_owner;
+		static (long, string, int) s_owner;
 
 		/// <summary>Test play plays as account 1 (dummy_server.InitTestOwner): the logged-in owner comes back for the other tests.</summary>
-		public static void EndTestPlay()
+		static void EndTestPlay()
 		{
-			GameGlobal.Instance().OwnerInfo.accountSeq = GameGlobal.Instance()._account_Seq = s_owner;
+			var g = GameGlobal.Instance();
+			g.OwnerInfo.accountSeq = g._account_Seq = s_owner.Item1;
+			g._ip = s_owner.Item2;
+			g._port = s_owner.Item3;
 			if (!Harness.InLobby())
-				GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
+				g.ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
 			Assert.True(Harness.RunUntil(Harness.InLobby, 60));
 		}
 
@@ -29,11 +31,11 @@ namespace Game.Tests
 		static ingame_main Main { get { return Object.FindObjectOfType<ingame_main>(); } }
 
 		/// <summary>Test play (the scene's UseDummyServer ticked) in a room of the owner and one other player, as a room seats them.</summary>
-		public static void StartTestPlay(long money)
+		static void StartTestPlay(long money)
 		{
 			Harness.EnterLobby();
 			var g = GameGlobal.Instance();
-			s_owner = g.OwnerInfo.accountSeq;
+			s_owner = (g.OwnerInfo.accountSeq, g._ip, g._port);
 			Player.Host.TestPlay = true;
 			g.MyInfoSetting();
 			g.Users.Add(new GameUser());
@@ -45,7 +47,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>One turn: the dice key of test play, then the game plays the turn until the next player's turn (or the end).</summary>
-		public static bool PlayTurn()
+		static bool PlayTurn()
 		{
 			long turn = Main._turnControl.CurrentTurnUserId();
 			Input.PressKey(KeyCode.Space);
