@@ -76,6 +76,25 @@ namespace Game.Tests
 			finally { EndTestPlay(); }
 		}
 
+		/// <summary>dummy_server's rules: a free city goes to the first player on it; the next one there pays its toll to the owner.</summary>
+		[Fact]
+		public void TollGoesFromTheVisitorToTheOwner()
+		{
+			StartTestPlay(3000000);
+			try
+			{
+				Assert.True(PlayTurn());
+				Assert.Equal(1L, Main.GetBlock(7).Owner);
+				Assert.Equal(3000000L, Main.GetPlayers()[1].PlayMoney);		// taking a free city costs nothing
+				Assert.True(PlayTurn());
+				Assert.True(Harness.RunUntil(() => Main.GetPlayers()[2].PlayMoney < 3000000, 10));
+				long toll = 3000000 - Main.GetPlayers()[2].PlayMoney;
+				Assert.True(Harness.RunUntil(() => Main.GetPlayers()[1].PlayMoney == 3000000 + toll, 10));
+				Assert.False(Main.GetPlayers()[2].Bankruptcy);
+			}
+			finally { EndTestPlay(); }
+		}
+
 		/// <summary>The ingame tutorial of a new player (GameGlobal.PlayTutorialInGame(-1)): its menu's first step, a tooltip that waits
 		/// for a touch, the tutorial's own dice (a block taken, a toll paid by the opponent), its result, the menu with the next step,
 		/// and its close button back to the lobby.</summary>
