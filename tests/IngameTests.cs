@@ -95,6 +95,24 @@ namespace Game.Tests
 			finally { EndTestPlay(); }
 		}
 
+		/// <summary>The tutorial's exit button leaves it in the middle (after its two questions) for the lobby.</summary>
+		[Fact]
+		public void TutorialCanBeLeftByItsExitButton()
+		{
+			Harness.EnterLobby();
+			GameGlobal.Instance().PlayTutorialInGame(-1);
+			Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("step1/step1_action/btn_challenge") != null, 60), "no tutorial menu");
+			Player.Commands.Run("click step1/step1_action/btn_challenge");
+			Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("Tutorial_Tooltip(Clone)/Tap") != null, 30), "no tooltip");
+			Player.Commands.Run("click INGAME_TUTORIAL_BTN_EXIT(Clone)/btn_exit");
+			Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("TUTORIAL_POPUP_EXIT(Clone)/btn_ok") != null, 10), "no exit question");
+			Player.Commands.Run("click TUTORIAL_POPUP_EXIT(Clone)/btn_ok");
+			Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("TUTORIAL_POPUP_EXIT_REPLAY(Clone)/btn_ok") != null, 10), "no second exit question");
+			Player.Commands.Run("click TUTORIAL_POPUP_EXIT_REPLAY(Clone)/btn_ok");
+			Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come back");
+			Assert.False(GameGlobal.Instance().isIngameTutorial);
+		}
+
 		/// <summary>The ingame tutorial of a new player (GameGlobal.PlayTutorialInGame(-1)): its menu's first step, a tooltip that waits
 		/// for a touch, the tutorial's own dice (a block taken, a toll paid by the opponent), its result, the menu with the next step,
 		/// and its close button back to the lobby.</summary>
