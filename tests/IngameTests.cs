@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -8,25 +7,35 @@ namespace Game.Tests
 	[Collection("Player")]
 	public class IngameTests
 	{
-		static long s_owner;
+		static (long, string, int) s_owner;
 
 		/// <summary>Test play plays as account 1 (dummy_server.InitTestOwner): the logged-in owner comes back for the other tests.</summary>
-		public static void EndTestPlay()
+		static void EndTestPlay()
 		{
-			GameGlobal.Instance().OwnerInfo.accountSeq = GameGlobal.Instance()._account_Seq = s_owner;
+			var g = GameGlobal.Instance();
+			g.OwnerInfo.accountSeq = g._account_Seq = s_owner.Item1;
+			g._ip = s_owner.Item2;
+			g._port = s_owner.Item3;
 			if (!Harness.InLobby())
-				GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
+				g.ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
 			Assert.True(Harness.RunUntil(Harness.InLobby, 60));
+		}
+
+		static bool Touch(Component c)
+		{
+			if (c != null)
+				Player.Commands.Click(c.gameObject);
+			return true;
 		}
 
 		static ingame_main Main { get { return Object.FindObjectOfType<ingame_main>(); } }
 
 		/// <summary>Test play (the scene's UseDummyServer ticked) in a room of the owner and one other player, as a room seats them.</summary>
-		public static void StartTestPlay(long money)
+		static void StartTestPlay(long money)
 		{
 			Harness.EnterLobby();
 			var g = GameGlobal.Instance();
-			s_owner = g.OwnerInfo.accountSeq;
+			s_owner = (g.OwnerInfo.accountSeq, g._ip, g._port);
 			Player.Host.TestPlay = true;
 			g.MyInfoSetting();
 			g.Users.Add(new GameUser());
@@ -38,7 +47,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>One turn: the dice key of test play, then the game plays the turn until the next player's turn (or the end).</summary>
-		public static bool PlayTurn()
+		static bool PlayTurn()
 		{
 			long turn = Main._turnControl.CurrentTurnUserId();
 			Input.PressKey(KeyCode.Space);
@@ -65,6 +74,86 @@ namespace Game.Tests
 			Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come back");
 			}
 			finally { EndTestPlay(); }
+		}
+
+		/// <summary>dummy_server's rules: a free city goes to the first player on it; the next one there pays its toll to the owner.</summary>
+		[Fact]
+		public void TollGoesFromTheVisitorToTheOwner()
+		{
+			StartTestPlay(3000000);
+			try
+			{
+				Assert.True(PlayTurn());
+				Assert.Equal(1L, Main.GetBlock(7).Owner);
+				Assert.Equal(3000000L, Main.GetPlayers()[1].PlayMoney);		// taking a free city costs nothing
+				Assert.True(PlayTurn());
+				Assert.True(Harness.RunUntil(() => Main.GetPlayers()[2].PlayMoney < 3000000, 10));
+				long toll = 3000000 - Main.GetPlayers()[2].PlayMoney;
+				Assert.True(Harness.RunUntil(() => Main.GetPlayers()[1].PlayMoney == 3000000 + toll, 10));
+				Assert.False(Main.GetPlayers()[2].Bankruptcy);
+			}
+			finally { EndTestPlay(); }
+		}
+
+		/// <summary>The tutorial's exit button leaves it in the middle (after its two questions) for the lobby.</summary>
+		[Fact]
+		public void TutorialCanBeLeftByItsExitButton()
+		{
+			Harness.EnterLobby();
+			GameGlobal.Instance().PlayTutorialInGame(-1);
+			Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("step1/step1_action/btn_challenge") != null, 60), "no tutorial menu");
+			Player.Commands.Run("click step1/step1_action/btn_challenge");
+			Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("Tutorial_Tooltip(Clone)/Tap") != null, 30), "no tooltip");
+			Player.Commands.Run("click INGAME_TUTORIAL_BTN_EXIT(Clone)/btn_exit");
+			Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("TUTORIAL_POPUP_EXIT(Clone)/btn_ok") != null, 10), "no exit question");
+			Player.Commands.Run("click TUTORIAL_POPUP_EXIT(Clone)/btn_ok");
+			Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("TUTORIAL_POPUP_EXIT_REPLAY(Clone)/btn_ok") != null, 10), "no second exit question");
+			Player.Commands.Run("click TUTORIAL_POPUP_EXIT_REPLAY(Clone)/btn_ok");
+			Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come back");
+			Assert.False(GameGlobal.Instance().isIngameTutorial);
+		}
+
+		/// <summary>The ingame tutorial of a new player (GameGlobal.PlayTutorialInGame(-1)): its menu's first step, a tooltip that waits
+		/// for a touch, the tutorial's own dice (a block taken, a toll paid by the opponent), its result, the menu with the next step,
+		/// and its close button back to the lobby.</summary>
+		[Fact]
+		public void TutorialRunsFromItsMenuToItsEnd()
+		{
+			Harness.EnterLobby();
+			var g = GameGlobal.Instance();
+			try
+			{
+				g.PlayTutorialInGame(-1);
+				Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("step1/step1_action/btn_challenge") != null, 60), "no tutorial menu");
+				Player.Commands.Run("click step1/step1_action/btn_challenge");
+				Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("Tutorial_Tooltip(Clone)/Tap") != null, 30), "no tooltip");
+				var manager = Object.FindObjectOfType<PlayTutorialManager>();
+				Harness.RunUntil(() => false, 2);
+				Assert.Equal(0, manager.CurTutorialPhase.index);		// the tooltip holds the tutorial until a touch
+				Player.Commands.Run("click Tap");
+				Assert.True(Harness.RunUntil(() => Main.GetBlock(7).Owner == g.OwnerInfo.accountSeq, 30), "the owner did not take city 7");
+				Assert.True(Harness.RunUntil(() => Main.GetPlayers()[g.OwnerInfo.accountSeq + 1].PlayMoney < 10000000, 30), "the opponent paid no toll");
+				Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<popup_result>() != null && Object.FindObjectOfType<popup_result>().GetComponent<UIEventTrigger>() != null, 60), "no tutorial result");
+				// a touch on the result (once the screen takes touches again) brings the tutorial menu with the next step
+				Assert.True(Harness.RunUntil(() => Touch(Object.FindObjectOfType<popup_result>()) && Player.Commands.FindObject("step2/step2_action/btn_challenge") != null, 30), "the menu does not offer the next step");
+				// the menu's close button asks twice, then the tutorial is left for the lobby
+				Player.Commands.Run("click TUTORIAL_MENU(Clone)/btn_close");
+				Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("TUTORIAL_POPUP_EXIT(Clone)/btn_ok") != null, 10), "no exit question");
+				Player.Commands.Run("click TUTORIAL_POPUP_EXIT(Clone)/btn_ok");
+				Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("TUTORIAL_POPUP_EXIT_REPLAY(Clone)/btn_ok") != null, 10), "no second exit question");
+				Player.Commands.Run("click TUTORIAL_POPUP_EXIT_REPLAY(Clone)/btn_ok");
+				Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come back");
+			}
+			finally
+			{
+				if (!Harness.InLobby())
+				{
+					g.isIngameTutorial = false;
+					g.OutMatchRoom();
+					g.ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
+					Assert.True(Harness.RunUntil(Harness.InLobby, 60));
+				}
+			}
 		}
 	}
 }

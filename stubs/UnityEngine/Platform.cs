@@ -171,8 +171,9 @@ namespace UnityEngine
 		public static bool GetKeyDown(string key) { return Enum.TryParse<KeyCode>(key, true, out var k) && GetKeyDown(k); }
 		public static bool GetKeyUp(string key) { return Enum.TryParse<KeyCode>(key, true, out var k) && GetKeyUp(k); }
 		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		// a touch is also the mouse button 0 (Unity's simulateMouseWithTouches)
+		public static bool GetMouseButtonDown(int button) { return button == 0 && s_touches.Count > 0; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && s_touches.Count > 0; }
 		public static float GetAxis(string axis) { return 0f; }
 		public static bool GetButtonDown(string name) { return false; }
 	}
