@@ -15,6 +15,7 @@ namespace Game.Tests
 	{
 		static bool s_serverStarted;
 		static bool s_booted;
+		static bool s_lobbySettled;
 
 		public static void StartServer()
 		{
@@ -59,6 +60,26 @@ namespace Game.Tests
 				Player.Commands.Run("click btn_GuestLogin");
 			}
 			Xunit.Assert.True(RunUntil(InLobby, 60), "the lobby did not come up");
+			if (!s_lobbySettled)
+			{
+				s_lobbySettled = true;
+				SettleLobbyPopups();
+			}
+		}
+
+		/// <summary>The popups the lobby shows by itself when it first comes up (image notice, newbie stamp, the buff of the day),
+		/// closed as a user does, so that the tests start on a free lobby.</summary>
+		static void SettleLobbyPopups()
+		{
+			var global = GameGlobal.Instance();
+			RunUntil(() =>
+			{
+				if (PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.IMG_NOTICE) != null)
+					Player.Commands.Run("click Notice_Popup/Anchor/btn_cancel");
+				else if (PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.NEWBIE_STAMP) != null)
+					Player.Commands.Run("click Newbie_Stamp_Popup/btn_close");
+				return global.todayBuffEvent != Define.DAY_BUFF_EVENT.DAY_BUFF_BEGIN && global.lastDisplayedBuffEvent == global.todayBuffEvent && global._PopupCnt == 0;
+			}, 40);
 		}
 
 		/// <summary>Runs frames (with a little real time for the network) until the condition holds or the seconds pass.</summary>
