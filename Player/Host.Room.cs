@@ -34,9 +34,24 @@ namespace Player
 			"popup_invite/btn_close:UIButton",
 		};
 
+		/// <summary>The match popup (its buttons are bound by name) and its flipping texts' animated objects.</summary>
+		static readonly string[] s_matchPopup =
+		{
+			"title/Label:UILabel", "title/option/info_solo", "title/option/info_team", "tip/Label:UILabel", "tip/Label_2:UILabel",
+			"btn_cancel:UIButton", "eff_end_match_2sec", "flip/none", "flip/KOR_01", "flip/KOR_02", "flip/ENG_01", "flip/ENG_02",
+		};
+
 		static partial void RegisterRoomPrefabs()
 		{
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Setting_Popup", () => BuildPrefab("Setting_Popup", s_settingPopup, true));
+			Resources.RegisterPrefab("UI/Prefab/OutGame/Instance_Item_Buy_Popup", () => BuildPrefab("Instance_Item_Buy_Popup", new[] { "ad" }, true));
+			Resources.RegisterPrefab("UI/Prefab/OutGame/Match_Popup", () =>
+			{
+				var popup = BuildPrefab("Match_Popup", s_matchPopup);
+				foreach (Transform flip in popup.transform.Find("flip"))
+					flip.gameObject.AddComponent<Animation>();
+				return popup;
+			});
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Room_Invite_Popup", () =>
 			{
 				var popup = BuildPrefab("Room_Invite_Popup", s_roomInvitePopup);

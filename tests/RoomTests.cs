@@ -161,12 +161,32 @@ namespace Game.Tests
 			BackToLobby();
 		}
 
-		/// <summary>A protocol client's host invites the owner (the Player) into his room; the owner accepts from the invitation popup.</summary>
-		static void AcceptInvitation(ProtocolClient host, int pt)
+		[Fact]
+		public void A_quick_match_starts_when_enough_players_wait_and_moves_the_owner_to_the_game()
+		{
+			Harness.EnterLobby();
+			using var second = new ProtocolClient();
+			using var third = new ProtocolClient();
+			Commands.Run("click btn_quick_start");
+			Assert.True(Harness.RunUntil(() => Commands.FindObject("Instance_Item_Buy_Popup/btn_ok") != null, 10), "no match popup");
+			Commands.Run("click Instance_Item_Buy_Popup/btn_ok");
+			Assert.True(Harness.RunUntil(() => PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.COMMON_MATCH) != null, 10), "the match did not start waiting");
+
+			int quick = (int)Define.PLAY_TYPE.PLAY_TYPE_QUICK;
+			second.Send(new PacketWriter(RoomGame.CG_AUTO_MATCH).Int(quick).Int(1).Zeros(12 + 24 + 8));
+			third.Send(new PacketWriter(RoomGame.CG_AUTO_MATCH).Int(quick).Int(1).Zeros(12 + 24 + 8));
+			Assert.NotNull(second.WaitFor(RoomGame.GC_GAME_START));
+			Assert.True(Harness.RunUntil(() => Global.GetCurrentScene() == GameGlobal.SCENE.SCENE_GAME, 30), "the owner did not go to the game");
+			Assert.Equal(quick, Global.RoomInfo.playType);
+			Assert.Equal(3, Global.Users.Count);
+			BackToLobby();
+		}
+
+		/// <summary>A protocol client's host invites the owner (the Player) into his room: the invitation popup shows.</summary>
+		static void Invited(ProtocolClient host, int pt)
 		{
 			host.Send(new PacketWriter(RoomGame.CG_INVITE_GUEST).Int(pt).Int(1).Long(Global._account_Seq).Int(1).Long(0));
 			Assert.True(Harness.RunUntil(() => Commands.FindObject("message_invite/btn_on") != null, 10), "no invitation popup");
-			Commands.Run("click message_invite/btn_on");
 		}
 
 		[Fact]
@@ -175,12 +195,14 @@ namespace Game.Tests
 			Harness.EnterLobby();
 			using var host = new ProtocolClient();
 			using var other = new ProtocolClient();
-			AcceptInvitation(host, INVITE_2);
-			// the host gave the slot to another player who took it first: the room is full when the owner's join comes
+			Invited(host, INVITE_2);
+			// the host gives the slot to another player, who takes it before the owner accepts
 			host.Send(new PacketWriter(RoomGame.CG_INVITE_GUEST).Int(INVITE_2).Int(1).Long(other.Account.AccountSeq).Int(1).Long(0));
-			Join(other, INVITE_2, 1, host.Account.AccountSeq, 1);
+			Join(other, other.WaitFor(RoomGame.GC_SUGGEST_GUEST));
 			Assert.NotNull(other.WaitFor(RoomGame.GC_FRIENDS_INFO));
-			Assert.True(Harness.RunUntil(() => Global.GetCurrentScene() == GameGlobal.SCENE.SCENE_LOBBY && Harness.InLobby(), 30), "the owner stayed in the full room");
+			Commands.Run("click message_invite/btn_on");
+			Assert.True(Harness.RunUntil(() => Global.GetCurrentScene() == GameGlobal.SCENE.SCENE_ROOM, 10));
+			Assert.True(Harness.RunUntil(Harness.InLobby, 30), "the owner stayed in the full room");
 			Assert.Equal(new[] { host.Account, other.Account }, Store.Current.Rooms[host.Account.AccountSeq].Slots);
 		}
 
@@ -211,7 +233,8 @@ namespace Game.Tests
 			owner.Joy = 1;	// above the rookie team class's limit (Class_Grade_Info Limit_Joy_Max)
 			try
 			{
-				AcceptInvitation(host, (int)Define.PLAY_TYPE.PLAY_TYPE_GRADE_TEAM_4_ROOKIE);
+				Invited(host, (int)Define.PLAY_TYPE.PLAY_TYPE_GRADE_TEAM_4_ROOKIE);
+				Commands.Run("click message_invite/btn_on");
 				Assert.True(Harness.RunUntil(() => Global.GetCurrentScene() == GameGlobal.SCENE.SCENE_ROOM, 10));
 				Assert.True(Harness.RunUntil(Harness.InLobby, 30), "the owner stayed in the room");
 				Assert.DoesNotContain(owner, Store.Current.Rooms[host.Account.AccountSeq].Slots.Where((a, i) => Store.Current.Rooms[host.Account.AccountSeq].Joined[i]));
