@@ -79,8 +79,16 @@ namespace GameServer
 		static void Send(Store store, Account a, byte[] packet, string what)
 		{
 			Session s;
-			if (store.GameSessions.TryGetValue(a.AccountSeq, out s))
+			if (!store.GameSessions.TryGetValue(a.AccountSeq, out s))
+				return;
+			try
+			{
 				s.Send(packet, what);
+			}
+			catch (Exception e) when (e is IOException || e is InvalidOperationException || e is ObjectDisposedException)
+			{
+				store.GameSessions.Remove(a.AccountSeq);	// the player's connection is gone
+			}
 		}
 
 		static void Notice(Store store, Account a, int cause)
@@ -170,7 +178,7 @@ namespace GameServer
 		{
 			foreach (List<Account> queue in store.MatchQueue.Values)
 				queue.Remove(a);
-			Room r = store.Rooms.Values.FirstOrDefault(x => !x.Started && x.Slots.Contains(a));
+			Room r = store.Rooms.Values.FirstOrDefault(x => !x.Started && Array.IndexOf(x.Slots, a) >= 0 && x.Joined[Array.IndexOf(x.Slots, a)]);
 			if (r != null)
 			{
 				int slot = Array.IndexOf(r.Slots, a);
