@@ -44,6 +44,7 @@ namespace Player
 		static partial void RegisterRoomPrefabs()
 		{
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Setting_Popup", () => BuildPrefab("Setting_Popup", s_settingPopup, true));
+			Resources.RegisterPrefab("UI/Prefab/OutGame/Room_Waiting_User_Popup", () => BuildPrefab("Room_Waiting_User_Popup", new string[0]));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Instance_Item_Buy_Popup", () => BuildPrefab("Instance_Item_Buy_Popup", new[] { "ad" }, true));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Match_Popup", () =>
 			{
