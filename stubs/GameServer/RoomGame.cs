@@ -54,6 +54,12 @@ namespace GameServer
 			return 3;
 		}
 
+		/// <summary>The slots of a host's room: a team class's (and a guild game's) room is the host's pair, the rest the whole game.</summary>
+		static int RoomSize(int pt)
+		{
+			return pt >= 15 && pt <= 23 ? 2 : Size(pt);
+		}
+
 		static bool IsFree(int pt)
 		{
 			return pt >= 10 && pt <= 12 || pt == 24 || pt >= 36 && pt <= 39;
@@ -130,7 +136,7 @@ namespace GameServer
 			Room r;
 			if (!store.Rooms.TryGetValue(host.AccountSeq, out r) || r.Started)
 			{
-				int size = Size(pt);
+				int size = RoomSize(pt);
 				r = new Room { Host = host, PlayType = pt, MapID = mapID, Slots = new Account[size], Joined = new bool[size] };
 				r.Slots[0] = host;
 				r.Joined[0] = true;
@@ -199,10 +205,12 @@ namespace GameServer
 			Notice(store, a, MNC_LEAVE_MATCH_SCENE);
 		}
 
-		/// <summary>CG_AUTO_MATCH: playType, mapID, ... The host of a full room starts it; a player alone waits for a match.</summary>
+		/// <summary>CG_AUTO_MATCH: playType, mapID, ... The host of a full room starts it (a pair waits for the rest of its game);
+		/// a player alone waits for a match.</summary>
 		static void AutoMatch(Store store, Account a, int pt, int mapID)
 		{
 			Room r;
+			Account[] players = { a };
 			if (store.Rooms.TryGetValue(a.AccountSeq, out r) && !r.Started)
 			{
 				if (r.Joined.Contains(false))
@@ -210,8 +218,13 @@ namespace GameServer
 					Notice(store, a, MNC_START_FAILED);
 					return;
 				}
-				Start(store, r);
-				return;
+				if (r.Slots.Length >= Size(pt))
+				{
+					Start(store, r);
+					return;
+				}
+				store.Rooms.Remove(a.AccountSeq);
+				players = r.Slots;
 			}
 			if (!CanEnter(pt, a))
 			{
@@ -221,8 +234,7 @@ namespace GameServer
 			List<Account> queue;
 			if (!store.MatchQueue.TryGetValue(pt, out queue))
 				store.MatchQueue[pt] = queue = new List<Account>();
-			if (!queue.Contains(a))
-				queue.Add(a);
+			queue.AddRange(players.Where(p => !queue.Contains(p)));
 			int size = Size(pt);
 			if (queue.Count < size)
 				return;
@@ -243,7 +255,7 @@ namespace GameServer
 				if (i < r.Slots.Length) StartingItems.EquipInfo(start, r.Slots[i]); else start.Zeros(Sizes.USER_EQUIP_INFO);
 			start.Zeros(4 * Sizes.USER_EQUIP_ITEM_SKILL_LIST_DECK);
 			for (int i = 0; i < 4; i++)
-				start.Int(i).Int(i).Int(0).Int(team ? i % 2 : 0).Zeros(USER_PLAY_INFO_SIZE - 16);
+				start.Int(i).Int(i).Int(0).Int(team ? i / 2 : 0).Zeros(USER_PLAY_INFO_SIZE - 16);
 			byte[] gameStart = start.ToArray();
 			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			foreach (Account p in r.Slots)
