@@ -76,7 +76,7 @@ namespace Game.Tests
 		}
 	}
 
-	/// <summary>The room job: an owner opens a room from the room settings, invites a friend, the friend joins, both see the
+	/// <summary>The room job: an owner opens a room from the room settings, invites a player found by his user key, he joins, both see the
 	/// two members and the owner's start of the full room moves both to the game; and the rules the room rests on.</summary>
 	[Collection("Player")]
 	public class RoomTests
@@ -136,7 +136,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void A_friend_joins_the_owners_room_and_the_start_of_the_full_room_moves_them_to_the_game()
+		public void A_guest_joins_the_owners_room_and_the_start_of_the_full_room_moves_them_to_the_game()
 		{
 			Harness.EnterLobby();
 			using var guest = new ProtocolClient();

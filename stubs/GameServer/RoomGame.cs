@@ -46,7 +46,7 @@ namespace GameServer
 		}
 
 		/// <summary>The players of a play type's game: duels 2, team games 4, the invite rooms as named, the rest 3.</summary>
-		public static int Size(int pt)
+		static int Size(int pt)
 		{
 			if (pt == 10 || pt == 36) return 2;
 			if (pt == 12 || pt == 38 || pt == 39 || pt >= 14 && pt < 26) return 4;
