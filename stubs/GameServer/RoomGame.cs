@@ -46,12 +46,18 @@ namespace GameServer
 		}
 
 		/// <summary>The players of a play type's game: duels 2, team games 4, the invite rooms as named, the rest 3.</summary>
-		public static int Size(int pt)
+		static int Size(int pt)
 		{
 			if (pt == 10 || pt == 36) return 2;
 			if (pt == 12 || pt == 38 || pt == 39 || pt >= 14 && pt < 26) return 4;
 			if (pt >= 26 && pt < 35) return 2;
 			return 3;
+		}
+
+		/// <summary>The slots of a host's room: a team class's (and a guild game's) room is the host's pair, the rest the whole game.</summary>
+		static int RoomSize(int pt)
+		{
+			return pt >= 15 && pt <= 23 ? 2 : Size(pt);
 		}
 
 		static bool IsFree(int pt)
@@ -79,8 +85,16 @@ namespace GameServer
 		static void Send(Store store, Account a, byte[] packet, string what)
 		{
 			Session s;
-			if (store.GameSessions.TryGetValue(a.AccountSeq, out s))
+			if (!store.GameSessions.TryGetValue(a.AccountSeq, out s))
+				return;
+			try
+			{
 				s.Send(packet, what);
+			}
+			catch (Exception e) when (e is IOException || e is InvalidOperationException || e is ObjectDisposedException)
+			{
+				store.GameSessions.Remove(a.AccountSeq);	// the player's connection is gone
+			}
 		}
 
 		static void Notice(Store store, Account a, int cause)
@@ -122,7 +136,7 @@ namespace GameServer
 			Room r;
 			if (!store.Rooms.TryGetValue(host.AccountSeq, out r) || r.Started)
 			{
-				int size = Size(pt);
+				int size = RoomSize(pt);
 				r = new Room { Host = host, PlayType = pt, MapID = mapID, Slots = new Account[size], Joined = new bool[size] };
 				r.Slots[0] = host;
 				r.Joined[0] = true;
@@ -170,7 +184,7 @@ namespace GameServer
 		{
 			foreach (List<Account> queue in store.MatchQueue.Values)
 				queue.Remove(a);
-			Room r = store.Rooms.Values.FirstOrDefault(x => !x.Started && x.Slots.Contains(a));
+			Room r = store.Rooms.Values.FirstOrDefault(x => !x.Started && Array.IndexOf(x.Slots, a) >= 0 && x.Joined[Array.IndexOf(x.Slots, a)]);
 			if (r != null)
 			{
 				int slot = Array.IndexOf(r.Slots, a);
@@ -191,10 +205,12 @@ namespace GameServer
 			Notice(store, a, MNC_LEAVE_MATCH_SCENE);
 		}
 
-		/// <summary>CG_AUTO_MATCH: playType, mapID, ... The host of a full room starts it; a player alone waits for a match.</summary>
+		/// <summary>CG_AUTO_MATCH: playType, mapID, ... The host of a full room starts it (a pair waits for the rest of its game);
+		/// a player alone waits for a match.</summary>
 		static void AutoMatch(Store store, Account a, int pt, int mapID)
 		{
 			Room r;
+			Account[] players = { a };
 			if (store.Rooms.TryGetValue(a.AccountSeq, out r) && !r.Started)
 			{
 				if (r.Joined.Contains(false))
@@ -202,8 +218,13 @@ namespace GameServer
 					Notice(store, a, MNC_START_FAILED);
 					return;
 				}
-				Start(store, r);
-				return;
+				if (r.Slots.Length >= Size(pt))
+				{
+					Start(store, r);
+					return;
+				}
+				store.Rooms.Remove(a.AccountSeq);
+				players = r.Slots;
 			}
 			if (!CanEnter(pt, a))
 			{
@@ -213,8 +234,7 @@ namespace GameServer
 			List<Account> queue;
 			if (!store.MatchQueue.TryGetValue(pt, out queue))
 				store.MatchQueue[pt] = queue = new List<Account>();
-			if (!queue.Contains(a))
-				queue.Add(a);
+			queue.AddRange(players.Where(p => !queue.Contains(p)));
 			int size = Size(pt);
 			if (queue.Count < size)
 				return;
@@ -235,7 +255,7 @@ namespace GameServer
 				if (i < r.Slots.Length) StartingItems.EquipInfo(start, r.Slots[i]); else start.Zeros(Sizes.USER_EQUIP_INFO);
 			start.Zeros(4 * Sizes.USER_EQUIP_ITEM_SKILL_LIST_DECK);
 			for (int i = 0; i < 4; i++)
-				start.Int(i).Int(i).Int(0).Int(team ? i % 2 : 0).Zeros(USER_PLAY_INFO_SIZE - 16);
+				start.Int(i).Int(i).Int(0).Int(team ? i / 2 : 0).Zeros(USER_PLAY_INFO_SIZE - 16);
 			byte[] gameStart = start.ToArray();
 			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			foreach (Account p in r.Slots)
