@@ -1,5 +1,5 @@
-// The shop's prefabs whose objects the shop code looks up (see Host.BuildPrefab): the buy popups bind their
-// buttons by name (UIRootEx), so their objects and components are listed.
+// The shop's prefabs whose objects the shop code looks up (see Host.BuildPrefab): the buy popups and the treasure
+// box result bind their buttons by name (UIRootEx), so their objects and components are listed.
 using UnityEngine;
 
 namespace Player
@@ -10,12 +10,23 @@ namespace Player
 		{
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Shop_Buy_Fool_Popup", () => BuildPrefab("Shop_Buy_Fool_Popup", s_shopBuyFoolPopup));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Shop_Buy_Popup", () => BuildPrefab("Shop_Buy_Popup", s_shopBuyPopup));
+			Resources.RegisterPrefab("UI/Prefab/OutGame/Treasurebox_Result_Popup", () =>
+			{
+				var popup = BuildPrefab("Treasurebox_Result_Popup", s_treasureboxResultPopup);
+				popup.AddComponent<Animation>();
+				return popup;
+			});
 		}
 
 		static readonly string[] s_shopBuyFoolPopup =
 		{
 			"Anchor/set_nick/label:UILabel", "Anchor/set_nick/label_desc:UILabel",
 			"Anchor/btn_ok:UIButton", "Anchor/btn_ok/label:UILabel", "Anchor/btn_cancel:UIButton", "Anchor/btn_cancel/label:UILabel",
+		};
+
+		static readonly string[] s_treasureboxResultPopup =
+		{
+			"reward_cash/lb_num:UILabel", "reward_joy/lb_num:UILabel", "reward_gold/lb_num:UILabel", "reward_box/treasurebox", "btn_close:UIButton",
 		};
 
 		static readonly string[] s_shopBuyPopup = { "item_txt/message:UILabel", "btn_ok:UIButton", "btn_cancel:UIButton", "btn_close:UIButton" };

@@ -101,5 +101,66 @@ namespace Game.Tests
 			Assert.True(refused, "no move-to-shop popup");
 			Assert.Equal(gold, after);
 		}
+	
+		static void OpenTreasureBoxes()
+		{
+			Harness.EnterLobby();
+			Commands.Run("click btn_inventory");
+			Harness.RunUntil(() => Object.FindObjectOfType<Inventory_Popup>() != null, 5);
+			Frames(30); // the inventory's buttons answer once their lock-open effects have played
+			Commands.Run("click btn_treasure_box");
+			Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<Treasurebox_Popup>() != null, 5));
+		}
+
+		static void ClosePopups()
+		{
+			foreach (var popup in Object.FindObjectsOfType<POPUP_Base>())
+				PopupManager.ClosePopupEx(popup._PopupInfo, popup.gameObject, true);
+			EngineLoop.Frame();
+		}
+
+		/// <summary>Today's free treasure box: its open button goes to the server, which opens it and pays its reward into the wallet;
+		/// the result popup shows the reward.</summary>
+		[Fact]
+		public void The_free_treasure_box_opens_and_its_gold_comes_into_the_wallet()
+		{
+			OpenTreasureBoxes();
+			long gold = GameGlobal.Instance().WalletInfo.gold_value;
+
+			Commands.Run("click btn_normal/free/btn_open_free");
+			bool opened = Harness.RunUntil(() => Object.FindObjectOfType<Treasurebox_Result_Popup>() != null, 5);
+
+			long added = GameGlobal.Instance().WalletInfo.gold_value - gold;
+			var shown = Commands.FindObject("Treasurebox_Result_Popup/reward_gold/lb_num")?.GetComponent<UILabel>().text;
+			ClosePopups();
+			Assert.True(opened, "no result popup");
+			Assert.True(added > 0);
+			Assert.Equal(added.ToString("N0"), shown);
+		}
+
+		/// <summary>A box opens once a day: after it opened, the box popup shows it sold out (GameGlobal.GetBoxType from today's
+		/// open state), and the server refuses it too.</summary>
+		[Fact]
+		public void A_treasure_box_opened_today_is_sold_out()
+		{
+			OpenTreasureBoxes();
+			if (Commands.FindObject("btn_normal/free/btn_open_free") != null)
+			{
+				Commands.Run("click btn_normal/free/btn_open_free");
+				Harness.RunUntil(() => Object.FindObjectOfType<Treasurebox_Result_Popup>() != null, 5);
+				ClosePopups();
+				OpenTreasureBoxes();
+			}
+			var soldOut = Commands.FindObject("btn_normal/sold_out/label_sold_out")?.GetComponent<UILabel>().text;
+			long gold = GameGlobal.Instance().WalletInfo.gold_value;
+			NetworkProcess.Instance().Send_CG_BUY_ITEM(DataManager.instance.GetShopProductID(Define.TREASURE_BOX_TYPE.SALE_NORMAL));
+			Frames(30);
+
+			bool noResult = Object.FindObjectOfType<Treasurebox_Result_Popup>() == null;
+			ClosePopups();
+			Assert.Equal(StringManager.Instance().GetString("tbox_ui_005"), soldOut);
+			Assert.True(noResult);
+			Assert.Equal(gold, GameGlobal.Instance().WalletInfo.gold_value);
+		}
 	}
 }

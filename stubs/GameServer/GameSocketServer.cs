@@ -112,8 +112,8 @@ namespace GameServer
 			w.Long(a.Cash).Long(0).Long(a.Gold).Long(a.Joy).Long(a.Dust).Long(a.Mileage).Int(a.SkillcardDust);
 			StartingItems.EquipInfo(w, a);
 			w.Zeros(Sizes.USER_PRIVILEGE_INFO).Zeros(Sizes.USER_TUTORIAL_INFO)
-				.Zeros(Sizes.USER_GAME_RECORD).Zeros(Sizes.USER_MONTH_STAMP_INFO).Zeros(Sizes.USER_EQUIP_ITEM_SKILL_LIST_DECK)
-				.Zeros(Sizes.USER_TODAY_TREASURE_BOX_INFO).Zeros(7 * Sizes.USER_MISSION_INFO);
+				.Zeros(Sizes.USER_GAME_RECORD).Zeros(Sizes.USER_MONTH_STAMP_INFO).Zeros(Sizes.USER_EQUIP_ITEM_SKILL_LIST_DECK);
+			ShopGame.TodayTreasureBox(w, a).Zeros(7 * Sizes.USER_MISSION_INFO);
 			w.Short(4).Byte(0).Long(a.CreateTime).Bool(false).Bool(false).Byte(0);
 			return w.ToArray();
 		}

@@ -97,6 +97,7 @@ namespace GameServer
 			Account a = session.Account;
 			int productID = packet.Int();
 			ShopProduct product = store.Product(productID);
+			if (product != null && product.RewardItemType == ShopGame.TREASURE_BOX) { ShopGame.OpenTreasureBox(store, session, product); return; }
 			lock (store.Lock)
 			{
 				if (product == null || Store.WalletValue(a, product.RewardItemType) < 0)

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace GameServer
 {
-	public class Account
+	public partial class Account
 	{
 		public long AccountSeq;
 		public string UserKey;

@@ -21,6 +21,7 @@ public partial class NetworkProcess
 	{
 		if (!ProcessOutgame(type, obj))
 			return false;
+		ProcessShop(type, obj);
 		if (!ProcessInventory(type, obj))
 			return false;
 		if (type >= Packet_GC.PACKET_GC.GC_PACKET_LOCK_TYPE_BEGIN && type <= Packet_GC.PACKET_GC.GC_PACKET_LOCK_TYPE_END)
