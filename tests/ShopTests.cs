@@ -102,6 +102,23 @@ namespace Game.Tests
 			Assert.Equal(gold, after);
 		}
 	
+		/// <summary>The gem tab's VIP benefit button opens the VIP popup with the VIP points of the server's login answer
+		/// (USER_PRIVILEGE_INFO) against the next VIP grade's limit of the VIP table.</summary>
+		[Fact]
+		public void The_VIP_popup_shows_the_servers_VIP_points()
+		{
+			OpenShopTab("btn_tab_gem");
+			Commands.Run("click btn_benefit");
+			Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<Vip_Popup>() != null, 5));
+
+			var shown = Commands.FindObject("Vip_Popup/my_status/progress/lb_value").GetComponent<UILabel>().text;
+			int grade = GameGlobal.Instance().curUserVipInfo.grade;
+			VIP_INFO next = DataManager.instance._vipInfoList.First(v => v.grade == grade + 1);
+			ClosePopups();
+			BackToLobby();
+			Assert.Equal(string.Format("[e5bb59]{0}[-] / {1}", GameGlobal.Instance().privileageInfo.vip_exp.ToString("N0"), next.limitVipExp.ToString("N0")), shown);
+		}
+
 		static void OpenTreasureBoxes()
 		{
 			Harness.EnterLobby();
