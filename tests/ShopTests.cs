@@ -57,6 +57,7 @@ namespace Game.Tests
 
 			var wallet = GameGlobal.Instance().WalletInfo;
 			var hudGold = Commands.FindObject("Hud/AnchorTop/Panel/gold/cell/label").GetComponent<UILabel>().text;
+			ClosePopups();
 			BackToLobby();
 			Assert.True(bought, "the server did not answer the purchase");
 			Assert.Equal(gold - product.sell_value, wallet.gold_value);
