@@ -121,7 +121,7 @@ namespace GameServer
 			w.Zeros(Sizes.USER_PRIVILEGE_INFO).Zeros(Sizes.USER_TUTORIAL_INFO)
 				.Zeros(Sizes.USER_GAME_RECORD);
 			LobbyGame.MonthStamp(w, _store, a);
-			StartingItems.Decks(w, a).Zeros(Sizes.USER_TODAY_TREASURE_BOX_INFO);
+			ShopGame.TodayTreasureBox(StartingItems.Decks(w, a), a);
 			OptionsGame.LoginMissions(_store, w, a);
 			w.Short(4).Byte(0).Long(a.CreateTime).Bool(false).Bool(false).Byte(0);
 			return w.ToArray();

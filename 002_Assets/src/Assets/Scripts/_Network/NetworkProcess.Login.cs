@@ -21,6 +21,7 @@ public partial class NetworkProcess
 	{
 		if (!ProcessOutgame(type, obj))
 			return false;
+		ProcessShop(type, obj);
 		if (!ProcessInventory(type, obj))
 			return false;
 		if (!ProcessRoom(type, obj))
