@@ -82,5 +82,58 @@ namespace Game.Tests
 			Click("btnClose");
 			BackToLobby();
 		}
+	
+		static GameObject LargeCard(int skillCardID)
+		{
+			return UnityEngine.Object.FindObjectsOfType<ITEM_skillcard_large_list>().First(x => x._SkillCardItem._SkillCard.iteminfo_skill_ID == skillCardID).gameObject;
+		}
+
+		[Fact]
+		public void A_skill_card_put_into_the_full_deck_is_kept_when_the_screen_is_left()
+		{
+			Open<GUIskill>("btn_skillcard");
+			var deck = Kept().Items.Decks[Kept().Items.DeckIndex];
+			long card = Kept().Items.Skills.First(s => s.Id == 10).Seq;
+			Assert.DoesNotContain(card, deck);
+			Commands.Click(LargeCard(10));
+			Click("SkillSlot_02/Skillcard_Small_List(Clone)");
+			Click("Skill_title/btn_back");
+			Assert.True(Until(Harness.InLobby), "the skill screen did not go back after the deck was saved");
+			Assert.Equal(card, deck[1]);
+			Assert.Equal(deck, GameGlobal.Instance().SkillDeckInfo.seq_list[Kept().Items.DeckIndex]);
+			Assert.Equal(card, GameGlobal.Instance().EquipInfo.skillList.skillList[1].seq);
+		}
+
+		/// <summary>The screens check before they send: a price the wallet can't pay opens the shop offer instead; a deck
+		/// takes one card of a kind (the same kind in another slot is refused with its toast, and nothing changes).</summary>
+		[Fact]
+		public void What_the_screens_refuse_before_sending()
+		{
+			var characters = Open<GUIcharacter>("btn_character");
+			Assert.True(GameGlobal.Instance().WalletInfo.cash_value + GameGlobal.Instance().WalletInfo.cash_p_value < DataManager.instance._charShop[3].sellPrice);
+			Click("Character_List_3");
+			Click("btn_buy");
+			Click("btn_ok", 30);
+			Assert.False(GameGlobal.Instance().Inventory.HasCharacter(3));
+			Assert.False(Kept().Items.Characters.ContainsKey(3));
+			Assert.Equal(GUIcharacter.STATE.NONE, characters._state);
+			BackToLobby();
+
+			Open<GUIskill>("btn_skillcard");
+			long[] before = (long[])Kept().Items.Decks[Kept().Items.DeckIndex].Clone();
+			// a card (of those the list shows) of a kind one slot holds, into another slot
+			var slots = Enumerable.Range(1, 9).Select(i => Commands.FindObject(string.Format("SkillSlot_{0:00}/Skillcard_Small_List(Clone)", i)).GetComponent<ITEM_skillcard_small_list>()).ToList();
+			var large = UnityEngine.Object.FindObjectsOfType<ITEM_skillcard_large_list>().First(x => slots.Any(sl => sl._SkillCard.skillCardInfo.type == x._SkillCardItem._SkillCard.skillCardInfo.type));
+			var slot = slots.First(sl => sl._SkillCard.skillCardInfo.type != large._SkillCardItem._SkillCard.skillCardInfo.type);
+			long inSlot = slot._SkillCard.seq;
+			Commands.Click(large.gameObject);
+			Commands.Click(slot.gameObject);
+			EngineLoop.Frame();
+			Assert.Equal(inSlot, slot._SkillCard.seq);
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType<UILabel>(), l => l.text == StringManager.Instance().GetString("r_skill_set_error2"));
+			Click("Skill_title/btn_back");
+			Assert.True(Until(Harness.InLobby));
+			Assert.Equal(before, Kept().Items.Decks[Kept().Items.DeckIndex]);
+		}
 	}
 }

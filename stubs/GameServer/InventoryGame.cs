@@ -1,7 +1,7 @@
 // Stand-in of the game server's item requests of the inventory screens: the owner's item lists; characters (buy from
 // the character shop table, level up and grade up at the level and advance price tables, equip); dice (equip, make and
 // enchant with the dice's dust and gold at the dice enchant tables, sell dust at its resell value); skill card decks
-// (fill a deck with owned cards, choose the deck in use). Each answer is computed from what the account keeps; a
+// (fill a deck with owned cards, then the deck in use is equipped again; choose the deck in use). Each answer is computed from what the account keeps; a
 // request the account can't pay or doesn't own the items of is refused (GC_ERROR with the request's packet type).
 using System;
 
@@ -178,6 +178,8 @@ namespace GameServer
 						foreach (long s in seqs)
 							w.Long(s);
 						Send(session, w, "GC_EQUIP_USER_ITEM_SKILLCARD_DECK " + index + ": " + string.Join(",", seqs));
+						// the deck in use again: its cards are what the owner plays with
+						Send(session, new PacketWriter(GC_EQUIP_USER_ITEM_SKILLCARD).Int(items.DeckIndex), "GC_EQUIP_USER_ITEM_SKILLCARD " + items.DeckIndex);
 						return null;
 					}
 			}

@@ -1,5 +1,5 @@
 // Stand-in of the game server's owner items: every account starts with the starting character and dice (the ones the
-// data tables hold) equipped, a little of the dice's dust and a few skill cards; the lists of what it owns go to the
+// data tables hold) equipped, a little of the dice's dust and a few skill cards, nine of them filling the deck in use; the lists of what it owns go to the
 // client at login, before the login answer, and when the client asks for them.
 using System;
 using System.Collections.Generic;
@@ -11,7 +11,7 @@ namespace GameServer
 		/// <summary>The starting character's and dice's item info IDs (rows of Item_Character / Item_Dice), the dice dust
 		/// (Item_Dice_Dust, same ID as its dice) and skill cards (Item_SkillCard) a new account has.</summary>
 		public const int CharacterId = 1, DiceId = 1, DiceDust = 10, DICE_DUST_TYPE = 18;
-		static readonly int[] s_skillCards = { 1, 2, 3, 4 };
+		static readonly int[] s_skillCards = { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11 };
 
 		public static Items Create()
 		{
@@ -24,6 +24,9 @@ namespace GameServer
 			items.Others.Add(new OwnedOther { Seq = Store.NextItemSeq(), Type = DICE_DUST_TYPE, Id = DiceId, Value = DiceDust });
 			foreach (int id in s_skillCards)
 				items.Skills.Add(new OwnedSkill { Seq = Store.NextItemSeq(), Id = id });
+			// the first deck, in use, is full: the first nine cards
+			for (int i = 0; i < 9; i++)
+				items.Decks[0][i] = items.Skills[i].Seq;
 			return items;
 		}
 

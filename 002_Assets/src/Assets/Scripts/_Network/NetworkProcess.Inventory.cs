@@ -70,8 +70,18 @@ public partial class NetworkProcess
 					return true;
 				}
 			case Packet_GC.PACKET_GC.GC_EQUIP_USER_ITEM_SKILLCARD:
-				global.SkillDeckInfo.index = ((P_GC_EQUIP_USER_ITEM_SKILLCARD)obj).index;
-				return true;
+				{
+					// the deck in use: its cards are the equipped skill list
+					int index = ((P_GC_EQUIP_USER_ITEM_SKILLCARD)obj).index;
+					global.SkillDeckInfo.index = index;
+					USER_ITEM_SKILL[] equipped = global.EquipInfo.skillList.skillList;
+					for (int i = 0; i < equipped.Length; ++i)
+					{
+						SkillCard card = global.Inventory.GetSkillCard(global.SkillDeckInfo.seq_list[index][i]);
+						equipped[i] = card == null ? new USER_ITEM_SKILL() : new USER_ITEM_SKILL { seq = card.seq, iteminfo_skill_ID = card.iteminfo_skill_ID, grade = card.grade, limittime = card.limittime };
+					}
+					return true;
+				}
 		}
 		return true;
 	}
