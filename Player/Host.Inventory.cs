@@ -15,6 +15,8 @@ namespace Player
 			}
 			// popups whose buttons are bound by name when they wake (UIRootEx: OnButton_<name>); the rest is found later
 			Popup("Dice_Dust_Compose_Popup", "RightInfo/DiceDust/btnCompose:UIButton", "btnClose:UIButton");
+			Popup("Dice_Dust_Inven_Popup");
+			Popup("Dice_Dust_Sell_Popup", "DiceDustSell/btn_plus:UIButton", "btn_sell:UIButton", "btn_close:UIButton");
 		}
 
 		static void Popup(string name, params string[] buttons)
