@@ -1,7 +1,8 @@
 // Stand-in of the game server's item requests of the inventory screens: the owner's item lists; characters (buy from
 // the character shop table, level up and grade up at the level and advance price tables, equip); dice (equip, make and
 // enchant with the dice's dust and gold at the dice enchant tables, sell dust at its resell value); skill card decks
-// (fill a deck with owned cards, then the deck in use is equipped again; choose the deck in use). Each answer is computed from what the account keeps; a
+// (fill a deck with owned cards, then the deck in use is equipped again; choose the deck in use); breaking skill
+// cards that are in no deck into skill card dust (the skill card div table's dust for the card's grade). Each answer is computed from what the account keeps; a
 // request the account can't pay or doesn't own the items of is refused (GC_ERROR with the request's packet type).
 using System;
 
@@ -11,10 +12,10 @@ namespace GameServer
 	{
 		public const int CG_BUY_ITEM_CHARACTER = 10033, CG_BUY_ITEM_DICE = 10035, CG_EQUIP_USER_CHARACTER = 10039, CG_EQUIP_USER_DICE = 10040,
 			CG_EQUIP_USER_SKILLCARD = 10041, CG_EQUIP_USER_SKILLCARD_DECK = 10042, CG_ENCHANT_CHARACTER = 10043, CG_ENCHANT_DICE = 10044,
-			CG_RESELL_DICE_DUST = 10045;
+			CG_RESELL_DICE_DUST = 10045, CG_DISENCHANT_SKILLCARD = 10066;
 		public const int GC_BUY_ITEM_CHARACTER = 20043, GC_BUY_ITEM_DICE = 20050, GC_EQUIP_USER_ITEM_CHARACTER = 20054, GC_EQUIP_USER_ITEM_DICE = 20055,
 			GC_EQUIP_USER_ITEM_SKILLCARD = 20056, GC_EQUIP_USER_ITEM_SKILLCARD_DECK = 20057, GC_ENCHANT_CHARACTER = 20058, GC_ENCHANT_DICE = 20059,
-			GC_RESELL_DICE_DUST = 20060;
+			GC_RESELL_DICE_DUST = 20060, GC_DISENCHANT_SKILLCARD = 20082;
 
 		/// <summary>The error code of a refused item request (GC_ERROR.errorCode; errorValue is the request's packet type).</summary>
 		public const int ERROR_ITEM_REQUEST = 20040;
@@ -152,6 +153,25 @@ namespace GameServer
 						dust.Value -= count;
 						Store.AddWallet(a, (int)Store.Number(row, "resell_itemtype"), count * Store.Number(row, "resell_itemvalue"));
 						Send(session, Wallet(StartingItems.Other(new PacketWriter(GC_RESELL_DICE_DUST), dust), a), "GC_RESELL_DICE_DUST " + count);
+						return null;
+					}
+				case CG_DISENCHANT_SKILLCARD:
+					{
+						long[] seqs = new long[BitConverter.ToInt16(packet.Bytes(2), 0)];
+						for (int i = 0; i < seqs.Length; i++)
+							seqs[i] = packet.Long();
+						if (Array.Exists(seqs, s => !items.Skills.Exists(k => k.Seq == s) || Array.Exists(items.Decks, d => Array.IndexOf(d, s) >= 0)))
+							return "skill card not owned or in a deck";
+						foreach (long seq in seqs)
+						{
+							OwnedSkill card = items.Skills.Find(k => k.Seq == seq);
+							a.SkillcardDust += (int)Store.Number(Store.Row("skillcard__SkillCard_Div", "SkillLevel", card.Grade), "DustPoint");
+							items.Skills.Remove(card);
+						}
+						PacketWriter w = Wallet(new PacketWriter(GC_DISENCHANT_SKILLCARD), a).Short((short)seqs.Length);
+						foreach (long seq in seqs)
+							w.Long(seq);
+						Send(session, w, "GC_DISENCHANT_SKILLCARD " + seqs.Length + " cards, skill card dust " + a.SkillcardDust);
 						return null;
 					}
 				case CG_EQUIP_USER_SKILLCARD:

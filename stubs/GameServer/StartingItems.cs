@@ -23,7 +23,7 @@ namespace GameServer
 			items.EquippedDice = dice.Seq;
 			items.Others.Add(new OwnedOther { Seq = Store.NextItemSeq(), Type = DICE_DUST_TYPE, Id = DiceId, Value = DiceDust });
 			foreach (int id in s_skillCards)
-				items.Skills.Add(new OwnedSkill { Seq = Store.NextItemSeq(), Id = id });
+				items.Skills.Add(new OwnedSkill { Seq = Store.NextItemSeq(), Id = id, Grade = (int)Store.Number(Store.Row("skillcard__Item_SkillCard", "Equip", id), "Level") });
 			// the first deck, in use, is full: the first nine cards
 			for (int i = 0; i < 9; i++)
 				items.Decks[0][i] = items.Skills[i].Seq;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/// <summary>The skill card scene (SCENE_SKILL, GUIskill): the owner's skill cards and decks; the deck answers go to the screen.</summary>
+/// <summary>The skill card scene (SCENE_SKILL, GUIskill): the owner's skill cards and decks; the deck and disassemble answers go to the screen.</summary>
 public class SkillSceneMessage : SceneMessageEx
 {
 	void OnEnable()
@@ -18,6 +18,8 @@ public class SkillSceneMessage : SceneMessageEx
 			screen.OnFinishEquipSkillCardDeck((P_GC_EQUIP_USER_ITEM_SKILLCARD_DECK)packetObj);
 		else if (packetType == (int)Packet_GC.PACKET_GC.GC_EQUIP_USER_ITEM_SKILLCARD)
 			screen.OnFinishEquipSkillCard((P_GC_EQUIP_USER_ITEM_SKILLCARD)packetObj);
+		else if (packetType == (int)Packet_GC.PACKET_GC.GC_DISENCHANT_SKILLCARD)
+			screen.OnFinishDisenchant();
 	}
 
 	public override GameGlobal.SCENE _SceneType
