@@ -115,7 +115,7 @@ namespace GameServer
 			w.Zeros(Sizes.USER_PRIVILEGE_INFO).Zeros(Sizes.USER_TUTORIAL_INFO)
 				.Zeros(Sizes.USER_GAME_RECORD).Zeros(Sizes.USER_MONTH_STAMP_INFO);
 			StartingItems.Decks(w, a).Zeros(Sizes.USER_TODAY_TREASURE_BOX_INFO).Zeros(7 * Sizes.USER_MISSION_INFO);
-			w.Short(4).Byte(0).Long(a.CreateTime).Bool(false).Bool(false).Byte(0);
+			w.Short(Items.SkillSlots).Byte(0).Long(a.CreateTime).Bool(false).Bool(false).Byte(0);
 			return w.ToArray();
 		}
 	}

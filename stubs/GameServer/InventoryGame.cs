@@ -2,7 +2,8 @@
 // the character shop table, level up and grade up at the level and advance price tables, equip); dice (equip, make and
 // enchant with the dice's dust and gold at the dice enchant tables, sell dust at its resell value); skill card decks
 // (fill a deck with owned cards, then the deck in use is equipped again; choose the deck in use); breaking skill
-// cards that are in no deck into skill card dust (the skill card div table's dust for the card's grade). Each answer is computed from what the account keeps; a
+// cards that are in no deck into skill card dust (the skill card div table's dust for the card's grade); drawing skill
+// cards (a shop product whose reward is a skill card ticket: its count of cards, drawn from the skill card table). Each answer is computed from what the account keeps; a
 // request the account can't pay or doesn't own the items of is refused (GC_ERROR with the request's packet type).
 using System;
 
@@ -15,7 +16,9 @@ namespace GameServer
 			CG_RESELL_DICE_DUST = 10045, CG_DISENCHANT_SKILLCARD = 10066;
 		public const int GC_BUY_ITEM_CHARACTER = 20043, GC_BUY_ITEM_DICE = 20050, GC_EQUIP_USER_ITEM_CHARACTER = 20054, GC_EQUIP_USER_ITEM_DICE = 20055,
 			GC_EQUIP_USER_ITEM_SKILLCARD = 20056, GC_EQUIP_USER_ITEM_SKILLCARD_DECK = 20057, GC_ENCHANT_CHARACTER = 20058, GC_ENCHANT_DICE = 20059,
-			GC_RESELL_DICE_DUST = 20060, GC_DISENCHANT_SKILLCARD = 20082;
+			GC_RESELL_DICE_DUST = 20060, GC_DISENCHANT_SKILLCARD = 20082, GC_BUY_ITEM_SKILLCARD = 20044;
+		const int SKILLCARD_TICKET = 11;
+		static readonly Random s_random = new Random();
 
 		/// <summary>The error code of a refused item request (GC_ERROR.errorCode; errorValue is the request's packet type).</summary>
 		public const int ERROR_ITEM_REQUEST = 20040;
@@ -34,7 +37,7 @@ namespace GameServer
 			string refused;
 			lock (store.Lock)
 				lock (items)
-					refused = Answer(session, a, items, packet);
+					refused = Answer(store, session, a, items, packet);
 			if (refused == NotMine)
 				return false;
 			if (refused == null)
@@ -47,7 +50,7 @@ namespace GameServer
 		const string NotMine = "not an item request";
 
 		/// <summary>Does the request and sends its answer; the reason when it is refused, else null.</summary>
-		static string Answer(Session session, Account a, Items items, PacketReader packet)
+		static string Answer(Store store, Session session, Account a, Items items, PacketReader packet)
 		{
 			switch (packet.Type)
 			{
@@ -153,6 +156,33 @@ namespace GameServer
 						dust.Value -= count;
 						Store.AddWallet(a, (int)Store.Number(row, "resell_itemtype"), count * Store.Number(row, "resell_itemvalue"));
 						Send(session, Wallet(StartingItems.Other(new PacketWriter(GC_RESELL_DICE_DUST), dust), a), "GC_RESELL_DICE_DUST " + count);
+						return null;
+					}
+				case OutgameGame.CG_BUY_ITEM:
+					{
+						// a skill card draw: the product's price for its count of cards drawn from the skill card table
+						int productID = packet.Int();
+						ShopProduct product = store.Product(productID);
+						if (product == null || product.RewardItemType != SKILLCARD_TICKET)
+							return NotMine;
+						if (Store.WalletValue(a, product.SellItemType) < product.SellValue)
+							return "not enough money";
+						if (items.Skills.Count + product.RewardValue > Items.SkillSlots)
+							return "no room for the cards";
+						Store.AddWallet(a, product.SellItemType, -product.SellValue);
+						var cards = Store.Rows("skillcard__Item_SkillCard");
+						PacketWriter w = new PacketWriter(GC_BUY_ITEM_SKILLCARD).Int(productID);
+						for (int i = 0; i < 10; i++)
+						{
+							OwnedSkill card = null;
+							if (i < product.RewardValue)
+							{
+								var row = cards[s_random.Next(cards.Count)];
+								items.Skills.Add(card = new OwnedSkill { Seq = Store.NextItemSeq(), Id = (int)Store.Number(row, "Equip"), Grade = (int)Store.Number(row, "Level") });
+							}
+							StartingItems.Skill(w, card);
+						}
+						Send(session, Wallet(w, a).Zeros(Sizes.USER_MAIL_INFO), "GC_BUY_ITEM_SKILLCARD product " + productID);
 						return null;
 					}
 				case CG_DISENCHANT_SKILLCARD:

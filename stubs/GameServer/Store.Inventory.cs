@@ -16,6 +16,9 @@ namespace GameServer
 	/// <summary>What an account owns; a new account has the starting items (StartingItems).</summary>
 	public class Items
 	{
+		/// <summary>How many skill cards the inventory holds (the skill card inventory table's first size).</summary>
+		public const short SkillSlots = 30;
+
 		public readonly SortedDictionary<int, OwnedCharacter> Characters = new SortedDictionary<int, OwnedCharacter>();
 		public int EquippedCharacter;
 		public readonly List<OwnedDice> Dice = new List<OwnedDice>();
