@@ -1,4 +1,5 @@
 // The inventory screens' prefabs (characters, dice, skill cards): the objects their code finds by searching.
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Player
@@ -17,6 +18,23 @@ namespace Player
 			Popup("Dice_Dust_Compose_Popup", "RightInfo/DiceDust/btnCompose:UIButton", "btnClose:UIButton");
 			Popup("Dice_Dust_Inven_Popup");
 			Popup("Dice_Dust_Sell_Popup", "DiceDustSell/btn_plus:UIButton", "btn_sell:UIButton", "btn_close:UIButton");
+			// the dice dust gacha screen: its ticket buttons, and the machine (Anchor) with the parts its controls find when they wake
+			Resources.RegisterPrefab("UI/Prefab/OutGame/DiceGacha_UI_Root", () =>
+			{
+				var objects = new List<string> { "Anchor/GridButton:UIGrid", "Anchor/GridButton/btn_normal:UIButton", "Anchor/GridButton/btn_premium:UIButton",
+					"Anchor/GridButton/btn_vip:UIButton", "Anchor/btn_skip:UIButton", "AnchorTop/btn_back:UIButton", "Anchor/text_eff/main/good",
+					"Anchor/text_eff/main/great", "Anchor/text_eff/main/fantastic" };
+				foreach (var number in new[] { "num_01_ani", "num_02_ani" })
+					objects.AddRange(new[] { "Anchor/Gacha_machine/Count/" + number + "/number:UILabel", "Anchor/Gacha_machine/Count/" + number + "/number_next:UILabel",
+						"Anchor/Gacha_machine/Count/" + number + ":DiceDustGachaNumberFliper" });
+				for (int i = 0; i < 10; i++)
+					objects.Add("Anchor/Gacha_machine/Gauge/Slider_" + i + ":UISlider");
+				objects.AddRange(new[] { "Anchor/Gacha_machine/Gauge:SmoothVal", "Anchor/Gacha_machine/Gauge:DiceDustGachaGaugeControl", "Anchor:DiceDustGachaAnimationControl" });
+				var root = BuildPrefab("DiceGacha_UI_Root", objects.ToArray());
+				foreach (var path in new[] { "Anchor", "Anchor/text_eff", "Anchor/Gacha_machine/Count/num_01_ani", "Anchor/Gacha_machine/Count/num_02_ani" })
+					root.transform.Find(path).gameObject.AddComponent<Animation>();
+				return root;
+			});
 		}
 
 		static void Popup(string name, params string[] buttons)

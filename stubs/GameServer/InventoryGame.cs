@@ -3,9 +3,11 @@
 // enchant with the dice's dust and gold at the dice enchant tables, sell dust at its resell value); skill card decks
 // (fill a deck with owned cards, then the deck in use is equipped again; choose the deck in use); breaking skill
 // cards that are in no deck into skill card dust (the skill card div table's dust for the card's grade); drawing skill
-// cards (a shop product whose reward is a skill card ticket: its count of cards, drawn from the skill card table). Each answer is computed from what the account keeps; a
+// cards (a shop product whose reward is a skill card ticket: its count of cards, drawn from the skill card table);
+// drawing dice dust (a product whose reward is a dice dust ticket). Each answer is computed from what the account keeps; a
 // request the account can't pay or doesn't own the items of is refused (GC_ERROR with the request's packet type).
 using System;
+using System.Linq;
 
 namespace GameServer
 {
@@ -17,7 +19,7 @@ namespace GameServer
 		public const int GC_BUY_ITEM_CHARACTER = 20043, GC_BUY_ITEM_DICE = 20050, GC_EQUIP_USER_ITEM_CHARACTER = 20054, GC_EQUIP_USER_ITEM_DICE = 20055,
 			GC_EQUIP_USER_ITEM_SKILLCARD = 20056, GC_EQUIP_USER_ITEM_SKILLCARD_DECK = 20057, GC_ENCHANT_CHARACTER = 20058, GC_ENCHANT_DICE = 20059,
 			GC_RESELL_DICE_DUST = 20060, GC_DISENCHANT_SKILLCARD = 20082, GC_BUY_ITEM_SKILLCARD = 20044;
-		const int SKILLCARD_TICKET = 11;
+		const int SKILLCARD_TICKET = 11, DICE_DUST_TICKET = 13, GC_BUY_ITEM_OTHER = 20047;
 		static readonly Random s_random = new Random();
 
 		/// <summary>The error code of a refused item request (GC_ERROR.errorCode; errorValue is the request's packet type).</summary>
@@ -163,6 +165,8 @@ namespace GameServer
 						// a skill card draw: the product's price for its count of cards drawn from the skill card table
 						int productID = packet.Int();
 						ShopProduct product = store.Product(productID);
+						if (product != null && product.RewardItemType == DICE_DUST_TICKET)
+							return DrawDiceDust(session, a, items, product);
 						if (product == null || product.RewardItemType != SKILLCARD_TICKET)
 							return NotMine;
 						if (Store.WalletValue(a, product.SellItemType) < product.SellValue)
@@ -234,6 +238,29 @@ namespace GameServer
 					}
 			}
 			return NotMine;
+		}
+
+		/// <summary>A dice dust draw: the product's price for dust of a dice of the dust table, as much as the ticket's value
+		/// table gives by its rates (GC_BUY_ITEM_OTHER with the owner's new amount of that dust).</summary>
+		static string DrawDiceDust(Session session, Account a, Items items, ShopProduct product)
+		{
+			if (Store.WalletValue(a, product.SellItemType) < product.SellValue)
+				return "not enough money";
+			Store.AddWallet(a, product.SellItemType, -product.SellValue);
+			var kinds = Store.Rows("dicedust__Item_Dice_Dust");
+			int id = (int)Store.Number(kinds[s_random.Next(kinds.Count)], "iteminfo_ID");
+			long group = Store.Number(Store.Row("shoptable__Item_Dice_Dust_Ticket", "iteminfo_ID", product.RewardItemInfo), "probability_dice_dust_value");
+			var values = Store.Rows("dicedust__Dice_Dust_Value_Prob").FindAll(r => Store.Number(r, "group") == group);
+			long roll = s_random.Next((int)Math.Max(1, values.Sum(r => Store.Number(r, "rate")))), value = 1;
+			foreach (var r in values)
+				if ((roll -= Store.Number(r, "rate")) < 0) { value = Store.Number(r, "DicePieceValue"); break; }
+			OwnedOther dust = items.Other(StartingItems.DICE_DUST_TYPE, id);
+			if (dust == null)
+				items.Others.Add(dust = new OwnedOther { Seq = Store.NextItemSeq(), Type = StartingItems.DICE_DUST_TYPE, Id = id });
+			dust.Value += value;
+			PacketWriter w = Wallet(StartingItems.Other(new PacketWriter(GC_BUY_ITEM_OTHER).Int(product.ProductID).Int(1), dust), a).Zeros(Sizes.USER_CHARGE_INFO).Zeros(Sizes.USER_MAIL_INFO);
+			Send(session, w, "GC_BUY_ITEM_OTHER dice dust " + id + " +" + value);
+			return null;
 		}
 
 		static void Send(Session session, PacketWriter w, string what)

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The dice dust gacha scene (SCENE_DICE_GACHA, GUIdice_gacha): buying dice dust tickets and drawing dust. The answers
-/// of the purchases refresh the counts.
+/// The dice dust gacha scene (SCENE_DICE_GACHA, GUIdice_gacha): buying dice dust tickets and drawing dust. A drawn dust
+/// plays on the machine; the answers of the purchases refresh the counts.
 /// </summary>
 public class DiceGachaSceneMessage : SceneMessageEx
 {
@@ -22,6 +22,10 @@ public class DiceGachaSceneMessage : SceneMessageEx
 		switch ((Packet_GC.PACKET_GC)packetType)
 		{
 			case Packet_GC.PACKET_GC.GC_BUY_ITEM_OTHER:
+				_guiDiceGacha.OnResultDiceDustGacha(((P_GC_BUY_ITEM_OTHER)packetObj).userItemInfo);
+				_guiDiceGacha.RefreshDiceCount();
+				_guiDiceGacha.SetUI_Button();
+				break;
 			case Packet_GC.PACKET_GC.GC_BUY_ITEM_WALLET:
 				_guiDiceGacha.RefreshDiceCount();
 				_guiDiceGacha.SetUI_Button();
