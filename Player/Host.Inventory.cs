@@ -17,6 +17,7 @@ namespace Player
 			// popups whose buttons are bound by name when they wake (UIRootEx: OnButton_<name>); the rest is found later
 			Popup("Dice_Dust_Compose_Popup", "RightInfo/DiceDust/btnCompose:UIButton", "btnClose:UIButton");
 			Popup("Dice_Dust_Inven_Popup");
+			Popup("Character_Book_Popup", "btn_close:UIButton");
 			Popup("Dice_Dust_Sell_Popup", "DiceDustSell/btn_plus:UIButton", "btn_sell:UIButton", "btn_close:UIButton");
 			// the dice dust gacha screen: its ticket buttons, and the machine (Anchor) with the parts its controls find when they wake
 			Resources.RegisterPrefab("UI/Prefab/OutGame/DiceGacha_UI_Root", () =>
