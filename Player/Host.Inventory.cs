@@ -19,6 +19,7 @@ namespace Player
 			Popup("Dice_Dust_Inven_Popup");
 			Popup("Character_Book_Popup", "btn_close:UIButton");
 			Popup("Skill_Large_Popup");
+			Popup("Character_Special_Ability_Popup", "btn_close:UIButton", "tab1:UIButton", "tab2:UIButton", "tab3:UIButton");
 			Popup("Skillcard_Book_Popup", "btn_close:UIButton", "button/button_01:UIButton", "button/button_02:UIButton", "button/button_03:UIButton",
 				"button/button_04:UIButton", "button/button_05:UIButton", "button/button_06:UIButton");
 			Popup("Dice_Dust_Sell_Popup", "DiceDustSell/btn_plus:UIButton", "btn_sell:UIButton", "btn_close:UIButton");
