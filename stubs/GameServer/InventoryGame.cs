@@ -1,9 +1,13 @@
 // Stand-in of the game server's item requests of the inventory screens: the owner's item lists; characters (buy from
 // the character shop table, level up and grade up at the level and advance price tables, equip); dice (equip, make and
 // enchant with the dice's dust and gold at the dice enchant tables, sell dust at its resell value); skill card decks
-// (fill a deck with owned cards, choose the deck in use). Each answer is computed from what the account keeps; a
+// (fill a deck with owned cards, then the deck in use is equipped again; choose the deck in use); breaking skill
+// cards that are in no deck into skill card dust (the skill card div table's dust for the card's grade); drawing skill
+// cards (a shop product whose reward is a skill card ticket: its count of cards, drawn from the skill card table);
+// drawing dice dust (a product whose reward is a dice dust ticket). Each answer is computed from what the account keeps; a
 // request the account can't pay or doesn't own the items of is refused (GC_ERROR with the request's packet type).
 using System;
+using System.Linq;
 
 namespace GameServer
 {
@@ -11,10 +15,12 @@ namespace GameServer
 	{
 		public const int CG_BUY_ITEM_CHARACTER = 10033, CG_BUY_ITEM_DICE = 10035, CG_EQUIP_USER_CHARACTER = 10039, CG_EQUIP_USER_DICE = 10040,
 			CG_EQUIP_USER_SKILLCARD = 10041, CG_EQUIP_USER_SKILLCARD_DECK = 10042, CG_ENCHANT_CHARACTER = 10043, CG_ENCHANT_DICE = 10044,
-			CG_RESELL_DICE_DUST = 10045;
+			CG_RESELL_DICE_DUST = 10045, CG_DISENCHANT_SKILLCARD = 10066;
 		public const int GC_BUY_ITEM_CHARACTER = 20043, GC_BUY_ITEM_DICE = 20050, GC_EQUIP_USER_ITEM_CHARACTER = 20054, GC_EQUIP_USER_ITEM_DICE = 20055,
 			GC_EQUIP_USER_ITEM_SKILLCARD = 20056, GC_EQUIP_USER_ITEM_SKILLCARD_DECK = 20057, GC_ENCHANT_CHARACTER = 20058, GC_ENCHANT_DICE = 20059,
-			GC_RESELL_DICE_DUST = 20060;
+			GC_RESELL_DICE_DUST = 20060, GC_DISENCHANT_SKILLCARD = 20082, GC_BUY_ITEM_SKILLCARD = 20044;
+		const int SKILLCARD_TICKET = 11, DICE_DUST_TICKET = 13, GC_BUY_ITEM_OTHER = 20047;
+		static readonly Random s_random = new Random();
 
 		/// <summary>The error code of a refused item request (GC_ERROR.errorCode; errorValue is the request's packet type).</summary>
 		public const int ERROR_ITEM_REQUEST = 20040;
@@ -33,7 +39,7 @@ namespace GameServer
 			string refused;
 			lock (store.Lock)
 				lock (items)
-					refused = Answer(session, a, items, packet);
+					refused = Answer(store, session, a, items, packet);
 			if (refused == NotMine)
 				return false;
 			if (refused == null)
@@ -46,7 +52,7 @@ namespace GameServer
 		const string NotMine = "not an item request";
 
 		/// <summary>Does the request and sends its answer; the reason when it is refused, else null.</summary>
-		static string Answer(Session session, Account a, Items items, PacketReader packet)
+		static string Answer(Store store, Session session, Account a, Items items, PacketReader packet)
 		{
 			switch (packet.Type)
 			{
@@ -154,6 +160,54 @@ namespace GameServer
 						Send(session, Wallet(StartingItems.Other(new PacketWriter(GC_RESELL_DICE_DUST), dust), a), "GC_RESELL_DICE_DUST " + count);
 						return null;
 					}
+				case OutgameGame.CG_BUY_ITEM:
+					{
+						// a skill card draw: the product's price for its count of cards drawn from the skill card table
+						int productID = packet.Int();
+						ShopProduct product = store.Product(productID);
+						if (product != null && product.RewardItemType == DICE_DUST_TICKET)
+							return DrawDiceDust(session, a, items, product);
+						if (product == null || product.RewardItemType != SKILLCARD_TICKET)
+							return NotMine;
+						if (Store.WalletValue(a, product.SellItemType) < product.SellValue)
+							return "not enough money";
+						if (items.Skills.Count + product.RewardValue > Items.SkillSlots)
+							return "no room for the cards";
+						Store.AddWallet(a, product.SellItemType, -product.SellValue);
+						var cards = Store.Rows("skillcard__Item_SkillCard");
+						PacketWriter w = new PacketWriter(GC_BUY_ITEM_SKILLCARD).Int(productID);
+						for (int i = 0; i < 10; i++)
+						{
+							OwnedSkill card = null;
+							if (i < product.RewardValue)
+							{
+								var row = cards[s_random.Next(cards.Count)];
+								items.Skills.Add(card = new OwnedSkill { Seq = Store.NextItemSeq(), Id = (int)Store.Number(row, "Equip"), Grade = (int)Store.Number(row, "Level") });
+							}
+							StartingItems.Skill(w, card);
+						}
+						Send(session, Wallet(w, a).Zeros(Sizes.USER_MAIL_INFO), "GC_BUY_ITEM_SKILLCARD product " + productID);
+						return null;
+					}
+				case CG_DISENCHANT_SKILLCARD:
+					{
+						long[] seqs = new long[BitConverter.ToInt16(packet.Bytes(2), 0)];
+						for (int i = 0; i < seqs.Length; i++)
+							seqs[i] = packet.Long();
+						if (Array.Exists(seqs, s => !items.Skills.Exists(k => k.Seq == s) || Array.Exists(items.Decks, d => Array.IndexOf(d, s) >= 0)))
+							return "skill card not owned or in a deck";
+						foreach (long seq in seqs)
+						{
+							OwnedSkill card = items.Skills.Find(k => k.Seq == seq);
+							a.SkillcardDust += (int)Store.Number(Store.Row("skillcard__SkillCard_Div", "SkillLevel", card.Grade), "DustPoint");
+							items.Skills.Remove(card);
+						}
+						PacketWriter w = Wallet(new PacketWriter(GC_DISENCHANT_SKILLCARD), a).Short((short)seqs.Length);
+						foreach (long seq in seqs)
+							w.Long(seq);
+						Send(session, w, "GC_DISENCHANT_SKILLCARD " + seqs.Length + " cards, skill card dust " + a.SkillcardDust);
+						return null;
+					}
 				case CG_EQUIP_USER_SKILLCARD:
 					{
 						int index = packet.Int();
@@ -178,10 +232,35 @@ namespace GameServer
 						foreach (long s in seqs)
 							w.Long(s);
 						Send(session, w, "GC_EQUIP_USER_ITEM_SKILLCARD_DECK " + index + ": " + string.Join(",", seqs));
+						// the deck in use again: its cards are what the owner plays with
+						Send(session, new PacketWriter(GC_EQUIP_USER_ITEM_SKILLCARD).Int(items.DeckIndex), "GC_EQUIP_USER_ITEM_SKILLCARD " + items.DeckIndex);
 						return null;
 					}
 			}
 			return NotMine;
+		}
+
+		/// <summary>A dice dust draw: the product's price for dust of a dice of the dust table, as much as the ticket's value
+		/// table gives by its rates (GC_BUY_ITEM_OTHER with the owner's new amount of that dust).</summary>
+		static string DrawDiceDust(Session session, Account a, Items items, ShopProduct product)
+		{
+			if (Store.WalletValue(a, product.SellItemType) < product.SellValue)
+				return "not enough money";
+			Store.AddWallet(a, product.SellItemType, -product.SellValue);
+			var kinds = Store.Rows("dicedust__Item_Dice_Dust");
+			int id = (int)Store.Number(kinds[s_random.Next(kinds.Count)], "iteminfo_ID");
+			long group = Store.Number(Store.Row("shoptable__Item_Dice_Dust_Ticket", "iteminfo_ID", product.RewardItemInfo), "probability_dice_dust_value");
+			var values = Store.Rows("dicedust__Dice_Dust_Value_Prob").FindAll(r => Store.Number(r, "group") == group);
+			long roll = s_random.Next((int)Math.Max(1, values.Sum(r => Store.Number(r, "rate")))), value = 1;
+			foreach (var r in values)
+				if ((roll -= Store.Number(r, "rate")) < 0) { value = Store.Number(r, "DicePieceValue"); break; }
+			OwnedOther dust = items.Other(StartingItems.DICE_DUST_TYPE, id);
+			if (dust == null)
+				items.Others.Add(dust = new OwnedOther { Seq = Store.NextItemSeq(), Type = StartingItems.DICE_DUST_TYPE, Id = id });
+			dust.Value += value;
+			PacketWriter w = Wallet(StartingItems.Other(new PacketWriter(GC_BUY_ITEM_OTHER).Int(product.ProductID).Int(1), dust), a).Zeros(Sizes.USER_CHARGE_INFO).Zeros(Sizes.USER_MAIL_INFO);
+			Send(session, w, "GC_BUY_ITEM_OTHER dice dust " + id + " +" + value);
+			return null;
 		}
 
 		static void Send(Session session, PacketWriter w, string what)
