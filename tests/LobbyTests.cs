@@ -5,19 +5,23 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The lobby job: after a guest login the lobby scene comes up with its screen (GUIlobby) and the HUD
-	/// shows the owner's wallet as the server stand-in sent it.</summary>
+	/// <summary>The login and lobby jobs: the login screen's guest login goes out through the client's own packets and socket
+	/// to the server stand-in; the lobby scene comes up with its screen (GUIlobby) and the HUD shows the owner's wallet as the server sent it.</summary>
 	[Collection("Player")]
 	public class LobbyTests
 	{
 		[Fact]
-		public void Guest_login_reaches_the_lobby_with_the_servers_wallet()
+		public void Guest_login_reaches_the_lobby_with_the_servers_account_and_wallet()
 		{
 			Harness.EnterLobby();
-			Assert.Equal(10000L, GameGlobal.Instance().WalletInfo.gold_value);
+			// the login answer filled the owner and the wallet from the account the server stand-in created
+			var account = GameServer.Store.Current.Find(GameGlobal.Instance()._account_Seq);
+			Assert.NotNull(account);
+			Assert.StartsWith("Guest", Utility.ByteToString(GameGlobal.Instance().OwnerInfo.nickName));
+			Assert.Equal(account.Gold, GameGlobal.Instance().WalletInfo.gold_value);
 			var gold = Commands.FindObject("Hud/AnchorTop/Panel/gold/cell/label");
 			Assert.NotNull(gold);
-			Assert.Equal("10,000", gold.GetComponent<UILabel>().text);
+			Assert.Equal(account.Gold.ToString("#,##0"), gold.GetComponent<UILabel>().text);
 		}
 
 		[Fact]
