@@ -41,7 +41,10 @@ namespace GameServer
 				lock (items)
 					refused = Answer(store, session, a, items, packet);
 			if (refused == NotMine)
+			{
+				packet.Rewind(); // the handler that owns the packet reads it from its start
 				return false;
+			}
 			if (refused == null)
 				return true;
 			Log.Write("game: account " + a.AccountSeq + " refused packet " + type + ": " + refused);
