@@ -18,6 +18,13 @@ namespace Player
 				return fps;
 			});
 			Resources.RegisterPrefab("UI/Prefab/OutGame/National_Flag_Setting_Popup", () => BuildPrefab("National_Flag_Setting_Popup", s_nationalFlagSettingPopup));
+			Resources.RegisterPrefab("UI/Prefab/OutGame/Ranking_Reward_Popup", () =>
+			{
+				var popup = BuildPrefab("Ranking_Reward_Popup", s_rankingRewardPopup);
+				foreach (var reward in new[] { "reward_list/reward", "reward_list/reward_next" })
+					popup.transform.Find(reward).gameObject.AddComponent<Animation>();
+				return popup;
+			});
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Mission_Achievements_Reward_Popup", () => BuildPrefab("Mission_Achievements_Reward_Popup", s_missionRewardPopup));
 		}
 
@@ -37,6 +44,15 @@ namespace Player
 				UIInput.current.transform.root.GetComponent<DebugConsoleMono>().OnSubmit(UIInput.current.value)));
 			return root;
 		}
+
+		static readonly string[] s_rankingRewardPopup =
+		{
+			"lb_time:UILabel", "reward_list/lb_rank:UILabel", "reward_list/lb_reward:UILabel",
+			"reward_list/reward/txt_reward:UITexture", "reward_list/reward_next/txt_reward:UITexture",
+			"reward_list/btn_left:UIButton", "reward_list/btn_right:UIButton", "my_reward/label_title", "my_reward/joy/lb_my_accrue_joy:UILabel",
+			"my_reward/lb_my_rank:UILabel", "my_reward/reward/lb_reward:UILabel", "my_reward/reward/txt_reward:UITexture", "my_reward/no_reward",
+			"my_reward/label_rank_empty", "btn_close:UIButton",
+		};
 
 		static readonly string[] s_missionRewardPopup =
 		{

@@ -23,35 +23,51 @@ namespace Game.Tests
 		static string ItemOf(int seq)
 		{
 			Mission_Popup_Item item = null;
-			Assert.True(Harness.RunUntil(() => (item = Array.Find(UnityEngine.Object.FindObjectsOfType<Mission_Popup_Item>(),
+			Assert.True(Until(() => (item = Array.Find(UnityEngine.Object.FindObjectsOfType<Mission_Popup_Item>(),
 				i => i.gameObject.activeInHierarchy && i._missionInfo != null && i._missionInfo.mission_seq == seq)) != null, 10));
 			return Commands.PathOf(item.transform);
 		}
 
+		/// <summary>Runs frames until the condition holds, the player's finger on the screen (SystemManager logs an idle player out).</summary>
+		static bool Until(Func<bool> condition, double seconds)
+		{
+			return Harness.RunUntil(() =>
+			{
+				if (condition())
+					return true;
+				Input.Touch(new Vector2(Screen.width / 2f, Screen.height / 2f));
+				return false;
+			}, seconds);
+		}
+
+		/// <summary>A touch on the shown object, then the frames of its answer's animations.</summary>
 		static void Click(string path)
 		{
-			Assert.True(Harness.RunUntil(() => Shown(path), 10), path + " is not shown");
+			Assert.True(Until(() => Shown(path), 10), path + " is not shown");
 			Commands.Run("click " + path);
-			EngineLoop.Frame();
+			for (int i = 0; i < 10; i++)
+				EngineLoop.Frame();
 		}
 
 		/// <summary>Sets another national flag through the lobby's flag popup (each setting counts for the flag missions).</summary>
 		static void SetAnotherFlag()
 		{
 			Click("User_Info/national_flag");
-			Assert.True(Harness.RunUntil(() => Shown("National_Flag_Setting_Popup_Item_1"), 10));
+			Assert.True(Until(() => Shown("National_Flag_Setting_Popup_Item_1"), 10));
 			int flag = GameGlobal.Instance().OwnerInfo.nationalFlag;
 			string item = Commands.FindObject("National_Flag_Setting_Popup_Item_0").GetComponent<ITEM_national_flag_setting>().FLAG_ID == flag
 				? "National_Flag_Setting_Popup_Item_1" : "National_Flag_Setting_Popup_Item_0";
 			Click(item);
 			Click("National_Flag_Setting_Popup/btn_ok");
-			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().OwnerInfo.nationalFlag != flag, 10));
+			Assert.True(Until(() => GameGlobal.Instance().OwnerInfo.nationalFlag != flag, 10));
 		}
 
 		static void BackToLobby()
 		{
 			GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
-			Assert.True(Harness.RunUntil(Harness.InLobby, 60));
+			for (int i = 0; i < 30; i++)
+				EngineLoop.Frame();
+			Assert.True(Until(Harness.InLobby, 60));
 		}
 
 		[Fact]
@@ -62,21 +78,21 @@ namespace Game.Tests
 			long dust = GameGlobal.Instance().WalletInfo.dust_value;
 
 			SetAnotherFlag();
-			Assert.True(Harness.RunUntil(() => Missions.GetTaskAB(FlagMission).state == (int)MissionState.In_Progress_Success, 10));
+			Assert.True(Until(() => Missions.GetTaskAB(FlagMission).state == (int)MissionState.In_Progress_Success, 10));
 			Click("btn_mission");
 			string item = ItemOf(FlagMission);
 			var info = Commands.FindObject(item).GetComponent<Mission_Popup_Item>()._missionInfo;
 			Click(item + "/btn_reward");
-			Assert.True(Harness.RunUntil(() => Shown("Mission_Achievements_Reward_Popup/lblDesc")
+			Assert.True(Until(() => Shown("Mission_Achievements_Reward_Popup/lblDesc")
 				&& Commands.FindObject("Mission_Achievements_Reward_Popup/lblDesc").GetComponent<UILabel>().text == "Set your national flag 1 time(s)", 10));
-			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().WalletInfo.dust_value == dust + 500, 10));
+			Assert.True(Until(() => GameGlobal.Instance().WalletInfo.dust_value == dust + 500, 10));
 			Assert.Null(Missions.GetTaskAB(FlagMission));
 			Click("Mission_Achievements_Reward_Popup/btn_confirm");
 
 			// taken twice: the server refuses, the wallet stays and the popup takes input again
 			Commands.FindObject("Mission_Popup").GetComponent<Mission_Popup>().TryMissionReward(info);
 			Assert.False(UICamera.isEnableInput);
-			Assert.True(Harness.RunUntil(() => UICamera.isEnableInput, 10));
+			Assert.True(Until(() => UICamera.isEnableInput, 10));
 			Assert.Equal(dust + 500, GameGlobal.Instance().WalletInfo.dust_value);
 			BackToLobby();
 		}
@@ -86,7 +102,7 @@ namespace Game.Tests
 		{
 			Harness.EnterLobby();
 			SetAnotherFlag();
-			Assert.True(Harness.RunUntil(() => Missions.GetTaskAB(FlagMission3).cval > 0, 10));
+			Assert.True(Until(() => Missions.GetTaskAB(FlagMission3).cval > 0, 10));
 
 			// the debug console opens with the touch drawing of the screen's corners, then runs the command typed in
 			foreach (var corner in new[] { new Vector2(0, Screen.height), new Vector2(Screen.width, Screen.height), new Vector2(Screen.width, 0), Vector2.zero })
@@ -94,25 +110,74 @@ namespace Game.Tests
 				Input.Touch(corner);
 				EngineLoop.Frame();
 			}
-			Assert.True(Harness.RunUntil(() => Shown("UI_DebugConsole/AnchorCenter/ConsoleWindow/InputField"), 5));
+			Assert.True(Until(() => Shown("UI_DebugConsole/AnchorCenter/ConsoleWindow/InputField"), 5));
 			Commands.Run("type UI_DebugConsole/AnchorCenter/ConsoleWindow/InputField reducemissiontick " + FlagMission3);
 			Assert.Contains("remained 10 seconds", Commands.FindObject("ConsoleWindow/ContentsField/lblContents").GetComponent<UILabel>().text);
 			Click("ConsoleWindow/TitleField/BtnExit");
 
 			// the popup sees the time run out and offers to give the mission up; the server starts it again
 			Click("btn_mission");
-			// (the player watches the timer: his touches keep the idle time-out away)
-			Assert.True(Harness.RunUntil(() =>
-			{
-				Input.Touch(Vector2.zero);
-				return Missions.GetTaskAB(FlagMission3).state == (int)MissionState.Complete_Failed;
-			}, 15));
+			Assert.True(Until(() => Missions.GetTaskAB(FlagMission3).state == (int)MissionState.Complete_Failed, 15));
 			Click(ItemOf(FlagMission3) + "/btn_quit");
-			Assert.True(Harness.RunUntil(() => Shown("Mission_Reset_Popup"), 10));
-			Assert.True(Harness.RunUntil(() => Missions.GetTaskAB(FlagMission3) != null && Missions.GetTaskAB(FlagMission3).state == (int)Define.USER_MISSION_STATE.USER_MISSION_STATE_ACTIVE, 10));
+			Assert.True(Until(() => Shown("Mission_Reset_Popup"), 10));
+			Assert.True(Until(() => Missions.GetTaskAB(FlagMission3) != null && Missions.GetTaskAB(FlagMission3).state == (int)Define.USER_MISSION_STATE.USER_MISSION_STATE_ACTIVE, 10));
 			Assert.Equal(0, Missions.GetTaskAB(FlagMission3).cval);
 			Assert.True(Missions.GetTaskAB(FlagMission3).expire_time > TimeManager.GetCurrntUTCTime() + 24 * 60 * 60);
 			BackToLobby();
+		}
+
+		/// <summary>From the login scene, the guest login again back to the lobby.</summary>
+		static void LogInAgain()
+		{
+			Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<GUIlogin>() != null, 30));
+			Click("TouchScreen");
+			// without the automatic login the guest login button is there to touch
+			if (Until(() => Shown("btn_GuestLogin") || Harness.InLobby(), 10) && Shown("btn_GuestLogin"))
+				Click("btn_GuestLogin");
+			Assert.True(Until(Harness.InLobby, 60), "the lobby did not come back");
+		}
+
+		[Fact]
+		public void The_ranking_popup_shows_the_servers_rank_and_the_reward_table()
+		{
+			Harness.EnterLobby();
+			Click("btn_community");
+			Click("Community_Popup/btn_ranking");
+			string nick = Utility.ByteToString(GameGlobal.Instance().OwnerInfo.nickName);
+			Assert.True(Until(() => Shown("Ranking_Popup/my_info/lb_nickname") && Singleton<FriendManager>.instance._RankInfoAccrueJoy._received, 10));
+			Assert.Equal(nick, Commands.FindObject("Ranking_Popup/my_info/lb_nickname").GetComponent<UILabel>().text);
+			Click("Ranking_Popup/btn_reward_view");
+			Assert.True(Until(() => Shown("Ranking_Reward_Popup/reward_list/lb_reward"), 10));
+			Assert.Equal("100", Commands.FindObject("Ranking_Reward_Popup/reward_list/lb_reward").GetComponent<UILabel>().text);
+			BackToLobby();
+		}
+
+		[Fact]
+		public void Logout_goes_back_to_the_login_scene_without_the_automatic_login()
+		{
+			Harness.EnterLobby();
+			Click("btn_setting");
+			Click("Option_Popup/option/login/btn_logout");
+			Click("Logout_Popup/btn_ok");
+			Assert.True(Until(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_LOGIN, 10));
+			Assert.False(PlayerPrefs.HasKey(PlayerPrefsKey.LOGIN_AUTO));
+			LogInAgain();
+		}
+
+		[Fact]
+		public void A_language_change_is_kept_and_starts_again_from_the_login()
+		{
+			Harness.EnterLobby();
+			var language = ResourceManager.LangType;
+			Click("btn_setting");
+			Click("Option_Popup/option/option_05/Button");
+			Click("Option_Popup/POPUP_LANGUAGE/panel/Grid/btn_jp");
+			Click("Option_Popup/POPUP_LANGUAGE/btn_ok");
+			Assert.True(Until(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_LOGIN, 10));
+			Assert.Equal(ResourceManager.LANGUAGE_TYPE.LT_JAPANESE, ResourceManager.LangType);
+			Assert.Equal("jp", PlayerPrefs.GetString("LOCAL_LANGUAGE"));
+			ResourceManager.LangType = language;
+			LogInAgain();
 		}
 
 		[Fact]

@@ -159,6 +159,7 @@ public class ClientScoket
 			
 			GodLib.MLog.Log("connIpAddress:" + connIpAddress.ToString() +", addressFamily:" + addressFamily.ToString());
 			// 접속 실패시 Timeout 설정
+			_connectTimeout = new System.Timers.Timer(10000);
 			_connectTimeout.Elapsed += new ElapsedEventHandler(CallBack_ConnectTimeout);
 			_connectTimeout.Start ();
 
@@ -306,7 +307,7 @@ public class ClientScoket
 			_circularBuffer.WriteBytes(buffer, recvByes);
 		}
 
-		BeginReceive();
+		try { BeginReceive(); } catch { ClosePacket(); }
 	}
 	
 	void SendCallBack(IAsyncResult ar)

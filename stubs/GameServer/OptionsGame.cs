@@ -7,6 +7,7 @@ namespace GameServer
 {
 	public static class OptionsGame
 	{
+		public const int CG_UPDATE_GAME_RECORD_INFO = 10052, GC_UPDATE_GAME_RECORD_INFO = 20068;
 		public const int CG_UPDATE_USER_NATIONAL_FLAG = 10053, CG_RECEIVE_USER_MISSION_REWARD = 10067, CG_DELETE_USER_MISSION = 10068;
 		public const int GC_UPDATE_WALLET_INFO = 20022, GC_INSERT_USER_MISSION = 20029, GC_UPDATE_USER_MISSION = 20030,
 			GC_RECEIVE_USER_MISSION_REWARD = 20083, GC_DELETE_USER_MISSION = 20084;
@@ -32,6 +33,10 @@ namespace GameServer
 							session.Send(new PacketWriter(GC_UPDATE_USER_MISSION).Int(m.Seq).Long(m.Count).Byte((byte)m.State).ToArray(), "GC_UPDATE_USER_MISSION");
 						}
 					return false;
+				case CG_UPDATE_GAME_RECORD_INFO:
+					// the owner's game record (USER_GAME_RECORD): the server keeps no played games, so it is blank
+					session.Send(new PacketWriter(GC_UPDATE_GAME_RECORD_INFO).Zeros(Sizes.USER_GAME_RECORD).ToArray(), "GC_UPDATE_GAME_RECORD_INFO");
+					return true;
 				case CG_RECEIVE_USER_MISSION_REWARD:
 				case CG_DELETE_USER_MISSION:
 					break;

@@ -100,6 +100,8 @@ public class UpdateLogic : MonoBehaviour
 
 	IEnumerator CoClear()
 	{
+		// a restart: the connections of the last login close, the login opens them again
+		NetworkProcess.Instance().DoDisconnect(false);
 		GUIManager.Destroy();
 		yield return StartCoroutine(ResourceManager.LoadData());
 		while (!ResourceManager.IsReady())
