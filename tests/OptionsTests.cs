@@ -94,7 +94,7 @@ namespace Game.Tests
 			Assert.False(UICamera.isEnableInput);
 			Assert.True(Until(() => UICamera.isEnableInput, 10));
 			Assert.Equal(dust + 500, GameGlobal.Instance().WalletInfo.dust_value);
-			BackToLobby();
+			Click("Mission_Popup/Anchor/btn_close");
 		}
 
 		[Fact]
@@ -123,7 +123,8 @@ namespace Game.Tests
 			Assert.True(Until(() => Missions.GetTaskAB(FlagMission3) != null && Missions.GetTaskAB(FlagMission3).state == (int)Define.USER_MISSION_STATE.USER_MISSION_STATE_ACTIVE, 10));
 			Assert.Equal(0, Missions.GetTaskAB(FlagMission3).cval);
 			Assert.True(Missions.GetTaskAB(FlagMission3).expire_time > TimeManager.GetCurrntUTCTime() + 24 * 60 * 60);
-			BackToLobby();
+			Assert.True(Until(() => !Shown("Mission_Reset_Popup"), 10));
+			Click("Mission_Popup/Anchor/btn_close");
 		}
 
 		/// <summary>From the login scene, the guest login again back to the lobby.</summary>
@@ -149,7 +150,9 @@ namespace Game.Tests
 			Click("Ranking_Popup/btn_reward_view");
 			Assert.True(Until(() => Shown("Ranking_Reward_Popup/reward_list/lb_reward"), 10));
 			Assert.Equal("100", Commands.FindObject("Ranking_Reward_Popup/reward_list/lb_reward").GetComponent<UILabel>().text);
-			BackToLobby();
+			Click("Ranking_Reward_Popup/btn_close");
+			Click("Ranking_Popup/btn_close");
+			Click("Community_Popup/btn_close");
 		}
 
 		[Fact]
@@ -181,6 +184,38 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void The_class_screen_lists_the_grade_tables_classes_and_goes_back()
+		{
+			Harness.EnterLobby();
+			Click("btn_champion");
+			Assert.True(Until(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_CLASS && Shown("Grid/rookie/on/limited_admission/lb_price"), 10));
+			var rookie = DataManager.instance.GetClassGradeInfo((int)GameGlobal.Instance().GetPlayType(UIDefine.CLASS_UI_TYPE.ROOKIE));
+			Assert.Equal(StringManager.Instance().GetStringFromMoney(rookie.limitJoyMin, true), Commands.FindObject("Grid/rookie/on/limited_admission/lb_price").GetComponent<UILabel>().text);
+			Click("title_title/btn_back");
+			Assert.True(Until(Harness.InLobby, 30));
+		}
+
+		[Fact]
+		public void The_lobby_tells_a_class_change_since_the_last_entry()
+		{
+			Harness.EnterLobby();
+			int current = (int)GameGlobal.Instance().GetCurClassType();
+			PlayerPrefs.SetInt(PlayerPrefsKey.LAST_CLASS_ENTER_TYPE, current == 2 ? 3 : 2);
+			// popups that earlier scene changes destroyed still count as open (GameGlobal.ChangeScene keeps the count)
+			GameGlobal.Instance()._PopupCnt = 0;
+			BackToLobby();
+			// the lobby's popups before it (today's buff) are touched away, as a player does
+			Assert.True(Until(() =>
+			{
+				if (Shown("Todaybuff_Popup/touch_box"))
+					Commands.Run("click Todaybuff_Popup/touch_box");
+				return Shown("Class_Change_Notification_Popup/class_up/lb_class");
+			}, 20));
+			Assert.Equal(current, PlayerPrefs.GetInt(PlayerPrefsKey.LAST_CLASS_ENTER_TYPE));
+			Click("Class_Change_Notification_Popup/btn_ok");
+		}
+
+		[Fact]
 		public void The_music_setting_is_kept_across_a_restart_through_PlayerPrefs()
 		{
 			Harness.EnterLobby();
@@ -196,7 +231,6 @@ namespace Game.Tests
 			var restarted = new GameObject("restarted").AddComponent<SoundManager>();
 			Assert.Equal(!muted, restarted._MuteBGM);
 			UnityEngine.Object.Destroy(restarted.gameObject);
-			BackToLobby();
 		}
 	}
 }

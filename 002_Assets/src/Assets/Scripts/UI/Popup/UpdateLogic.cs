@@ -100,9 +100,10 @@ public class UpdateLogic : MonoBehaviour
 
 	IEnumerator CoClear()
 	{
-		// a restart: the connections of the last login close, the login opens them again
+		// a restart: the connections of the last login close (the login opens them again) and no popup is left open
 		NetworkProcess.Instance().DoDisconnect(false);
 		GUIManager.Destroy();
+		GameGlobal.Instance()._PopupCnt = 0;
 		yield return StartCoroutine(ResourceManager.LoadData());
 		while (!ResourceManager.IsReady())
 			yield return null;
