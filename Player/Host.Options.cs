@@ -11,6 +11,10 @@ namespace Player
 			// a development build (not live): its debug console opens with the touch drawing SystemManager checks
 			BuildSetting._isUseDebugConsole = true;
 			Resources.RegisterPrefab("ExcludeAssetBundle/DebugConsole/UI_DebugConsole", BuildDebugConsole);
+			// the movie plane the opening and gacha movies play on: a scene object that the editor hands to GameGlobal
+			var moviePlane = new GameObject("MoviePlane");
+			Object.DontDestroyOnLoad(moviePlane);
+			GameGlobal.Instance().movieTexture = moviePlane.AddComponent<MovieTextureEx>();
 			Resources.RegisterPrefab("ExcludeAssetBundle/ShowFPS", () =>
 			{
 				var fps = BuildPrefab("ShowFPS", new[] { "Anchor-TopRight/lblFPS:UILabel" });

@@ -216,6 +216,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void The_opening_movie_plays_again_from_the_options_and_closes_at_its_end()
+		{
+			Harness.EnterLobby();
+			PlayerPrefs.DeleteKey("MOVIE_OPENNING");
+			Click("btn_setting");
+			Click("Option_Popup/tab/tab2");
+			Click("btn_opening");
+			Assert.True(Until(() => PlayerPrefs.GetInt("MOVIE_OPENNING") == 1 && !Shown("Video_Top_Popup") && !Shown("Video_Popup"), 10));
+			Click("Option_Popup/btn_close");
+		}
+
+		[Fact]
 		public void The_music_setting_is_kept_across_a_restart_through_PlayerPrefs()
 		{
 			Harness.EnterLobby();
