@@ -25,6 +25,12 @@ namespace Player
 				case "wait": return int.TryParse(arg, out var n) ? n : 0;
 				case "show": Console.Out.Write(Show()); return 0;
 				case "key": if (Enum.TryParse<KeyCode>(arg, true, out var key)) Input.PressKey(key); return 0;	// a key press (test play's dice: Space)
+				case "touch":	// a touch of the screen at x y (the debug console opens with touches at the four corners)
+				{
+					var xy = arg.Split(' ');
+					if (xy.Length == 2 && float.TryParse(xy[0], out var x) && float.TryParse(xy[1], out var y)) Input.Touch(new Vector2(x, y));
+					return 0;
+				}
 				case "click":
 				{
 					var go = FindObject(arg);
@@ -44,7 +50,7 @@ namespace Player
 					return 0;
 				}
 				default:
-					Debug.Log("[host] commands: click <path>, type <path> <text>, key <KeyCode>, show, wait <frames>, quit");
+					Debug.Log("[host] commands: click <path>, type <path> <text>, key <KeyCode>, touch <x> <y>, show, wait <frames>, quit");
 					return 0;
 			}
 		}
