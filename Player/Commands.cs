@@ -38,6 +38,7 @@ namespace Player
 					var go = FindObject(sp[0]);
 					var input = go != null ? go.GetComponents<UIInput>().FirstOrDefault() : null;
 					if (input == null) { Debug.Log("[host] no input at '" + sp[0] + "'"); return 0; }
+					Input.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
 					input.value = sp.Length > 1 ? sp[1] : "";
 					input.Submit();
 					return 0;
@@ -52,6 +53,7 @@ namespace Player
 		public static void Click(GameObject go)
 		{
 			Debug.Log("[host] click " + PathOf(go.transform));
+			Input.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
 			UICamera.Click(go);
 		}
 

@@ -237,6 +237,7 @@ public partial class DataManager : MonoBehaviour
 		LoadTutorialList();
 		LoadMonthStampList();
 		LoadNewBeStampList();
+		LoadGuildCreateInfo();
 
 		// maps and play
 		LoadMapLogicInfo();

@@ -31,9 +31,6 @@ namespace GameServer
 			}
 			switch (type)
 			{
-				case PacketType.CG_USER_MAIL_LIST:
-					session.Send(new PacketWriter(PacketType.GC_USER_MAIL_LIST).Long(0).Zeros(20 * Sizes.USER_MAIL_INFO).ToArray(), "GC_USER_MAIL_LIST");
-					return;
 				case PacketType.CG_USER_ITEM_CHARACTER_LIST:
 					session.Send(EmptyList(PacketType.GC_USER_ITEM_CHARACTER_LIST, Sizes.USER_ITEM_CHARACTER), "GC_USER_ITEM_CHARACTER_LIST");
 					return;
@@ -48,6 +45,8 @@ namespace GameServer
 					return;
 			}
 			if (OutgameGame.Handle(_store, session, packet))
+				return;
+			if (SocialGame.Handle(_store, session, packet))
 				return;
 			Log.Write("game: no answer for packet " + type);
 		}
@@ -137,6 +136,8 @@ namespace GameServer
 
 		protected override void Handle(Session session, PacketReader packet)
 		{
+			if (SocialChat.Handle(_store, session, packet))
+				return;
 			switch (packet.Type)
 			{
 				case PacketType.CH_PONG:

@@ -54,6 +54,7 @@ namespace GameServer
 		public PacketWriter Bool(bool v) { _stream.WriteByte(v ? (byte)1 : (byte)0); return this; }
 		public PacketWriter Byte(byte v) { _stream.WriteByte(v); return this; }
 		public PacketWriter Zeros(int count) { _stream.Write(new byte[count], 0, count); return this; }
+		public PacketWriter Bytes(byte[] v) { _stream.Write(v, 0, v.Length); return this; }
 
 		/// <summary>A text in a fixed field: UTF-8, cut to leave a terminating zero.</summary>
 		public PacketWriter Text(string text, int length)

@@ -22,10 +22,13 @@ namespace GameServer
 			stop.WaitOne();
 		}
 
+		/// <summary>The store of the servers started last (the tests read and set its kept state).</summary>
+		public static Store Running { get; private set; }
+
 		/// <summary>Starts every server on its port (also used by the tests, in their own process).</summary>
 		public static Store Start()
 		{
-			Store store = new Store();
+			Store store = Running = new Store();
 			store.GamePort = Port("GAME_PORT", 20801);
 			store.ChatPort = Port("CHAT_PORT", 20802);
 			store.GuildChatPort = Port("GUILD_CHAT_PORT", 20803);

@@ -230,12 +230,12 @@ namespace GameServer
 			};
 		}
 
-		static JsonObject BoardJson(GuildText t)
+		internal static JsonObject BoardJson(GuildText t)
 		{
 			return new JsonObject { ["seq"] = t.Seq, ["account_seq"] = t.AccountSeq, ["comment"] = t.Text, ["date_time"] = t.Time };
 		}
 
-		static JsonObject HistoryJson(GuildText t)
+		internal static JsonObject HistoryJson(GuildText t)
 		{
 			return new JsonObject { ["seq"] = t.Seq, ["type"] = t.Type, ["account_seq"] = t.AccountSeq, ["nickname"] = t.NickName, ["value"] = t.Text, ["date_time"] = t.Time };
 		}

@@ -572,19 +572,23 @@ namespace GameServer
 			lock (Lock)
 			{
 				Account a = _store.Find(accountSeq);
-				g.History.Add(new GuildText { Seq = _nextSeq++, Type = (int)type, AccountSeq = accountSeq, NickName = a == null ? "" : a.NickName, Text = value ?? "", Time = Now });
+				GuildText news = new GuildText { Seq = _nextSeq++, Type = (int)type, AccountSeq = accountSeq, NickName = a == null ? "" : a.NickName, Text = value ?? "", Time = Now };
+				g.History.Add(news);
 				if (g.History.Count > 100)
 					g.History.RemoveAt(0);
+				SocialChat.ToGuild(_store, g, SocialChat.HC_GUILD_HISTORY_NOT, SocialRoutes.HistoryJson(news).ToJsonString());
 			}
 		}
 
-		public void AddBoard(Guild g, long accountSeq, string comment)
+		public GuildText AddBoard(Guild g, long accountSeq, string comment)
 		{
 			lock (Lock)
 			{
-				g.Board.Add(new GuildText { Seq = _nextSeq++, AccountSeq = accountSeq, Text = comment ?? "", Time = Now });
+				GuildText text = new GuildText { Seq = _nextSeq++, AccountSeq = accountSeq, Text = comment ?? "", Time = Now };
+				g.Board.Add(text);
 				if (g.Board.Count > 100)
 					g.Board.RemoveAt(0);
+				return text;
 			}
 		}
 	}

@@ -160,6 +160,8 @@ namespace UnityEngine
 		public static Touch GetTouch(int i) { return s_touches[i]; }
 		/// <summary>The host presses a key for this frame.</summary>
 		public static void PressKey(KeyCode key) { s_down.Add(key); s_up.Add(key); }
+		/// <summary>The host's tap for this frame: one finger lifting at the point.</summary>
+		public static void Tap(Vector2 position) { s_touches.Add(new Touch { position = position, phase = TouchPhase.Ended, tapCount = 1 }); }
 		internal static void EndFrame() { s_down.Clear(); s_up.Clear(); s_touches.Clear(); }
 		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }

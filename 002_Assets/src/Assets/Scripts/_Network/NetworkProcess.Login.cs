@@ -23,6 +23,7 @@ public partial class NetworkProcess
 			return false;
 		if (!ProcessInventory(type, obj))
 			return false;
+		ProcessSocial(type, obj);
 		if (type >= Packet_GC.PACKET_GC.GC_PACKET_LOCK_TYPE_BEGIN && type <= Packet_GC.PACKET_GC.GC_PACKET_LOCK_TYPE_END)
 			_LastSendLockPacketCG = 0;
 

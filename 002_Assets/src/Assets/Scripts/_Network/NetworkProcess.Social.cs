@@ -1,0 +1,54 @@
+// The project's packet hub, guild and mailbox part (missing from the sources, written from the guild scenes, GuildManager
+// and the mailbox popup): the owner's guild from the guild answers, his guild events, and a mail's wallet item taken.
+using System;
+
+public partial class NetworkProcess
+{
+	/// <summary>The owner's guild, guild events and mails (the packet goes on to the scene).</summary>
+	void ProcessSocial(Packet_GC.PACKET_GC type, object obj)
+	{
+		GameGlobal global = GameGlobal.Instance();
+		switch (type)
+		{
+			case Packet_GC.PACKET_GC.GC_CREATE_GUILD:
+				{
+					P_GC_CREATE_GUILD packet = (P_GC_CREATE_GUILD)obj;
+					SetOwnerGuild(packet.guildSeq, packet.guildName);
+					ReceiveWallet(packet.walletInfo);
+					break;
+				}
+			case Packet_GC.PACKET_GC.GC_JOIN_GUILD:
+				{
+					P_GC_JOIN_GUILD packet = (P_GC_JOIN_GUILD)obj;
+					SetOwnerGuild(packet.guildSeq, packet.guildName);
+					break;
+				}
+			case Packet_GC.PACKET_GC.GC_LEAVE_GUILD:
+			case Packet_GC.PACKET_GC.GC_DELETE_GUILD:
+				SetOwnerGuild(0, new byte[0]);
+				break;
+			case Packet_GC.PACKET_GC.GC_USER_GUILD_EVENT_LIST:
+				GuildManager.instance.AddEvent((P_GC_USER_GUILD_EVENT_LIST)obj);
+				GuildManager.instance.OnFinish_GC_USER_GUILD_EVENT_LIST();
+				break;
+			case Packet_GC.PACKET_GC.GC_RECEIVE_MAIL_WALLET:
+				{
+					P_GC_RECEIVE_MAIL_WALLET packet = (P_GC_RECEIVE_MAIL_WALLET)obj;
+					global.Inventory._mailList.RemoveAll(x => x.seq == packet.mailSeq);
+					ReceiveWallet(packet.walletInfo);
+					Mailbox_Popup popup = PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.MAIL) as Mailbox_Popup;
+					if (popup != null)
+						popup.OnMailItemWalletReceive(packet);
+					break;
+				}
+		}
+	}
+
+	static void SetOwnerGuild(long guildSeq, byte[] guildName)
+	{
+		USER_INFO owner = GameGlobal.Instance().OwnerInfo;
+		owner.guildSeq = guildSeq;
+		Array.Clear(owner.guildName, 0, owner.guildName.Length);
+		Buffer.BlockCopy(guildName, 0, owner.guildName, 0, Math.Min(guildName.Length, owner.guildName.Length));
+	}
+}

@@ -1,0 +1,147 @@
+// Stand-in of the game server's guild and mailbox requests: the player's guild events, creating, joining, leaving
+// and deleting a guild (the SocialStore's rules), and the mailbox (the mails the Store keeps: the list, taking a
+// mail's wallet item). A refused request answers GC_ERROR (code: the SocialError, value: the request's type).
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace GameServer
+{
+	public static class SocialGame
+	{
+		public const int CG_USER_MAIL_LIST = 10014, CG_USER_GUILD_EVENT_LIST = 10024, CG_DELETE_USER_GUILD_EVENT = 10025, CG_RECEIVE_MAIL = 10031,
+			CG_CREATE_GUILD = 10061, CG_JOIN_GUILD = 10062, CG_LEAVE_GUILD = 10063, CG_DELETE_GUILD = 10064;
+		public const int GC_ERROR = 20003, GC_USER_MAIL_LIST = 20014, GC_USER_GUILD_EVENT_LIST = 20027, GC_RECEIVE_MAIL_WALLET = 20042,
+			GC_CREATE_GUILD = 20077, GC_JOIN_GUILD = 20078, GC_LEAVE_GUILD = 20079, GC_DELETE_GUILD = 20080;
+		/// <summary>A mail that is gone, past its limit time or of an item this stand-in does not hand out; a guild the
+		/// wallet can't pay.</summary>
+		public const int ERROR_RECEIVE_MAIL = 20031, ERROR_CREATE_GUILD = 20061;
+
+		/// <summary>Answers the packet when it is one of these; false otherwise. Every packet marks its session as the
+		/// account's game connection (where its new mails are sent).</summary>
+		public static bool Handle(Store store, Session session, PacketReader packet)
+		{
+			Account a = session.Account;
+			SocialStore s = store.Social;
+			lock (store.Lock)
+				store.GameSessions[a.AccountSeq] = session;
+			int code = 0;
+			Guild g = null;
+			switch (packet.Type)
+			{
+				case CG_USER_MAIL_LIST:
+					SendMails(session, store.Mails(a.AccountSeq, packet.Long()));
+					return true;
+				case CG_RECEIVE_MAIL:
+					ReceiveMail(store, session, packet.Long());
+					return true;
+				case CG_USER_GUILD_EVENT_LIST:
+					{
+						long last = packet.Long();
+						PacketWriter w = new PacketWriter(GC_USER_GUILD_EVENT_LIST);
+						List<GuildEvent> events = s.GuildEvents(a.AccountSeq).FindAll(e => e.Seq > last);
+						w.Int(events.Count);
+						for (int i = 0; i < 20; i++)
+						{
+							GuildEvent e = i < events.Count ? events[i] : null;
+							g = e == null ? null : s.FindGuild(e.GuildSeq);
+							w.Long(e == null ? 0 : e.Seq).Long(e == null ? 0 : e.CreateTime).Int(e == null ? 0 : (int)e.Type)
+								.Long(e == null ? 0 : e.GuildSeq).Text(g == null ? "" : g.Name, Sizes.GuildName).Int(g == null ? 0 : g.Mcc);
+						}
+						session.Send(w.ToArray(), "GC_USER_GUILD_EVENT_LIST");
+						return true;
+					}
+				case CG_DELETE_USER_GUILD_EVENT:
+					s.DeleteGuildEvent(a.AccountSeq, packet.Long());
+					return true;
+				case CG_CREATE_GUILD:
+					{
+						string name = Encoding.UTF8.GetString(packet.Bytes(Sizes.GuildName)).TrimEnd('\0').Trim();
+						int flag = packet.Int();
+						// the price: the client's table guild__guild_create (itemType, iteminfo_value)
+						string[] price = System.IO.File.ReadAllLines(Store.DataFile("guild__guild_create.csv"))[1].Split(',');
+						int type = int.Parse(price[2]);
+						long value = long.Parse(price[3]);
+						lock (store.Lock)
+							if (Store.WalletValue(a, type) < value)
+								code = ERROR_CREATE_GUILD;
+						if (code == 0)
+							code = s.CreateGuild(a.AccountSeq, name, flag, out g);
+						if (code == 0)
+						{
+							PacketWriter w = new PacketWriter(GC_CREATE_GUILD).Long(g.Seq).Text(g.Name, Sizes.GuildName);
+							lock (store.Lock)
+							{
+								Store.AddWallet(a, type, -value);
+								Wallet(w, a);
+							}
+							session.Send(w.ToArray(), "GC_CREATE_GUILD " + g.Name);
+						}
+						break;
+					}
+				case CG_JOIN_GUILD:
+					{
+						long guildSeq = packet.Long();
+						code = s.JoinGuild(a.AccountSeq, guildSeq, packet.Long());
+						g = s.FindGuild(guildSeq);
+						if (code == 0)
+							session.Send(new PacketWriter(GC_JOIN_GUILD).Long(g.Seq).Text(g.Name, Sizes.GuildName).ToArray(), "GC_JOIN_GUILD " + g.Name);
+						break;
+					}
+				case CG_LEAVE_GUILD:
+				case CG_DELETE_GUILD:
+					{
+						g = s.GuildOf(a.AccountSeq);
+						code = packet.Type == CG_LEAVE_GUILD ? s.LeaveGuild(a.AccountSeq) : s.DeleteGuild(a.AccountSeq);
+						int answer = packet.Type == CG_LEAVE_GUILD ? GC_LEAVE_GUILD : GC_DELETE_GUILD;
+						if (code == 0)
+							session.Send(new PacketWriter(answer).Long(g.Seq).ToArray(), answer == GC_LEAVE_GUILD ? "GC_LEAVE_GUILD" : "GC_DELETE_GUILD");
+						break;
+					}
+				default:
+					return false;
+			}
+			if (code != 0)
+				session.Send(new PacketWriter(GC_ERROR).Int(code).Int(packet.Type).ToArray(), "GC_ERROR " + code);
+			return true;
+		}
+
+		/// <summary>WALLET_INFO as its Decoding reads it.</summary>
+		static PacketWriter Wallet(PacketWriter w, Account a)
+		{
+			return w.Long(a.Cash).Long(0).Long(a.Gold).Long(a.Joy).Long(a.Dust).Long(a.Mileage).Int(a.SkillcardDust);
+		}
+
+		/// <summary>GC_USER_MAIL_LIST: the newest mail's seq and up to 20 mails (USER_MAIL_INFO), oldest first (the client
+		/// puts each on top of its box).</summary>
+		public static void SendMails(Session session, List<Mail> mails)
+		{
+			PacketWriter w = new PacketWriter(GC_USER_MAIL_LIST).Long(mails.Count > 0 ? mails[mails.Count - 1].Seq : 0);
+			for (int i = 0; i < 20; i++)
+			{
+				Mail m = i < mails.Count ? mails[i] : new Mail();
+				w.Long(m.Seq).Text(m.From, Sizes.NickName).Text(m.Message, 129).Int(0).Long(m.SendTime).Long(m.LimitTime)
+					.Int(m.ItemInfoId).Int(m.ItemType).Long(m.Value).Bool(false);
+			}
+			session.Send(w.ToArray(), "GC_USER_MAIL_LIST (" + mails.Count + " mails)");
+		}
+
+		/// <summary>CG_RECEIVE_MAIL (USER_MAIL_INFO, the server reads its seq): the mail's wallet item goes into the wallet.</summary>
+		static void ReceiveMail(Store store, Session session, long seq)
+		{
+			Account a = session.Account;
+			lock (store.Lock)
+			{
+				Mail m = store.Mails(a.AccountSeq, 0).Find(x => x.Seq == seq);
+				if (m == null || Store.WalletValue(a, m.ItemType) < 0)
+				{
+					session.Send(new PacketWriter(GC_ERROR).Int(ERROR_RECEIVE_MAIL).Int(CG_RECEIVE_MAIL).ToArray(), "GC_ERROR (no such mail)");
+					return;
+				}
+				store.RemoveMail(a.AccountSeq, seq);
+				Store.AddWallet(a, m.ItemType, m.Value);
+				session.Send(Wallet(new PacketWriter(GC_RECEIVE_MAIL_WALLET).Long(seq), a).ToArray(), "GC_RECEIVE_MAIL_WALLET");
+			}
+		}
+	}
+}
