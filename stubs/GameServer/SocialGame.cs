@@ -1,6 +1,8 @@
 // Stand-in of the game server's guild and mailbox requests: the player's guild events, creating, joining, leaving
-// and deleting a guild (the SocialStore's rules), and the mailbox (the mails the Store keeps: the list, taking a
-// mail's wallet item). A refused request answers GC_ERROR (code: the SocialError, value: the request's type).
+// and deleting a guild (the SocialStore's rules), the mailbox (the mails the Store keeps: the list, taking a mail's
+// wallet item), and the chat event (a hidden word typed in the chat: its reward, once, as a mail; the words and
+// rewards are the client's table chatevent__chatevent). A refused request answers GC_ERROR (code: the SocialError,
+// value: the request's type).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -9,13 +11,13 @@ namespace GameServer
 {
 	public static class SocialGame
 	{
-		public const int CG_USER_MAIL_LIST = 10014, CG_USER_GUILD_EVENT_LIST = 10024, CG_DELETE_USER_GUILD_EVENT = 10025, CG_RECEIVE_MAIL = 10031,
+		public const int CG_USER_MAIL_LIST = 10014, CG_USER_GUILD_EVENT_LIST = 10024, CG_DELETE_USER_GUILD_EVENT = 10025, CG_RECEIVE_MAIL = 10031, CG_USE_CHAT_EVENT = 10058,
 			CG_CREATE_GUILD = 10061, CG_JOIN_GUILD = 10062, CG_LEAVE_GUILD = 10063, CG_DELETE_GUILD = 10064;
-		public const int GC_ERROR = 20003, GC_USER_MAIL_LIST = 20014, GC_USER_GUILD_EVENT_LIST = 20027, GC_RECEIVE_MAIL_WALLET = 20042,
+		public const int GC_ERROR = 20003, GC_USER_MAIL_LIST = 20014, GC_USER_GUILD_EVENT_LIST = 20027, GC_RECEIVE_MAIL_WALLET = 20042, GC_USE_CHAT_EVENT = 20074,
 			GC_CREATE_GUILD = 20077, GC_JOIN_GUILD = 20078, GC_LEAVE_GUILD = 20079, GC_DELETE_GUILD = 20080;
 		/// <summary>A mail that is gone, past its limit time or of an item this stand-in does not hand out; a guild the
-		/// wallet can't pay.</summary>
-		public const int ERROR_RECEIVE_MAIL = 20031, ERROR_CREATE_GUILD = 20061;
+		/// wallet can't pay; a chat event that is off or was used.</summary>
+		public const int ERROR_RECEIVE_MAIL = 20031, ERROR_CREATE_GUILD = 20061, ERROR_CHAT_EVENT = 20058;
 
 		/// <summary>Answers the packet when it is one of these; false otherwise. Every packet marks its session as the
 		/// account's game connection (where its new mails are sent).</summary>
@@ -35,6 +37,23 @@ namespace GameServer
 				case CG_RECEIVE_MAIL:
 					ReceiveMail(store, session, packet.Long());
 					return true;
+				case CG_USE_CHAT_EVENT:
+					{
+						int index = packet.Int();
+						// index,enable,chat,reward_itemtype,reward_itemInfoID,reward_itemvalue,...
+						string row = Array.Find(System.IO.File.ReadAllLines(Store.DataFile("chatevent__chatevent.csv")), l => l.StartsWith(index + ","));
+						string[] f = (row ?? "").Split(',');
+						lock (store.Lock)
+						{
+							if (row == null || f[1] != "1" || !store.UsedChatEvents.Add(a.AccountSeq + ":" + index))
+								code = ERROR_CHAT_EVENT;
+						}
+						if (code != 0)
+							break;
+						Mail m = store.SendMail(a.AccountSeq, "", int.Parse(f[3]), long.Parse(f[5]), TimeSpan.FromDays(7));
+						session.Send(MailInfo(new PacketWriter(GC_USE_CHAT_EVENT).Int(index), m).ToArray(), "GC_USE_CHAT_EVENT");
+						return true;
+					}
 				case CG_USER_GUILD_EVENT_LIST:
 					{
 						long last = packet.Long();
@@ -118,12 +137,15 @@ namespace GameServer
 		{
 			PacketWriter w = new PacketWriter(GC_USER_MAIL_LIST).Long(mails.Count > 0 ? mails[mails.Count - 1].Seq : 0);
 			for (int i = 0; i < 20; i++)
-			{
-				Mail m = i < mails.Count ? mails[i] : new Mail();
-				w.Long(m.Seq).Text(m.From, Sizes.NickName).Text(m.Message, 129).Int(0).Long(m.SendTime).Long(m.LimitTime)
-					.Int(m.ItemInfoId).Int(m.ItemType).Long(m.Value).Bool(false);
-			}
+				MailInfo(w, i < mails.Count ? mails[i] : new Mail());
 			session.Send(w.ToArray(), "GC_USER_MAIL_LIST (" + mails.Count + " mails)");
+		}
+
+		/// <summary>USER_MAIL_INFO as its Decoding reads it.</summary>
+		static PacketWriter MailInfo(PacketWriter w, Mail m)
+		{
+			return w.Long(m.Seq).Text(m.From, Sizes.NickName).Text(m.Message, 129).Int(0).Long(m.SendTime).Long(m.LimitTime)
+				.Int(m.ItemInfoId).Int(m.ItemType).Long(m.Value).Bool(false);
 		}
 
 		/// <summary>CG_RECEIVE_MAIL (USER_MAIL_INFO, the server reads its seq): the mail's wallet item goes into the wallet.</summary>

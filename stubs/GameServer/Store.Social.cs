@@ -27,6 +27,8 @@ namespace GameServer
 		public readonly Dictionary<Session, long> ChatRooms = new Dictionary<Session, long>();
 		public readonly List<Session> GuildChatSessions = new List<Session>();
 		readonly Dictionary<long, List<Mail>> _mailboxes = new Dictionary<long, List<Mail>>();
+		/// <summary>The chat events each account used ("account:index").</summary>
+		public readonly HashSet<string> UsedChatEvents = new HashSet<string>();
 		long _nextMailSeq;
 
 		/// <summary>The account's mails newer than afterSeq and not past their limit time, oldest first.</summary>

@@ -1,5 +1,6 @@
 // The project's packet hub, guild and mailbox part (missing from the sources, written from the guild scenes, GuildManager
-// and the mailbox popup): the owner's guild from the guild answers, his guild events, and a mail's wallet item taken.
+// and the mailbox popup): the owner's guild from the guild answers, his guild events, a mail's wallet item taken and
+// the chat event's reward (ChatManager).
 using System;
 
 public partial class NetworkProcess
@@ -30,6 +31,9 @@ public partial class NetworkProcess
 			case Packet_GC.PACKET_GC.GC_USER_GUILD_EVENT_LIST:
 				GuildManager.instance.AddEvent((P_GC_USER_GUILD_EVENT_LIST)obj);
 				GuildManager.instance.OnFinish_GC_USER_GUILD_EVENT_LIST();
+				break;
+			case Packet_GC.PACKET_GC.GC_USE_CHAT_EVENT:
+				ChatManager.Instance.On_GC_USE_CHAT_EVENT((P_GC_USE_CHAT_EVENT)obj);
 				break;
 			case Packet_GC.PACKET_GC.GC_RECEIVE_MAIL_WALLET:
 				{
