@@ -1,6 +1,8 @@
 using System;
-using System.IO;
+using System.Collections.Specialized;
 using System.Linq;
+using System.Net.Sockets;
+using System.Text;
 using GameServer;
 using Player;
 using UnityEngine;
@@ -8,17 +10,15 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The social jobs: guild, chat, friends and mail, with a second player on the server stand-in (an
-	/// account of its store, speaking through the server's own classes or the chat protocol).</summary>
+	/// <summary>The social jobs (guild, chat, friends, mail) with a second player on the server stand-in: an account
+	/// of its store that acts through the server's own classes, or a chat client speaking the game's chat packets.</summary>
 	[Collection("Player")]
 	public class SocialTests
 	{
 		static Store Server { get { return GameServer.Program.Running; } }
 		static long Me { get { return GameGlobal.Instance()._account_Seq; } }
 
-		static void Dump(string name) { File.WriteAllText("/tmp/social_dump_" + name + ".txt", Commands.Show()); }
-
-		/// <summary>A second player: an account with its user, on the server stand-in.</summary>
+		/// <summary>A second player: an account with its user.</summary>
 		static Account Other(string userKey)
 		{
 			Account a = Server.Login(userKey);
@@ -27,17 +27,21 @@ namespace Game.Tests
 			return a;
 		}
 
+		/// <summary>A web request of the other player to the server stand-in's friend or guild server.</summary>
+		static System.Text.Json.Nodes.JsonObject Web(string path, long account, string key, string value)
+		{
+			return SocialRoutes.Answer(Server, path, new NameValueCollection { { "account_seq", account.ToString() }, { key, value } });
+		}
+
 		static bool Click(string path)
 		{
 			if (!Harness.RunUntil(() => Commands.FindObject(path) != null, 10))
-			{
-				Dump("fail");
 				return false;
-			}
 			Commands.Run("click " + path);
 			return true;
 		}
 
+		/// <summary>Frames without waiting: the game's idle time-out counts frames, not the test's clock.</summary>
 		static void Frames(int n)
 		{
 			for (int i = 0; i < n; i++)
@@ -46,55 +50,250 @@ namespace Game.Tests
 
 		static void BackToLobby()
 		{
+			GUIManager.Instance.ClearAllPopup();
 			GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
 			Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come back");
 		}
 
-		/// <summary>The owner leaves the guild he is in (through the server's own rule), so that a test starts guildless.</summary>
-		static void LeaveGuild()
+		/// <summary>The owner without a guild, at level 5 (a guild can be made from there): the player has played that far.</summary>
+		static void GuildlessAtLevel5()
 		{
 			Server.Social.LeaveGuild(Me);
 			GameGlobal.Instance().OwnerInfo.guildSeq = 0;
+			Server.Find(Me).Exp = 1000;
+			GameGlobal.Instance().OwnerInfo.exp = 1000;
 		}
+
+		/// <summary>From the lobby to the guild creation screen (the community popup's guild button).</summary>
+		static void OpenGuildCreation()
+		{
+			Assert.True(Click("btn_community"));
+			Frames(60);
+			Assert.True(Click("Community_Popup/btn_guild"));
+			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_GUILD_CREATE, 30));
+			Frames(60);
+			Assert.True(Click("Anchor/Left/btn_create"));
+			Frames(30);
+		}
+
+		/// <summary>The lobby chat's text so far.</summary>
+		static string LobbyChat() { return GUIManager.Instance.GetChat().GetComponentsInChildren<UILabel>(true).First(l => l.name == "lblContents").text; }
+
+		/// <summary>A second player's chat connection, speaking the game's own chat packets.</summary>
+		sealed class ChatClient : IDisposable
+		{
+			readonly TcpClient _tcp;
+
+			public ChatClient(int port, PACKET_BASE login)
+			{
+				_tcp = new TcpClient("127.0.0.1", port) { ReceiveTimeout = 10000 };
+				Assert.Equal((int)Packet_HC.PACKET_HC.HC_CONNECT_OK, Read().type);
+				Send(login);
+				Read();
+			}
+
+			public void Send(PACKET_BASE packet) { byte[] b = packet.Encoding(); _tcp.GetStream().Write(b, 0, b.Length); }
+
+			/// <summary>The next packet: its header, and its bytes after the header's 8 bytes plus the text size.</summary>
+			public (int type, string text) Read()
+			{
+				byte[] header = ReadExactly(8);
+				byte[] body = ReadExactly(BitConverter.ToInt32(header, 0) - 8);
+				int type = BitConverter.ToInt32(header, 4);
+				return (type, body.Length > 4 ? Encoding.UTF8.GetString(body, 4, body.Length - 4) : "");
+			}
+
+			byte[] ReadExactly(int n)
+			{
+				byte[] b = new byte[n];
+				for (int read = 0; read < n;)
+					read += _tcp.GetStream().Read(b, read, n - read);
+				return b;
+			}
+
+			public void Dispose() { _tcp.Dispose(); }
+		}
+
+		static P_CH_CHAT Line(string text) { byte[] b = Encoding.UTF8.GetBytes(text); return new P_CH_CHAT { chatData = b, chatSize = b.Length }; }
+
+		// ------------------------------------------------------------------------------------------------------------
+		// the jobs
 
 		[Fact]
 		public void A_guild_created_on_the_screens_is_found_by_another_player_who_joins_it()
 		{
 			Harness.EnterLobby();
-			LeaveGuild();
-			// a guild needs level 5 (1000 exp): the player has played that far
-			Server.Find(Me).Exp = 1000;
-			GameGlobal.Instance().OwnerInfo.exp = 1000;
+			GuildlessAtLevel5();
+			long gold = GameGlobal.Instance().WalletInfo.gold_value;
 			string name = "Dicers" + (Me % 1000);
-			Dump("lobby");
 
-			Assert.True(Click("btn_community"));
-			Frames(60);
-			Assert.True(Click("Community_Popup/btn_guild"));
-			bool ok = Harness.RunUntil(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_GUILD_CREATE, 30);
-			Dump("scene");
-			Assert.True(ok);
-			Frames(60);
-			Assert.True(Click("Anchor/Left/btn_create"));
-			Frames(30);
-			Dump("create");
+			OpenGuildCreation();
 			Commands.Run("type pop_create/moveObj/insert_nick/Input " + name);
 			Assert.True(Click("pop_create/moveObj/btn_ok_price"));
-			Frames(30);
-			Dump("confirm");
 			Assert.True(Click("Resize_Yes_No_Popup/Anchor/btn_ok"));
 			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_GUILD, 30), "the guild scene did not come up");
 			Guild guild = Server.Social.GuildOf(Me);
 			Assert.Equal(name, guild.Name);
+			Assert.Equal(gold - DataManager.instance._guildCreateInfo.iteminfo_value, GameGlobal.Instance().WalletInfo.gold_value);
 
 			Account other = Other("social-tests-joiner");
-			var found = SocialRoutes.Answer(Server, "/guild/GuildSearchByGuildName", new System.Collections.Specialized.NameValueCollection { { "account_seq", other.AccountSeq.ToString() }, { "text", name } });
+			var found = Web("/guild/GuildSearchByGuildName", other.AccountSeq, "text", name);
 			Assert.Equal(guild.Seq, (long)found["guilds"][0]["guild_seq"]);
 			Assert.Equal(0, Server.Social.JoinGuild(other.AccountSeq, guild.Seq, 0));
 
 			GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_GUILD);
 			Assert.True(Harness.RunUntil(() => GuildManager.instance._lstGuildUserInfo.Count == 2, 30), "the members are not both listed");
 			BackToLobby();
+		}
+
+		[Fact]
+		public void A_chat_line_reaches_the_other_player_in_the_lobby_room_and_in_the_guild()
+		{
+			Harness.EnterLobby();
+			Assert.True(Harness.RunUntil(() => { lock (Server.Lock) return Server.ChatRooms.Any(p => p.Key.Account.AccountSeq == Me); }, 30), "the player is in no chat room");
+			long room;
+			lock (Server.Lock)
+				room = Server.ChatRooms.First(p => p.Key.Account.AccountSeq == Me).Value;
+			Account other = Other("social-tests-chatter");
+
+			using (var chat = new ChatClient(Server.ChatPort, new P_CH_LOGIN { accountSeq = other.AccountSeq }))
+			{
+				chat.Send(new P_CH_JOIN_ROOM { roomID = room });
+				Assert.Equal((int)Packet_HC.PACKET_HC.HC_JOIN_ROOM, chat.Read().type);
+				chat.Send(Line("[" + other.NickName + "] hello"));
+				Assert.True(Harness.RunUntil(() => LobbyChat().Contains("[" + other.NickName + "] hello"), 10));
+				chat.Read();
+				Assert.True(Click("btn_chat"));
+				Commands.Run("type Chat/Input hi there");
+				Assert.EndsWith("hi there", chat.Read().text);
+			}
+
+			// the guild chat: both in a guild of the other player
+			GuildlessAtLevel5();
+			Server.Social.LeaveGuild(other.AccountSeq);
+			Guild guild;
+			Server.Social.CreateGuild(other.AccountSeq, "Talkers" + (Me % 1000), 0, out guild);
+			Server.Social.JoinGuild(Me, guild.Seq, 0);
+			GameGlobal.Instance().OwnerInfo.guildSeq = guild.Seq;
+			GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_GUILD);
+			Assert.True(Harness.RunUntil(() => { lock (Server.Lock) return Server.GuildChatSessions.Any(s => s.Account.AccountSeq == Me); }, 30), "no guild chat connection");
+			using (var guildChat = new ChatClient(Server.GuildChatPort, new P_CH_GUILD_LOGIN { accountSeq = other.AccountSeq, guildSeq = guild.Seq }))
+			{
+				guildChat.Send(new P_CH_GUILD_CHAT { chatData = Encoding.UTF8.GetBytes("welcome"), chatSize = 7 });
+				Assert.True(Harness.RunUntil(() => GuildManager.instance._lstGuildBoardInfo.Any(b => b.comment == "welcome" && b.userKey == other.AccountSeq), 10));
+			}
+			BackToLobby();
+		}
+
+		[Fact]
+		public void A_friend_request_from_the_recommendations_accepted_by_the_other_makes_them_friends()
+		{
+			Harness.EnterLobby();
+			Account other = Other("social-tests-friend");
+			Server.Social.DeleteFriend(Me, other.AccountSeq);
+			other.Exp = GameGlobal.Instance().OwnerInfo.exp;
+
+			Assert.True(Click("btn_community"));
+			Frames(60);
+			Assert.True(Click("Community_Popup/btn_friend"));
+			Assert.True(Click("btn_game_friends"));
+			Func<GameObject> row = () => UnityEngine.Object.FindObjectsOfType<ITEM_Game_Friends_List>()
+				.Select(i => i.gameObject).FirstOrDefault(go => go.GetComponentsInChildren<UILabel>().Any(l => l.text == other.NickName));
+			Assert.True(Harness.RunUntil(() => row() != null, 10), "the other player is not recommended");
+			Commands.Click(row().transform.Find("btns/btn_add").gameObject);
+			Assert.True(Harness.RunUntil(() => Server.Social.FriendRequests(other.AccountSeq).Any(a => a.AccountSeq == Me), 10));
+
+			Assert.Equal(0, (int)Web("/friend/AcceptFriend", other.AccountSeq, "accept_user_key", Me.ToString())["result"]);
+			Assert.True(Click("Game_Friends_Popup/btn_close"));
+			Assert.True(Harness.RunUntil(() => FriendManager.instance._mapFriendUserInfo.ContainsKey(other.AccountSeq), 10), "the friend is not listed");
+			BackToLobby();
+		}
+
+		[Fact]
+		public void A_hidden_word_in_the_chat_brings_a_mail_whose_gold_goes_into_the_wallet()
+		{
+			Harness.EnterLobby();
+			long gold = GameGlobal.Instance().WalletInfo.gold_value;
+			Assert.True(Harness.RunUntil(() => { lock (Server.Lock) return Server.ChatRooms.Any(p => p.Key.Account.AccountSeq == Me); }, 30), "the player is in no chat room");
+
+			int mails = GameGlobal.Instance().Inventory.GetMailCount();
+			Assert.True(Click("btn_chat"));
+			Commands.Run("type Chat/Input " + StringManager.Instance().GetString("chatevent_word_0"));
+			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().Inventory.GetMailCount() == mails + 1, 10), "no mail came");
+			Assert.True(Click("btn_mailbox"));
+			Assert.True(Click("Mailbox_Popup_List_0/btn_reward"));
+			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().WalletInfo.gold_value == gold + 500, 10), "the gold did not come");
+			Assert.Equal(gold + 500, Server.Find(Me).Gold);
+			Assert.Empty(Server.Mails(Me, 0));
+			BackToLobby();
+		}
+
+		// ------------------------------------------------------------------------------------------------------------
+		// the rules
+
+		[Fact]
+		public void Guild_rules_a_too_short_name_is_refused_and_a_full_guild_takes_no_one()
+		{
+			Harness.EnterLobby();
+			GuildlessAtLevel5();
+			int guilds = Server.Social.Guilds().Count;
+
+			OpenGuildCreation();
+			Commands.Run("type pop_create/moveObj/insert_nick/Input A");
+			Assert.True(Click("pop_create/moveObj/btn_ok_price"));
+			Assert.True(Harness.RunUntil(() => Commands.FindObject("Resize_Ok_Popup") != null, 5), "no refusal");
+			Assert.Null(Commands.FindObject("Resize_Yes_No_Popup"));
+			Assert.Equal(guilds, Server.Social.Guilds().Count);
+
+			Account master = Other("social-tests-full");
+			Server.Social.LeaveGuild(master.AccountSeq);
+			Guild full;
+			Server.Social.CreateGuild(master.AccountSeq, "Full" + (Me % 1000), 0, out full);
+			full.MaxMembers = 1;
+			NetworkProcess.Instance().Send_CG_JOIN_GUILD(full.Seq, false, 0);
+			Assert.True(Harness.RunUntil(() => Server.Social.GuildOf(Me) == null && full.Members.Count == 1, 5));
+			Frames(30);
+			Assert.Equal(0L, GameGlobal.Instance().OwnerInfo.guildSeq);
+			BackToLobby();
+		}
+
+		[Fact]
+		public void Chat_rule_an_empty_line_goes_to_no_one()
+		{
+			Harness.EnterLobby();
+			Assert.True(Harness.RunUntil(() => { lock (Server.Lock) return Server.ChatRooms.Any(p => p.Key.Account.AccountSeq == Me); }, 30), "the player is in no chat room");
+			long room;
+			lock (Server.Lock)
+				room = Server.ChatRooms.First(p => p.Key.Account.AccountSeq == Me).Value;
+			using (var chat = new ChatClient(Server.ChatPort, new P_CH_LOGIN { accountSeq = Other("social-tests-quiet").AccountSeq }))
+			{
+				chat.Send(new P_CH_JOIN_ROOM { roomID = room });
+				chat.Read();
+				string before = LobbyChat();
+				Assert.True(Click("btn_chat"));
+				Commands.Run("type Chat/Input ");
+				chat.Send(Line(""));
+				chat.Send(Line("after"));
+				Assert.Equal("after", chat.Read().text);
+				Frames(30);
+				Assert.Equal(before + "\nafter", LobbyChat());
+			}
+		}
+
+		[Fact]
+		public void Mail_rule_an_expired_mail_is_not_listed_and_not_given()
+		{
+			Harness.EnterLobby();
+			long gold = GameGlobal.Instance().WalletInfo.gold_value;
+			Mail mail = Server.SendMail(Me, "", ItemType.GOLD, 100, TimeSpan.FromMinutes(1));
+			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().Inventory._mailList.Any(m => m.seq == mail.Seq), 10), "the mail did not come");
+			mail.LimitTime = DateTime.UtcNow.AddSeconds(-1).Ticks;
+
+			Assert.DoesNotContain(Server.Mails(Me, 0), m => m.Seq == mail.Seq);
+			NetworkProcess.Instance().Send_CG_RECIVE_MAIL(GameGlobal.Instance().Inventory._mailList.First(m => m.seq == mail.Seq));
+			Frames(30);
+			Assert.Equal(gold, GameGlobal.Instance().WalletInfo.gold_value);
+			Assert.Equal(gold, Server.Find(Me).Gold);
 		}
 	}
 }

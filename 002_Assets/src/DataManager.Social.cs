@@ -1,7 +1,7 @@
 // The project's data tables, social part (the project's own DataManager, missing from the sources, written from
 // the share reward button and the Facebook achievement row, the callers): the reward of sharing on an SNS, and
 // the display info (image, title, description) of a Facebook achievement; what creating a guild costs (the guild
-// creation popup).
+// creation popup) and the guild ranking's rewards (GuildManager's rank ranges, the guild ranking popups).
 using System.Collections.Generic;
 
 public partial class DataManager
@@ -19,16 +19,31 @@ public partial class DataManager
 		return _snsRewardInfoList[index];
 	}
 
-	/// <summary>What a guild costs to create (its one row).</summary>
-	private void LoadGuildCreateInfo()
+	/// <summary>What a guild costs to create (its one row), and the rewards of the guilds' weekly ranking by grade.</summary>
+	private void LoadGuildData()
 	{
-		var table = new Aether.Csv.Table("Data/guild__guild_create");
-		foreach (var record in table.GetRecords())
+		foreach (var record in new Aether.Csv.Table("Data/guild__guild_create").GetRecords())
 		{
 			_guildCreateInfo.limituserlevel = record.GetField("limituserlevel").Get<int>();
 			_guildCreateInfo.usercountMax = record.GetField("usercountMax").Get<int>();
 			_guildCreateInfo.itemType = record.GetField("itemType").Get<int>();
 			_guildCreateInfo.iteminfo_value = record.GetField("iteminfo_value").Get<long>();
+		}
+		_rankRewardGuildInfoList.Clear();
+		foreach (var record in new Aether.Csv.Table("Data/rank__rankreward_guild").GetRecords())
+		{
+			RANK_REWARD_GUILD_INFO info = new RANK_REWARD_GUILD_INFO();
+			info.id = record.GetField("No").Get<int>();
+			info.rank_min = record.GetField("Rank_min").Get<int>();
+			info.rank_max = record.GetField("Rank_max").Get<int>();
+			info.rank_fix = record.GetField("Rank_fix").Get<int>();
+			info.rewardItemInfo[0].reward_ItemType = record.GetField("reward_itemType1").Get<int>();
+			info.rewardItemInfo[0].reward_iteminfoID = record.GetField("reward_iteminfo1").Get<int>();
+			info.rewardItemInfo[0].reward_iteminfo_value = record.GetField("reward_iteminfo_value1").Get<long>();
+			info.rankStringIndex = record.GetField("RankStringIndex").Get<string>();
+			info.displayResource = record.GetField("DisplayResource").Get<string>();
+			info.grade = record.GetField("grade").Get<int>();
+			_rankRewardGuildInfoList.Add(info);
 		}
 	}
 

@@ -237,7 +237,7 @@ public partial class DataManager : MonoBehaviour
 		LoadTutorialList();
 		LoadMonthStampList();
 		LoadNewBeStampList();
-		LoadGuildCreateInfo();
+		LoadGuildData();
 
 		// maps and play
 		LoadMapLogicInfo();
