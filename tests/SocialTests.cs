@@ -250,10 +250,19 @@ namespace Game.Tests
 			Guild full;
 			Server.Social.CreateGuild(master.AccountSeq, "Full" + (Me % 1000), 0, out full);
 			full.MaxMembers = 1;
-			NetworkProcess.Instance().Send_CG_JOIN_GUILD(full.Seq, false, 0);
-			Assert.True(Harness.RunUntil(() => Server.Social.GuildOf(Me) == null && full.Members.Count == 1, 5));
+			Commands.Run("click pop_create/moveObj/btn_close");
+			GUIManager.Instance.ClearAllPopup();
+			Assert.True(Click("Anchor/Right/tab/btn_tab_search"));
+			Frames(10);
+			Commands.Run("type Anchor/Right/search/search/Input " + master.NickName);
+			Assert.True(Click("Anchor/Right/search/search/btn_search"));
+			Assert.True(Click("Guild_List_Item(Clone)"), "the search did not find the guild");
+			Assert.True(Click("Anchor/Left/select/btn_join"));
 			Frames(30);
+			Assert.Single(full.Members);
+			Assert.Null(Server.Social.GuildOf(Me));
 			Assert.Equal(0L, GameGlobal.Instance().OwnerInfo.guildSeq);
+			Assert.Equal(GameGlobal.SCENE.SCENE_GUILD_CREATE, GameGlobal.Instance().GetCurrentScene());
 			BackToLobby();
 		}
 
