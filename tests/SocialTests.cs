@@ -181,6 +181,11 @@ namespace Game.Tests
 			{
 				guildChat.Send(new P_CH_GUILD_CHAT { chatData = Encoding.UTF8.GetBytes("welcome"), chatSize = 7 });
 				Assert.True(Harness.RunUntil(() => GuildManager.instance._lstGuildBoardInfo.Any(b => b.comment == "welcome" && b.userKey == other.AccountSeq), 10));
+				guildChat.Read();
+				Assert.True(Click("btn_panel/btn_write"));
+				Commands.Run("type Guild_Write_Popup/Input thanks");
+				Assert.True(Click("Guild_Write_Popup/btn_ok"));
+				Assert.Contains("\"thanks\"", guildChat.Read().text);
 			}
 			BackToLobby();
 		}
@@ -224,6 +229,13 @@ namespace Game.Tests
 			Assert.True(Click("Mailbox_Popup_List_0/btn_reward"));
 			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().WalletInfo.gold_value == gold + 500, 10), "the gold did not come");
 			Assert.Equal(gold + 500, Server.Find(Me).Gold);
+
+			// two more mails, all received at once
+			Server.SendMail(Me, "", ItemType.GOLD, 100, TimeSpan.FromDays(1));
+			Server.SendMail(Me, "", ItemType.GOLD, 200, TimeSpan.FromDays(1));
+			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().Inventory.GetMailCount() >= 2, 10), "the mails did not come");
+			Assert.True(Click("Mailbox_Popup/Anchor/btn_all"));
+			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().WalletInfo.gold_value == gold + 800, 10), "not all the gold came");
 			Assert.Empty(Server.Mails(Me, 0));
 			BackToLobby();
 		}
