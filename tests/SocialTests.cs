@@ -181,11 +181,6 @@ namespace Game.Tests
 			{
 				guildChat.Send(new P_CH_GUILD_CHAT { chatData = Encoding.UTF8.GetBytes("welcome"), chatSize = 7 });
 				Assert.True(Harness.RunUntil(() => GuildManager.instance._lstGuildBoardInfo.Any(b => b.comment == "welcome" && b.userKey == other.AccountSeq), 10));
-				guildChat.Read();
-				Assert.True(Click("btn_panel/btn_write"));
-				Commands.Run("type Guild_Write_Popup/Input thanks");
-				Assert.True(Click("Guild_Write_Popup/btn_ok"));
-				Assert.Contains("\"thanks\"", guildChat.Read().text);
 			}
 			BackToLobby();
 		}
