@@ -240,6 +240,7 @@ public partial class DataManager : MonoBehaviour
 		LoadTutorialList();
 		LoadMonthStampList();
 		LoadNewBeStampList();
+		LoadGuildData();
 
 		// maps and play
 		LoadMapLogicInfo();
