@@ -59,6 +59,8 @@ namespace Game.Tests
 				EngineLoop.Frame();
 				Player.Commands.Run("click btn_GuestLogin");
 			}
+			else if (!InLobby() && GameGlobal.Instance().GetCurrentScene() != GameGlobal.SCENE.SCENE_LOGIN)
+				GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);	// a failed test may have left another scene
 			Xunit.Assert.True(RunUntil(InLobby, 60), "the lobby did not come up");
 			if (!s_lobbySettled)
 			{

@@ -188,9 +188,11 @@ namespace Game.Tests
 		{
 			Harness.EnterLobby();
 			Click("btn_champion");
-			Assert.True(Until(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_CLASS && Shown("Grid/rookie/on/limited_admission/lb_price"), 10));
-			var rookie = DataManager.instance.GetClassGradeInfo((int)GameGlobal.Instance().GetPlayType(UIDefine.CLASS_UI_TYPE.ROOKIE));
-			Assert.Equal(StringManager.Instance().GetStringFromMoney(rookie.limitJoyMin, true), Commands.FindObject("Grid/rookie/on/limited_admission/lb_price").GetComponent<UILabel>().text);
+			var type = GameGlobal.Instance().GetPlayType(UIDefine.CLASS_UI_TYPE.ROOKIE);
+			// on: the owner's joy lets him in; off: it is out of the class's limits (both show the entry price)
+			string price = "Grid/rookie/" + (util.GetClassEnterType(type) == Define.CLASS_ENTER_TYPE.POSSIBLE ? "on" : "off") + "/limited_admission/lb_price";
+			Assert.True(Until(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_CLASS && Shown(price), 10));
+			Assert.Equal(StringManager.Instance().GetStringFromMoney(DataManager.instance.GetClassGradeInfo((int)type).limitJoyMin, true), Commands.FindObject(price).GetComponent<UILabel>().text);
 			Click("title_title/btn_back");
 			Assert.True(Until(Harness.InLobby, 30));
 		}
