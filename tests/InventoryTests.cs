@@ -111,12 +111,13 @@ namespace Game.Tests
 		{
 			var characters = Open<GUIcharacter>("btn_character");
 			Assert.True(GameGlobal.Instance().WalletInfo.cash_value + GameGlobal.Instance().WalletInfo.cash_p_value < DataManager.instance._charShop[3].sellPrice);
+			var state = characters._state;	// the screen keeps its state of an earlier visit
 			Click("Character_List_3");
 			Click("btn_buy");
 			Click("btn_ok", 30);
 			Assert.False(GameGlobal.Instance().Inventory.HasCharacter(3));
 			Assert.False(Kept().Items.Characters.ContainsKey(3));
-			Assert.Equal(GUIcharacter.STATE.NONE, characters._state);
+			Assert.Equal(state, characters._state);
 			BackToLobby();
 
 			Open<GUIskill>("btn_skillcard");

@@ -138,9 +138,10 @@ namespace Game.Tests
 		}
 
 		/// <summary>Today's free treasure box: its open button goes to the server, which opens it and pays its reward into the wallet;
-		/// the result popup shows the reward.</summary>
+		/// the result popup shows the reward. A box opens once a day: after it opened, the box popup shows it sold out
+		/// (GameGlobal.GetBoxType from today's open state), and the server refuses it too.</summary>
 		[Fact]
-		public void The_free_treasure_box_opens_and_its_gold_comes_into_the_wallet()
+		public void The_free_treasure_box_opens_once_a_day_and_its_gold_comes_into_the_wallet()
 		{
 			OpenTreasureBoxes();
 			long gold = GameGlobal.Instance().WalletInfo.gold_value;
@@ -154,23 +155,10 @@ namespace Game.Tests
 			Assert.True(opened, "no result popup");
 			Assert.True(added > 0);
 			Assert.Equal(added.ToString("N0"), shown);
-		}
 
-		/// <summary>A box opens once a day: after it opened, the box popup shows it sold out (GameGlobal.GetBoxType from today's
-		/// open state), and the server refuses it too.</summary>
-		[Fact]
-		public void A_treasure_box_opened_today_is_sold_out()
-		{
 			OpenTreasureBoxes();
-			if (Commands.FindObject("btn_normal/free/btn_open_free") != null)
-			{
-				Commands.Run("click btn_normal/free/btn_open_free");
-				Harness.RunUntil(() => Object.FindObjectOfType<Treasurebox_Result_Popup>() != null, 5);
-				ClosePopups();
-				OpenTreasureBoxes();
-			}
 			var soldOut = Commands.FindObject("btn_normal/sold_out/label_sold_out")?.GetComponent<UILabel>().text;
-			long gold = GameGlobal.Instance().WalletInfo.gold_value;
+			gold = GameGlobal.Instance().WalletInfo.gold_value;
 			NetworkProcess.Instance().Send_CG_BUY_ITEM(DataManager.instance.GetShopProductID(Define.TREASURE_BOX_TYPE.SALE_NORMAL));
 			Frames(30);
 

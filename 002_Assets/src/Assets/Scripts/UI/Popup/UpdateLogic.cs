@@ -102,6 +102,9 @@ public class UpdateLogic : MonoBehaviour
 	{
 		// a restart: the connections of the last login close (the login opens them again) and no popup is left open
 		NetworkProcess.Instance().DoDisconnect(false);
+		foreach (POPUP_Base popup in FindObjectsOfType<POPUP_Base>())
+			if (popup._PopupInfo != null)
+				PopupManager.ClosePopupEx(popup._PopupInfo, popup.gameObject, true);
 		GUIManager.Destroy();
 		GameGlobal.Instance()._PopupCnt = 0;
 		yield return StartCoroutine(ResourceManager.LoadData());
