@@ -43,6 +43,12 @@ namespace Game.Tests
 			EngineLoop.Frame();
 		}
 
+		/// <summary>The OK of the buy popup the shop opened (the confirm popup of a wallet product, or the plain buy popup).</summary>
+		static void ConfirmBuy()
+		{
+			Commands.Run(Object.FindObjectOfType<Shop_Buy_Fool_Popup>() != null ? "click Shop_Buy_Fool_Popup/Anchor/btn_ok" : "click Shop_Buy_Popup/btn_ok");
+		}
+
 		[Fact]
 		public void Buying_joy_with_gold_lowers_the_gold_and_adds_the_joy()
 		{
@@ -52,7 +58,7 @@ namespace Game.Tests
 
 			ClickBuy(StringManager.Instance().GetString(product.nameIndex));
 			Assert.NotNull(Object.FindObjectOfType<Shop_Buy_Fool_Popup>());
-			Commands.Run("click btn_ok");
+			ConfirmBuy();
 			bool bought = Harness.RunUntil(() => GameGlobal.Instance().WalletInfo.joy_value != joy, 10);
 
 			var wallet = GameGlobal.Instance().WalletInfo;
@@ -75,7 +81,7 @@ namespace Game.Tests
 			long cash = GameGlobal.Instance().WalletInfo.cash_value;
 
 			ClickBuy(StringManager.Instance().GetString(product.nameIndex));
-			Commands.Run("click btn_ok");
+			ConfirmBuy();
 			Frames(30);
 
 			long after = GameGlobal.Instance().WalletInfo.cash_value;
@@ -92,7 +98,7 @@ namespace Game.Tests
 			Assert.True(gold < product.sell_value);
 
 			ClickBuy(StringManager.Instance().GetString(product.nameIndex));
-			Commands.Run("click btn_ok");
+			ConfirmBuy();
 			Frames(30);
 
 			bool refused = Object.FindObjectsOfType<UILabel>().Any(l => l.text == StringManager.Instance().GetString("s1928"));
