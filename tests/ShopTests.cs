@@ -98,6 +98,7 @@ namespace Game.Tests
 			bool refused = Object.FindObjectsOfType<UILabel>().Any(l => l.text == StringManager.Instance().GetString("s1928"));
 			long after = GameGlobal.Instance().WalletInfo.gold_value;
 			Commands.Run("click btn_cancel");
+			Assert.True(Harness.RunUntil(() => PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.OKCANCEL) == null, 5), "the popup did not close");
 			BackToLobby();
 			Assert.True(refused, "no move-to-shop popup");
 			Assert.Equal(gold, after);
