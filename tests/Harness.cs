@@ -17,6 +17,9 @@ namespace Game.Tests
 		static bool s_booted;
 		static bool s_lobbySettled;
 
+		/// <summary>The engine scene and the game's scene where the start showed the login screen's GUIlogin (null: it did not).</summary>
+		public static string BootScreen;
+
 		public static void StartServer()
 		{
 			if (s_serverStarted)
@@ -38,6 +41,8 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
 			PlayerPrefs.Reload();
 			Player.Host.Boot();
+			if (RunUntil(() => UnityEngine.Object.FindObjectOfType<GUIlogin>() != null, 60))
+				BootScreen = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " " + GameGlobal.Instance().GetCurrentScene();
 		}
 
 		public static bool InLobby()
