@@ -1,6 +1,6 @@
 // Stand-in of the game server's lobby side: the login on the game socket (CG_LOGIN checked against the
-// session key the web login gave; user creation; the owner's data) and the owner's lists (empty until the
-// jobs that fill them). It does not play the game's rules.
+// session key the web login gave; user creation; the owner's data); every other packet goes to the handler of
+// its job (items, rooms, missions, shop, lobby, guilds and mail). It does not play the game's rules.
 using System;
 
 namespace GameServer
@@ -29,24 +29,10 @@ namespace GameServer
 				Log.Write("game: packet " + type + " before login");
 				return;
 			}
-			if (InventoryGame.Handle(_store, session, packet)) return;
+			if (InventoryGame.Handle(_store, session, packet))
+				return;
 			if (RoomGame.Handle(_store, session, packet))
 				return;
-			switch (type)
-			{
-				case PacketType.CG_USER_ITEM_CHARACTER_LIST:
-					session.Send(EmptyList(PacketType.GC_USER_ITEM_CHARACTER_LIST, Sizes.USER_ITEM_CHARACTER), "GC_USER_ITEM_CHARACTER_LIST");
-					return;
-				case PacketType.CG_USER_ITEM_DICE_LIST:
-					session.Send(EmptyList(PacketType.GC_USER_ITEM_DICE_LIST, Sizes.USER_ITEM_DICE), "GC_USER_ITEM_DICE_LIST");
-					return;
-				case PacketType.CG_USER_ITEM_SKILLCARD_LIST:
-					session.Send(EmptyList(PacketType.GC_USER_ITEM_SKILLCARD_LIST, Sizes.USER_ITEM_SKILL), "GC_USER_ITEM_SKILLCARD_LIST");
-					return;
-				case PacketType.CG_USER_ITEM_OTHER_LIST:
-					session.Send(EmptyList(PacketType.GC_USER_ITEM_OTHER_LIST, Sizes.USER_ITEM_OTHER), "GC_USER_ITEM_OTHER_LIST");
-					return;
-			}
 			if (OptionsGame.Handle(_store, session, packet))
 				return;
 			if (OutgameGame.Handle(_store, session, packet))
@@ -56,11 +42,6 @@ namespace GameServer
 			if (SocialGame.Handle(_store, session, packet))
 				return;
 			Log.Write("game: no answer for packet " + type);
-		}
-
-		static byte[] EmptyList(int type, int itemSize)
-		{
-			return new PacketWriter(type).Int(0).Zeros(20 * itemSize).ToArray();
 		}
 
 		/// <summary>CG_LOGIN: version_CG, version_GC, accountSeq, checkSum, ...</summary>

@@ -244,24 +244,29 @@ public partial class NetworkProcess
 	// ------------------------------------------------------------------------------------------------------------
 	// matching
 
-	/// <summary>Asks for a match of the play type on the map, with the owner's channel ticket and the instance items he
-	/// takes (GameGlobal._curInstanceDic by slot: an owned item by its seq, one to buy by its item info id).</summary>
+	/// <summary>The instance items the owner takes into a game (GameGlobal._curInstanceDic by slot): an owned item by its
+	/// seq, one to buy by its item info id.</summary>
+	static void FillInstanceItems(int[] itemInfoID, long[] userItemSeq_instance)
+	{
+		foreach (KeyValuePair<int, KeyValuePair<bool, long>> slot in GameGlobal.Instance()._curInstanceDic)
+		{
+			if (slot.Key < 0 || slot.Key >= itemInfoID.Length)
+				continue;
+			if (slot.Value.Key)
+				userItemSeq_instance[slot.Key] = slot.Value.Value;
+			else
+				itemInfoID[slot.Key] = (int)slot.Value.Value;
+		}
+	}
+
+	/// <summary>Asks for a match of the play type on the map, with the owner's channel ticket and the instance items he takes.</summary>
 	public void Send_CG_AUTO_MATCH(Define.PLAY_TYPE playType, Define.MAP_ID mapID)
 	{
-		GameGlobal global = GameGlobal.Instance();
 		P_CG_AUTO_MATCH packet = new P_CG_AUTO_MATCH();
 		packet.playType = (int)playType;
 		packet.mapID = (int)mapID;
-		packet.userItemSeq_ticket = global.userItemSeq_ticket;
-		foreach (KeyValuePair<int, KeyValuePair<bool, long>> slot in global._curInstanceDic)
-		{
-			if (slot.Key < 0 || slot.Key >= packet.itemInfoID.Length)
-				continue;
-			if (slot.Value.Key)
-				packet.userItemSeq_instance[slot.Key] = slot.Value.Value;
-			else
-				packet.itemInfoID[slot.Key] = (int)slot.Value.Value;
-		}
+		packet.userItemSeq_ticket = GameGlobal.Instance().userItemSeq_ticket;
+		FillInstanceItems(packet.itemInfoID, packet.userItemSeq_instance);
 		MLog.Log("Send_CG_AUTO_MATCH " + playType + " map " + mapID);
 		Post(packet);
 	}

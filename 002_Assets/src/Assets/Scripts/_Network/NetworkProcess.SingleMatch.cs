@@ -1,6 +1,5 @@
 // The project's packet hub, single match part (missing from the sources, written from the room setting popups and
 // the ingame test, the callers): a game against computer players.
-using System.Collections.Generic;
 using GodLib;
 
 public partial class NetworkProcess
@@ -14,15 +13,7 @@ public partial class NetworkProcess
 		packet.mapID = mapID;
 		packet.npcIdx[0] = npcIndex1;
 		packet.npcIdx[1] = npcIndex2;
-		foreach (KeyValuePair<int, KeyValuePair<bool, long>> slot in GameGlobal.Instance()._curInstanceDic)
-		{
-			if (slot.Key < 0 || slot.Key >= packet.itemInfoID.Length)
-				continue;
-			if (slot.Value.Key)
-				packet.userItemSeq_instance[slot.Key] = slot.Value.Value;
-			else
-				packet.itemInfoID[slot.Key] = (int)slot.Value.Value;
-		}
+		FillInstanceItems(packet.itemInfoID, packet.userItemSeq_instance);
 		MLog.Log("Send_CG_SINGLE_MATCH " + playType + " npc " + npcIndex1 + "," + npcIndex2 + " map " + mapID);
 		Post(packet);
 	}
