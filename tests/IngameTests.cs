@@ -12,13 +12,20 @@ namespace Game.Tests
 		/// <summary>Test play plays as account 1 (dummy_server.InitTestOwner): the logged-in owner comes back for the other tests.</summary>
 		static void EndTestPlay()
 		{
+			RestoreOwner();
+			var g = GameGlobal.Instance();
+			if (!Harness.InLobby())
+				g.ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
+			Assert.True(Harness.RunUntil(Harness.InLobby, 60));
+		}
+
+		/// <summary>Before the lobby comes back: its requests go out as the logged-in owner, not as test play's account 1.</summary>
+		static void RestoreOwner()
+		{
 			var g = GameGlobal.Instance();
 			g.OwnerInfo.accountSeq = g._account_Seq = s_owner.Item1;
 			g._ip = s_owner.Item2;
 			g._port = s_owner.Item3;
-			if (!Harness.InLobby())
-				g.ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
-			Assert.True(Harness.RunUntil(Harness.InLobby, 60));
 		}
 
 		static bool Touch(Component c)
@@ -70,6 +77,7 @@ namespace Game.Tests
 				PlayTurn();
 			Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<popup_result>() != null && Object.FindObjectOfType<popup_result>().GetComponent<UIEventTrigger>() != null, 30), "no result popup");
 			Assert.True(Main.GetPlayers()[2].Bankruptcy);	// the game ended when player 2 could not pay a toll
+			RestoreOwner();
 			Player.Commands.Click(Object.FindObjectOfType<popup_result>().gameObject);
 			Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come back");
 			}

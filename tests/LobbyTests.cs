@@ -28,6 +28,9 @@ namespace Game.Tests
 		public void The_shop_button_changes_to_the_shop_scene_which_starts_its_guide()
 		{
 			Harness.EnterLobby();
+			// after the lobby's popups, its guide points at the shop button (until the shop is entered)
+			string lobbyGuide = StringManager.Instance().GetString("GUIDE_LOBBY_SHOP");
+			Assert.True(Harness.RunUntil(() => Commands.FindObject("btn_shop/Tutorial_Tooltip(Clone)/Label")?.GetComponent<UILabel>().text == lobbyGuide, 30), "no lobby guide");
 
 			Commands.Run("click btn_shop");
 			bool inShop = Harness.RunUntil(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_SHOP, 30);
@@ -82,7 +85,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void The_lobby_shows_the_servers_buff_of_the_day_and_its_guide_tooltip()
+		public void The_lobby_shows_the_servers_buff_of_the_day()
 		{
 			Harness.EnterLobby();
 			Commands.Run("click Notice_Popup/Anchor/btn_cancel");
@@ -96,10 +99,6 @@ namespace Game.Tests
 			var title = Commands.FindObject("Todaybuff_Popup/sub_title/sub_title_Label");
 			if (title != null)
 				Assert.Equal(StringManager.Instance().GetString(info.titleIndex), title.GetComponent<UILabel>().text);
-
-			// after the popups, the lobby's guide points at the shop button
-			string guide = StringManager.Instance().GetString("GUIDE_LOBBY_SHOP");
-			Assert.True(Harness.RunUntil(() => Commands.FindObject("btn_shop/Tutorial_Tooltip(Clone)/Label")?.GetComponent<UILabel>().text == guide, 30), "no lobby guide");
 		}
 	}
 }

@@ -203,8 +203,6 @@ namespace Game.Tests
 			Harness.EnterLobby();
 			int current = (int)GameGlobal.Instance().GetCurClassType();
 			PlayerPrefs.SetInt(PlayerPrefsKey.LAST_CLASS_ENTER_TYPE, current == 2 ? 3 : 2);
-			// popups that earlier scene changes destroyed still count as open (GameGlobal.ChangeScene keeps the count)
-			GameGlobal.Instance()._PopupCnt = 0;
 			BackToLobby();
 			// the lobby's popups before it (today's buff) are touched away, as a player does
 			Assert.True(Until(() =>
