@@ -42,12 +42,23 @@ namespace Player
 			return root;
 		}
 
+		/// <summary>A skill card: its use button wired to the card's OnClick_Use.</summary>
+		static GameObject BuildSkillCard()
+		{
+			var root = BuildPrefab("Skill_Card", new[] { ":UIMessageSkillCard", "btn_use:UIButton" }, true);
+			root.transform.Find("btn_use").GetComponent<UIButton>().onClick.Add(new EventDelegate(root.GetComponent<UIMessageSkillCard>(), "OnClick_Use"));
+			return root;
+		}
+
 		static partial void RegisterIngamePrefabs()
 		{
+			Resources.RegisterPrefab("UI/Prefab/Common/Skill_Card", BuildSkillCard);
 			foreach (var popup in new[] { "TUTORIAL_POPUP_EXIT", "TUTORIAL_POPUP_EXIT_REPLAY" })
 				Resources.RegisterPrefab("UI/Prefab/InGame/" + popup, () => BuildQuestionPopup(popup));
 			foreach (var id in new[] { "05", "06", "07" })
 				Resources.RegisterPrefab("Model/character/char_" + id + "/char_" + id + "_ingame", () => BuildPrefab("char_" + id + "_ingame", s_ingameCharacter, true));
+			foreach (var alert in new[] { "INGAME_STATUS_ALERT_SKILL_BUFF", "INGAME_STATUS_ALERT_SKILL_DEBUFF" })
+				Resources.RegisterPrefab("UI/Prefab/InGame/" + alert, () => BuildPrefab(alert, new[] { "skill_name:UILabel", "skill_turn:UILabel" }, true));
 			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_STATUS_ALERT_PAY_TOLL", () => BuildPrefab("INGAME_STATUS_ALERT_PAY_TOLL", new[] { "txt_money:UILabel", "TOLL_DISCOUNT/text_02:UILabel" }, true));
 			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_OBJECT_BUILDING", () => BuildPrefab("INGAME_OBJECT_BUILDING", new[] { "building4" }, true));
 		}

@@ -38,6 +38,8 @@ namespace Game.Tests
 			s_owner = (g.OwnerInfo.accountSeq, g._ip, g._port);
 			Player.Host.TestPlay = true;
 			g.MyInfoSetting();
+			var deck = g.Users[0]._userSkillDeck;
+			deck.iteminfo_skill_ID_list[deck.index][0] = 2;		// the hand holds card 2 (a buff of its user)
 			g.Users.Add(new GameUser());
 			foreach (var u in g.Users)
 				u._playInfo._playMoney = money;
@@ -72,6 +74,28 @@ namespace Game.Tests
 			Assert.True(Main.GetPlayers()[2].Bankruptcy);	// the game ended when player 2 could not pay a toll
 			Player.Commands.Click(Object.FindObjectOfType<popup_result>().gameObject);
 			Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come back");
+			}
+			finally { EndTestPlay(); }
+		}
+
+		/// <summary>A skill card of the hand at the start of the owner's turn: a touch shows it with its use button; its use (a buff of the
+		/// owner, on dummy_server) takes it from the hand and the slingshot comes back for the dice.</summary>
+		[Fact]
+		public void SkillCardIsUsedFromTheHand()
+		{
+			StartTestPlay(3000000);
+			try
+			{
+				Assert.True(Harness.RunUntil(() => Main.IsOwnerTurn() && !Main.IsPausedTurn, 10));
+				var card = System.Array.Find(Object.FindObjectsOfType<UIMessageSkillCard>(), c => c.SkillID == 2);
+				Player.Commands.Click(card.gameObject);
+				GameObject use = card.transform.Find("btn_use").gameObject;
+				Assert.True(Harness.RunUntil(() => use.activeInHierarchy, 5), "no use button");
+				Player.Commands.Click(use);
+				Assert.True(Harness.RunUntil(() => GameGlobal.Instance().Users[0]._playInfo._buffInfo[0]._buffType == (int)BUFF_TYPE.BFT_APPLY_TOLL_DECREASE, 5));
+				Assert.True(Harness.RunUntil(() => Main.CurTurnPhase == ingame_main.TURN_PHASE.BEFORE_DICE_PHASE, 5));
+				Assert.DoesNotContain(2, Main.SkillHud.CurMySkills());
+				Assert.True(Main._diceControl._rollBtn.GetComponent<UISlingShotButton>().IsActive);
 			}
 			finally { EndTestPlay(); }
 		}

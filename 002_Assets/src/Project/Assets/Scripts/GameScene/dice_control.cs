@@ -164,7 +164,7 @@ public class dice_control : MonoBehaviour
         
         if (bIs == false)
         {
-            if (_main.CurTurnPhase == ingame_main.TURN_PHASE.BEFORE_DICE_PHASE)
+            if (_main.CurTurnPhase == ingame_main.TURN_PHASE.BEFORE_SKILL_PHASE)
             {
                 if (_main.IsAutoPlay == false)
                 {
