@@ -1,5 +1,6 @@
 // The game scene's prefabs and its test play switch.
 using System;
+using System.Linq;
 using UnityEngine;
 
 namespace Player
@@ -30,12 +31,14 @@ namespace Player
 			"Anchor/Panel/INGAME_DICE_NUM/eff_num_controller", "Anchor/Panel/INGAME_DICE_NUM/eff_num_normal",
 			"Anchor/Panel/HUD_Money/effect_MoneyInfo/txt_money:UILabel", "Anchor/Panel/HUD_Money_stat/effect_MoneyInfo/txt_money:UILabel",
 			"Anchor/Panel/HUD_Money_stat/effect_MoneyInfo/txt_stat:UILabel",
+			"AnchorBottom/HUD_01/main/JAILBREAK_REMAINING_TURN/remaining_turn:UILabel", "AnchorBottom/HUD_02/main/JAILBREAK_REMAINING_TURN/remaining_turn:UILabel",
+			"AnchorTop/HUD_03/main/JAILBREAK_REMAINING_TURN/remaining_turn:UILabel", "AnchorTop/HUD_04/main/JAILBREAK_REMAINING_TURN/remaining_turn:UILabel",
 		};
 
 		/// <summary>An ingame question popup: its popup_base with the OK and cancel buttons wired to Ok / Cancel.</summary>
-		static GameObject BuildQuestionPopup(string name)
+		static GameObject BuildQuestionPopup(string name, string type = "popup_base", params string[] parts)
 		{
-			var root = BuildPrefab(name, new[] { ":popup_base", "btn_ok:UIButton", "btn_cancel:UIButton", "text_question:UILabel" }, true);
+			var root = BuildPrefab(name, new[] { ":" + type, "btn_ok:UIButton", "btn_cancel:UIButton", "text_question:UILabel" }.Concat(parts).ToArray(), true);
 			var popup = root.GetComponent<popup_base>();
 			root.transform.Find("btn_ok").GetComponent<UIButton>().onClick.Add(new EventDelegate(popup, "Ok"));
 			root.transform.Find("btn_cancel").GetComponent<UIButton>().onClick.Add(new EventDelegate(popup, "Cancel"));
@@ -53,6 +56,7 @@ namespace Player
 		static partial void RegisterIngamePrefabs()
 		{
 			Resources.RegisterPrefab("UI/Prefab/Common/Skill_Card", BuildSkillCard);
+			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_POPUP_JAILBREAK", () => BuildQuestionPopup("INGAME_POPUP_JAILBREAK", "popup_jail_break", "sp_bg", "money_costs:UILabel"));
 			foreach (var popup in new[] { "TUTORIAL_POPUP_EXIT", "TUTORIAL_POPUP_EXIT_REPLAY" })
 				Resources.RegisterPrefab("UI/Prefab/InGame/" + popup, () => BuildQuestionPopup(popup));
 			foreach (var id in new[] { "05", "06", "07" })

@@ -119,6 +119,25 @@ namespace Game.Tests
 			finally { EndTestPlay(); }
 		}
 
+		/// <summary>dummy_server's prison: a player who stops on it is held three turns, and at the owner's next turn he is asked how to break out.</summary>
+		[Fact]
+		public void PrisonHoldsWhoStopsOnIt()
+		{
+			StartTestPlay(3000000);
+			try
+			{
+				var server = Object.FindObjectOfType<dummy_server>();
+				server.diceNum1 = 4;
+				server.diceNum2 = 5;
+				Assert.True(PlayTurn());
+				Assert.Equal(9, Main.GetPlayers()[1].CurrentBlockId());
+				Assert.Equal(3, Main.GetPlayers()[1].PrisonRemainedCount());
+				Assert.True(PlayTurn());
+				Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<popup_jail_break>() != null, 10), "no jail break popup");
+			}
+			finally { EndTestPlay(); }
+		}
+
 		/// <summary>The tutorial's exit button leaves it in the middle (after its two questions) for the lobby.</summary>
 		[Fact]
 		public void TutorialCanBeLeftByItsExitButton()
