@@ -1,5 +1,6 @@
 // The game scene's prefabs and its test play switch.
 using System;
+using System.Linq;
 using UnityEngine;
 
 namespace Player
@@ -30,24 +31,38 @@ namespace Player
 			"Anchor/Panel/INGAME_DICE_NUM/eff_num_controller", "Anchor/Panel/INGAME_DICE_NUM/eff_num_normal",
 			"Anchor/Panel/HUD_Money/effect_MoneyInfo/txt_money:UILabel", "Anchor/Panel/HUD_Money_stat/effect_MoneyInfo/txt_money:UILabel",
 			"Anchor/Panel/HUD_Money_stat/effect_MoneyInfo/txt_stat:UILabel",
+			"AnchorBottom/HUD_01/main/JAILBREAK_REMAINING_TURN/remaining_turn:UILabel", "AnchorBottom/HUD_02/main/JAILBREAK_REMAINING_TURN/remaining_turn:UILabel",
+			"AnchorTop/HUD_03/main/JAILBREAK_REMAINING_TURN/remaining_turn:UILabel", "AnchorTop/HUD_04/main/JAILBREAK_REMAINING_TURN/remaining_turn:UILabel",
 		};
 
 		/// <summary>An ingame question popup: its popup_base with the OK and cancel buttons wired to Ok / Cancel.</summary>
-		static GameObject BuildQuestionPopup(string name)
+		static GameObject BuildQuestionPopup(string name, string type = "popup_base", params string[] parts)
 		{
-			var root = BuildPrefab(name, new[] { ":popup_base", "btn_ok:UIButton", "btn_cancel:UIButton", "text_question:UILabel" }, true);
+			var root = BuildPrefab(name, new[] { ":" + type, "btn_ok:UIButton", "btn_cancel:UIButton", "text_question:UILabel" }.Concat(parts).ToArray(), true);
 			var popup = root.GetComponent<popup_base>();
 			root.transform.Find("btn_ok").GetComponent<UIButton>().onClick.Add(new EventDelegate(popup, "Ok"));
 			root.transform.Find("btn_cancel").GetComponent<UIButton>().onClick.Add(new EventDelegate(popup, "Cancel"));
 			return root;
 		}
 
+		/// <summary>A skill card: its use button wired to the card's OnClick_Use.</summary>
+		static GameObject BuildSkillCard()
+		{
+			var root = BuildPrefab("Skill_Card", new[] { ":UIMessageSkillCard", "btn_use:UIButton" }, true);
+			root.transform.Find("btn_use").GetComponent<UIButton>().onClick.Add(new EventDelegate(root.GetComponent<UIMessageSkillCard>(), "OnClick_Use"));
+			return root;
+		}
+
 		static partial void RegisterIngamePrefabs()
 		{
+			Resources.RegisterPrefab("UI/Prefab/Common/Skill_Card", BuildSkillCard);
+			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_POPUP_JAILBREAK", () => BuildQuestionPopup("INGAME_POPUP_JAILBREAK", "popup_jail_break", "sp_bg", "money_costs:UILabel"));
 			foreach (var popup in new[] { "TUTORIAL_POPUP_EXIT", "TUTORIAL_POPUP_EXIT_REPLAY" })
 				Resources.RegisterPrefab("UI/Prefab/InGame/" + popup, () => BuildQuestionPopup(popup));
 			foreach (var id in new[] { "05", "06", "07" })
 				Resources.RegisterPrefab("Model/character/char_" + id + "/char_" + id + "_ingame", () => BuildPrefab("char_" + id + "_ingame", s_ingameCharacter, true));
+			foreach (var alert in new[] { "INGAME_STATUS_ALERT_SKILL_BUFF", "INGAME_STATUS_ALERT_SKILL_DEBUFF" })
+				Resources.RegisterPrefab("UI/Prefab/InGame/" + alert, () => BuildPrefab(alert, new[] { "skill_name:UILabel", "skill_turn:UILabel" }, true));
 			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_STATUS_ALERT_PAY_TOLL", () => BuildPrefab("INGAME_STATUS_ALERT_PAY_TOLL", new[] { "txt_money:UILabel", "TOLL_DISCOUNT/text_02:UILabel" }, true));
 			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_OBJECT_BUILDING", () => BuildPrefab("INGAME_OBJECT_BUILDING", new[] { "building4" }, true));
 		}

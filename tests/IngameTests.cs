@@ -45,6 +45,8 @@ namespace Game.Tests
 			s_owner = (g.OwnerInfo.accountSeq, g._ip, g._port);
 			Player.Host.TestPlay = true;
 			g.MyInfoSetting();
+			var deck = g.Users[0]._userSkillDeck;
+			deck.iteminfo_skill_ID_list[deck.index][0] = 2;		// the hand holds card 2 (a buff of its user)
 			g.Users.Add(new GameUser());
 			foreach (var u in g.Users)
 				u._playInfo._playMoney = money;
@@ -84,6 +86,28 @@ namespace Game.Tests
 			finally { EndTestPlay(); }
 		}
 
+		/// <summary>A skill card of the hand at the start of the owner's turn: a touch shows it with its use button; its use (a buff of the
+		/// owner, on dummy_server) takes it from the hand and the slingshot comes back for the dice.</summary>
+		[Fact]
+		public void SkillCardIsUsedFromTheHand()
+		{
+			StartTestPlay(3000000);
+			try
+			{
+				Assert.True(Harness.RunUntil(() => Main.IsOwnerTurn() && !Main.IsPausedTurn, 10));
+				var card = System.Array.Find(Object.FindObjectsOfType<UIMessageSkillCard>(), c => c.SkillID == 2);
+				Player.Commands.Click(card.gameObject);
+				GameObject use = card.transform.Find("btn_use").gameObject;
+				Assert.True(Harness.RunUntil(() => use.activeInHierarchy, 5), "no use button");
+				Player.Commands.Click(use);
+				Assert.True(Harness.RunUntil(() => GameGlobal.Instance().Users[0]._playInfo._buffInfo[0]._buffType == (int)BUFF_TYPE.BFT_APPLY_TOLL_DECREASE, 5));
+				Assert.True(Harness.RunUntil(() => Main.CurTurnPhase == ingame_main.TURN_PHASE.BEFORE_DICE_PHASE, 5));
+				Assert.DoesNotContain(2, Main.SkillHud.CurMySkills());
+				Assert.True(Main._diceControl._rollBtn.GetComponent<UISlingShotButton>().IsActive);
+			}
+			finally { EndTestPlay(); }
+		}
+
 		/// <summary>dummy_server's rules: a free city goes to the first player on it; the next one there pays its toll to the owner.</summary>
 		[Fact]
 		public void TollGoesFromTheVisitorToTheOwner()
@@ -99,6 +123,25 @@ namespace Game.Tests
 				long toll = 3000000 - Main.GetPlayers()[2].PlayMoney;
 				Assert.True(Harness.RunUntil(() => Main.GetPlayers()[1].PlayMoney == 3000000 + toll, 10));
 				Assert.False(Main.GetPlayers()[2].Bankruptcy);
+			}
+			finally { EndTestPlay(); }
+		}
+
+		/// <summary>dummy_server's prison: a player who stops on it is held three turns, and at the owner's next turn he is asked how to break out.</summary>
+		[Fact]
+		public void PrisonHoldsWhoStopsOnIt()
+		{
+			StartTestPlay(3000000);
+			try
+			{
+				var server = Object.FindObjectOfType<dummy_server>();
+				server.diceNum1 = 4;
+				server.diceNum2 = 5;
+				Assert.True(PlayTurn());
+				Assert.Equal(9, Main.GetPlayers()[1].CurrentBlockId());
+				Assert.Equal(3, Main.GetPlayers()[1].PrisonRemainedCount());
+				Assert.True(PlayTurn());
+				Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<popup_jail_break>() != null, 10), "no jail break popup");
 			}
 			finally { EndTestPlay(); }
 		}
