@@ -136,5 +136,56 @@ namespace Game.Tests
 			Assert.True(Until(Harness.InLobby));
 			Assert.Equal(before, Kept().Items.Decks[Kept().Items.DeckIndex]);
 		}
+
+		/// <summary>The books list their tables: each character's grades, covered above the grade the account owns (all of a
+		/// character it doesn't own); the skill cards of the class tab, uncovered for the types the account owns.</summary>
+		[Fact]
+		public void The_books_list_their_tables_and_uncover_what_the_account_owns()
+		{
+			Open<GUIcharacter>("btn_character");
+			Click("btn_collection", 30);
+			var smalls = UnityEngine.Object.FindObjectsOfType<Character_Book_Popup>().Single().GetComponentsInChildren<ITEM_character_small_list>();
+			Assert.Equal(DataManager.instance._characterBookInfoList.Sum(b => b.max_grade - b.min_grade + 1), smalls.Length);
+			foreach (var item in smalls)
+			{
+				Character owned = GameGlobal.Instance().Inventory.GetCharacter(item._Character.iteminfo_char_ID);
+				Assert.Equal(owned == null || owned.grade < item._Character.grade, item.transform.Find("pivot/black_cover").gameObject.activeSelf);
+			}
+			Click("Character_Book_Popup/btn_close");
+			BackToLobby();
+
+			Open<GUIskill>("btn_skillcard");
+			Click("Anchor/Right/btn_book", 30);
+			Click("button/button_01", 30);
+			var cards = UnityEngine.Object.FindObjectsOfType<Skillcard_Popup_Book_Card>();
+			Assert.Equal(DataManager.instance._skillCardBookInfoList.Count(b => b.drop_class == (int)Define.CLASS_TYPE.ROOKIE), cards.Length);
+			foreach (var card in cards)
+				Assert.Equal(!GameGlobal.Instance().Inventory.HasSkillType(card._SkillCardItem._SkillCard.skillCardInfo.type), card.transform.Find("black_cover").gameObject.activeSelf);
+			Click("Skillcard_Book_Popup/btn_close");
+			BackToLobby();
+		}
+
+		/// <summary>The skill card inventory is bought one size larger for its price; at the table's largest size the screen
+		/// refuses before sending.</summary>
+		[Fact]
+		public void The_skill_card_inventory_is_bought_larger_up_to_its_largest_size()
+		{
+			Open<GUIskill>("btn_skillcard");
+			var kept = Kept();
+			long gold = kept.Gold;
+			var sizes = DataManager.instance._skillcardInventoryInfoList;
+			Click("SKill_count/btn_plus");
+			Click("btn_expand");
+			Click("btn_ok");
+			Assert.True(Until(() => GameGlobal.Instance().Inventory.skillCardMaxCount == sizes[1].inventorySize), "the inventory was not enlarged");
+			Assert.Equal(sizes[1].inventorySize, kept.Items.SkillSlots);
+			Assert.Equal(gold - sizes[1].buyiteminfoValue, kept.Gold);
+			Assert.Null(Commands.FindObject("Skillcard_Expend_Popup"));
+			Click("SKill_count/btn_plus");
+			Assert.Null(Commands.FindObject("Skillcard_Expend_Popup"));
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType<UILabel>(), l => l.text == StringManager.Instance().GetString("SKILLCARD_INVENTORY_IS_MAX_SIZE"));
+			Assert.Equal(sizes[1].inventorySize, kept.Items.SkillSlots);
+			BackToLobby();
+		}
 	}
 }

@@ -202,6 +202,7 @@ public partial class DataManager : MonoBehaviour
 		LoadCharPortraitReverse();
 		LoadCharacterIdleMotion();
 		LoadInteractionMotion();
+		LoadBookInfo();
 		LoadBasicPushInfo();
 		LoadABTestInfo();
 		LoadAutoNickNameKeyInfo();

@@ -103,7 +103,7 @@ namespace GameServer
 			LobbyGame.MonthStamp(w, _store, a);
 			ShopGame.TodayTreasureBox(StartingItems.Decks(w, a), a);
 			OptionsGame.LoginMissions(_store, w, a);
-			w.Short(Items.SkillSlots).Byte(0).Long(a.CreateTime).Bool(false).Bool(false).Byte(0);
+			w.Short(a.Items.SkillSlots).Byte(0).Long(a.CreateTime).Bool(false).Bool(false).Byte(0);
 			return w.ToArray();
 		}
 	}

@@ -1,7 +1,8 @@
 // Stand-in of the game server's item requests of the inventory screens: the owner's item lists; characters (buy from
 // the character shop table, level up and grade up at the level and advance price tables, equip); dice (equip, make and
 // enchant with the dice's dust and gold at the dice enchant tables, sell dust at its resell value); skill card decks
-// (fill a deck with owned cards, then the deck in use is equipped again; choose the deck in use); breaking skill
+// (fill a deck with owned cards, then the deck in use is equipped again; choose the deck in use); a larger skill card
+// inventory (the next size of the skill card inventory table, for its price); breaking skill
 // cards that are in no deck into skill card dust (the skill card div table's dust for the card's grade); drawing skill
 // cards (a shop product whose reward is a skill card ticket: its count of cards, drawn from the skill card table);
 // drawing dice dust (a product whose reward is a dice dust ticket). Each answer is computed from what the account keeps; a
@@ -15,10 +16,10 @@ namespace GameServer
 	{
 		public const int CG_BUY_ITEM_CHARACTER = 10033, CG_BUY_ITEM_DICE = 10035, CG_EQUIP_USER_CHARACTER = 10039, CG_EQUIP_USER_DICE = 10040,
 			CG_EQUIP_USER_SKILLCARD = 10041, CG_EQUIP_USER_SKILLCARD_DECK = 10042, CG_ENCHANT_CHARACTER = 10043, CG_ENCHANT_DICE = 10044,
-			CG_RESELL_DICE_DUST = 10045, CG_DISENCHANT_SKILLCARD = 10066;
+			CG_RESELL_DICE_DUST = 10045, CG_DISENCHANT_SKILLCARD = 10066, CG_BUY_SKILLCARD_SLOT = 10038;
 		public const int GC_BUY_ITEM_CHARACTER = 20043, GC_BUY_ITEM_DICE = 20050, GC_EQUIP_USER_ITEM_CHARACTER = 20054, GC_EQUIP_USER_ITEM_DICE = 20055,
 			GC_EQUIP_USER_ITEM_SKILLCARD = 20056, GC_EQUIP_USER_ITEM_SKILLCARD_DECK = 20057, GC_ENCHANT_CHARACTER = 20058, GC_ENCHANT_DICE = 20059,
-			GC_RESELL_DICE_DUST = 20060, GC_DISENCHANT_SKILLCARD = 20082, GC_BUY_ITEM_SKILLCARD = 20044;
+			GC_RESELL_DICE_DUST = 20060, GC_DISENCHANT_SKILLCARD = 20082, GC_BUY_ITEM_SKILLCARD = 20044, GC_BUY_SKILLCARD_SLOT = 20053;
 		const int SKILLCARD_TICKET = 11, DICE_DUST_TICKET = 13, GC_BUY_ITEM_OTHER = 20047;
 		static readonly Random s_random = new Random();
 
@@ -174,7 +175,7 @@ namespace GameServer
 							return NotMine;
 						if (Store.WalletValue(a, product.SellItemType) < product.SellValue)
 							return "not enough money";
-						if (items.Skills.Count + product.RewardValue > Items.SkillSlots)
+						if (items.Skills.Count + product.RewardValue > items.SkillSlots)
 							return "no room for the cards";
 						Store.AddWallet(a, product.SellItemType, -product.SellValue);
 						var cards = Store.Rows("skillcard__Item_SkillCard");
@@ -209,6 +210,17 @@ namespace GameServer
 						foreach (long seq in seqs)
 							w.Long(seq);
 						Send(session, w, "GC_DISENCHANT_SKILLCARD " + seqs.Length + " cards, skill card dust " + a.SkillcardDust);
+						return null;
+					}
+				case CG_BUY_SKILLCARD_SLOT:
+					{
+						var next = Store.Rows("skillcard__skillcardInventory").Find(r => Store.Number(r, "Max_inventory") > items.SkillSlots);
+						if (next == null)
+							return "the skill card inventory is at its largest";
+						if (!Pay(a, next, "Sell_ItemType", "Sell_Value"))
+							return "not enough money";
+						items.SkillSlots = (short)Store.Number(next, "Max_inventory");
+						Send(session, Wallet(new PacketWriter(GC_BUY_SKILLCARD_SLOT).Short(items.SkillSlots), a), "GC_BUY_SKILLCARD_SLOT " + items.SkillSlots);
 						return null;
 					}
 				case CG_EQUIP_USER_SKILLCARD:

@@ -16,8 +16,8 @@ namespace GameServer
 	/// <summary>What an account owns; a new account has the starting items (StartingItems).</summary>
 	public class Items
 	{
-		/// <summary>How many skill cards the inventory holds (the skill card inventory table's first size).</summary>
-		public const short SkillSlots = 30;
+		/// <summary>How many skill cards the inventory holds (the skill card inventory table's first size; bought larger).</summary>
+		public short SkillSlots = (short)Store.Number(Store.Rows("skillcard__skillcardInventory")[0], "Max_inventory");
 
 		public readonly SortedDictionary<int, OwnedCharacter> Characters = new SortedDictionary<int, OwnedCharacter>();
 		public int EquippedCharacter;

@@ -1,6 +1,6 @@
 // The project's packet hub, the owner's items (missing from the sources, written from their packets): the lists the
 // game server sends at login (characters, dice) fill GameGlobal's Inventory, and the login answer's equip info
-// says which of them the owner has equipped; the equip answers change the equipped character and the skill card decks.
+// says which of them the owner has equipped; the equip answers change the equipped character and the skill card decks; a bought skill card inventory size.
 using GodLib;
 
 public partial class NetworkProcess
@@ -52,6 +52,13 @@ public partial class NetworkProcess
 					global.EquipInfo = info.equipInfo;
 					global.SkillDeckInfo = info.skillDeckInfo;
 					global.Inventory.skillCardMaxCount = info.maxSkillSlotCount;
+					return true;
+				}
+			case Packet_GC.PACKET_GC.GC_BUY_SKILLCARD_SLOT:
+				{
+					P_GC_BUY_SKILLCARD_SLOT packet = (P_GC_BUY_SKILLCARD_SLOT)obj;
+					ReceiveWallet(packet.walletInfo);
+					global.Inventory.skillCardMaxCount = packet.maxSkillSlotCount;
 					return true;
 				}
 			case Packet_GC.PACKET_GC.GC_EQUIP_USER_ITEM_CHARACTER:

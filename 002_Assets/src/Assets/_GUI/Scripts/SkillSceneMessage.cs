@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/// <summary>The skill card scene (SCENE_SKILL, GUIskill): the owner's skill cards and decks; the deck and disassemble answers go to the screen.</summary>
+/// <summary>The skill card scene (SCENE_SKILL, GUIskill): the owner's skill cards and decks; the deck, disassemble and inventory size answers go to the screen (and its inventory popup).</summary>
 public class SkillSceneMessage : SceneMessageEx
 {
 	void OnEnable()
@@ -20,6 +20,13 @@ public class SkillSceneMessage : SceneMessageEx
 			screen.OnFinishEquipSkillCard((P_GC_EQUIP_USER_ITEM_SKILLCARD)packetObj);
 		else if (packetType == (int)Packet_GC.PACKET_GC.GC_DISENCHANT_SKILLCARD)
 			screen.OnFinishDisenchant();
+		else if (packetType == (int)Packet_GC.PACKET_GC.GC_BUY_SKILLCARD_SLOT)
+		{
+			screen.RefreshInventorySize();
+			Skillcard_Expend_Popup popup = PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.INC_SKILLCARD_INVENTORY) as Skillcard_Expend_Popup;
+			if (popup != null)
+				popup.RefreshUI(true);
+		}
 	}
 
 	public override GameGlobal.SCENE _SceneType
