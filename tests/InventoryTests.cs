@@ -180,7 +180,7 @@ namespace Game.Tests
 			Assert.True(Until(() => GameGlobal.Instance().Inventory.skillCardMaxCount == sizes[1].inventorySize), "the inventory was not enlarged");
 			Assert.Equal(sizes[1].inventorySize, kept.Items.SkillSlots);
 			Assert.Equal(gold - sizes[1].buyiteminfoValue, kept.Gold);
-			Assert.Null(Commands.FindObject("Skillcard_Expend_Popup"));
+			Assert.True(Until(() => Commands.FindObject("Skillcard_Expend_Popup") == null), "the popup stayed open");
 			Click("SKill_count/btn_plus");
 			Assert.Null(Commands.FindObject("Skillcard_Expend_Popup"));
 			Assert.Contains(UnityEngine.Object.FindObjectsOfType<UILabel>(), l => l.text == StringManager.Instance().GetString("SKILLCARD_INVENTORY_IS_MAX_SIZE"));
