@@ -22,6 +22,7 @@ namespace Player
 			Popup("Character_Special_Ability_Popup", "btn_close:UIButton", "tab1:UIButton", "tab2:UIButton", "tab3:UIButton");
 			Popup("Skillcard_Book_Popup", "btn_close:UIButton", "button/button_01:UIButton", "button/button_02:UIButton", "button/button_03:UIButton",
 				"button/button_04:UIButton", "button/button_05:UIButton", "button/button_06:UIButton");
+			Popup("Skillcard_Detail_Popup", "btn_close:UIButton");
 			Popup("Dice_Dust_Sell_Popup", "DiceDustSell/btn_plus:UIButton", "btn_sell:UIButton", "btn_close:UIButton");
 			// the dice dust gacha screen: its ticket buttons, and the machine (Anchor) with the parts its controls find when they wake
 			Resources.RegisterPrefab("UI/Prefab/OutGame/DiceGacha_UI_Root", () =>

@@ -138,7 +138,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The books list their tables: each character's grades, covered above the grade the account owns (all of a
-		/// character it doesn't own); the skill cards of the class tab, uncovered for the types the account owns.</summary>
+		/// character it doesn't own); the skill cards of the class tab, uncovered for the types the account owns, each opening its detail.</summary>
 		[Fact]
 		public void The_books_list_their_tables_and_uncover_what_the_account_owns()
 		{
@@ -161,6 +161,10 @@ namespace Game.Tests
 			Assert.Equal(DataManager.instance._skillCardBookInfoList.Count(b => b.drop_class == (int)Define.CLASS_TYPE.ROOKIE), cards.Length);
 			foreach (var card in cards)
 				Assert.Equal(!GameGlobal.Instance().Inventory.HasSkillType(card._SkillCardItem._SkillCard.skillCardInfo.type), card.transform.Find("black_cover").gameObject.activeSelf);
+			Commands.Click(cards[0].gameObject);	// its detail: the cards of the type from the book row's levels
+			Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<Skillcard_Detail_Popup>() != null), "no detail popup");
+			Assert.Equal(cards[0].GetComponentsInChildren<UILabel>().First(l => l.name == "name").text, Commands.FindObject("Skillcard_Detail_Popup/label_title").GetComponent<UILabel>().text);
+			Click("Skillcard_Detail_Popup/btn_close");
 			Click("Skillcard_Book_Popup/btn_close");
 			BackToLobby();
 		}
