@@ -191,5 +191,26 @@ namespace Game.Tests
 			Assert.Equal(sizes[1].inventorySize, kept.Items.SkillSlots);
 			BackToLobby();
 		}
+
+		/// <summary>A deck is always full: a preset never used is first filled with the first deck's cards, then chosen as
+		/// the deck in use.</summary>
+		[Fact]
+		public void An_unused_preset_is_filled_from_the_first_deck_and_then_chosen()
+		{
+			Open<GUIskill>("btn_skillcard");
+			var items = Kept().Items;
+			Assert.True(items.Decks[2].All(s => s == 0));
+			Click("card_preset/btn_preset");
+			Click("pivotAni/btn_preset3");
+			Assert.True(Until(() => items.Decks[2][0] != 0), "the preset was not filled");
+			Assert.Equal(items.Decks[0], items.Decks[2]);
+			Click("pivotAni/btn_preset3");
+			Assert.True(Until(() => GameGlobal.Instance().SkillDeckInfo.index == 2), "the preset was not chosen");
+			Assert.Equal(2, items.DeckIndex);
+			Click("pivotAni/btn_preset1");
+			Assert.True(Until(() => items.DeckIndex == 0));
+			Click("Skill_title/btn_back");
+			Assert.True(Until(Harness.InLobby));
+		}
 	}
 }
