@@ -30,6 +30,35 @@ namespace Player
 				return popup;
 			});
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Mission_Achievements_Reward_Popup", () => BuildPrefab("Mission_Achievements_Reward_Popup", s_missionRewardPopup));
+			// the try popup counts its reward groups and steps by looking them up until one is missing
+			Resources.RegisterPrefab("UI/Prefab/OutGame/WinningStreaks_Try_Popup", () =>
+			{
+				var popup = BuildPrefab("WinningStreaks_Try_Popup", new[] { "weekly_top/win/lb_win:UILabel", "weekly_top/win/lb_win_new:UILabel", "win_step/gage_win:UIProgressBar" });
+				Group(popup, "weekly_top/reward/reward_last", "reward_00", "reward_01");
+				Group(popup, "weekly_top/reward/reward_new", "reward_00", "reward_01");
+				Group(popup, "win_step", "step_01", "step_02", "step_03", "step_04", "step_05");
+				return popup;
+			});
+			Resources.RegisterPrefab("UI/Prefab/OutGame/WinningStreaks_Reward_Result_Popup", () =>
+			{
+				var popup = GameObject.CreatePlaceholder("WinningStreaks_Reward_Result_Popup");
+				Group(popup, "Grid", "reward_1", "reward_2");
+				return popup;
+			});
+		}
+
+		/// <summary>Makes the object at the path hold just the named (placeholder) children: a look-up of another finds nothing.</summary>
+		static void Group(GameObject root, string path, params string[] children)
+		{
+			var group = root.transform.Find(path).gameObject;
+			var parent = group.transform.parent;
+			var real = new GameObject(group.name);
+			foreach (Transform child in group.transform)
+				child.SetParent(real.transform, false);
+			Object.DestroyImmediate(group);
+			real.transform.SetParent(parent, false);
+			foreach (var name in children)
+				GameObject.CreatePlaceholder(name).transform.SetParent(real.transform, false);
 		}
 
 		/// <summary>The national flag popup with its OK button (POPUP_Base binds btn_ok to OnButton_btn_ok).</summary>

@@ -1,4 +1,5 @@
 using System;
+using GameServer;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -245,6 +246,64 @@ namespace Game.Tests
 			var restarted = new GameObject("restarted").AddComponent<SoundManager>();
 			Assert.Equal(!muted, restarted._MuteBGM);
 			UnityEngine.Object.Destroy(restarted.gameObject);
+		}
+	
+		static string Text(string path)
+		{
+			return Commands.FindObject(path).GetComponent<UILabel>().text;
+		}
+
+		/// <summary>The lobby's popups before the one waited for (today's buff, the last game's result) are touched away, as a player does.</summary>
+		static bool ShownPast(string path)
+		{
+			return Until(() =>
+			{
+				foreach (var before in new[] { "Todaybuff_Popup/touch_box", "Disconnect_Result_Popup/btn_ok" })
+					if (Shown(before))
+						Commands.Run("click " + before);
+				return Shown(path);
+			}, 20);
+		}
+
+		/// <summary>From the class screen's winning streaks to a winning streaks game (two protocol clients join the match),
+		/// left through the exit popup's OK (ingame_main.OnExit); back in the lobby.</summary>
+		static void PlayAndLeaveAStreakGame()
+		{
+			Click("btn_champion");
+			Click("Grid/winning_streaks");
+			Click("WinningStreaks_Try_Popup/btn_ok");
+			Click("Instance_Item_Buy_Popup/btn_ok");
+			using var second = new ProtocolClient();
+			using var third = new ProtocolClient();
+			foreach (var other in new[] { second, third })
+				other.Send(new PacketWriter(RoomGame.CG_AUTO_MATCH).Int(Store.PLAY_TYPE_WINNING_STREAK).Int(-1).Zeros(12 + 24 + 8));
+			Assert.True(Until(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_GAME && UnityEngine.Object.FindObjectOfType<ingame_main>() != null, 30));
+			int played = GameGlobal.Instance().gameRecordInfo.winningStreaksDailyLosingCount;
+			UnityEngine.Object.FindObjectOfType<ingame_main>().OnExit();
+			Assert.True(Until(() => GameGlobal.Instance().gameRecordInfo.winningStreaksDailyLosingCount == played + 1, 10));
+			Assert.True(GameGlobal.Instance()._isWinningStreaksMode);
+			GameGlobal.Instance()._PopupCnt = 0;
+			BackToLobby();
+		}
+
+		[Fact]
+		public void A_winning_streaks_game_left_is_lost_and_the_second_loss_ends_the_day()
+		{
+			Harness.EnterLobby();
+			PlayAndLeaveAStreakGame();
+			Assert.True(ShownPast("WinningStreaks_Lose_Popup/label_winning"));
+			Assert.Equal("Your streak ended at 0 win.", Text("WinningStreaks_Lose_Popup/label_winning"));
+			Click("WinningStreaks_Lose_Popup/btn_ok");
+
+			// the losses allowed a day are used up: the day's streak ends and the class screen lets no one in
+			PlayAndLeaveAStreakGame();
+			Assert.True(ShownPast("WinningStreaks_End_Popup/label_end"));
+			Click("WinningStreaks_End_Popup/btn_ok");
+			Click("btn_champion");
+			Click("Grid/winning_streaks");
+			Assert.False(Shown("WinningStreaks_Try_Popup"));
+			Click("title_title/btn_back");
+			Assert.True(Until(Harness.InLobby, 30));
 		}
 	}
 }

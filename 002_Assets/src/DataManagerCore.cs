@@ -241,6 +241,7 @@ public partial class DataManager : MonoBehaviour
 		LoadMonthStampList();
 		LoadNewBeStampList();
 		LoadGuildData();
+		LoadWinningStreaksRewardInfo();
 
 		// maps and play
 		LoadMapLogicInfo();

@@ -65,6 +65,7 @@ namespace GameServer
 				return;
 			}
 			StartingItems.SendLists(session, account);
+			OptionsGame.LastWeekStreak(_store, session, account);
 			session.Send(LoginUserInfo(account), "GC_LOGIN_USER_INFO");
 		}
 
@@ -99,7 +100,7 @@ namespace GameServer
 			w.Long(a.Cash).Long(0).Long(a.Gold).Long(a.Joy).Long(a.Dust).Long(a.Mileage).Int(a.SkillcardDust);
 			StartingItems.EquipInfo(w, a);
 			w.Zeros(Sizes.USER_PRIVILEGE_INFO).Zeros(Sizes.USER_TUTORIAL_INFO)
-				.Zeros(Sizes.USER_GAME_RECORD);
+				.Bytes(OptionsGame.Record(new PacketWriter(0), _store, a));
 			LobbyGame.MonthStamp(w, _store, a);
 			ShopGame.TodayTreasureBox(StartingItems.Decks(w, a), a);
 			OptionsGame.LoginMissions(_store, w, a);

@@ -1,6 +1,8 @@
 // Stand-in of the game server's task missions: the owner's missions in the login answer, their progress (each national
 // flag setting counts), taking a done mission's reward into the wallet (once; a mission not waiting for its reward is
-// refused) and giving up a mission, which starts it again. Answers the packets the client's Decoding reads.
+// refused) and giving up a mission, which starts it again. And the owner's game record with its winning streaks: a
+// winning streaks game left (CG_EXIT_PLAY) is lost; at the login after a week with a streak, that week's reward (the
+// client's weekly reward table) goes into the wallet and the client is told. Answers the packets the client's Decoding reads.
 using System;
 
 namespace GameServer
@@ -8,6 +10,7 @@ namespace GameServer
 	public static class OptionsGame
 	{
 		public const int CG_UPDATE_GAME_RECORD_INFO = 10052, GC_UPDATE_GAME_RECORD_INFO = 20068;
+		public const int CG_EXIT_PLAY = 10013, CG_CLEAR_LAST_GAME_RECORD = 10019, GC_LAST_WINNING_STREAKS_INFO = 20033, GAME_TYPE_DISCONNETED = 1;
 		public const int CG_UPDATE_USER_NATIONAL_FLAG = 10053, CG_RECEIVE_USER_MISSION_REWARD = 10067, CG_DELETE_USER_MISSION = 10068;
 		public const int GC_UPDATE_WALLET_INFO = 20022, GC_INSERT_USER_MISSION = 20029, GC_UPDATE_USER_MISSION = 20030,
 			GC_RECEIVE_USER_MISSION_REWARD = 20083, GC_DELETE_USER_MISSION = 20084;
@@ -33,9 +36,29 @@ namespace GameServer
 							session.Send(new PacketWriter(GC_UPDATE_USER_MISSION).Int(m.Seq).Long(m.Count).Byte((byte)m.State).ToArray(), "GC_UPDATE_USER_MISSION");
 						}
 					return false;
+				case CG_CLEAR_LAST_GAME_RECORD:
+					lock (store.Lock)
+					{
+						GameRecord r = store.Record(a);
+						r.LastType = r.LastWin = 0;
+						r.LastChallenge = false;
+					}
+					return true;
+				case CG_EXIT_PLAY:
+					lock (store.Lock)
+					{
+						int playType;
+						if (!store.Playing.TryGetValue(a.AccountSeq, out playType))
+							return false;
+						store.Playing.Remove(a.AccountSeq);
+						if (playType != Store.PLAY_TYPE_WINNING_STREAK)
+							return false;
+						Store.StreakResult(store.Record(a), false, GAME_TYPE_DISCONNETED);
+					}
+					goto case CG_UPDATE_GAME_RECORD_INFO;
 				case CG_UPDATE_GAME_RECORD_INFO:
-					// the owner's game record (USER_GAME_RECORD): the server keeps no played games, so it is blank
-					session.Send(new PacketWriter(GC_UPDATE_GAME_RECORD_INFO).Zeros(Sizes.USER_GAME_RECORD).ToArray(), "GC_UPDATE_GAME_RECORD_INFO");
+					lock (store.Lock)
+						session.Send(Record(new PacketWriter(GC_UPDATE_GAME_RECORD_INFO), store.Record(a)).ToArray(), "GC_UPDATE_GAME_RECORD_INFO");
 					return true;
 				case CG_RECEIVE_USER_MISSION_REWARD:
 				case CG_DELETE_USER_MISSION:
@@ -67,6 +90,40 @@ namespace GameServer
 				session.Send(Info(new PacketWriter(GC_INSERT_USER_MISSION), m).ToArray(), "GC_INSERT_USER_MISSION");
 			}
 			return true;
+		}
+
+		/// <summary>USER_GAME_RECORD as its Decoding reads it.</summary>
+		public static PacketWriter Record(PacketWriter w, GameRecord r)
+		{
+			return w.Long(0).Long(r.TotalWin).Long(r.TotalLose).Int(r.LastType).Int(r.LastWin).Long(0).Bool(r.LastChallenge)
+				.Long(r.DailyTime).Int(r.DailyCount).Int(r.DailyLosing).Long(r.WeeklyTime).Int(r.WeeklyBest).Int(r.Best);
+		}
+
+		/// <summary>The owner's game record alone (the login answer's part).</summary>
+		public static byte[] Record(PacketWriter w, Store store, Account a)
+		{
+			byte[] all;
+			lock (store.Lock)
+				all = Record(w, store.Record(a)).ToArray();
+			return all[^Sizes.USER_GAME_RECORD..];
+		}
+
+		/// <summary>At the login after a week with a winning streak: that week's reward (the highest row of the weekly
+		/// reward table that the week's best streak reaches) into the wallet, and the client told of the week.</summary>
+		public static void LastWeekStreak(Store store, Session session, Account a)
+		{
+			lock (store.Lock)
+			{
+				GameRecord r = store.Record(a);
+				if (r.WeeklyTime == 0 || r.WeeklyTime == Store.WeekStart() || r.WeeklyBest <= 0)
+					return;
+				var row = Store.Rows("winningstreaks__weekly_reward").FindLast(x => Store.Number(x, "winning_count") <= r.WeeklyBest);
+				if (row != null)
+					Store.AddWallet(a, (int)Store.Number(row, "reward_itemtype"), Store.Number(row, "reward_itemvalue"));
+				session.Send(new PacketWriter(GC_LAST_WINNING_STREAKS_INFO).Long(r.WeeklyTime).Int(r.WeeklyBest).ToArray(), "GC_LAST_WINNING_STREAKS_INFO");
+				r.WeeklyTime = 0;
+				r.WeeklyBest = 0;
+			}
 		}
 
 		/// <summary>USER_MISSION_INFO as its Decoding reads it.</summary>

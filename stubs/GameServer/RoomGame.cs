@@ -260,6 +260,7 @@ namespace GameServer
 			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			foreach (Account p in r.Slots)
 			{
+				store.Playing[p.AccountSeq] = r.PlayType;
 				Send(store, p, new PacketWriter(GC_AUTO_MATCH).Long(p.AccountSeq).Int(r.MapID).Int(r.Slots.Length).Int(r.Slots.Length)
 					.Int(2).Int(r.PlayType).Int(0).Long(now).ToArray(), "GC_AUTO_MATCH");
 				Send(store, p, gameStart, "GC_GAME_START");

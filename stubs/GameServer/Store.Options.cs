@@ -55,3 +55,75 @@ namespace GameServer
 		}
 	}
 }
+
+namespace GameServer
+{
+	/// <summary>An owner's game record, the fields of USER_GAME_RECORD: the last game and the winning streaks of the
+	/// day (its start, wins, losses) and of the week (its start, best streak).</summary>
+	public class GameRecord
+	{
+		public long TotalWin, TotalLose;
+		public int LastType, LastWin;
+		public bool LastChallenge;
+		public long DailyTime, WeeklyTime;
+		public int DailyCount, DailyLosing, WeeklyBest, Best;
+	}
+
+	public partial class Store
+	{
+		/// <summary>The server's winning streaks schedule: open all week, every hour (days from Sunday 0, hours UTC); a
+		/// day's streak ends at its second loss; a streak counts up to 5 wins.</summary>
+		public const int STREAK_START_DAY = 0, STREAK_START_HOUR = 0, STREAK_END_DAY = 6, STREAK_END_HOUR = 24,
+			STREAK_ALLOWED_LOSSES = 1, STREAK_MAX_WINS = 5;
+		/// <summary>Define.PLAY_TYPE.PLAY_TYPE_WINNING_STREAK</summary>
+		public const int PLAY_TYPE_WINNING_STREAK = 74;
+
+		readonly Dictionary<long, GameRecord> _records = new Dictionary<long, GameRecord>();
+		/// <summary>The play type of the game each account plays (RoomGame starts it).</summary>
+		public readonly Dictionary<long, int> Playing = new Dictionary<long, int>();
+
+		/// <summary>The owner's game record (under Lock).</summary>
+		public GameRecord Record(Account a)
+		{
+			GameRecord r;
+			if (!_records.TryGetValue(a.AccountSeq, out r))
+				_records[a.AccountSeq] = r = new GameRecord();
+			return r;
+		}
+
+		/// <summary>Today's and this week's start (UTC seconds, as the client's WinningStreaksManager works them out).</summary>
+		public static long DayStart() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400 * 86400; }
+		public static long WeekStart() { return DayStart() - (int)DateTime.UtcNow.DayOfWeek * 86400L; }
+
+		/// <summary>A winning streaks game's end for the owner: a win adds to the day's streak (and the week's best), a
+		/// loss counts against the day; a day or week gone starts its count again.</summary>
+		public static void StreakResult(GameRecord r, bool win, int lastType)
+		{
+			if (r.DailyTime != DayStart())
+			{
+				r.DailyTime = DayStart();
+				r.DailyCount = r.DailyLosing = 0;
+			}
+			if (r.WeeklyTime != WeekStart())
+			{
+				r.WeeklyTime = WeekStart();
+				r.WeeklyBest = 0;
+			}
+			r.LastType = lastType;
+			r.LastWin = win ? 1 : 0;
+			r.LastChallenge = true;
+			if (win)
+			{
+				r.TotalWin++;
+				r.DailyCount++;
+				r.WeeklyBest = Math.Max(r.WeeklyBest, r.DailyCount);
+				r.Best = Math.Max(r.Best, r.DailyCount);
+			}
+			else
+			{
+				r.TotalLose++;
+				r.DailyLosing++;
+			}
+		}
+	}
+}

@@ -132,7 +132,7 @@ namespace GameServer
 				case "/login/RollbackWithdraw":
 					return new JsonObject { ["result"] = 0 };
 			}
-			return SocialRoutes.Answer(_store, path, query) ?? OutgameRoutes.Answer(_store, path, query) ?? GiftRankRoutes.Answer(_store, path, query) ?? LobbyRoutes.Answer(_store, path, query);
+			return SocialRoutes.Answer(_store, path, query) ?? OutgameRoutes.Answer(_store, path, query) ?? GiftRankRoutes.Answer(_store, path, query) ?? LobbyRoutes.Answer(_store, path, query) ?? OptionsRoutes.Answer(_store, path, query);
 		}
 	}
 }

@@ -15,7 +15,16 @@ public partial class NetworkProcess
 		{
 			case Packet_GC.PACKET_GC.GC_LOGIN_USER_INFO:
 				missions.SetTaskAB_List(((P_GC_LOGIN_USER_INFO)obj).missionInfo);
+				// the game record, then the winning streaks schedule that its streak counts are read against
+				global.gameRecordInfo = ((P_GC_LOGIN_USER_INFO)obj).gameRecordInfo;
+				WebNetworkMgr.instance.SendGetWinningStreaksInfo();
 				return true;
+			case Packet_GC.PACKET_GC.GC_LAST_WINNING_STREAKS_INFO:
+				{
+					P_GC_LAST_WINNING_STREAKS_INFO last = (P_GC_LAST_WINNING_STREAKS_INFO)obj;
+					WinningStreaksManager.instance.SetLastWeekRewardInfo(last.last_week_time, last.last_week_winning_count);
+					return true;
+				}
 			case Packet_GC.PACKET_GC.GC_INSERT_USER_MISSION:
 				missions.InsertTaskAB(((P_GC_INSERT_USER_MISSION)obj).missionInfo);
 				break;
@@ -62,7 +71,13 @@ public partial class NetworkProcess
 				ReceiveWallet(((P_GC_UPDATE_WALLET_INFO)obj).walletInfo);
 				return true;
 			case Packet_GC.PACKET_GC.GC_UPDATE_GAME_RECORD_INFO:
-				global.gameRecordInfo = ((P_GC_UPDATE_GAME_RECORD_INFO)obj).gameRecord;
+				{
+					// after a game: whether it was a winning streaks game, from the record before and after it
+					USER_GAME_RECORD record = ((P_GC_UPDATE_GAME_RECORD_INFO)obj).gameRecord;
+					WinningStreaksManager.instance.CheckWinningStreaksModeForIngame(global.gameRecordInfo, record);
+					global.gameRecordInfo = record;
+					WinningStreaksManager.instance.OnUpdateUserGameRecord();
+				}
 				if (PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.COMMUNITY) != null)
 					PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.RANK, hasCamera = true });
 				return true;
@@ -73,5 +88,11 @@ public partial class NetworkProcess
 		if (popup != null)
 			popup.RefreshUI();
 		return true;
+	}
+
+	/// <summary>Tells the server that the owner saw his last game's result (Disconnect_Result_Popup).</summary>
+	public void Send_CG_CLEAR_LAST_GAME_RECORD()
+	{
+		Post(new P_CG_CLEAR_LAST_GAME_RECORD());
 	}
 }

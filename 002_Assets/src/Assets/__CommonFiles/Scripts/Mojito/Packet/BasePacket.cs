@@ -42,6 +42,8 @@ namespace ObveVik.Packet
 		CheckLoginReward,
 		// a guild member's weekly rank, friend joy gifts, the match waiting time (WebNetworkMgr.GiftsRanks.cs)
 		GetMyRank, GetSendGiftJoyCount, GetFriendGiftJoyRecords, MatchWaitingTimeExpectation,
+		// the winning streaks schedule (WebNetworkMgr.Options.cs)
+		GetWinningStreaksInfo,
 	}
 
 	/// <summary>The answer codes of the web servers (ErrorServerType gives each server's range).</summary>

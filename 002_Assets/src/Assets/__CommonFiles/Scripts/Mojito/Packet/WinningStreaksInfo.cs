@@ -5,6 +5,12 @@ using SimpleJSON;
 
 namespace ObveVik.Packet
 {
+	/// <summary>Asks the misc server for the winning streaks schedule.</summary>
+	public class PacketSendWinningStreaksInfo : AccountSendPacket
+	{
+		public PacketSendWinningStreaksInfo() : base(ServerType.MiscServer, SendType.GetWinningStreaksInfo) { }
+	}
+
 	public class PacketReceiveWinningStreaksInfo : BaseReceivePacket
 	{
 		public int start_day;
