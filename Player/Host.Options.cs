@@ -39,6 +39,15 @@ namespace Player
 				Group(popup, "win_step", "step_01", "step_02", "step_03", "step_04", "step_05");
 				return popup;
 			});
+			Resources.RegisterPrefab("UI/Prefab/Common/Cheat_Popup", () => BuildPrefab("Cheat_Popup", new[]
+			{
+				"Anchor/no/input_id/label:UILabel", "Anchor/list/title/lb_value:UILabel", "Anchor/list/contents/lb_value:UILabel",
+				"Anchor/list/params/lb_value:UILabel", "Anchor/list/button_ok/lb_value:UILabel", "Anchor/list/button_cancel/lb_value:UILabel", "btn_show:UIButton",
+			}));
+			Resources.RegisterPrefab("UI/Prefab/Common/Cheat_Toast_Popup", () => BuildPrefab("Cheat_Toast_Popup", new[]
+			{
+				"Anchor/no/input_id/label:UILabel", "Anchor/list/contents/lb_value:UILabel", "Anchor/list/params/lb_value:UILabel", "btn_show:UIButton",
+			}));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/WinningStreaks_Reward_Result_Popup", () =>
 			{
 				var popup = GameObject.CreatePlaceholder("WinningStreaks_Reward_Result_Popup");

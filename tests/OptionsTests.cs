@@ -63,6 +63,18 @@ namespace Game.Tests
 			Assert.True(Until(() => GameGlobal.Instance().OwnerInfo.nationalFlag != flag, 10));
 		}
 
+		/// <summary>The debug console, opened with the touch drawing of the screen's corners, runs the command typed in.</summary>
+		static void Console(string command)
+		{
+			foreach (var corner in new[] { new Vector2(0, Screen.height), new Vector2(Screen.width, Screen.height), new Vector2(Screen.width, 0), Vector2.zero })
+			{
+				Input.Touch(corner);
+				EngineLoop.Frame();
+			}
+			Assert.True(Until(() => Shown("UI_DebugConsole/AnchorCenter/ConsoleWindow/InputField"), 5));
+			Commands.Run("type UI_DebugConsole/AnchorCenter/ConsoleWindow/InputField " + command);
+		}
+
 		static void BackToLobby()
 		{
 			GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
@@ -105,14 +117,7 @@ namespace Game.Tests
 			SetAnotherFlag();
 			Assert.True(Until(() => Missions.GetTaskAB(FlagMission3).cval > 0, 10));
 
-			// the debug console opens with the touch drawing of the screen's corners, then runs the command typed in
-			foreach (var corner in new[] { new Vector2(0, Screen.height), new Vector2(Screen.width, Screen.height), new Vector2(Screen.width, 0), Vector2.zero })
-			{
-				Input.Touch(corner);
-				EngineLoop.Frame();
-			}
-			Assert.True(Until(() => Shown("UI_DebugConsole/AnchorCenter/ConsoleWindow/InputField"), 5));
-			Commands.Run("type UI_DebugConsole/AnchorCenter/ConsoleWindow/InputField reducemissiontick " + FlagMission3);
+			Console("reducemissiontick " + FlagMission3);
 			Assert.Contains("remained 10 seconds", Commands.FindObject("ConsoleWindow/ContentsField/lblContents").GetComponent<UILabel>().text);
 			Click("ConsoleWindow/TitleField/BtnExit");
 
@@ -304,6 +309,65 @@ namespace Game.Tests
 			Assert.False(Shown("WinningStreaks_Try_Popup"));
 			Click("title_title/btn_back");
 			Assert.True(Until(Harness.InLobby, 30));
+		}
+	
+		[Fact]
+		public void Last_weeks_best_streak_gives_its_reward_once_at_the_next_login()
+		{
+			Harness.EnterLobby();
+			long dust = GameGlobal.Instance().WalletInfo.dust_value;
+			var store = Store.Current;
+			lock (store.Lock)
+			{
+				GameRecord r = store.Record(store.Find(GameGlobal.Instance()._account_Seq));
+				r.WeeklyTime = Store.WeekStart() - 7 * 86400;
+				r.WeeklyBest = 3;
+			}
+			Click("btn_setting");
+			Click("Option_Popup/option/login/btn_logout");
+			Click("Logout_Popup/btn_ok");
+			LogInAgain();
+			// the highest weekly reward row that 3 wins reach: 300 dust
+			Assert.True(ShownPast("WinningStreaks_Reward_Result_Popup/win/lb_wins"));
+			Assert.Equal("3", Text("WinningStreaks_Reward_Result_Popup/win/lb_wins"));
+			Assert.Equal(dust + 300, GameGlobal.Instance().WalletInfo.dust_value);
+			Click("WinningStreaks_Reward_Result_Popup/btn_ok");
+			lock (store.Lock)
+				Assert.Equal(0, store.Record(store.Find(GameGlobal.Instance()._account_Seq)).WeeklyBest);
+		}
+	
+		[Fact]
+		public void The_consoles_cheat_popups_show_their_table_rows()
+		{
+			Harness.EnterLobby();
+			Console("P 1");
+			Assert.True(Until(() => Shown("Cheat_Popup/Anchor/no/input_id/label"), 5));
+			Assert.False(Shown("UI_DebugConsole/AnchorCenter/ConsoleWindow"));
+			// the arrow keys go through the rows (cheat/cheat_popup): row 2 opens its popup of the string table
+			Input.PressKey(KeyCode.RightArrow);
+			Assert.True(Until(() => Shown("Resize_Yes_No_Title_Popup/Anchor/set_nick/label"), 5));
+			Assert.Equal("You received Gold.", Text("Resize_Yes_No_Title_Popup/Anchor/set_nick/label"));
+			Assert.Equal("Update", Text("Resize_Yes_No_Title_Popup/Anchor/title_Bg/label"));
+			Click("Resize_Yes_No_Title_Popup/Anchor/btn_ok");
+			Console("P 0");
+			Assert.True(Until(() => !Shown("Cheat_Popup"), 5));
+
+			Console("Pt 1");
+			Input.PressKey(KeyCode.RightArrow);
+			Assert.True(Until(() => Shown("Resize_Toast_Popup/pivot/common/lblMessage") && Text("Resize_Toast_Popup/pivot/common/lblMessage") == "You received Joy.", 5));
+			Console("Pt 0");
+			Click("ConsoleWindow/TitleField/BtnExit");
+		}
+
+		[Fact]
+		public void The_consoles_showfps_shows_the_frame_rate()
+		{
+			Harness.EnterLobby();
+			Console("showfps 1");
+			Assert.True(Until(() => Shown("ShowFPS(Clone)/Anchor-TopRight/lblFPS") && Text("ShowFPS(Clone)/Anchor-TopRight/lblFPS").Length > 0, 5));
+			Console("showfps 0");
+			Assert.False(Shown("ShowFPS(Clone)"));
+			Click("ConsoleWindow/TitleField/BtnExit");
 		}
 	}
 }

@@ -242,6 +242,7 @@ public partial class DataManager : MonoBehaviour
 		LoadNewBeStampList();
 		LoadGuildData();
 		LoadWinningStreaksRewardInfo();
+		LoadCheatInfo();
 
 		// maps and play
 		LoadMapLogicInfo();
