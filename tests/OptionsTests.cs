@@ -369,5 +369,30 @@ namespace Game.Tests
 			Assert.False(Shown("ShowFPS(Clone)"));
 			Click("ConsoleWindow/TitleField/BtnExit");
 		}
+	
+		[Fact]
+		public void The_account_management_popup_changes_the_linked_email()
+		{
+			Harness.EnterLobby();
+			Click("btn_setting");
+			if (Shown("Option_Popup/option/login/btn_connect_accounts/off"))
+			{
+				// a guest links an e-mail account first (the sign-in stand-in keeps it)
+				Click("Option_Popup/option/login/btn_connect_accounts/off");
+				Commands.Run("type Join_Popup/Anchor/moveObj/insert/label_Input_Email me@mail.com");
+				Commands.Run("type Join_Popup/Anchor/moveObj/insert/label_Input_Password secret123");
+				Click("Join_Popup/Anchor/moveObj/btn_ok");
+				Assert.True(Until(() => !Shown("Option_Popup"), 10));
+				Click("btn_setting");
+			}
+			Click("Option_Popup/option/login/btn_connect_accounts/on");
+			Click("Management_Popup/Anchor/moveObj/btn_change_email");
+			Commands.Run("type Management_Popup/Anchor/moveObj/insert/label_Input_Email new@mail.com");
+			Click("Management_Popup/Anchor/moveObj/btn_change_email");
+			Assert.True(Until(() => Shown("Resize_Toast_Popup/pivot/common/lblMessage") && Text("Resize_Toast_Popup/pivot/common/lblMessage") == "Your e-mail address was changed.", 5));
+			Assert.Equal("new@mail.com", Commands.FindObject("Management_Popup/Anchor/moveObj/insert/label_Input_Email").GetComponent<UIInput>().value);
+			Click("Management_Popup/Anchor/moveObj/btn_close");
+			Click("Option_Popup/btn_close");
+		}
 	}
 }
