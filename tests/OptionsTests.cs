@@ -1,4 +1,5 @@
 using System;
+using GameServer;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -62,6 +63,18 @@ namespace Game.Tests
 			Assert.True(Until(() => GameGlobal.Instance().OwnerInfo.nationalFlag != flag, 10));
 		}
 
+		/// <summary>The debug console, opened with the touch drawing of the screen's corners, runs the command typed in.</summary>
+		static void Console(string command)
+		{
+			foreach (var corner in new[] { new Vector2(0, Screen.height), new Vector2(Screen.width, Screen.height), new Vector2(Screen.width, 0), Vector2.zero })
+			{
+				Input.Touch(corner);
+				EngineLoop.Frame();
+			}
+			Assert.True(Until(() => Shown("UI_DebugConsole/AnchorCenter/ConsoleWindow/InputField"), 5));
+			Commands.Run("type UI_DebugConsole/AnchorCenter/ConsoleWindow/InputField " + command);
+		}
+
 		static void BackToLobby()
 		{
 			GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
@@ -104,14 +117,7 @@ namespace Game.Tests
 			SetAnotherFlag();
 			Assert.True(Until(() => Missions.GetTaskAB(FlagMission3).cval > 0, 10));
 
-			// the debug console opens with the touch drawing of the screen's corners, then runs the command typed in
-			foreach (var corner in new[] { new Vector2(0, Screen.height), new Vector2(Screen.width, Screen.height), new Vector2(Screen.width, 0), Vector2.zero })
-			{
-				Input.Touch(corner);
-				EngineLoop.Frame();
-			}
-			Assert.True(Until(() => Shown("UI_DebugConsole/AnchorCenter/ConsoleWindow/InputField"), 5));
-			Commands.Run("type UI_DebugConsole/AnchorCenter/ConsoleWindow/InputField reducemissiontick " + FlagMission3);
+			Console("reducemissiontick " + FlagMission3);
 			Assert.Contains("remained 10 seconds", Commands.FindObject("ConsoleWindow/ContentsField/lblContents").GetComponent<UILabel>().text);
 			Click("ConsoleWindow/TitleField/BtnExit");
 
@@ -243,6 +249,148 @@ namespace Game.Tests
 			var restarted = new GameObject("restarted").AddComponent<SoundManager>();
 			Assert.Equal(!muted, restarted._MuteBGM);
 			UnityEngine.Object.Destroy(restarted.gameObject);
+		}
+	
+		static string Text(string path)
+		{
+			return Commands.FindObject(path).GetComponent<UILabel>().text;
+		}
+
+		/// <summary>The lobby's popups before the one waited for (today's buff, the last game's result) are touched away, as a player does.</summary>
+		static bool ShownPast(string path)
+		{
+			return Until(() =>
+			{
+				foreach (var before in new[] { "Todaybuff_Popup/touch_box", "Disconnect_Result_Popup/btn_ok" })
+					if (Shown(before))
+						Commands.Run("click " + before);
+				return Shown(path);
+			}, 20);
+		}
+
+		/// <summary>From the class screen's winning streaks to a winning streaks game (two protocol clients join the match),
+		/// left through the exit popup's OK (ingame_main.OnExit); back in the lobby.</summary>
+		static void PlayAndLeaveAStreakGame()
+		{
+			Click("btn_champion");
+			Click("Grid/winning_streaks");
+			Click("WinningStreaks_Try_Popup/btn_ok");
+			Click("Instance_Item_Buy_Popup/btn_ok");
+			using var second = new ProtocolClient();
+			using var third = new ProtocolClient();
+			foreach (var other in new[] { second, third })
+				other.Send(new PacketWriter(RoomGame.CG_AUTO_MATCH).Int(Store.PLAY_TYPE_WINNING_STREAK).Int(-1).Zeros(12 + 24 + 8));
+			Assert.True(Until(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_GAME && UnityEngine.Object.FindObjectOfType<ingame_main>() != null, 30));
+			int played = GameGlobal.Instance().gameRecordInfo.winningStreaksDailyLosingCount;
+			UnityEngine.Object.FindObjectOfType<ingame_main>().OnExit();
+			Assert.True(Until(() => GameGlobal.Instance().gameRecordInfo.winningStreaksDailyLosingCount == played + 1, 10));
+			Assert.True(GameGlobal.Instance()._isWinningStreaksMode);
+			GameGlobal.Instance()._PopupCnt = 0;
+			BackToLobby();
+		}
+
+		[Fact]
+		public void A_winning_streaks_game_left_is_lost_and_the_second_loss_ends_the_day()
+		{
+			Harness.EnterLobby();
+			PlayAndLeaveAStreakGame();
+			Assert.True(ShownPast("WinningStreaks_Lose_Popup/label_winning"));
+			Assert.Equal("Your streak ended at 0 win.", Text("WinningStreaks_Lose_Popup/label_winning"));
+			Click("WinningStreaks_Lose_Popup/btn_ok");
+
+			// the losses allowed a day are used up: the day's streak ends and the class screen lets no one in
+			PlayAndLeaveAStreakGame();
+			Assert.True(ShownPast("WinningStreaks_End_Popup/label_end"));
+			Click("WinningStreaks_End_Popup/btn_ok");
+			Click("btn_champion");
+			Click("Grid/winning_streaks");
+			Assert.False(Shown("WinningStreaks_Try_Popup"));
+			Click("title_title/btn_back");
+			Assert.True(Until(Harness.InLobby, 30));
+		}
+	
+		[Fact]
+		public void Last_weeks_best_streak_gives_its_reward_once_at_the_next_login()
+		{
+			Harness.EnterLobby();
+			long dust = GameGlobal.Instance().WalletInfo.dust_value;
+			var store = Store.Current;
+			lock (store.Lock)
+			{
+				GameRecord r = store.Record(store.Find(GameGlobal.Instance()._account_Seq));
+				r.WeeklyTime = Store.WeekStart() - 7 * 86400;
+				r.WeeklyBest = 3;
+			}
+			Click("btn_setting");
+			Click("Option_Popup/option/login/btn_logout");
+			Click("Logout_Popup/btn_ok");
+			LogInAgain();
+			// the highest weekly reward row that 3 wins reach: 300 dust
+			Assert.True(ShownPast("WinningStreaks_Reward_Result_Popup/win/lb_wins"));
+			Assert.Equal("3", Text("WinningStreaks_Reward_Result_Popup/win/lb_wins"));
+			Assert.Equal(dust + 300, GameGlobal.Instance().WalletInfo.dust_value);
+			Click("WinningStreaks_Reward_Result_Popup/btn_ok");
+			lock (store.Lock)
+				Assert.Equal(0, store.Record(store.Find(GameGlobal.Instance()._account_Seq)).WeeklyBest);
+		}
+	
+		[Fact]
+		public void The_consoles_cheat_popups_show_their_table_rows()
+		{
+			Harness.EnterLobby();
+			Console("P 1");
+			Assert.True(Until(() => Shown("Cheat_Popup/Anchor/no/input_id/label"), 5));
+			Assert.False(Shown("UI_DebugConsole/AnchorCenter/ConsoleWindow"));
+			// the arrow keys go through the rows (cheat/cheat_popup): row 2 opens its popup of the string table
+			Input.PressKey(KeyCode.RightArrow);
+			Assert.True(Until(() => Shown("Resize_Yes_No_Title_Popup/Anchor/set_nick/label"), 5));
+			Assert.Equal("You received Gold.", Text("Resize_Yes_No_Title_Popup/Anchor/set_nick/label"));
+			Assert.Equal("Update", Text("Resize_Yes_No_Title_Popup/Anchor/title_Bg/label"));
+			Click("Resize_Yes_No_Title_Popup/Anchor/btn_ok");
+			Console("P 0");
+			Assert.True(Until(() => !Shown("Cheat_Popup"), 5));
+
+			Console("Pt 1");
+			Input.PressKey(KeyCode.RightArrow);
+			Assert.True(Until(() => Shown("Resize_Toast_Popup/pivot/common/lblMessage") && Text("Resize_Toast_Popup/pivot/common/lblMessage") == "You received Joy.", 5));
+			Console("Pt 0");
+			Click("ConsoleWindow/TitleField/BtnExit");
+		}
+
+		[Fact]
+		public void The_consoles_showfps_shows_the_frame_rate()
+		{
+			Harness.EnterLobby();
+			Console("showfps 1");
+			Assert.True(Until(() => Shown("ShowFPS(Clone)/Anchor-TopRight/lblFPS") && Text("ShowFPS(Clone)/Anchor-TopRight/lblFPS").Length > 0, 5));
+			Console("showfps 0");
+			Assert.False(Shown("ShowFPS(Clone)"));
+			Click("ConsoleWindow/TitleField/BtnExit");
+		}
+	
+		[Fact]
+		public void The_account_management_popup_changes_the_linked_email()
+		{
+			Harness.EnterLobby();
+			Click("btn_setting");
+			if (Shown("Option_Popup/option/login/btn_connect_accounts/off"))
+			{
+				// a guest links an e-mail account first (the sign-in stand-in keeps it)
+				Click("Option_Popup/option/login/btn_connect_accounts/off");
+				Commands.Run("type Join_Popup/Anchor/moveObj/insert/label_Input_Email me@mail.com");
+				Commands.Run("type Join_Popup/Anchor/moveObj/insert/label_Input_Password secret123");
+				Click("Join_Popup/Anchor/moveObj/btn_ok");
+				Assert.True(Until(() => !Shown("Option_Popup"), 10));
+				Click("btn_setting");
+			}
+			Click("Option_Popup/option/login/btn_connect_accounts/on");
+			Click("Management_Popup/Anchor/moveObj/btn_change_email");
+			Commands.Run("type Management_Popup/Anchor/moveObj/insert/label_Input_Email new@mail.com");
+			Click("Management_Popup/Anchor/moveObj/btn_change_email");
+			Assert.True(Until(() => Shown("Resize_Toast_Popup/pivot/common/lblMessage") && Text("Resize_Toast_Popup/pivot/common/lblMessage") == "Your e-mail address was changed.", 5));
+			Assert.Equal("new@mail.com", Commands.FindObject("Management_Popup/Anchor/moveObj/insert/label_Input_Email").GetComponent<UIInput>().value);
+			Click("Management_Popup/Anchor/moveObj/btn_close");
+			Click("Option_Popup/btn_close");
 		}
 	}
 }

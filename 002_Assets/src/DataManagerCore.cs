@@ -242,6 +242,8 @@ public partial class DataManager : MonoBehaviour
 		LoadMonthStampList();
 		LoadNewBeStampList();
 		LoadGuildData();
+		LoadWinningStreaksRewardInfo();
+		LoadCheatInfo();
 
 		// maps and play
 		LoadMapLogicInfo();
