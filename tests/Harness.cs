@@ -63,6 +63,7 @@ namespace Game.Tests
 				Player.Commands.Run("click TouchScreen");
 				EngineLoop.Frame();
 				Player.Commands.Run("click btn_GuestLogin");
+				LeaveNewAccountTutorial();
 			}
 			else if (!InLobby() && GameGlobal.Instance().GetCurrentScene() != GameGlobal.SCENE.SCENE_LOGIN)
 				GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);	// a failed test may have left another scene
@@ -71,6 +72,22 @@ namespace Game.Tests
 			{
 				s_lobbySettled = true;
 				SettleLobbyPopups();
+			}
+		}
+
+		/// <summary>A new account (no nickname) is sent to the ingame tutorial: it is left by its menu's close button (two questions),
+		/// and the lobby's nickname popup is answered ("Guest" and the account), as a user does.</summary>
+		public static void LeaveNewAccountTutorial()
+		{
+			if (!RunUntil(() => InLobby() || Player.Commands.FindObject("TUTORIAL_MENU(Clone)/btn_close") != null, 60) || InLobby())
+				return;
+			foreach (var path in new[] { "TUTORIAL_MENU(Clone)/btn_close", "TUTORIAL_POPUP_EXIT(Clone)/btn_ok", "TUTORIAL_POPUP_EXIT_REPLAY(Clone)/btn_ok" })
+				if (RunUntil(() => Player.Commands.FindObject(path) != null, 10))
+					Player.Commands.Run("click " + path);
+			if (RunUntil(() => Player.Commands.FindObject("Nickname_Input_Popup/Anchor/moveObj/btn_ok") != null, 60))
+			{
+				Player.Commands.Run("type Nickname_Input_Popup/Anchor/moveObj/insert_nick/Input Guest" + GameGlobal.Instance()._account_Seq);
+				Player.Commands.Run("click Nickname_Input_Popup/Anchor/moveObj/btn_ok");
 			}
 		}
 

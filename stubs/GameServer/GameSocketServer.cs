@@ -41,6 +41,8 @@ namespace GameServer
 				return;
 			if (SocialGame.Handle(_store, session, packet))
 				return;
+			if (TutorialGame.Handle(_store, session, packet))
+				return;
 			Log.Write("game: no answer for packet " + type);
 		}
 
@@ -79,7 +81,7 @@ namespace GameServer
 			packet.Int();
 			packet.Int();
 			int flag = packet.Int();
-			_store.CreateUser(session.Account, flag);
+			_store.CreateUser(session.Account, flag, "");
 			Log.Write("game: CG_CREATE_USER account " + session.Account.AccountSeq + " nick " + session.Account.NickName);
 			StartingItems.SendLists(session, session.Account);
 			session.Send(LoginUserInfo(session.Account), "GC_LOGIN_USER_INFO");
@@ -98,8 +100,7 @@ namespace GameServer
 			// WALLET_INFO
 			w.Long(a.Cash).Long(0).Long(a.Gold).Long(a.Joy).Long(a.Dust).Long(a.Mileage).Int(a.SkillcardDust);
 			StartingItems.EquipInfo(w, a);
-			w.Zeros(Sizes.USER_PRIVILEGE_INFO).Zeros(Sizes.USER_TUTORIAL_INFO)
-				.Zeros(Sizes.USER_GAME_RECORD);
+			TutorialGame.States(w.Zeros(Sizes.USER_PRIVILEGE_INFO), a).Zeros(Sizes.USER_GAME_RECORD);
 			LobbyGame.MonthStamp(w, _store, a);
 			ShopGame.TodayTreasureBox(StartingItems.Decks(w, a), a);
 			OptionsGame.LoginMissions(_store, w, a);

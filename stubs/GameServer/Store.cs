@@ -57,13 +57,14 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Creates the account's user; the nickname is the server's to give.</summary>
-		public void CreateUser(Account account, int nationalFlag)
+		/// <summary>Creates the account's user, named "Guest&lt;seq&gt;" unless a nickname is given (the client's CG_CREATE_USER gives ""
+		/// as it carries none: the new user plays the tutorial, then the lobby asks for its nickname).</summary>
+		public void CreateUser(Account account, int nationalFlag, string nickName = null)
 		{
 			lock (_lock)
 			{
 				account.HasUser = true;
-				account.NickName = "Guest" + account.AccountSeq;
+				account.NickName = nickName ?? "Guest" + account.AccountSeq;
 				account.NationalFlag = nationalFlag;
 			}
 		}

@@ -31,6 +31,7 @@ public partial class NetworkProcess
 		if (!ProcessOptions(type, obj))
 			return false;
 		ProcessSocial(type, obj);
+		ProcessTutorial(type, obj);
 		if (type >= Packet_GC.PACKET_GC.GC_PACKET_LOCK_TYPE_BEGIN && type <= Packet_GC.PACKET_GC.GC_PACKET_LOCK_TYPE_END)
 			_LastSendLockPacketCG = 0;
 
