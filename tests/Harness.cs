@@ -77,7 +77,7 @@ namespace Game.Tests
 
 		/// <summary>A new account (no nickname) is sent to the ingame tutorial: it is left by its menu's close button (two questions),
 		/// and the lobby's nickname popup is answered ("Guest" and the account), as a user does.</summary>
-		public static void LeaveNewAccountTutorial()
+		static void LeaveNewAccountTutorial()
 		{
 			if (!RunUntil(() => InLobby() || Player.Commands.FindObject("TUTORIAL_MENU(Clone)/btn_close") != null, 60) || InLobby())
 				return;
