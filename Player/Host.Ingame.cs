@@ -53,8 +53,21 @@ namespace Player
 			return root;
 		}
 
+		/// <summary>The online game's first popup (who plays first): the seats' HUDs and cards that popup_choose_first_player finds by searching.</summary>
+		static GameObject BuildChooseFirstPlayer()
+		{
+			var parts = new System.Collections.Generic.List<string> { "img_011", "INGAME_LOADING" };
+			for (int i = 1; i <= 4; i++)
+				foreach (var part in new[] { "HUD_0{0}/text_player_name:UILabel", "HUD_0{0}/guild_name/label:UILabel", "HUD_0{0}/img_name_bar:UISprite",
+					"HUD_0{0}/char_portrait:UITexture", "HUD_0{0}/flag:UITexture", "HUD_0{0}/balloon_item", "img_card_back_hud_0{0}/img_card",
+					"img_card_back_hud_0{0}/img_card_num/text_num:UILabel" })
+					parts.Add(string.Format(part, i));
+			return BuildPrefab("INGAME_POPUP_CHOOSE_FIRST_PLAYER", parts.ToArray(), true);
+		}
+
 		static partial void RegisterIngamePrefabs()
 		{
+			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_POPUP_CHOOSE_FIRST_PLAYER", BuildChooseFirstPlayer);
 			Resources.RegisterPrefab("UI/Prefab/Common/Skill_Card", BuildSkillCard);
 			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_POPUP_JAILBREAK", () => BuildQuestionPopup("INGAME_POPUP_JAILBREAK", "popup_jail_break", "sp_bg", "money_costs:UILabel"));
 			foreach (var popup in new[] { "TUTORIAL_POPUP_EXIT", "TUTORIAL_POPUP_EXIT_REPLAY" })

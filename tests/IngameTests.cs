@@ -1,3 +1,4 @@
+using GameServer;
 using UnityEngine;
 using Xunit;
 
@@ -144,6 +145,106 @@ namespace Game.Tests
 				Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<popup_jail_break>() != null, 10), "no jail break popup");
 			}
 			finally { EndTestPlay(); }
+		}
+
+		/// <summary>A game against the computer: the room settings' AI button (shown in developing mode, the debug console's "developing 1")
+		/// asks the server for a single match, which seats the owner and a computer player and sends the owner to the game scene (here in
+		/// test play, where dummy_server plays it).</summary>
+		[Fact]
+		public void SingleMatchSeatsTheOwnerAndTheComputer()
+		{
+			Harness.EnterLobby();
+			var g = GameGlobal.Instance();
+			s_owner = (g.OwnerInfo.accountSeq, g._ip, g._port);
+			GameGlobal.IsDeveloping = true;
+			Player.Host.TestPlay = true;
+			try
+			{
+				g.SetCurGradeType(Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE_NEWBE);
+				PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.SETTINGS, arg = new Setting_Popup.ARG { _IsFree = true } });
+				Assert.True(Harness.RunUntil(() => GUIManager.Instance.GetPopupRoot<Setting_Popup>() != null && GUIManager.Instance.GetPopupRoot<Setting_Popup>()._Step0.IsTouchEnabled(), 10));
+				Player.Commands.Run("click step0_map/btn_original");
+				Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("step1_free/btn_AI") != null, 10), "no AI button");
+				Player.Commands.Run("click step1_free/btn_AI");
+				Assert.True(Harness.RunUntil(() => Main != null && Main._turnControl != null && Main._turnControl.CurrentTurnUserId() > 0, 60), "the game did not start");
+				Account[] seats = Store.Current.Games[s_owner.Item1].Room.Slots;
+				Assert.Equal(s_owner.Item1, seats[0].AccountSeq);
+				Assert.True(seats[1].AccountSeq < 0 && seats.Length == 2 && g.Users.Count == 2);
+				Player.Host.TestPlay = false;
+				Assert.True(PlayTurn());
+			}
+			finally
+			{
+				GameGlobal.IsDeveloping = Player.Host.TestPlay = false;
+				Store.Current.Games.Remove(s_owner.Item1);
+				EndTestPlay();
+			}
+		}
+
+		/// <summary>The player a protocol client's next GC_GIVE_TURN gives the turn to.</summary>
+		static long GivenTo(ProtocolClient c)
+		{
+			PacketReader turn = c.WaitFor(IngameGame.GC_GIVE_TURN);
+			turn.Long();
+			return turn.Long();
+		}
+
+		/// <summary>An online game of the owner's room with two players of the protocol: the server gives the owner the first turn, rolls the
+		/// dice he throws (the client throws them when his turn's time runs out) and moves him where it keeps him; once every player finished the
+		/// turn the next one plays, and after the last round the game ends with the result.</summary>
+		[Fact]
+		public void OnlineTurnsArePlayedThroughTheServer()
+		{
+			Harness.EnterLobby();
+			long owner = GameGlobal.Instance()._account_Seq;
+			using var second = new ProtocolClient();
+			using var third = new ProtocolClient();
+			var others = new[] { second, third };
+			try
+			{
+				RoomTests.OpenRoom();
+				RoomTests.Join(second, RoomTests.Invite(second));
+				RoomTests.Join(third, (int)Define.PLAY_TYPE.PLAY_TYPE_FREE_INDIVIDUAL_INVITE_3, 1, owner, 2);
+				Assert.True(Harness.RunUntil(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_GAME, 30), "the full room did not start");
+				foreach (var c in others)
+					c.Send(new PacketWriter(IngameGame.CG_LOADING_SUCCESS));
+				foreach (var c in others)
+					Assert.NotNull(c.WaitFor(IngameGame.GC_APPLY_START_ITEM, 60));	// the owner's client loaded the board too
+				foreach (var c in others)
+					c.Send(new PacketWriter(IngameGame.CG_READY_OK));
+				foreach (var c in others)
+					Assert.Equal(owner, GivenTo(c));
+				Assert.True(Harness.RunUntil(() => Main.IsOwnerTurn() && !Main.IsPausedTurn, 30), "the owner did not get the first turn");
+
+				var game = Store.Current.Games[owner];
+				foreach (var c in others)
+					Assert.NotNull(c.WaitFor(IngameGame.GC_TURN_END));
+				Assert.True(Harness.RunUntil(() => Main.GetPlayers()[owner].CurrentBlockId() == game.Positions[0], 30), "the owner did not move where the server keeps him");
+
+				// the others finish the turn too: the second player's turn; the game's last round
+				foreach (var c in others)
+					c.Send(new PacketWriter(IngameGame.CG_FINISH_TURN));
+				Assert.True(Harness.RunUntil(() => Main._turnControl.CurrentTurnUserId() == second.Account.AccountSeq, 30), "the turn did not go on");
+				game.Cycles = 1;
+				foreach (var player in others)
+				{
+					foreach (var c in others)
+						Assert.Equal(player.Account.AccountSeq, GivenTo(c));
+					player.Send(new PacketWriter(IngameGame.CG_THROW_DICE).Zeros(4));
+					foreach (var c in others)
+					{
+						Assert.NotNull(c.WaitFor(IngameGame.GC_TURN_END));
+						c.Send(new PacketWriter(IngameGame.CG_FINISH_TURN));
+					}
+				}
+				Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<popup_result>() != null, 60), "no result");
+				Assert.False(Store.Current.Games.ContainsKey(owner));
+			}
+			finally
+			{
+				GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
+				Assert.True(Harness.RunUntil(Harness.InLobby, 60));
+			}
 		}
 
 		/// <summary>The tutorial's exit button leaves it in the middle (after its two questions) for the lobby.</summary>

@@ -92,7 +92,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The room settings as the class screen's practice button opens them; then the world map's 1 vs 1 vs 1 room.</summary>
-		static void OpenRoom()
+		internal static void OpenRoom()
 		{
 			Global.SetCurGradeType(Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE_NEWBE);
 			PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.SETTINGS, arg = new Setting_Popup.ARG { _IsFree = true } });
@@ -104,7 +104,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The owner invites the guest from the room's second slot, finding him by his user key; the guest gets the invitation.</summary>
-		static PacketReader Invite(ProtocolClient guest)
+		internal static PacketReader Invite(ProtocolClient guest)
 		{
 			Commands.Run("click User2/Room_User_List(Clone)/invite/btn_friend");
 			Assert.True(Harness.RunUntil(() => Commands.FindObject("tab/tab3") != null, 10), "the invitation popup did not open");
@@ -117,12 +117,12 @@ namespace Game.Tests
 		}
 
 		/// <summary>The guest joins the host's room (CG_JOIN_HOST: play type, map, host's server, host, slot, items, ticket).</summary>
-		static void Join(ProtocolClient guest, int pt, int map, long host, int slot)
+		internal static void Join(ProtocolClient guest, int pt, int map, long host, int slot)
 		{
 			guest.Send(new PacketWriter(RoomGame.CG_JOIN_HOST).Int(pt).Int(map).Int(1).Long(host).Int(slot).Zeros(12 + 24 + 8));
 		}
 
-		static void Join(ProtocolClient guest, PacketReader suggest)
+		internal static void Join(ProtocolClient guest, PacketReader suggest)
 		{
 			int pt = suggest.Int(), map = suggest.Int();
 			suggest.Int();

@@ -33,6 +33,8 @@ namespace GameServer
 				return;
 			if (RoomGame.Handle(_store, session, packet))
 				return;
+			if (IngameGame.Handle(_store, session, packet))
+				return;
 			if (OptionsGame.Handle(_store, session, packet))
 				return;
 			if (OutgameGame.Handle(_store, session, packet))

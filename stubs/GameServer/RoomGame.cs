@@ -82,7 +82,7 @@ namespace GameServer
 			return a.Joy >= min && (max == -1 || a.Joy <= max);
 		}
 
-		static void Send(Store store, Account a, byte[] packet, string what)
+		public static void Send(Store store, Account a, byte[] packet, string what)
 		{
 			Session s;
 			if (!store.GameSessions.TryGetValue(a.AccountSeq, out s))
@@ -244,7 +244,7 @@ namespace GameServer
 		}
 
 		/// <summary>The game starts: each player gets the room (GC_AUTO_MATCH) and the players (GC_GAME_START).</summary>
-		static void Start(Store store, Room r)
+		public static void Start(Store store, Room r)
 		{
 			r.Started = true;
 			bool team = r.PlayType == 39 || r.PlayType >= 14 && r.PlayType < 26;
@@ -255,7 +255,7 @@ namespace GameServer
 				if (i < r.Slots.Length) StartingItems.EquipInfo(start, r.Slots[i]); else start.Zeros(Sizes.USER_EQUIP_INFO);
 			start.Zeros(4 * Sizes.USER_EQUIP_ITEM_SKILL_LIST_DECK);
 			for (int i = 0; i < 4; i++)
-				start.Int(i).Int(i).Int(0).Int(team ? i / 2 : 0).Zeros(USER_PLAY_INFO_SIZE - 16);
+				start.Int(i).Int(i).Int(0).Int(team ? i / 2 : 0).Zeros(32).Long(IngameGame.StartMoney(r.PlayType)).Zeros(USER_PLAY_INFO_SIZE - 56);
 			byte[] gameStart = start.ToArray();
 			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			foreach (Account p in r.Slots)
@@ -264,6 +264,7 @@ namespace GameServer
 					.Int(2).Int(r.PlayType).Int(0).Long(now).ToArray(), "GC_AUTO_MATCH");
 				Send(store, p, gameStart, "GC_GAME_START");
 			}
+			IngameGame.Begin(store, r);
 		}
 	}
 }

@@ -236,7 +236,7 @@ public partial class ingame_main : MonoBehaviour
         //bg script destroy
         GUIManager.Destroy();
         GameGlobal.Instance().CheckIngameLoadingPhase( GameGlobal.INGAME_LOADING_PHASE.LOAD_DATA_END );
-        if (UseDummyServer) LoadGamePlayData(StartGamePlay);	// tutorial and test play: no game server sends the game's start
+        LoadGamePlayData(StartGamePlay);	// nothing else starts the board's loading (online and on dummy_server alike)
     }
 
 	#region reconnected

@@ -59,8 +59,8 @@ public partial class NetworkProcess
 					global.Users.Clear();
 					for (int i = 0; i < packet.userInfo.Length; i++)
 					{
-						if (packet.userInfo[i].accountSeq <= 0)
-							continue;
+						if (packet.userInfo[i].accountSeq == -1)
+							continue;	// an empty seat (a computer player's seat has its own negative seq)
 						GameUser user = new GameUser();
 						user._userInfo = packet.userInfo[i];
 						user._equipInfo = packet.equipInfo[i];
@@ -71,6 +71,8 @@ public partial class NetworkProcess
 					}
 					MLog.Log("GC_GAME_START " + global.Users.Count + " players, play type " + global.RoomInfo.playType);
 					global.isInGameReady = true;
+					if (global.RoomInfo.playType == (int)Define.PLAY_TYPE.PLAY_TYPE_AI_2)
+						global.ChangeScene(GameGlobal.SCENE.SCENE_GAME);	// a single match: no match popup or room waits for it
 					return true;
 				}
 			case Packet_GC.PACKET_GC.GC_MATCHING_NOTICE:

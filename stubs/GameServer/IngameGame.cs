@@ -1,0 +1,162 @@
+// Stand-in of the game server's play of a started game: a single match against computer players (CG_SINGLE_MATCH) starts
+// like a full room; in a started game the server waits until every player has loaded (CG_LOADING_SUCCESS, then the start
+// items GC_APPLY_START_ITEM) and is ready (CG_READY_OK), gives the turns in slot order (GC_GIVE_TURN, GC_PAUSE_TURN), rolls
+// the dice of the player whose turn it is (GC_THROW_DICE) and moves him (GC_MOVE_FORWARD, GC_TURN_END), goes on when every
+// player has finished the turn (CG_FINISH_TURN) and ends the game after the map's rounds (GC_GAME_END). A computer player
+// throws at once. It does not play the game's rules (no blocks bought, no tolls, no money).
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+
+namespace GameServer
+{
+	public static class IngameGame
+	{
+		public const int CG_SINGLE_MATCH = 10012, CG_LOADING_SUCCESS = 10072, CG_READY_OK = 10073, CG_THROW_DICE = 10074, CG_FINISH_TURN = 10076;
+		public const int GC_APPLY_START_ITEM = 20089, GC_GIVE_TURN = 20090, GC_PAUSE_TURN = 20091, GC_THROW_DICE = 20094, GC_MOVE_FORWARD = 20095,
+			GC_TURN_END = 20138, GC_GAME_END = 20145;
+		static readonly Random s_random = new Random();
+
+		public static bool Handle(Store store, Session session, PacketReader packet)
+		{
+			Account a = session.Account;
+			lock (store.Lock)
+			{
+				if (packet.Type == CG_SINGLE_MATCH)
+				{
+					store.GameSessions[a.AccountSeq] = session;
+					SingleMatch(store, a, packet.Int(), packet.Int(), new[] { packet.Int(), packet.Int(), packet.Int() });
+					return true;
+				}
+				Game g;
+				if (packet.Type < CG_LOADING_SUCCESS || packet.Type > CG_FINISH_TURN || !store.Games.TryGetValue(a.AccountSeq, out g))
+					return false;
+				if (packet.Type == CG_THROW_DICE)
+				{
+					if (g.Room.Slots[g.Turn] == a && g.Expect == CG_THROW_DICE)
+						Throw(store, g);
+				}
+				else if (packet.Type == g.Expect && g.Waiting.Remove(a) && g.Waiting.Count == 0)
+				{
+					if (packet.Type == CG_LOADING_SUCCESS)
+					{
+						// no start items (-1 in each player's four item values), no today's effect cities, no start block buff
+						PacketWriter start = new PacketWriter(GC_APPLY_START_ITEM).Long(0);
+						for (int i = 0; i < 16; i++)
+							start.Int(-1);
+						ToAll(store, g, start.Zeros(4 * 4 + 8), "GC_APPLY_START_ITEM");
+						Expect(g, CG_READY_OK);
+					}
+					else if (packet.Type == CG_READY_OK)
+						GiveTurn(store, g, g.Room.Slots[g.Turn]);
+					else
+						NextTurn(store, g);
+				}
+				return true;
+			}
+		}
+
+		/// <summary>CG_SINGLE_MATCH: playType, mapID, the computer players' single_npc indexes (-1: none): the owner and the computer
+		/// players (each with its row's character and a negative account seq) start at once.</summary>
+		static void SingleMatch(Store store, Account a, int pt, int mapID, int[] npcs)
+		{
+			var players = new[] { a }.Concat(npcs.Where(n => n > 0).Select(n =>
+			{
+				var ai = new Account { AccountSeq = -10 - n, NickName = "AI " + n, HasUser = true };
+				int character = (int)Store.Number(Store.Row("globaldata__single_npc", "index", n), "Character_Index");
+				ai.Items.Characters[character] = new OwnedCharacter { Id = character, Enchant = 1 };
+				ai.Items.EquippedCharacter = character;
+				return ai;
+			})).ToArray();
+			RoomGame.Start(store, new Room { Host = a, PlayType = pt, MapID = mapID, Slots = players, Joined = new bool[players.Length] });
+		}
+
+		/// <summary>A room's game starts (RoomGame.Start): the board of Map_Data/world_map, the map's rounds (battle_total_cycle).</summary>
+		public static void Begin(Store store, Room r)
+		{
+			var blocks = JsonDocument.Parse(File.ReadAllText(Store.DataFile("../Map_Data/world_map.json"))).RootElement.GetProperty("BLOCKS");
+			var g = new Game { Room = r, Positions = new int[r.Slots.Length], Next = new int[blocks.GetArrayLength()] };
+			foreach (JsonElement b in blocks.EnumerateArray())
+				g.Next[b.GetProperty("id").GetInt32()] = b.GetProperty("next").GetInt32();
+			g.Cycles = (int)Store.Number(Store.Row("map_info__map_logic_info", "Map_Id", r.MapID) ?? Store.Rows("map_info__map_logic_info")[0], "battle_total_cycle");
+			foreach (Account p in r.Slots)
+				store.Games[p.AccountSeq] = g;
+			Expect(g, CG_LOADING_SUCCESS);
+		}
+
+		/// <summary>The play money each player starts with: the class's Start_Joy (Class_Grade_Info, a row a play type).</summary>
+		public static long StartMoney(int pt)
+		{
+			var rows = Store.Rows("globaldata__Class_Grade_Info");
+			return pt >= 0 && pt < rows.Count ? Store.Number(rows[pt], "Start_Joy") : 0;
+		}
+
+		static void Expect(Game g, int type)
+		{
+			g.Expect = type;
+			g.Waiting.Clear();
+			g.Waiting.UnionWith(g.Room.Slots.Where(p => p.AccountSeq > 0));
+		}
+
+		static void ToAll(Store store, Game g, PacketWriter packet, string what)
+		{
+			byte[] bytes = packet.ToArray();
+			foreach (Account p in g.Room.Slots)
+				RoomGame.Send(store, p, bytes, what);
+		}
+
+		/// <summary>The turn goes from one player to the player of the game's turn slot, who may throw (BR_ROLL).</summary>
+		static void GiveTurn(Store store, Game g, Account from)
+		{
+			long to = g.Room.Slots[g.Turn].AccountSeq;
+			ToAll(store, g, new PacketWriter(GC_GIVE_TURN).Long(from.AccountSeq).Long(to).Int(g.Cycles).Int(0).Bool(false).Bool(false), "GC_GIVE_TURN " + to);
+			ToAll(store, g, new PacketWriter(GC_PAUSE_TURN).Long(to).Bool(false), "GC_PAUSE_TURN");
+			g.Expect = CG_THROW_DICE;
+			if (to <= 0)
+				Throw(store, g);
+		}
+
+		/// <summary>Two dice for the player of the turn; he moves their sum along the board and his turn ends.</summary>
+		static void Throw(Store store, Game g)
+		{
+			long p = g.Room.Slots[g.Turn].AccountSeq;
+			int dice1 = s_random.Next(1, 7), dice2 = s_random.Next(1, 7), pos = g.Positions[g.Turn];
+			for (int i = 0; i < dice1 + dice2; i++)
+				pos = g.Next[pos];
+			g.Positions[g.Turn] = pos;
+			ToAll(store, g, new PacketWriter(GC_THROW_DICE).Long(p).Int(dice1).Int(dice2).Int(0).Int(0).Bool(false).Int(0), "GC_THROW_DICE " + dice1 + "," + dice2);
+			ToAll(store, g, new PacketWriter(GC_MOVE_FORWARD).Long(p).Int(dice1 + dice2).Int(0).Int(pos), "GC_MOVE_FORWARD " + pos);
+			ToAll(store, g, new PacketWriter(GC_TURN_END).Long(p), "GC_TURN_END");
+			Expect(g, CG_FINISH_TURN);
+		}
+
+		/// <summary>Every player finished the turn: the next slot's turn (a round less when it comes back to slot 0), or the end.</summary>
+		static void NextTurn(Store store, Game g)
+		{
+			Account from = g.Room.Slots[g.Turn];
+			g.Turn = (g.Turn + 1) % g.Room.Slots.Length;
+			if (g.Turn == 0 && --g.Cycles <= 0)
+				End(store, g);
+			else
+				GiveTurn(store, g, from);
+		}
+
+		/// <summary>GC_GAME_END: the game was played (roomInitPlaySuccess); each player's result with his joy unchanged.</summary>
+		static void End(Store store, Game g)
+		{
+			PacketWriter w = new PacketWriter(GC_GAME_END).Long(0).Bool(true).Zeros(61);
+			for (int i = 0; i < 4; i++)
+			{
+				Account p = i < g.Room.Slots.Length ? g.Room.Slots[i] : null;
+				if (p == null)
+					w.Long(-1).Zeros(38);
+				else
+					w.Long(p.AccountSeq).Bool(false).Long(p.Joy).Long(p.Joy).Int(0).Long(0).Long(0).Bool(false);
+			}
+			ToAll(store, g, w, "GC_GAME_END");
+			foreach (Account p in g.Room.Slots)
+				store.Games.Remove(p.AccountSeq);
+		}
+	}
+}
