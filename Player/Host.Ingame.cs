@@ -33,6 +33,8 @@ namespace Player
 			"Anchor/Panel/HUD_Money_stat/effect_MoneyInfo/txt_stat:UILabel",
 			"AnchorBottom/HUD_01/main/JAILBREAK_REMAINING_TURN/remaining_turn:UILabel", "AnchorBottom/HUD_02/main/JAILBREAK_REMAINING_TURN/remaining_turn:UILabel",
 			"AnchorTop/HUD_03/main/JAILBREAK_REMAINING_TURN/remaining_turn:UILabel", "AnchorTop/HUD_04/main/JAILBREAK_REMAINING_TURN/remaining_turn:UILabel",
+			"AnchorBottom/HUD_01/main/move_txt_joy:UILabel", "AnchorBottom/HUD_02/main/move_txt_joy:UILabel",
+			"AnchorTop/HUD_03/main/move_txt_joy:UILabel", "AnchorTop/HUD_04/main/move_txt_joy:UILabel",
 		};
 
 		/// <summary>An ingame question popup: its popup_base with the OK and cancel buttons wired to Ok / Cancel.</summary>
