@@ -253,7 +253,8 @@ namespace GameServer
 				if (i < r.Slots.Length) UserInfo(start, r.Slots[i]); else start.Int(-1).Long(-1).Zeros(693 - 12);
 			for (int i = 0; i < 4; i++)
 				if (i < r.Slots.Length) StartingItems.EquipInfo(start, r.Slots[i]); else start.Zeros(Sizes.USER_EQUIP_INFO);
-			start.Zeros(4 * Sizes.USER_EQUIP_ITEM_SKILL_LIST_DECK);
+			for (int i = 0; i < 4; i++)	// each player's skill card decks: the hand is drawn from the deck in use
+				if (i < r.Slots.Length && r.Slots[i].AccountSeq > 0) StartingItems.Decks(start, r.Slots[i]); else start.Zeros(Sizes.USER_EQUIP_ITEM_SKILL_LIST_DECK);
 			for (int i = 0; i < 4; i++)
 				start.Int(i).Int(i).Int(0).Int(team ? i / 2 : 0).Zeros(32).Long(IngameGame.StartMoney(r.PlayType)).Zeros(USER_PLAY_INFO_SIZE - 56);
 			byte[] gameStart = start.ToArray();
