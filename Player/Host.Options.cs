@@ -48,6 +48,9 @@ namespace Player
 			{
 				"Anchor/no/input_id/label:UILabel", "Anchor/list/contents/lb_value:UILabel", "Anchor/list/params/lb_value:UILabel", "btn_show:UIButton",
 			}));
+			// a class game's result shows the joy won or lost (popup_result looks the label up through the whole prefab)
+			foreach (var result in new[] { "INGAME_RESULT_CHAMPIONSHIP_WIN", "INGAME_RESULT_CHAMPIONSHIP_LOSE" })
+				Resources.RegisterPrefab("UI/Prefab/InGame/" + result, () => BuildPrefab(result, new[] { "text_money:UILabel" }, true));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/WinningStreaks_Reward_Result_Popup", () =>
 			{
 				var popup = GameObject.CreatePlaceholder("WinningStreaks_Reward_Result_Popup");

@@ -210,13 +210,7 @@ namespace Game.Tests
 			int current = (int)GameGlobal.Instance().GetCurClassType();
 			PlayerPrefs.SetInt(PlayerPrefsKey.LAST_CLASS_ENTER_TYPE, current == 2 ? 3 : 2);
 			BackToLobby();
-			// the lobby's popups before it (today's buff) are touched away, as a player does
-			Assert.True(Until(() =>
-			{
-				if (Shown("Todaybuff_Popup/touch_box"))
-					Commands.Run("click Todaybuff_Popup/touch_box");
-				return Shown("Class_Change_Notification_Popup/class_up/lb_class");
-			}, 20));
+			Assert.True(ShownPast("Class_Change_Notification_Popup/class_up/lb_class"));
 			Assert.Equal(current, PlayerPrefs.GetInt(PlayerPrefsKey.LAST_CLASS_ENTER_TYPE));
 			Click("Class_Change_Notification_Popup/btn_ok");
 		}
@@ -272,15 +266,9 @@ namespace Game.Tests
 		/// left through the exit popup's OK (ingame_main.OnExit); back in the lobby.</summary>
 		static void PlayAndLeaveAStreakGame()
 		{
-			Click("btn_champion");
-			Click("Grid/winning_streaks");
-			Click("WinningStreaks_Try_Popup/btn_ok");
-			Click("Instance_Item_Buy_Popup/btn_ok");
 			using var second = new ProtocolClient();
 			using var third = new ProtocolClient();
-			foreach (var other in new[] { second, third })
-				other.Send(new PacketWriter(RoomGame.CG_AUTO_MATCH).Int(Store.PLAY_TYPE_WINNING_STREAK).Int(-1).Zeros(12 + 24 + 8));
-			Assert.True(Until(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_GAME && UnityEngine.Object.FindObjectOfType<ingame_main>() != null, 30));
+			StartAStreakGame(second, third);
 			int played = GameGlobal.Instance().gameRecordInfo.winningStreaksDailyLosingCount;
 			UnityEngine.Object.FindObjectOfType<ingame_main>().OnExit();
 			Assert.True(Until(() => GameGlobal.Instance().gameRecordInfo.winningStreaksDailyLosingCount == played + 1, 10));
@@ -289,13 +277,67 @@ namespace Game.Tests
 			BackToLobby();
 		}
 
+		static void StartAStreakGame(params ProtocolClient[] others)
+		{
+			Click("btn_champion");
+			Click("Grid/winning_streaks");
+			Click("WinningStreaks_Try_Popup/btn_ok");
+			Click("Instance_Item_Buy_Popup/btn_ok");
+			foreach (var other in others)
+				other.Send(new PacketWriter(RoomGame.CG_AUTO_MATCH).Int(Store.PLAY_TYPE_WINNING_STREAK).Int(-1).Zeros(12 + 24 + 8));
+			Assert.True(Until(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_GAME && UnityEngine.Object.FindObjectOfType<ingame_main>() != null, 30));
+		}
+
+		/// <summary>A winning streaks game played to its end (one round), the owner having gone the most steps: the result screen
+		/// shows the streak going on and the day's streak counts the win; back in the lobby.</summary>
+		static void WinAStreakGame()
+		{
+			using var second = new ProtocolClient();
+			using var third = new ProtocolClient();
+			var others = new[] { second, third };
+			StartAStreakGame(others);
+			int wins = GameGlobal.Instance().gameRecordInfo.winningStreaksDailyCount;
+			var game = Store.Current.Games[GameGlobal.Instance()._account_Seq];
+			game.Cycles = 1;
+			game.Steps[Array.IndexOf(game.Room.Slots, Store.Current.Find(GameGlobal.Instance()._account_Seq))] = 100;
+			foreach (var c in others)
+				c.Send(new PacketWriter(IngameGame.CG_LOADING_SUCCESS));
+			foreach (var c in others)
+			{
+				Assert.NotNull(c.WaitFor(IngameGame.GC_APPLY_START_ITEM, 60));
+				c.Send(new PacketWriter(IngameGame.CG_READY_OK));
+			}
+			// each turn in slot order (the owner's client throws when his turn's time runs out), every player finishing it
+			foreach (Account p in game.Room.Slots)
+			{
+				foreach (var c in others)
+					Assert.NotNull(c.WaitFor(IngameGame.GC_GIVE_TURN, 60));
+				Array.Find(others, c => c.Account == p)?.Send(new PacketWriter(IngameGame.CG_THROW_DICE).Zeros(4));
+				foreach (var c in others)
+				{
+					Assert.NotNull(c.WaitFor(IngameGame.GC_TURN_END, 60));
+					c.Send(new PacketWriter(IngameGame.CG_FINISH_TURN));
+				}
+			}
+			Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<popup_result>() != null, 60), "no result");
+			Assert.Equal(wins + 1, GameGlobal.Instance().gameRecordInfo.winningStreaksDailyCount);
+			var result = UnityEngine.Object.FindObjectOfType<popup_result>();
+			Assert.True(Until(() => result.GetComponents<UIEventTrigger>().Length > 0, 30), "the result takes no touch");
+			Click(Commands.PathOf(result.transform));
+			Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<popup_winning_streak>() != null, 10));
+			Assert.Equal(popup_winning_streak.POPUP_TYPE.WIN_TYPE, UnityEngine.Object.FindObjectOfType<popup_winning_streak>().PopupType);
+			Click(Commands.PathOf(UnityEngine.Object.FindObjectOfType<popup_winning_streak>().transform) + "/btn_ok");
+			Assert.True(Until(Harness.InLobby, 60));
+		}
+
 		[Fact]
-		public void A_winning_streaks_game_left_is_lost_and_the_second_loss_ends_the_day()
+		public void A_winning_streaks_game_won_counts_one_win_one_left_is_lost_and_the_second_loss_ends_the_day()
 		{
 			Harness.EnterLobby();
+			WinAStreakGame();
 			PlayAndLeaveAStreakGame();
 			Assert.True(ShownPast("WinningStreaks_Lose_Popup/label_winning"));
-			Assert.Equal("Your streak ended at 0 win.", Text("WinningStreaks_Lose_Popup/label_winning"));
+			Assert.Equal("Your streak ended at 1 win.", Text("WinningStreaks_Lose_Popup/label_winning"));
 			Click("WinningStreaks_Lose_Popup/btn_ok");
 
 			// the losses allowed a day are used up: the day's streak ends and the class screen lets no one in

@@ -177,7 +177,7 @@ namespace Game.Tests
 			third.Send(new PacketWriter(RoomGame.CG_AUTO_MATCH).Int(quick).Int(1).Zeros(12 + 24 + 8));
 			Assert.NotNull(second.WaitFor(RoomGame.GC_GAME_START));
 			Assert.True(Harness.RunUntil(() => Global.GetCurrentScene() == GameGlobal.SCENE.SCENE_GAME, 30), "the owner did not go to the game");
-			Assert.Equal(quick, Global.RoomInfo.playType);
+			Assert.InRange(Global.RoomInfo.playType, 3, 8);	// played as the class of the owner's joy (GRADE_INDIVIDUAL_3_ROOKIE..UNIVERS)
 			Assert.Equal(3, Global.Users.Count);
 			BackToLobby();
 		}

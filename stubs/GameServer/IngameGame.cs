@@ -2,8 +2,9 @@
 // like a full room; in a started game the server waits until every player has loaded (CG_LOADING_SUCCESS, then the start
 // items GC_APPLY_START_ITEM) and is ready (CG_READY_OK), gives the turns in slot order (GC_GIVE_TURN, GC_PAUSE_TURN), rolls
 // the dice of the player whose turn it is (GC_THROW_DICE) and moves him (GC_MOVE_FORWARD, GC_TURN_END), goes on when every
-// player has finished the turn (CG_FINISH_TURN) and ends the game after the map's rounds (GC_GAME_END). A computer player
-// throws at once. It does not play the game's rules (no blocks bought, no tolls, no money).
+// player has finished the turn (CG_FINISH_TURN) and ends the game after the map's rounds (GC_GAME_END), won by the player who went the
+// most steps; a winning streaks game counts in its players' records. A computer player throws at once.
+// It does not play the game's rules (no blocks bought, no tolls, no money).
 using System;
 using System.IO;
 using System.Linq;
@@ -76,7 +77,7 @@ namespace GameServer
 		public static void Begin(Store store, Room r)
 		{
 			var blocks = JsonDocument.Parse(File.ReadAllText(Store.DataFile("../Map_Data/world_map.json"))).RootElement.GetProperty("BLOCKS");
-			var g = new Game { Room = r, Positions = new int[r.Slots.Length], Next = new int[blocks.GetArrayLength()] };
+			var g = new Game { Room = r, Positions = new int[r.Slots.Length], Steps = new int[r.Slots.Length], Next = new int[blocks.GetArrayLength()] };
 			foreach (JsonElement b in blocks.EnumerateArray())
 				g.Next[b.GetProperty("id").GetInt32()] = b.GetProperty("next").GetInt32();
 			g.Cycles = (int)Store.Number(Store.Row("map_info__map_logic_info", "Map_Id", r.MapID) ?? Store.Rows("map_info__map_logic_info")[0], "battle_total_cycle");
@@ -125,6 +126,7 @@ namespace GameServer
 			for (int i = 0; i < dice1 + dice2; i++)
 				pos = g.Next[pos];
 			g.Positions[g.Turn] = pos;
+			g.Steps[g.Turn] += dice1 + dice2;
 			ToAll(store, g, new PacketWriter(GC_THROW_DICE).Long(p).Int(dice1).Int(dice2).Int(0).Int(0).Bool(false).Int(0), "GC_THROW_DICE " + dice1 + "," + dice2);
 			ToAll(store, g, new PacketWriter(GC_MOVE_FORWARD).Long(p).Int(dice1 + dice2).Int(0).Int(pos), "GC_MOVE_FORWARD " + pos);
 			ToAll(store, g, new PacketWriter(GC_TURN_END).Long(p), "GC_TURN_END");
@@ -142,9 +144,21 @@ namespace GameServer
 				GiveTurn(store, g, from);
 		}
 
-		/// <summary>GC_GAME_END: the game was played (roomInitPlaySuccess); each player's result with his joy unchanged.</summary>
+		/// <summary>GC_GAME_END: the game was played (roomInitPlaySuccess); each player's result with his joy unchanged, won by the
+		/// player who went the most steps (the earlier slot of equals). A winning streaks game counts in each player's record
+		/// (GC_UPDATE_GAME_RECORD_INFO before the end, as the result screen reads it).</summary>
 		static void End(Store store, Game g)
 		{
+			int winner = Array.IndexOf(g.Steps, g.Steps.Max());
+			for (int i = 0; i < g.Room.Slots.Length; i++)
+			{
+				Account p = g.Room.Slots[i];
+				store.Playing.Remove(p.AccountSeq);
+				if (g.Room.PlayType != Store.PLAY_TYPE_WINNING_STREAK || p.AccountSeq <= 0)
+					continue;
+				Store.StreakResult(store.Record(p), i == winner, 0);
+				RoomGame.Send(store, p, OptionsGame.Record(new PacketWriter(OptionsGame.GC_UPDATE_GAME_RECORD_INFO), store.Record(p)).ToArray(), "GC_UPDATE_GAME_RECORD_INFO");
+			}
 			PacketWriter w = new PacketWriter(GC_GAME_END).Long(0).Bool(true).Zeros(61);
 			for (int i = 0; i < 4; i++)
 			{
@@ -152,7 +166,7 @@ namespace GameServer
 				if (p == null)
 					w.Long(-1).Zeros(38);
 				else
-					w.Long(p.AccountSeq).Bool(false).Long(p.Joy).Long(p.Joy).Int(0).Long(0).Long(0).Bool(false);
+					w.Long(p.AccountSeq).Bool(i == winner).Long(p.Joy).Long(p.Joy).Int(0).Long(0).Long(0).Bool(false);
 			}
 			ToAll(store, g, w, "GC_GAME_END");
 			foreach (Account p in g.Room.Slots)

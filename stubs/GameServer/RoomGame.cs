@@ -238,7 +238,8 @@ namespace GameServer
 			int size = Size(pt);
 			if (queue.Count < size)
 				return;
-			r = new Room { Host = queue[0], PlayType = pt, MapID = mapID, Slots = queue.Take(size).ToArray(), Joined = new bool[size] };
+			// a match of no map chosen (MAP_ID.NOT_SELECTED) is played on the normal map
+			r = new Room { Host = queue[0], PlayType = pt, MapID = mapID < 0 ? 1 : mapID, Slots = queue.Take(size).ToArray(), Joined = new bool[size] };
 			queue.RemoveRange(0, size);
 			Start(store, r);
 		}
@@ -247,6 +248,9 @@ namespace GameServer
 		public static void Start(Store store, Room r)
 		{
 			r.Started = true;
+			// a quick match (73) and a winning streaks game are played as the class of the host's joy (GRADE_INDIVIDUAL_3_ROOKIE..UNIVERS):
+			// the game screen knows only the class play types
+			int pt = r.PlayType == 73 || r.PlayType == Store.PLAY_TYPE_WINNING_STREAK ? Enumerable.Range(3, 6).Where(t => CanEnter(t, r.Host)).DefaultIfEmpty(3).Last() : r.PlayType;
 			bool team = r.PlayType == 39 || r.PlayType >= 14 && r.PlayType < 26;
 			PacketWriter start = new PacketWriter(GC_GAME_START).Int(0);
 			for (int i = 0; i < 4; i++)
@@ -255,14 +259,14 @@ namespace GameServer
 				if (i < r.Slots.Length) StartingItems.EquipInfo(start, r.Slots[i]); else start.Zeros(Sizes.USER_EQUIP_INFO);
 			start.Zeros(4 * Sizes.USER_EQUIP_ITEM_SKILL_LIST_DECK);
 			for (int i = 0; i < 4; i++)
-				start.Int(i).Int(i).Int(0).Int(team ? i / 2 : 0).Zeros(32).Long(IngameGame.StartMoney(r.PlayType)).Zeros(USER_PLAY_INFO_SIZE - 56);
+				start.Int(i).Int(i).Int(0).Int(team ? i / 2 : 0).Zeros(32).Long(IngameGame.StartMoney(pt)).Zeros(USER_PLAY_INFO_SIZE - 56);
 			byte[] gameStart = start.ToArray();
 			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			foreach (Account p in r.Slots)
 			{
 				store.Playing[p.AccountSeq] = r.PlayType;
 				Send(store, p, new PacketWriter(GC_AUTO_MATCH).Long(p.AccountSeq).Int(r.MapID).Int(r.Slots.Length).Int(r.Slots.Length)
-					.Int(2).Int(r.PlayType).Int(0).Long(now).ToArray(), "GC_AUTO_MATCH");
+					.Int(2).Int(pt).Int(0).Long(now).ToArray(), "GC_AUTO_MATCH");
 				Send(store, p, gameStart, "GC_GAME_START");
 			}
 			IngameGame.Begin(store, r);

@@ -10,6 +10,8 @@ namespace GameServer
 		/// <summary>The slot whose turn it is; the rounds left (a round ends when the turn comes back to slot 0).</summary>
 		public int Turn, Cycles;
 		public int[] Positions;
+		/// <summary>The steps each player went (the winner went the most).</summary>
+		public int[] Steps;
 		/// <summary>The board: each block's next block.</summary>
 		public int[] Next;
 		/// <summary>The packet the game waits for, and the players (not the computer's) who have not sent it yet.</summary>
