@@ -300,7 +300,7 @@ namespace Player
 			"main/Progress Bar/Foreground:UISprite", "main/Progress Bar_white", "main/iocn_grade", "main/img_red_team", "main/img_blue_team",
 			"main/bankruptcy", "main/skill_status_infomation/img_buff_icon", "main/skill_status_infomation/img_debuff_icon",
 			"main/skill_status_infomation/buff_text:ScrollText", "main/ability_status_infomation/buff_text:ScrollText",
-			"main/own_building/label:UILabel", "main/ranking/rank_ani/txt_rankingNum/txt:UILabel", "main/BuyoutInfo/label:UILabel", "main/SkillInfo/label:UILabel",
+			"ITEM/own_building/label:UILabel", "main/ranking/rank_ani/txt_rankingNum/txt:UILabel", "main/BuyoutInfo/label:UILabel", "main/SkillInfo/label:UILabel",
 			"main/bg_moneyinfo/txt_money:UILabel", "main/bg_moneyinfo/txt_joy:UILabel", "main/bg_moneyinfo/img_text_FREE", "main/JAILBREAK_REMAINING_TURN",
 			"main/INGAME_MONEY_IN", "main/INGAME_MONEY_OUT", "main/INGAME_LOAN_IN", "main/INGAME_LOAN_OUT",
 		};

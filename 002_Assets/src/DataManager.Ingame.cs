@@ -13,6 +13,36 @@ public partial class DataManager
 	/// <summary>The HUD colours of each character (key: character item info id).</summary>
 	public Dictionary<int, CHARACTER_HUD_COLOR> _characterHudColorMap = new Dictionary<int, CHARACTER_HUD_COLOR>();
 
+	/// <summary>The characters' HUD colours (Data/Client/character_hud_color__*): each character's colour id a HUD kind,
+	/// and each colour id's set of colours (hex, without alpha).</summary>
+	void LoadCharacterHudColor()
+	{
+		_characterHudColorMap.Clear();
+		foreach (Aether.Csv.Record record in new Aether.Csv.Table("Data/Client/character_hud_color__character").GetRecords())
+		{
+			CHARACTER_HUD_COLOR color = new CHARACTER_HUD_COLOR();
+			color.characterID = record.GetField("character_ID").Get<int>();
+			color.isNumerousMaterials = record.GetField("numerous_materials").Get<int>() == 1;
+			for (HUD_TYPE type = HUD_TYPE.HT_SOLO_1; type < HUD_TYPE.HT_MAX; type++)
+				color.colorID[type] = record.GetField(type.ToString()).Get<int>();
+			_characterHudColorMap[color.characterID] = color;
+		}
+
+		_characterHudColorset.Clear();
+		foreach (Aether.Csv.Record record in new Aether.Csv.Table("Data/Client/character_hud_color__colorset").GetRecords())
+		{
+			CHARACTER_HUD_COLORSET colorset = new CHARACTER_HUD_COLORSET();
+			colorset.colorID = record.GetField("color_ID").Get<int>();
+			colorset.paintColor = record.GetField("paint_color").Get<string>();
+			for (int i = 0; i < colorset.materialColor.Length; i++)
+				colorset.materialColor[i] = record.GetField("material_" + (i + 1)).Get<string>();
+			foreach (System.Reflection.FieldInfo field in typeof(CHARACTER_HUD_COLORSET).GetFields())
+				if (field.FieldType == typeof(COLORSET))
+					((COLORSET)field.GetValue(colorset)).Init(record.GetField(field.Name).Get<string>(), 0.0f);
+			_characterHudColorset[colorset.colorID] = colorset;
+		}
+	}
+
 	// ------------------------------------------------------------------------------------------------------------
 	// play types
 

@@ -189,6 +189,7 @@ public partial class DataManager : MonoBehaviour
 		// client tables (Data/Client/...)
 		LoadUrl();
 		LoadTitleTipInfo();
+		LoadCharacterHudColor();
 		LoadUiDefine();
 		LoadNationalFlagInfo();
 		LoadDiceEffect();
