@@ -106,6 +106,19 @@ namespace Game.Tests
 			}, 40);
 		}
 
+		/// <summary>Back to the lobby, as a test that left it does before it ends.</summary>
+		public static void BackToLobby()
+		{
+			GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
+			Xunit.Assert.True(RunUntil(InLobby, 60), "the lobby did not come back");
+		}
+
+		public static void Frames(int count)
+		{
+			for (int i = 0; i < count; i++)
+				EngineLoop.Frame();
+		}
+
 		/// <summary>Runs frames (with a little real time for the network) until the condition holds or the seconds pass.</summary>
 		public static bool RunUntil(Func<bool> condition, double seconds)
 		{

@@ -19,8 +19,7 @@ namespace Game.Tests
 		static void Click(string path, int frames = 10)
 		{
 			Commands.Run("click " + path);
-			for (int i = 0; i < frames; i++)
-				EngineLoop.Frame();
+			Harness.Frames(frames);
 		}
 
 		static bool Until(Func<bool> condition) { return Harness.RunUntil(condition, 30); }
@@ -32,15 +31,8 @@ namespace Game.Tests
 			Click("btn_inventory", 60);
 			Click(button);
 			Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<T>() != null && Commands.FindObject("btn_back") != null), "the screen did not open");
-			for (int i = 0; i < 10; i++)
-				EngineLoop.Frame();
+			Harness.Frames(10);
 			return UnityEngine.Object.FindObjectOfType<T>();
-		}
-
-		static void BackToLobby()
-		{
-			GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
-			Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come back");
 		}
 
 		[Fact]
@@ -62,7 +54,7 @@ namespace Game.Tests
 			Assert.True(Until(() => GameGlobal.Instance().EquipInfo.character.iteminfo_char_ID == 1));
 			Assert.Equal(1, Kept().Items.EquippedCharacter);
 			Assert.True(Commands.FindObject("btn_selected") != null && Commands.FindObject("btn_select") == null);
-			BackToLobby();
+			Harness.BackToLobby();
 		}
 	
 		[Fact]
@@ -80,7 +72,7 @@ namespace Game.Tests
 			Assert.Equal(kept.Gold, GameGlobal.Instance().WalletInfo.gold_value);
 			Assert.Equal(kept.Items.Other(18, 1).Value, GameGlobal.Instance().Inventory.GetOwnDiceDustCount(1));
 			Click("btnClose");
-			BackToLobby();
+			Harness.BackToLobby();
 		}
 	
 		static GameObject LargeCard(int skillCardID)
@@ -118,7 +110,7 @@ namespace Game.Tests
 			Assert.False(GameGlobal.Instance().Inventory.HasCharacter(3));
 			Assert.False(Kept().Items.Characters.ContainsKey(3));
 			Assert.Equal(state, characters._state);
-			BackToLobby();
+			Harness.BackToLobby();
 
 			Open<GUIskill>("btn_skillcard");
 			long[] before = (long[])Kept().Items.Decks[Kept().Items.DeckIndex].Clone();
@@ -152,7 +144,7 @@ namespace Game.Tests
 				Assert.Equal(owned == null || owned.grade < item._Character.grade, item.transform.Find("pivot/black_cover").gameObject.activeSelf);
 			}
 			Click("Character_Book_Popup/btn_close");
-			BackToLobby();
+			Harness.BackToLobby();
 
 			Open<GUIskill>("btn_skillcard");
 			Click("Anchor/Right/btn_book", 30);
@@ -166,7 +158,7 @@ namespace Game.Tests
 			Assert.Equal(cards[0].GetComponentsInChildren<UILabel>().First(l => l.name == "name").text, Commands.FindObject("Skillcard_Detail_Popup/label_title").GetComponent<UILabel>().text);
 			Click("Skillcard_Detail_Popup/btn_close");
 			Click("Skillcard_Book_Popup/btn_close");
-			BackToLobby();
+			Harness.BackToLobby();
 		}
 
 		/// <summary>The skill card inventory is bought one size larger for its price; at the table's largest size the screen
@@ -189,7 +181,7 @@ namespace Game.Tests
 			Assert.Null(Commands.FindObject("Skillcard_Expend_Popup"));
 			Assert.Contains(UnityEngine.Object.FindObjectsOfType<UILabel>(), l => l.text == StringManager.Instance().GetString("SKILLCARD_INVENTORY_IS_MAX_SIZE"));
 			Assert.Equal(sizes[1].inventorySize, kept.Items.SkillSlots);
-			BackToLobby();
+			Harness.BackToLobby();
 		}
 
 		/// <summary>A deck is always full: a preset never used is first filled with the first deck's cards, then chosen as

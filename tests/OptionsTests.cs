@@ -46,8 +46,7 @@ namespace Game.Tests
 		{
 			Assert.True(Until(() => Shown(path), 10), path + " is not shown");
 			Commands.Run("click " + path);
-			for (int i = 0; i < 10; i++)
-				EngineLoop.Frame();
+			Harness.Frames(10);
 		}
 
 		/// <summary>Sets another national flag through the lobby's flag popup (each setting counts for the flag missions).</summary>
@@ -78,8 +77,7 @@ namespace Game.Tests
 		static void BackToLobby()
 		{
 			GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
-			for (int i = 0; i < 30; i++)
-				EngineLoop.Frame();
+			Harness.Frames(30);
 			Assert.True(Until(Harness.InLobby, 60));
 		}
 

@@ -129,12 +129,6 @@ namespace Game.Tests
 			Join(guest, pt, map, suggest.Long(), suggest.Int());
 		}
 
-		static void BackToLobby()
-		{
-			Global.ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
-			Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come back");
-		}
-
 		[Fact]
 		public void A_guest_joins_the_owners_room_and_the_start_of_the_full_room_moves_them_to_the_game()
 		{
@@ -158,7 +152,7 @@ namespace Game.Tests
 			Assert.NotNull(third.WaitFor(RoomGame.GC_GAME_START));
 			Assert.Equal(INVITE_3, Global.RoomInfo.playType);
 			Assert.Equal(new[] { Global._account_Seq, guest.Account.AccountSeq, third.Account.AccountSeq }, Global.Users.ConvertAll(x => x._userInfo.accountSeq).ToArray());
-			BackToLobby();
+			Harness.BackToLobby();
 		}
 
 		[Fact]
@@ -179,7 +173,7 @@ namespace Game.Tests
 			Assert.True(Harness.RunUntil(() => Global.GetCurrentScene() == GameGlobal.SCENE.SCENE_GAME, 30), "the owner did not go to the game");
 			Assert.InRange(Global.RoomInfo.playType, 3, 8);	// played as the class of the owner's joy (GRADE_INDIVIDUAL_3_ROOKIE..UNIVERS)
 			Assert.Equal(3, Global.Users.Count);
-			BackToLobby();
+			Harness.BackToLobby();
 		}
 
 		/// <summary>A protocol client's host invites the owner (the Player) into his room: the invitation popup shows.</summary>

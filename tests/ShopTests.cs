@@ -17,21 +17,9 @@ namespace Game.Tests
 			Commands.Run("click btn_shop");
 			// GUIshop sets up its tabs over its first frames (the shown tab "on", the others "off")
 			Harness.RunUntil(() => Commands.FindObject(tab + "/off")?.activeInHierarchy == true || Commands.FindObject(tab + "/on")?.activeInHierarchy == true, 30);
-			Frames(10);
+			Harness.Frames(10);
 			Commands.Run("click " + tab);
 			Harness.RunUntil(() => Commands.FindObject("Shop_List")?.activeInHierarchy == true, 5);
-		}
-
-		static void Frames(int count)
-		{
-			for (int i = 0; i < count; i++)
-				EngineLoop.Frame();
-		}
-
-		static void BackToLobby()
-		{
-			GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
-			Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come back");
 		}
 
 		/// <summary>Clicks the buy button of the shown product with that name.</summary>
@@ -64,7 +52,7 @@ namespace Game.Tests
 			var wallet = GameGlobal.Instance().WalletInfo;
 			var hudGold = Commands.FindObject("Hud/AnchorTop/Panel/gold/cell/label").GetComponent<UILabel>().text;
 			ClosePopups();
-			BackToLobby();
+			Harness.BackToLobby();
 			Assert.True(bought, "the server did not answer the purchase");
 			Assert.Equal(gold - product.sell_value, wallet.gold_value);
 			Assert.Equal(joy + product.rewardItemInfo.reward_iteminfo_value, wallet.joy_value);
@@ -82,10 +70,10 @@ namespace Game.Tests
 
 			ClickBuy(StringManager.Instance().GetString(product.nameIndex));
 			ConfirmBuy();
-			Frames(30);
+			Harness.Frames(30);
 
 			long after = GameGlobal.Instance().WalletInfo.cash_value;
-			BackToLobby();
+			Harness.BackToLobby();
 			Assert.Equal(cash, after);
 		}
 
@@ -99,13 +87,13 @@ namespace Game.Tests
 
 			ClickBuy(StringManager.Instance().GetString(product.nameIndex));
 			ConfirmBuy();
-			Frames(30);
+			Harness.Frames(30);
 
 			bool refused = Object.FindObjectsOfType<UILabel>().Any(l => l.text == StringManager.Instance().GetString("s1928"));
 			long after = GameGlobal.Instance().WalletInfo.gold_value;
 			Commands.Run("click btn_cancel");
 			Assert.True(Harness.RunUntil(() => PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.OKCANCEL) == null, 5), "the popup did not close");
-			BackToLobby();
+			Harness.BackToLobby();
 			Assert.True(refused, "no move-to-shop popup");
 			Assert.Equal(gold, after);
 		}
@@ -123,7 +111,7 @@ namespace Game.Tests
 			int grade = GameGlobal.Instance().curUserVipInfo.grade;
 			VIP_INFO next = DataManager.instance._vipInfoList.First(v => v.grade == grade + 1);
 			ClosePopups();
-			BackToLobby();
+			Harness.BackToLobby();
 			Assert.Equal(string.Format("[e5bb59]{0}[-] / {1}", GameGlobal.Instance().privileageInfo.vip_exp.ToString("N0"), next.limitVipExp.ToString("N0")), shown);
 		}
 
@@ -132,7 +120,7 @@ namespace Game.Tests
 			Harness.EnterLobby();
 			Commands.Run("click btn_inventory");
 			Harness.RunUntil(() => Object.FindObjectOfType<Inventory_Popup>() != null, 5);
-			Frames(30); // the inventory's buttons answer once their lock-open effects have played
+			Harness.Frames(30); // the inventory's buttons answer once their lock-open effects have played
 			Commands.Run("click btn_treasure_box");
 			Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<Treasurebox_Popup>() != null, 5));
 		}
@@ -167,7 +155,7 @@ namespace Game.Tests
 			var soldOut = Commands.FindObject("btn_normal/sold_out/label_sold_out")?.GetComponent<UILabel>().text;
 			gold = GameGlobal.Instance().WalletInfo.gold_value;
 			NetworkProcess.Instance().Send_CG_BUY_ITEM(DataManager.instance.GetShopProductID(Define.TREASURE_BOX_TYPE.SALE_NORMAL));
-			Frames(30);
+			Harness.Frames(30);
 
 			bool noResult = Object.FindObjectOfType<Treasurebox_Result_Popup>() == null;
 			ClosePopups();

@@ -42,17 +42,10 @@ namespace Game.Tests
 		}
 
 		/// <summary>Frames without waiting: the game's idle time-out counts frames, not the test's clock.</summary>
-		static void Frames(int n)
-		{
-			for (int i = 0; i < n; i++)
-				EngineLoop.Frame();
-		}
-
 		static void BackToLobby()
 		{
 			GUIManager.Instance.ClearAllPopup();
-			GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
-			Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come back");
+			Harness.BackToLobby();
 		}
 
 		/// <summary>The owner without a guild, at level 5 (a guild can be made from there): the player has played that far.</summary>
@@ -68,12 +61,12 @@ namespace Game.Tests
 		static void OpenGuildCreation()
 		{
 			Assert.True(Click("btn_community"));
-			Frames(60);
+			Harness.Frames(60);
 			Assert.True(Click("Community_Popup/btn_guild"));
 			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_GUILD_CREATE, 30));
-			Frames(60);
+			Harness.Frames(60);
 			Assert.True(Click("Anchor/Left/btn_create"));
-			Frames(30);
+			Harness.Frames(30);
 		}
 
 		/// <summary>The lobby chat's text so far.</summary>
@@ -194,7 +187,7 @@ namespace Game.Tests
 			other.Exp = GameGlobal.Instance().OwnerInfo.exp;
 
 			Assert.True(Click("btn_community"));
-			Frames(60);
+			Harness.Frames(60);
 			Assert.True(Click("Community_Popup/btn_friend"));
 			Assert.True(Click("btn_game_friends"));
 			Func<GameObject> row = () => UnityEngine.Object.FindObjectsOfType<ITEM_Game_Friends_List>()
@@ -260,12 +253,12 @@ namespace Game.Tests
 			Commands.Run("click pop_create/moveObj/btn_close");
 			GUIManager.Instance.ClearAllPopup();
 			Assert.True(Click("Anchor/Right/tab/btn_tab_search"));
-			Frames(10);
+			Harness.Frames(10);
 			Commands.Run("type Anchor/Right/search/search/Input " + master.NickName);
 			Assert.True(Click("Anchor/Right/search/search/btn_search"));
 			Assert.True(Click("Guild_List_Item(Clone)"), "the search did not find the guild");
 			Assert.True(Click("Anchor/Left/select/btn_join"));
-			Frames(30);
+			Harness.Frames(30);
 			Assert.Single(full.Members);
 			Assert.Null(Server.Social.GuildOf(Me));
 			Assert.Equal(0L, GameGlobal.Instance().OwnerInfo.guildSeq);
@@ -291,7 +284,7 @@ namespace Game.Tests
 				chat.Send(Line(""));
 				chat.Send(Line("after"));
 				Assert.Equal("after", chat.Read().text);
-				Frames(30);
+				Harness.Frames(30);
 				Assert.Equal(before + "\nafter", LobbyChat());
 			}
 		}
@@ -307,7 +300,7 @@ namespace Game.Tests
 
 			Assert.DoesNotContain(Server.Mails(Me, 0), m => m.Seq == mail.Seq);
 			NetworkProcess.Instance().Send_CG_RECIVE_MAIL(GameGlobal.Instance().Inventory._mailList.First(m => m.seq == mail.Seq));
-			Frames(30);
+			Harness.Frames(30);
 			Assert.Equal(gold, GameGlobal.Instance().WalletInfo.gold_value);
 			Assert.Equal(gold, Server.Find(Me).Gold);
 		}
