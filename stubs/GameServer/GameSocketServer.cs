@@ -103,8 +103,7 @@ namespace GameServer
 			// WALLET_INFO
 			w.Long(a.Cash).Long(0).Long(a.Gold).Long(a.Joy).Long(a.Dust).Long(a.Mileage).Int(a.SkillcardDust);
 			StartingItems.EquipInfo(w, a);
-			TutorialGame.States(w.Zeros(Sizes.USER_PRIVILEGE_INFO), a)
-				.Bytes(OptionsGame.Record(new PacketWriter(0), _store, a));
+			OptionsGame.Record(TutorialGame.States(w.Zeros(Sizes.USER_PRIVILEGE_INFO), a), _store, a);
 			LobbyGame.MonthStamp(w, _store, a);
 			ShopGame.TodayTreasureBox(StartingItems.Decks(w, a), a);
 			OptionsGame.LoginMissions(_store, w, a);

@@ -99,13 +99,11 @@ namespace GameServer
 				.Long(r.DailyTime).Int(r.DailyCount).Int(r.DailyLosing).Long(r.WeeklyTime).Int(r.WeeklyBest).Int(r.Best);
 		}
 
-		/// <summary>The owner's game record alone (the login answer's part).</summary>
-		public static byte[] Record(PacketWriter w, Store store, Account a)
+		/// <summary>The owner's game record (the login answer's part).</summary>
+		public static PacketWriter Record(PacketWriter w, Store store, Account a)
 		{
-			byte[] all;
 			lock (store.Lock)
-				all = Record(w, store.Record(a)).ToArray();
-			return all[^Sizes.USER_GAME_RECORD..];
+				return Record(w, store.Record(a));
 		}
 
 		/// <summary>At the login after a week with a winning streak: that week's reward (the highest row of the weekly
