@@ -28,19 +28,27 @@ namespace Game.Tests
 			GameServer.Program.Start();
 		}
 
+		/// <summary>The update popup's message where the start found no version server (null: no popup came).</summary>
+		public static string BootVersionError;
+
 		/// <summary>The player from its first scene, with its own PlayerPrefs, talking to the server stand-in.
-		/// A process holds one player (the game keeps static state, as in Unity), so it is started once.</summary>
+		/// A process holds one player (the game keeps static state, as in Unity), so it is started once:
+		/// before the server stand-in, whose version server the update popup's OK then reaches.</summary>
 		public static void Boot()
 		{
 			if (s_booted)
 				return;
 			s_booted = true;
-			StartServer();
 			EngineLoop.Reset();
 			var prefs = Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + Guid.NewGuid().ToString("N") + ".txt");
 			Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
 			PlayerPrefs.Reload();
 			Player.Host.Boot();
+			const string versionErrorOk = "notice_popup/one_button/btn_ok";
+			if (RunUntil(() => Player.Commands.FindObject(versionErrorOk) != null, 60))
+				BootVersionError = Player.Commands.FindObject("notice_popup/set_nick/label").GetComponent<UILabel>().text;
+			StartServer();
+			Player.Commands.Run("click " + versionErrorOk);
 			if (RunUntil(() => UnityEngine.Object.FindObjectOfType<GUIlogin>() != null, 60))
 				BootScreen = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " " + GameGlobal.Instance().GetCurrentScene();
 		}

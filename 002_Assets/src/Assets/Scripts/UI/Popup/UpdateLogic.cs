@@ -40,11 +40,13 @@ public class UpdateLogic : MonoBehaviour
 		_popup.Initialize();
 		ResourceManager.LoadExcludeBundleString();
 
-		yield return StartCoroutine(CoVersionInfo());
-
+		// the fonts first: the splash waits for them before it loads scene_update, where a version error's popup shows
 		yield return StartCoroutine(ResourceManager.CheckInternalBundle());
 		yield return StartCoroutine(ResourceManager.InstallInternalBundle("font"));
 		ResourceManager._isInternalBundleFontDataLoaded = true;
+
+		yield return StartCoroutine(CoVersionInfo());
+
 		yield return StartCoroutine(ResourceManager.InstallInternalBundle("", "font"));
 		ResourceManager._isInternalBundleLoaded = true;
 
@@ -85,6 +87,9 @@ public class UpdateLogic : MonoBehaviour
 
 	IEnumerator CoUpdate()
 	{
+		// the update check reads the version info (bundle use, patch version), which Start reads before the other bundles
+		while (!ResourceManager._isInternalBundleLoaded)
+			yield return null;
 		yield return StartCoroutine(ResourceManager.CheckUpdateBundle());
 		if (ResourceManager._isShowWifiPopup)
 		{

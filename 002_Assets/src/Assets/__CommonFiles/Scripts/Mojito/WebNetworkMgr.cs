@@ -58,25 +58,28 @@ public partial class WebNetworkMgr : MonoBehaviour
 	IEnumerator CoRequestMCC(string mcc)
 	{
 		string url = NetworkSettings.WebUrl("/mcc") + "?mcc=" + Uri.EscapeDataString(mcc);
-		MLog.Log("WebRequest = mcc " + url);
-		WWW www = new WWW(url);
-		yield return www;
-		_allowedContents.Clear();
-		if (string.IsNullOrEmpty(www.error))
+		while (true)
 		{
-			JSONNode root = JSON.Parse(www.text);
-			if (root != null)
+			MLog.Log("WebRequest = mcc " + url);
+			WWW www = new WWW(url);
+			yield return www;
+			_allowedContents.Clear();
+			GameGlobal.Instance()._Finish_MccSet = true;
+			if (string.IsNullOrEmpty(www.error))
 			{
-				foreach (JSONNode content in root["contents"].Childs)
-					_allowedContents.Add(content.Value);
+				JSONNode root = JSON.Parse(www.text);
+				if (root != null)
+				{
+					foreach (JSONNode content in root["contents"].Childs)
+						_allowedContents.Add(content.Value);
+				}
+				MLog.Log("WebReceive = mcc " + mcc + " contents " + _allowedContents.Count);
+				yield break;
 			}
-			MLog.Log("WebReceive = mcc " + mcc + " contents " + _allowedContents.Count);
-		}
-		else
-		{
+			// the server is not reached (the start's version check waits for it too): the login goes on without the country's contents, asked again
 			MLog.LogWarning("mcc request failed: " + www.error);
+			yield return new WaitForSeconds(3f);
 		}
-		GameGlobal.Instance()._Finish_MccSet = true;
 	}
 
 	/// <summary>Whether the server allows a content (a menu, a policy notice) in the client's country.</summary>
