@@ -138,6 +138,14 @@ namespace Player
 				mixer.AddGroup("Master/" + group);
 
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Login_UI_Root", () => BuildPrefab("Login_UI_Root", s_loginRoot));
+			// GUIManager's root: each popup layer's camera draws over the others, clearing the depth only (as NGUI's cameras do)
+			Resources.RegisterPrefab("ExcludeAssetBundle/UIRoot", () =>
+			{
+				var root = GameObject.CreatePlaceholder("UIRoot");
+				for (int layer = 1; layer <= 5; layer++)
+					root.transform.Find("PivotPopup/Popup" + layer + "/Camera").gameObject.AddComponent<Camera>().clearFlags = CameraClearFlags.Depth;
+				return root;
+			});
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Lobby_UI_Root", () => BuildPrefab("Lobby_UI_Root", s_lobbyRoot));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Community_Popup", () => BuildPrefab("Community_Popup", s_communityPopup, true));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Inventory_Popup", () => BuildPrefab("Inventory_Popup", s_inventoryPopup, true));

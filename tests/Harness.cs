@@ -85,7 +85,7 @@ namespace Game.Tests
 
 		/// <summary>A new account (no nickname) is sent to the ingame tutorial: it is left by its menu's close button (two questions),
 		/// and the lobby's nickname popup is answered ("Guest" and the account), as a user does.</summary>
-		static void LeaveNewAccountTutorial()
+		public static void LeaveNewAccountTutorial()
 		{
 			if (!RunUntil(() => InLobby() || Player.Commands.FindObject("TUTORIAL_MENU(Clone)/btn_close") != null, 60) || InLobby())
 				return;
@@ -101,7 +101,7 @@ namespace Game.Tests
 
 		/// <summary>The popups the lobby shows by itself when it first comes up (image notice, newbie stamp, the buff of the day),
 		/// closed as a user does, so that the tests start on a free lobby.</summary>
-		static void SettleLobbyPopups()
+		public static void SettleLobbyPopups()
 		{
 			var global = GameGlobal.Instance();
 			RunUntil(() =>

@@ -1,5 +1,7 @@
 // Stand-in of the publisher SDK's controller and user (global namespace, as the game's files call them):
-// Login() signs in to the local guest account and loads its profile before it returns; permissions are
+// Login() signs in the way the game chose (its LOGIN_MODE key): the device's guest account, the Facebook stand-in's
+// user's account, or an e-mail account (the one signed in last, until a log-out, else the one given on the SDK's
+// e-mail login screen), and loads its profile; permissions are
 // granted; the image notices are the publisher server's (the server stand-in's), the friend list is empty; push on/off is only kept.
 // JoypleController is the SDK's former name of the same controller.
 using System;
@@ -44,10 +46,40 @@ public class DradevoController
 	}
 
 	// ---- session
+	// the game's PlayerPrefs key of the chosen sign-in and its values (Define.LOGIN_MODE)
+	const string LoginModeKey = "LOGIN_MODE";
+	const int LoginModeFacebook = 2, LoginModeEmail = 3;
+
+	/// <summary>Signs in the way the game chose; an e-mail sign-in without a kept session asks on the e-mail login
+	/// screen and is connecting until the player signs in or cancels there.</summary>
 	public void Login()
 	{
 		joypleLoginConnecting = true;
-		LocalAccount.Open(AuthType.GUEST);
+		switch (PlayerPrefs.GetInt(LoginModeKey))
+		{
+			case LoginModeFacebook:
+				var token = Facebook.Unity.AccessToken.CurrentAccessToken;
+				if (token != null)
+					LocalAccount.Open(AuthType.FACEBOOK, LocalAccount.FacebookSignIn(token.UserId));
+				break;
+			case LoginModeEmail:
+				long kept = LocalAccount.sessionKey;
+				if (kept == 0 || !LocalAccount.HasEmail(kept))
+				{
+					EmailLoginScreen.Show(key => { if (key != 0) LocalAccount.Open(AuthType.EMAIL, key); SignedIn(); });
+					return;
+				}
+				LocalAccount.Open(AuthType.EMAIL, kept);
+				break;
+			default:
+				LocalAccount.Open(AuthType.GUEST, LocalAccount.guestKey);
+				break;
+		}
+		SignedIn();
+	}
+
+	void SignedIn()
+	{
 		joypleLoginConnecting = false;
 		profileWaiting = true;
 		JoypleUser.Instance.LoadProfile();
@@ -58,7 +90,7 @@ public class DradevoController
 
 	public void Logout(bool forced)
 	{
-		LocalAccount.Close();
+		LocalAccount.Close(!forced);
 		JoypleUser.Instance.LocalUser = null;
 		Debug.Log("[Dradevo] logged out" + (forced ? " (forced)" : ""));
 	}

@@ -1,7 +1,8 @@
-// Stand-in of the publisher SDK's session calls (global namespace, as the game's files call them): log-in
-// and linking (guest, Facebook, Google, e-mail) open the local guest account at once; the e-mail account
-// calls keep the e-mail and password of that account; permissions are granted. Callbacks are called
-// before the call returns. The Joyple* names are the SDK's former names, with their own exception type.
+// Stand-in of the publisher SDK's session calls (global namespace, as the game's files call them): linking
+// (Facebook, Google, e-mail) adds the service to the signed-in local account at once (a Facebook user or an e-mail
+// that has another account is refused); the e-mail account calls keep the e-mail and password of that account;
+// permissions are granted. Callbacks are called before the call returns. The Joyple* names are the SDK's former
+// names, with their own exception type.
 using System;
 using UnityEngine;
 using Welmeza;
@@ -49,6 +50,8 @@ internal static class AccountCalls
 		if (!LocalAccount.opened) return (SessionClosed, "session is not open");
 		if (!LocalAccount.IsValidEmail(email)) return ((int)DradevoJoinError.BadEmail, "bad e-mail");
 		if (!LocalAccount.IsValidPasswordLength(password)) return ((int)DradevoJoinError.InvaildPwdLength, "invalid password length");
+		long owner = LocalAccount.EmailAccount(email);
+		if (owner != 0 && owner != LocalAccount.userKey) return ((int)DradevoJoinError.DuplicatedEmail, "the e-mail has another account");
 		if (LocalAccount.email != null)
 		{
 			if (!string.Equals(LocalAccount.email, email, StringComparison.OrdinalIgnoreCase)) return ((int)DradevoJoinError.DuplicatedEmail, "an e-mail is linked already");
@@ -68,9 +71,10 @@ internal static class AccountCalls
 		{
 			case EmailOperationType.EMAIL_FIND_PASSWD:
 				if (!LocalAccount.IsValidEmail(email)) return ((int)JoyplePwFindError.BAD_EMAIL, "bad e-mail");
-				if (LocalAccount.email == null || !string.Equals(LocalAccount.email, email, StringComparison.OrdinalIgnoreCase))
+				long owner = LocalAccount.EmailAccount(email);
+				if (owner == 0)
 					return ((int)JoyplePwFindError.UNREGISTERD_USER, "no account has this e-mail");
-				if (!LocalAccount.emailCertified) return ((int)JoyplePwFindError.NON_CERT_EMAIL, "the e-mail is not verified");
+				if (!LocalAccount.IsCertified(owner)) return ((int)JoyplePwFindError.NON_CERT_EMAIL, "the e-mail is not verified");
 				Debug.Log("[Dradevo] a temporary password would be mailed to " + email);
 				return (0, null);
 		}
@@ -79,6 +83,8 @@ internal static class AccountCalls
 		{
 			case EmailOperationType.EMAIL_CHANGE:
 				if (!LocalAccount.IsValidEmail(email)) return ((int)JoypleEmailChangeError.BadEmail, "bad e-mail");
+				long owner = LocalAccount.EmailAccount(email);
+				if (owner != 0 && owner != LocalAccount.userKey) return ((int)JoypleEmailChangeError.BadEmail, "the e-mail has another account");
 				LocalAccount.email = email;
 				LocalAccount.emailCertified = false;
 				return (0, null);
@@ -119,18 +125,22 @@ public static class DradevoSessionManager
 
 public static class JoypleSessionManager
 {
-	/// <summary>Signs in: opens the local account.</summary>
+	/// <summary>Signs in to a service (Google Play Games): added to the signed-in account, or the guest account opened.</summary>
 	public static void Login(AuthType authType, Action<SessionState, JoypleException> callback)
 	{
-		LocalAccount.Open(authType);
+		if (LocalAccount.opened) LocalAccount.Link(authType);
+		else LocalAccount.Open(authType, LocalAccount.guestKey);
 		callback?.Invoke(SessionState.OPEN, null);
 	}
 
-	/// <summary>Links a service account (its access token) to the signed-in account.</summary>
+	/// <summary>Links a service account (its access token) to the signed-in account: a Facebook user that has another
+	/// account is refused (-121, an overlapped account).</summary>
 	public static void LinkServiceWithAuthType(AuthType authType, string accessToken, Action<SessionState, JoypleException> callback)
 	{
 		var r = AccountCalls.Profile();
-		if (r.code == 0) LocalAccount.Link(authType);
+		if (r.code == 0 && authType == AuthType.FACEBOOK && !LocalAccount.LinkFacebook(Facebook.Unity.AccessToken.CurrentAccessToken?.UserId ?? ""))
+			r = (-121, "the Facebook user has another account");
+		else if (r.code == 0) LocalAccount.Link(authType);
 		callback?.Invoke(AccountCalls.StateOf(r.code), r.code == 0 ? null : new JoypleException(r.code, r.message));
 	}
 
@@ -158,10 +168,10 @@ public class JoypleFacebook
 	static readonly JoypleFacebook s_instance = new JoypleFacebook();
 	public static JoypleFacebook Instance { get { return s_instance; } }
 
-	/// <summary>Whether the Facebook user has an account already: true when this device had signed in before.</summary>
+	/// <summary>Whether the Facebook user has an account already (signed in with it before, or linked it).</summary>
 	public void JoypleGetUserStatus(string accessToken, string userId, Action<bool, JoypleException> callback)
 	{
-		callback?.Invoke(LocalAccount.Exists, null);
+		callback?.Invoke(LocalAccount.FacebookAccount(userId ?? "") != 0, null);
 	}
 }
 
