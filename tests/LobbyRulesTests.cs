@@ -61,6 +61,8 @@ namespace Game.Tests
 		{
 			Harness.EnterLobby();
 			var guides = GameGuideManager.Instance();
+			var finished = new[] { 1, 2, 3, 101 }.ToDictionary(t => t, guides.IsFinishedTutorial);
+			guides.setTutorialStatus(new USER_TUTORIAL_INFO());
 			int id = 0, order = 0;
 			Assert.True(guides.FindEnterUIGameGuide("Shop_UI_Root", ref id, ref order));
 			Assert.Equal(101, id);
@@ -71,7 +73,8 @@ namespace Game.Tests
 			// the login answer's tutorial state: bit <index> of the outgame guides' state
 			guides.setTutorialStatus(new USER_TUTORIAL_INFO { type2_state = 1 });
 			bool offered = guides.IsEnableLobbyTutorial(101), started = guides.FindEnterUIGameGuide("Shop_UI_Root", ref id, ref order);
-			guides.setTutorialStatus(new USER_TUTORIAL_INFO());
+			foreach (var pair in finished)
+				guides.SetFinishTutorial(pair.Key, pair.Value);
 			Assert.False(offered);
 			Assert.False(started);
 		}

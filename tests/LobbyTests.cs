@@ -24,26 +24,40 @@ namespace Game.Tests
 			Assert.Equal(account.Gold.ToString("#,##0"), gold.GetComponent<UILabel>().text);
 		}
 
+		/// <summary>The lobby's shop guide (101): its pointer on the shop button, the shop's entry tooltip, then its COMPLETE step
+		/// sends CG_COMPLETE_TUTORIAL(2, 0), which the server keeps: the guide is done, and neither the pointer nor the tooltip
+		/// come back. (Another test may have opened the shop first in this process: then it is already done.)</summary>
 		[Fact]
-		public void The_shop_button_changes_to_the_shop_scene_which_starts_its_guide()
+		public void The_shop_guide_points_at_the_shop_once_and_completes_there()
 		{
 			Harness.EnterLobby();
-			// after the lobby's popups, its guide points at the shop button (until the shop is entered)
-			string lobbyGuide = StringManager.Instance().GetString("GUIDE_LOBBY_SHOP");
-			Assert.True(Harness.RunUntil(() => Commands.FindObject("btn_shop/Tutorial_Tooltip(Clone)/Label")?.GetComponent<UILabel>().text == lobbyGuide, 30), "no lobby guide");
+			var account = GameServer.Store.Current.Find(GameGlobal.Instance()._account_Seq);
+			Func<GameObject> lobbyPointer = () => Commands.FindObject("btn_shop/Tutorial_Tooltip(Clone)/Label");
+			Func<GameObject> shopTooltip = () => Commands.FindObject("Shop_UI_Root/Anchor/Tutorial_Tooltip(Clone)/Label");
+			bool firstVisit = !GameGuideManager.Instance().IsFinishedTutorial(101);
+			if (firstVisit)
+				Assert.True(Harness.RunUntil(() => lobbyPointer()?.GetComponent<UILabel>().text == StringManager.Instance().GetString("GUIDE_LOBBY_SHOP"), 30), "no lobby guide");
 
 			Commands.Run("click btn_shop");
 			bool inShop = Harness.RunUntil(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_SHOP, 30);
 			// SceneMessageEx.CoSetGameGuide: the shop's entry guide (game_guide__outgame) as a tooltip on the screen
-			Func<GameObject> guide = () => Commands.FindObject("Shop_UI_Root/Anchor/Tutorial_Tooltip(Clone)/Label");
-			bool guided = Harness.RunUntil(() => guide() != null && guide().GetComponent<UILabel>().text.Length > 0, 10);
-			string text = guided ? guide().GetComponent<UILabel>().text : null;
-
-			// back to the lobby for the tests that follow in this process
-			GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
+			bool guided = Harness.RunUntil(() => shopTooltip() != null && shopTooltip().GetComponent<UILabel>().text.Length > 0, 10);
+			string text = guided ? shopTooltip().GetComponent<UILabel>().text : null;
+			bool completed = Harness.RunUntil(() => (account.TutorialStates[1] & 1) == 1 && GameGuideManager.Instance().IsFinishedTutorial(101), 10);
+			Harness.BackToLobby();
 			Assert.True(inShop, "the shop button did not change to the shop scene");
-			Assert.Equal(StringManager.Instance().GetString("GUIDE_SHOP_ENTER"), text);
-			Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come back");
+			Assert.True(completed, "the guide was not completed on the server");
+			if (firstVisit)
+				Assert.Equal(StringManager.Instance().GetString("GUIDE_SHOP_ENTER"), text);
+
+			// done: no pointer in the lobby, no tooltip in the shop
+			bool pointerBack = Harness.RunUntil(() => lobbyPointer() != null, 5);
+			Commands.Run("click btn_shop");
+			Harness.RunUntil(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_SHOP, 30);
+			bool tooltipBack = Harness.RunUntil(() => shopTooltip() != null, 3);
+			Harness.BackToLobby();
+			Assert.False(pointerBack);
+			Assert.False(tooltipBack);
 		}
 
 		[Fact]

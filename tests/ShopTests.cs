@@ -99,9 +99,10 @@ namespace Game.Tests
 		}
 	
 		/// <summary>The gem tab's VIP benefit button opens the VIP popup with the VIP points of the server's login answer
-		/// (USER_PRIVILEGE_INFO) against the next VIP grade's limit of the VIP table.</summary>
+		/// (USER_PRIVILEGE_INFO) against the next VIP grade's limit of the VIP table; its arrow pages through the grades'
+		/// benefits (the VIP benefit table, each with the grade's value of the VIP table).</summary>
 		[Fact]
-		public void The_VIP_popup_shows_the_servers_VIP_points()
+		public void The_VIP_popup_shows_the_servers_VIP_points_and_each_grades_benefits()
 		{
 			OpenShopTab("btn_tab_gem");
 			Commands.Run("click btn_benefit");
@@ -110,9 +111,16 @@ namespace Game.Tests
 			var shown = Commands.FindObject("Vip_Popup/my_status/progress/lb_value").GetComponent<UILabel>().text;
 			int grade = GameGlobal.Instance().curUserVipInfo.grade;
 			VIP_INFO next = DataManager.instance._vipInfoList.First(v => v.grade == grade + 1);
+			Commands.Run("click vip_info/btn_>");
+			Harness.Frames(2);
+			var benefits = Object.FindObjectsOfType<UILabel>().Where(l => l.gameObject.activeInHierarchy && l.transform.parent.name == "VIP_Info_List")
+				.Select(l => l.text).ToArray();
 			ClosePopups();
 			Harness.BackToLobby();
 			Assert.Equal(string.Format("[e5bb59]{0}[-] / {1}", GameGlobal.Instance().privileageInfo.vip_exp.ToString("N0"), next.limitVipExp.ToString("N0")), shown);
+			Assert.Contains(StringManager.Instance().GetString("vip_benefit_gold", next.goldQuntity), benefits);
+			Assert.Contains(StringManager.Instance().GetString("vip_benefit_skillcard_deck", next.skillcardDeckCount), benefits);
+			Assert.Equal(DataManager.instance._vipRewardsList.Count(r => r.grade_limit <= next.grade), benefits.Length);
 		}
 
 		static void OpenTreasureBoxes()

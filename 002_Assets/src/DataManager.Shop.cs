@@ -1,8 +1,17 @@
 /// <summary>
-/// DataManager, the shop's in-app products (the store's products that GUIshop's gem and special tabs list).
+/// DataManager, the shop's in-app products (the store's products that GUIshop's gem and special tabs list),
+/// and the VIP benefits the VIP popups list.
 /// </summary>
 public partial class DataManager
 {
+	/// <summary>The VIP benefits (globaldata__vip_rewards), one row a benefit in the order GetVipBenefitDesc reads them
+	/// (gold bonus, skill card mileage bonus, free charges, skill card decks, free skill card tickets, then fixed texts);
+	/// the columns are named like VipRewardsInfo's fields.</summary>
+	private void LoadVipRewardsInfo()
+	{
+		_vipRewardsList = LoadRows<VipRewardsInfo>("Data/globaldata__vip_rewards");
+	}
+
 	/// <summary>The in-app products (shoptable__IAP_List), by product id; the shop table's column names.</summary>
 	private void LoadIapInfo()
 	{

@@ -229,6 +229,7 @@ public partial class DataManager : MonoBehaviour
 		LoadCharacterGradeInfo();
 		LoadCreateSceneCharacterinfo();
 		LoadBuyTicketInfo();
+		LoadVipRewardsInfo();
 
 		// user, charges, rewards
 		LoadUserLevelInfo();
