@@ -12,8 +12,15 @@ namespace Player
 	{
 		public const int Quit = -1;
 
-		/// <summary>Runs one typed line; returns the frames to wait after it, or Quit.</summary>
+		/// <summary>Runs one typed line; returns the frames to wait after it, or Quit. An exception the game throws in the
+		/// event is logged and the program goes on, as Unity does with an exception in an input event.</summary>
 		public static int Run(string line)
+		{
+			try { return RunLine(line); }
+			catch (Exception e) { UnityEngine.Debug.LogException(e is System.Reflection.TargetInvocationException t && t.InnerException != null ? t.InnerException : e); return 0; }
+		}
+
+		static int RunLine(string line)
 		{
 			line = line.Trim();
 			if (line.Length == 0) return 0;
@@ -39,6 +46,21 @@ namespace Player
 					Debug.Log("[host] no active object or button '" + arg + "'");
 					return 0;
 				}
+				case "drag":	// a touch pressed on the object, held at x y for the given frames, then lifted (the dice's slingshot)
+				{
+					var sp = arg.Split(' ');
+					int c = sp.Length;
+					var path = c >= 4 ? string.Join(" ", sp, 0, c - 3) : "";
+					var go = FindObject(path);
+					if (go == null || !float.TryParse(sp[c - 3], out var x) || !float.TryParse(sp[c - 2], out var y) || !int.TryParse(sp[c - 1], out var frames))
+					{
+						Debug.Log("[host] drag <path> <x> <y> <frames>: no active object '" + path + "'");
+						return 0;
+					}
+					Debug.Log("[host] drag " + PathOf(go.transform) + " to " + x + " " + y + " for " + frames + " frames");
+					UICamera.Drag(go, new Vector2(x, y), frames);
+					return frames + 1;
+				}
 				case "type":
 				{
 					var sp = arg.Split(new[] { ' ' }, 2);
@@ -51,7 +73,7 @@ namespace Player
 					return 0;
 				}
 				default:
-					Debug.Log("[host] commands: click <path>, type <path> <text>, key <KeyCode>, touch <x> <y>, show, wait <frames>, quit");
+					Debug.Log("[host] commands: click <path>, drag <path> <x> <y> <frames>, type <path> <text>, key <KeyCode>, touch <x> <y>, show, wait <frames>, quit");
 					return 0;
 			}
 		}
@@ -63,10 +85,12 @@ namespace Player
 			UICamera.Click(go);
 		}
 
-		/// <summary>An active object by its hierarchy path ("UI Root/Login/btn") or by a unique name.</summary>
+		/// <summary>An active object by its hierarchy path ("UI Root/Login/btn") or by a unique name; "name[n]" in a path is the n-th
+		/// (from 1) of the active siblings of that name, as `show` writes it ("Shop_List[2]/btn_purchase").</summary>
 		public static GameObject FindObject(string path)
 		{
 			if (string.IsNullOrEmpty(path)) return null;
+			path = string.Join("/", path.Split('/').Select(s => s.EndsWith("[1]") ? s.Substring(0, s.Length - 3) : s));
 			var all = Object.FindObjectsOfType<Transform>();
 			var byPath = all.FirstOrDefault(t => PathOf(t) == path);
 			if (byPath != null) return byPath.gameObject;
@@ -77,7 +101,20 @@ namespace Player
 
 		public static string PathOf(Transform t)
 		{
-			return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+			return t.parent == null ? t.name : PathOf(t.parent) + "/" + Segment(t);
+		}
+
+		/// <summary>The object's name, with "[n]" when it is the n-th (n above 1) of its parent's active children of that name.</summary>
+		static string Segment(Transform t)
+		{
+			int n = 1;
+			for (int i = 0; i < t.parent.childCount; i++)
+			{
+				var sibling = t.parent.GetChild(i);
+				if (sibling == t) break;
+				if (sibling.name == t.name && sibling.gameObject.activeInHierarchy) n++;
+			}
+			return n > 1 ? t.name + "[" + n + "]" : t.name;
 		}
 
 		/// <summary>The active objects of the current screen, with the text of their labels.</summary>
@@ -96,7 +133,7 @@ namespace Player
 		static void Write(StringBuilder sb, Transform t, int depth)
 		{
 			if (!t.gameObject.activeInHierarchy) return;
-			sb.Append(' ', depth * 2).Append(t.name);
+			sb.Append(' ', depth * 2).Append(t.parent == null ? t.name : Segment(t));
 			var label = t.GetComponents<UILabel>().FirstOrDefault();
 			if (label != null && !string.IsNullOrEmpty(label.text)) sb.Append("  \"").Append(label.text.Replace("\n", "\\n")).Append('"');
 			if (t.GetComponents<UIButton>().Length > 0) sb.Append("  [button]");

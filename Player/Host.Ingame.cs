@@ -37,6 +37,33 @@ namespace Player
 			"AnchorTop/HUD_03/main/move_txt_joy:UILabel", "AnchorTop/HUD_04/main/move_txt_joy:UILabel",
 		};
 
+		/// <summary>The dice button as the scene holds it: the slingshot (UISlingShotButton on "slingshot_rollbutton", which dice_control hides
+		/// at the start and SetVisible shows again: the slingshot it shows is that object, with its own animation), its grip "StartPoint" and the
+		/// far end of its pull "EndPoint", each with a 2D touch area, and the "Camera_SlingShot" the button finds by name to read touches with
+		/// (1 unit a pixel, the screen's centre at the root). AnchorBottom sits at the bottom edge of the screen, where its anchor puts it. At the
+		/// button's place and turn (UISlingShotButton's _normalPos, _normalAngle, _normalScale) the pull from the grip to the end point goes
+		/// toward the screen's bottom right corner: StartPoint is at screen (1140, 142), EndPoint at about (1223, 56).</summary>
+		static GameObject JoinSlingshot(GameObject root)
+		{
+			var camera = new GameObject("Camera_SlingShot");
+			camera.transform.SetParent(root.transform, false);
+			camera.AddComponent<Camera>().orthographicSize = Screen.height / 2f;
+			root.transform.Find("AnchorBottom").localPosition = new Vector3(0f, -Screen.height / 2f, 0f);
+			var button = root.transform.Find("AnchorBottom/slingshot_rollbutton");
+			var slingshot = button.GetComponent<UISlingShotButton>();
+			slingshot._slingshotPrefab = button.gameObject;
+			slingshot._playAnimationObject = button.gameObject.AddComponent<Animation>();
+			foreach (var point in new[] { "StartPoint", "EndPoint" })
+			{
+				var area = button.Find(point).gameObject.AddComponent<BoxCollider2D>();
+				area.size = new Vector2(1f, 1f);
+				area.transform.localPosition = point == "StartPoint" ? Vector3.zero : new Vector3(0f, -2f, 0f);
+			}
+			button.Find("StartPoint").gameObject.AddComponent<SlingShotStartPoint>();
+			button.Find("EndPoint").gameObject.AddComponent<SlingShotEndPoint>();
+			return root;
+		}
+
 		/// <summary>An ingame question popup: its popup_base with the OK and cancel buttons wired to Ok / Cancel.</summary>
 		static GameObject BuildQuestionPopup(string name, string type = "popup_base", params string[] parts)
 		{

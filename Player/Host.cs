@@ -143,7 +143,7 @@ namespace Player
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Inventory_Popup", () => BuildPrefab("Inventory_Popup", s_inventoryPopup, true));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/User_Info_Popup", () => BuildPrefab("User_Info_Popup", s_userInfoPopup, true));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/National_Flag_Setting_Popup", () => BuildPrefab("National_Flag_Setting_Popup", s_nationalFlagPopup));
-			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_UI_ROOT", () => BuildPrefab("INGAME_UI_ROOT", IngameRootObjects(), true));
+			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_UI_ROOT", () => JoinSlingshot(BuildPrefab("INGAME_UI_ROOT", IngameRootObjects(), true)));
 			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_POPUP_BLOCK_INFO", () => BuildPrefab("INGAME_POPUP_BLOCK_INFO", s_blockInfoPopup, true));
 			Resources.RegisterPrefab("Model/character/char_01/char_01_ingame", () => BuildPrefab("char_01_ingame", s_ingameCharacter, true));
 			Resources.RegisterPrefab("UI/Prefab/InGame/TUTORIAL_INGAME", () => BuildPrefab("TUTORIAL_INGAME", s_tutorialIngame, true));

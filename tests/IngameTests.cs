@@ -148,8 +148,9 @@ namespace Game.Tests
 		}
 
 		/// <summary>A game against the computer: the room settings' AI button (shown in developing mode, the debug console's "developing 1")
-		/// asks the server for a single match, which seats the owner and a computer player and sends the owner to the game scene (here in
-		/// test play, where dummy_server plays it).</summary>
+		/// asks the server for a single match, which seats the owner and a computer player and sends the owner to the game scene, played online
+		/// through the server. The owner throws his dice each turn by pulling the slingshot from its grip to its end point (the host's drag),
+		/// long before the turn's time-out would throw them.</summary>
 		[Fact]
 		public void SingleMatchSeatsTheOwnerAndTheComputer()
 		{
@@ -157,7 +158,6 @@ namespace Game.Tests
 			var g = GameGlobal.Instance();
 			s_owner = (g.OwnerInfo.accountSeq, g._ip, g._port);
 			GameGlobal.IsDeveloping = true;
-			Player.Host.TestPlay = true;
 			try
 			{
 				g.SetCurGradeType(Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE_NEWBE);
@@ -166,16 +166,25 @@ namespace Game.Tests
 				Player.Commands.Run("click step0_map/btn_original");
 				Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("step1_free/btn_AI") != null, 10), "no AI button");
 				Player.Commands.Run("click step1_free/btn_AI");
-				Assert.True(Harness.RunUntil(() => Main != null && Main._turnControl != null && Main._turnControl.CurrentTurnUserId() > 0, 60), "the game did not start");
-				Account[] seats = Store.Current.Games[s_owner.Item1].Room.Slots;
+				Assert.True(Harness.RunUntil(() => Main != null && Main._turnControl != null && Main._turnControl.CurrentTurnUserId() != 0, 60), "the game did not start");
+				var game = Store.Current.Games[s_owner.Item1];
+				Account[] seats = game.Room.Slots;
 				Assert.Equal(s_owner.Item1, seats[0].AccountSeq);
 				Assert.True(seats[1].AccountSeq < 0 && seats.Length == 2 && g.Users.Count == 2);
-				Player.Host.TestPlay = false;
-				Assert.True(PlayTurn());
+				for (int turn = 0; turn < 2; turn++)
+				{
+					Assert.True(Harness.RunUntil(() => Main.IsOwnerTurn() && Player.Commands.FindObject("slingshot_rollbutton/StartPoint") != null, 30), "the slingshot is not shown");
+					int steps = game.Steps[0];
+					float shown = Time.time;
+					Player.Commands.Run("drag slingshot_rollbutton/StartPoint 1223 56 20");
+					Assert.True(Harness.RunUntil(() => game.Steps[0] > steps, 10), "the dice were not thrown");
+					Assert.True(Time.time - shown < 3f);
+					Assert.True(Harness.RunUntil(() => !Main.IsOwnerTurn(), 30), "the turn did not go to the computer");
+				}
 			}
 			finally
 			{
-				GameGlobal.IsDeveloping = Player.Host.TestPlay = false;
+				GameGlobal.IsDeveloping = false;
 				Store.Current.Games.Remove(s_owner.Item1);
 				EndTestPlay();
 			}

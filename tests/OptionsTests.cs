@@ -403,6 +403,7 @@ namespace Game.Tests
 			Harness.EnterLobby();
 			Console("showfps 1");
 			Assert.True(Until(() => Shown("ShowFPS(Clone)/Anchor-TopRight/lblFPS") && Text("ShowFPS(Clone)/Anchor-TopRight/lblFPS").Length > 0, 5));
+			Console("exception 0");	// a command that throws is logged, as Unity logs an exception in an event, and the program goes on
 			Console("showfps 0");
 			Assert.False(Shown("ShowFPS(Clone)"));
 			Click("ConsoleWindow/TitleField/BtnExit");

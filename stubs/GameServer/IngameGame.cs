@@ -107,11 +107,11 @@ namespace GameServer
 				RoomGame.Send(store, p, bytes, what);
 		}
 
-		/// <summary>The turn goes from one player to the player of the game's turn slot, who may throw (BR_ROLL).</summary>
+		/// <summary>The turn goes from one player to the player of the game's turn slot, who may throw two dice (BR_ROLL).</summary>
 		static void GiveTurn(Store store, Game g, Account from)
 		{
 			long to = g.Room.Slots[g.Turn].AccountSeq;
-			ToAll(store, g, new PacketWriter(GC_GIVE_TURN).Long(from.AccountSeq).Long(to).Int(g.Cycles).Int(0).Bool(false).Bool(false), "GC_GIVE_TURN " + to);
+			ToAll(store, g, new PacketWriter(GC_GIVE_TURN).Long(from.AccountSeq).Long(to).Int(g.Cycles).Int(2).Bool(false).Bool(false), "GC_GIVE_TURN " + to);
 			ToAll(store, g, new PacketWriter(GC_PAUSE_TURN).Long(to).Bool(false), "GC_PAUSE_TURN");
 			g.Expect = CG_THROW_DICE;
 			if (to <= 0)

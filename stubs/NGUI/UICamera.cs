@@ -1,5 +1,6 @@
 // Stand-in of NGUI's UICamera: the event system. Nothing is ray-cast; the host names the touched object
-// and UICamera.Click(go) delivers what a touch on it delivers (OnPress, selection, OnClick).
+// and UICamera.Click(go) delivers what a touch on it delivers (OnPress, selection, OnClick); UICamera.Drag(go, ...)
+// what a touch pressed on it, moved and held elsewhere, then lifted delivers (OnPress, the release to the pressed object).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -81,6 +82,22 @@ public class UICamera : MonoBehaviour
 			Notify(go, "OnClick", null);
 		}
 		finally { touchCount = 0; }
+		return true;
+	}
+
+	/// <summary>
+	/// A touch pressed on the object, moved to the screen position and held there for that many frames, then lifted:
+	/// OnPress(true) to it now, Input.mousePosition at the position meanwhile, OnPress(false) to it at the release
+	/// (NGUI sends the release to the pressed object; a drag is no click).
+	/// </summary>
+	public static bool Drag(GameObject go, Vector2 to, int frames)
+	{
+		if (!isEnableInput || go == null || !go.activeInHierarchy) return false;
+		foreach (var col in go.GetComponents<Collider>()) if (!col.enabled) return false;
+		Input.Touch(to);
+		touchCount = 1;
+		Notify(go, "OnPress", true);
+		Input.Hold(to, frames, () => { touchCount = 0; Notify(go, "OnPress", false); });
 		return true;
 	}
 }

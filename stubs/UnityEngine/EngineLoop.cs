@@ -44,7 +44,8 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.Advance(1f / FrameRate);
-			SceneManagement.SceneManager.LoadPending();
+			Safe(Input.BeginFrame);
+			Safe(SceneManagement.SceneManager.LoadPending);
 			Action[] posted;
 			lock (s_mainThread) { posted = s_mainThread.ToArray(); s_mainThread.Clear(); }
 			foreach (var a in posted) Safe(a);
@@ -72,7 +73,7 @@ namespace UnityEngine
 
 			var doomed = s_destroy.ToArray();
 			s_destroy.Clear();
-			foreach (var o in doomed) Object.DestroyImmediate(o);
+			foreach (var o in doomed) Safe(() => Object.DestroyImmediate(o));
 			Input.EndFrame();
 		}
 

@@ -164,16 +164,36 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key) { s_down.Add(key); s_up.Add(key); }
 		/// <summary>The host's touch at a screen position for this frame (a click on an object is one).</summary>
 		public static void Touch(Vector2 position) { s_touches.Add(new Touch { position = position, phase = TouchPhase.Began, tapCount = 1 }); }
-		internal static void EndFrame() { s_down.Clear(); s_up.Clear(); s_touches.Clear(); }
+		internal static void EndFrame() { s_down.Clear(); s_up.Clear(); s_touches.Clear(); s_released = false; }
+		static int s_holdFrames = -1;
+		static bool s_released;
+		static Action s_release;
+		/// <summary>The host holds the pointer (mouse button 0) down at a screen position for that many frames, then lets it go:
+		/// the release action runs at the start of the frame it is let go in.</summary>
+		public static void Hold(Vector2 position, int frames, Action release)
+		{
+			mousePosition = new Vector3(position.x, position.y, 0f);
+			s_holdFrames = Math.Max(0, frames);
+			s_release = release;
+		}
+		internal static void BeginFrame()
+		{
+			if (s_holdFrames < 0) return;
+			if (s_holdFrames-- > 0) return;
+			s_released = true;
+			var release = s_release;
+			s_release = null;
+			release?.Invoke();
+		}
 		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
 		public static bool GetKeyDown(string key) { return Enum.TryParse<KeyCode>(key, true, out var k) && GetKeyDown(k); }
 		public static bool GetKeyUp(string key) { return Enum.TryParse<KeyCode>(key, true, out var k) && GetKeyUp(k); }
-		public static bool GetMouseButton(int button) { return false; }
+		public static bool GetMouseButton(int button) { return button == 0 && s_holdFrames >= 0; }
 		// a touch is also the mouse button 0 (Unity's simulateMouseWithTouches)
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_touches.Count > 0; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && s_touches.Count > 0; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && (s_touches.Count > 0 || s_released); }
 		public static float GetAxis(string axis) { return 0f; }
 		public static bool GetButtonDown(string name) { return false; }
 	}

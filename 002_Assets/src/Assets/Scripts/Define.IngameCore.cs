@@ -26,11 +26,12 @@ public partial class Define
 		TO_AGGREGATION_BOX = -2,		// the money box of the tax blocks
 	}
 
-	/// <summary>How a turn's dice are thrown (P_GC_GIVE_TURN.diceNum from dummy_server).</summary>
+	/// <summary>How many dice a turn throws (P_GC_GIVE_TURN.diceNum from dummy_server, read by dice_control as the dice count: one die on
+	/// a good or bad block gives the fortune/misery gauge).</summary>
 	public enum BUTTON_ROLL
 	{
-		BR_ROLL = 0,					// the player rolls
-		BR_AUTO = 1,					// thrown for him (auto play, time over)
+		BR_ROLL = 2,					// the player rolls two dice
+		BR_AUTO = 1,					// one die (a good or bad block, a block's "by" link)
 	}
 
 	/// <summary>The maps of dummy_server's rooms (ROOM_INFO.mapID; the same ids as MAP_ID).</summary>
