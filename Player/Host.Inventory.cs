@@ -14,6 +14,20 @@ namespace Player
 				string name = "char_0" + id + "_lobby";
 				Resources.RegisterPrefab("Model/character/char_0" + id + "/" + name, () => BuildPrefab(name, new[] { "shadow_mount" }, true));
 			}
+			// the skill card screen's inventory list: a vertical scroll view whose panel shows two lines of four cards at once (the grid
+			// lays out the lines in view and the next one: UISkillGridReuse)
+			Resources.RegisterPrefab("UI/Prefab/OutGame/Skill_UI_Root", () =>
+			{
+				var root = BuildPrefab("Skill_UI_Root", new[] { "Anchor/Right/ScrollView/ScrollView:UIScrollView", "Anchor/Right/ScrollView/ScrollView:UIPanel",
+					"Anchor/Right/ScrollView/ScrollView/Grid:UIGrid" }, true);
+				var list = root.transform.Find("Anchor/Right/ScrollView/ScrollView");
+				list.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+				list.GetComponent<UIPanel>().baseClipRegion = new Vector4(0f, 0f, 800f, 560f);
+				var grid = list.Find("Grid").GetComponent<UIGrid>();
+				grid.maxPerLine = 4;
+				grid.cellHeight = 280f;
+				return root;
+			});
 			// popups whose buttons are bound by name when they wake (UIRootEx: OnButton_<name>); the rest is found later
 			Popup("Dice_Dust_Compose_Popup", "RightInfo/DiceDust/btnCompose:UIButton", "btnClose:UIButton");
 			Popup("Dice_Dust_Inven_Popup");

@@ -83,11 +83,13 @@ namespace Game.Tests
 		[Fact]
 		public void A_skill_card_put_into_the_full_deck_is_kept_when_the_screen_is_left()
 		{
-			Open<GUIskill>("btn_skillcard");
+			var screen = Open<GUIskill>("btn_skillcard");
+			// the list lays out the cards it holds (the lines in view and the next), so any of them is picked by its name
+			Assert.Equal(Math.Min(12, screen._lstSkillCardLarge.Count), UnityEngine.Object.FindObjectsOfType<ITEM_skillcard_large_list>().Count(c => c.name.StartsWith("Skillcard_Large_List_")));
 			var deck = Kept().Items.Decks[Kept().Items.DeckIndex];
 			long card = Kept().Items.Skills.First(s => s.Id == 10).Seq;
 			Assert.DoesNotContain(card, deck);
-			Commands.Click(LargeCard(10));
+			Click(LargeCard(10).name);
 			Click("SkillSlot_02/Skillcard_Small_List(Clone)");
 			Click("Skill_title/btn_back");
 			Assert.True(Until(Harness.InLobby), "the skill screen did not go back after the deck was saved");

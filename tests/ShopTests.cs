@@ -22,13 +22,16 @@ namespace Game.Tests
 			Harness.RunUntil(() => Commands.FindObject("Shop_List")?.activeInHierarchy == true, 5);
 		}
 
-		/// <summary>Clicks the buy button of the shown product with that name.</summary>
-		static void ClickBuy(string productName)
+		/// <summary>Clicks the buy button of the shown product with that name, by its path as a user names it (the rows share the name
+		/// Shop_List: the second is "Shop_List[2]").</summary>
+		static string ClickBuy(string productName)
 		{
 			var item = Object.FindObjectsOfType<ITEM_shop_list>().First(i => i.gameObject.activeInHierarchy
 				&& i.GetComponentsInChildren<UILabel>().Any(l => l.text == productName));
-			Commands.Click(item.transform.Find("Anchor/ItemInfo/art_cam_4_panel/btn_purchase").gameObject);
+			string row = Commands.PathOf(item.transform);
+			Commands.Run("click " + row.Substring(row.LastIndexOf("/Shop_List") + 1) + "/Anchor/ItemInfo/art_cam_4_panel/btn_purchase");
 			EngineLoop.Frame();
+			return row.Substring(row.LastIndexOf('/') + 1);
 		}
 
 		/// <summary>The OK of the buy popup the shop opened (the confirm popup of a wallet product, or the plain buy popup).</summary>
@@ -85,7 +88,7 @@ namespace Game.Tests
 			long gold = GameGlobal.Instance().WalletInfo.gold_value;
 			Assert.True(gold < product.sell_value);
 
-			ClickBuy(StringManager.Instance().GetString(product.nameIndex));
+			Assert.Equal("Shop_List[2]", ClickBuy(StringManager.Instance().GetString(product.nameIndex)));
 			ConfirmBuy();
 			Harness.Frames(30);
 
