@@ -9,7 +9,7 @@ namespace Player
 		static partial void RegisterInventoryPrefabs()
 		{
 			// the characters' lobby models: the mount their shadow stands on (GUIcharacter.Refresh3DCharacter)
-			for (int id = 1; id <= 3; id++)
+			foreach (int id in new[] { 1, 2, 3, 5, 6, 7 })	// the characters of the item table
 			{
 				string name = "char_0" + id + "_lobby";
 				Resources.RegisterPrefab("Model/character/char_0" + id + "/" + name, () => BuildPrefab(name, new[] { "shadow_mount" }, true));
@@ -31,6 +31,14 @@ namespace Player
 			// popups whose buttons are bound by name when they wake (UIRootEx: OnButton_<name>); the rest is found later
 			Popup("Dice_Dust_Compose_Popup", "RightInfo/DiceDust/btnCompose:UIButton", "btnClose:UIButton");
 			Popup("Dice_Dust_Inven_Popup");
+			// the dust gacha's result: its touch area and close button, the dust's labels and picture, and its animation (a blank clip)
+			Resources.RegisterPrefab("UI/Prefab/OutGame/Dice_Dust_Gacha_Result_Popup", () =>
+			{
+				var root = BuildPrefab("Dice_Dust_Gacha_Result_Popup", new[] { "TouchArea:UIButton", "btn_close:UIButton", "dust_up/Label:UILabel",
+					"pop/img_piece:UITexture", "pop/piece_count/num:UILabel", "pop/name_box/dice_piece_label:UILabel" });
+				root.AddComponent<Animation>();
+				return root;
+			});
 			Popup("Character_Book_Popup", "btn_close:UIButton");
 			Popup("Skill_Large_Popup");
 			Popup("Character_Special_Ability_Popup", "btn_close:UIButton", "tab1:UIButton", "tab2:UIButton", "tab3:UIButton");

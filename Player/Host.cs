@@ -138,8 +138,16 @@ namespace Player
 				mixer.AddGroup("Master/" + group);
 
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Login_UI_Root", () => BuildPrefab("Login_UI_Root", s_loginRoot));
-			Resources.RegisterPrefab("UI/Prefab/OutGame/Lobby_UI_Root", () => BuildPrefab("Lobby_UI_Root", s_lobbyRoot));
-			Resources.RegisterPrefab("UI/Prefab/OutGame/Community_Popup", () => BuildPrefab("Community_Popup", s_communityPopup, true));
+			Resources.RegisterPrefab("UI/Prefab/OutGame/Lobby_UI_Root", () =>
+			{
+				var lobby = BuildPrefab("Lobby_UI_Root", s_lobbyRoot);
+				lobby.transform.Find("AnchorTop/google_sidemenu/btn_android/menu").gameObject.AddComponent<Animation>();	// its show/hide clips
+				return lobby;
+			});
+			// popups and screens whose root holds only the components the code adds (GetPopupRoot<T> and GetComponent<T> find no other screen's
+			// script on them); what lies under the root is found or made as asked
+			Resources.RegisterPrefab("UI/Prefab/OutGame/Community_Popup", () => KnownRoot(BuildPrefab("Community_Popup", s_communityPopup, true)));
+			Resources.RegisterPrefab("UI/Prefab/OutGame/SkillGacha_UI_Root", () => KnownRoot(BuildPrefab("SkillGacha_UI_Root", new string[0], true)));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Inventory_Popup", () => BuildPrefab("Inventory_Popup", s_inventoryPopup, true));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/User_Info_Popup", () => BuildPrefab("User_Info_Popup", s_userInfoPopup, true));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/National_Flag_Setting_Popup", () => BuildPrefab("National_Flag_Setting_Popup", s_nationalFlagPopup));
@@ -330,6 +338,12 @@ namespace Player
 			"btn_close", "lb_user_nick", "txtr_char", "lb_user_level", "national_flag", "btn_vip_info", "btn_change_nick",
 			"lblRemainDay", "ico_record", "lb_record_value", "lb_no_record_value", "btn_share_record", "sp_vip_card",
 		};
+
+		static GameObject KnownRoot(GameObject root)
+		{
+			root.addsMissingComponents = false;
+			return root;
+		}
 
 		/// <summary>A prefab: a placeholder root with the named objects (path[:Component[=label text]]).</summary>
 		static GameObject BuildPrefab(string name, string[] objects, bool addsMissingComponents = false)

@@ -39,13 +39,13 @@ namespace Game.Tests
 		public void A_bought_character_is_equipped_and_another_one_can_be_equipped_again()
 		{
 			var screen = Open<GUIcharacter>("btn_character");
-			if (!GameGlobal.Instance().Inventory.HasCharacter(2))
+			if (!GameGlobal.Instance().Inventory.HasCharacter(5))
 			{
 				long gold = GameGlobal.Instance().WalletInfo.gold_value;
-				Click("Character_List_2");
+				Click("Character_List_5");
 				Click("btn_buy");
 				Click("btn_ok");
-				Assert.True(Until(() => GameGlobal.Instance().EquipInfo.character.iteminfo_char_ID == 2), "the bought character was not equipped");
+				Assert.True(Until(() => GameGlobal.Instance().EquipInfo.character.iteminfo_char_ID == 5), "the bought character was not equipped");
 				Assert.Equal(gold - 5000, GameGlobal.Instance().WalletInfo.gold_value);
 				Assert.Equal(Kept().Gold, GameGlobal.Instance().WalletInfo.gold_value);
 			}
