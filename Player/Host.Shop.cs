@@ -13,7 +13,14 @@ namespace Player
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Treasurebox_Result_Popup", () =>
 			{
 				var popup = BuildPrefab("Treasurebox_Result_Popup", s_treasureboxResultPopup);
-				popup.AddComponent<Animation>();
+				// the reward's clips (SetTreasureboxData plays one a reward type): the close button, hidden while the reward shows, comes back at their end
+				var animation = popup.AddComponent<Animation>();
+				foreach (var reward in new[] { "treasurebox_cash", "treasurebox_joy", "treasurebox_gold" })
+				{
+					var clip = new AnimationClip { name = reward, length = 1.5f };
+					clip.SetCurve("btn_close", typeof(GameObject), "m_IsActive", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1.5f, 1f)));
+					animation.AddClip(clip, reward);
+				}
 				return popup;
 			});
 		}

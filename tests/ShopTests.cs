@@ -149,8 +149,12 @@ namespace Game.Tests
 
 			long added = GameGlobal.Instance().WalletInfo.gold_value - gold;
 			var shown = Commands.FindObject("Treasurebox_Result_Popup/reward_gold/lb_num")?.GetComponent<UILabel>().text;
+			// the close button comes back at the end of the reward's animation, and a touch on it closes the popup
+			bool closed = Harness.RunUntil(() => Commands.FindObject("Treasurebox_Result_Popup/btn_close") != null, 5)
+				&& Commands.Run("click Treasurebox_Result_Popup/btn_close") == 0 && Harness.RunUntil(() => Object.FindObjectOfType<Treasurebox_Result_Popup>() == null, 5);
 			ClosePopups();
 			Assert.True(opened, "no result popup");
+			Assert.True(closed, "the result popup was not closed by its close button");
 			Assert.True(added > 0);
 			Assert.Equal(added.ToString("N0"), shown);
 

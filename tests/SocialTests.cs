@@ -199,6 +199,8 @@ namespace Game.Tests
 			Assert.Equal(0, (int)Web("/friend/AcceptFriend", other.AccountSeq, "accept_user_key", Me.ToString())["result"]);
 			Assert.True(Click("Game_Friends_Popup/btn_close"));
 			Assert.True(Harness.RunUntil(() => FriendManager.instance._mapFriendUserInfo.ContainsKey(other.AccountSeq), 10), "the friend is not listed");
+			Assert.True(Click("Community_Popup/btn_close"));
+			Assert.True(Harness.RunUntil(() => Commands.FindObject("Community_Popup") == null, 5), "the community popup did not close");
 			BackToLobby();
 		}
 

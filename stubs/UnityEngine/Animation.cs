@@ -1,5 +1,7 @@
-// Stand-in of Unity's legacy animation (Animation, AnimationState, AnimationClip): Play keeps the clip's
-// name and the clock; a clip is playing until its length has passed (at once for a missing clip). Nothing moves.
+// Stand-in of Unity's legacy animation (Animation, AnimationState, AnimationClip, AnimationCurve): Play keeps the clip's
+// name and the clock; a clip is playing until its length has passed (at once for a missing clip). Nothing moves; of a
+// clip's curves only the objects' activation (GameObject "m_IsActive") is applied: its value at the clip's start when
+// it is played, and at its end when it has played to its end.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,11 +11,44 @@ namespace UnityEngine
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 
+	public struct Keyframe
+	{
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+		public float time { get; set; }
+		public float value { get; set; }
+	}
+
+	public class AnimationCurve
+	{
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+		public Keyframe[] keys { get; set; }
+		/// <summary>The value of the last key at or before the time (steps: activation has no in-between).</summary>
+		public float Evaluate(float time)
+		{
+			float value = keys.Length > 0 ? keys[0].value : 0f;
+			foreach (var k in keys.OrderBy(k => k.time)) if (k.time <= time) value = k.value;
+			return value;
+		}
+	}
+
 	public class AnimationClip : Object
 	{
+		internal readonly List<(string path, AnimationCurve curve)> _activeCurves = new List<(string, AnimationCurve)>();
 		public float length { get; set; }
-		/// <summary>Poses the object at a time of the clip: nothing to pose here.</summary>
-		public void SampleAnimation(GameObject go, float time) { }
+		/// <summary>Poses the object at a time of the clip: only the activation of the objects the clip animates.</summary>
+		public void SampleAnimation(GameObject go, float time)
+		{
+			foreach (var (path, curve) in _activeCurves)
+			{
+				var target = path.Length == 0 ? go.transform : go.transform.Find(path);
+				if (target != null) target.gameObject.SetActive(curve.Evaluate(time) > 0.5f);
+			}
+		}
+		/// <summary>A curve of the clip; only a GameObject's "m_IsActive" is kept.</summary>
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			if (type == typeof(GameObject) && propertyName == "m_IsActive") _activeCurves.Add((relativePath, curve));
+		}
 	}
 
 	public class AnimationState
@@ -29,7 +64,9 @@ namespace UnityEngine
 		public WrapMode wrapMode { get; set; }
 		public bool enabled { get { return _playing; } set { if (value) Start(_time); else _playing = false; } }
 
-		internal void Start(float at) { _time = at; _startTime = Time.time; _playing = true; }
+		internal int _run;	// counts starts and stops: a clip's end is applied only if it ran on undisturbed
+		internal void Start(float at) { _time = at; _startTime = Time.time; _playing = true; _run++; }
+		internal void Halt() { _playing = false; _run++; }
 		WrapMode Mode { get { return wrapMode != WrapMode.Default ? wrapMode : _owner != null ? _owner.wrapMode : WrapMode.Default; } }
 		bool Endless { get { var m = Mode; return m == WrapMode.Loop || m == WrapMode.PingPong || m == WrapMode.ClampForever; } }
 
@@ -105,8 +142,14 @@ namespace UnityEngine
 		{
 			var s = this[animation];
 			if (s == null) return false;
-			foreach (var o in _states) if (o != s) o._playing = false;
+			foreach (var o in _states) if (o != s) o.Halt();
 			s.Start(s.speed >= 0f ? 0f : s.length);
+			if (s.clip != null && s.clip._activeCurves.Count > 0)
+			{
+				s.clip.SampleAnimation(gameObject, s.time);
+				int run = s._run;
+				if (s.speed > 0f) EngineLoop.Later(s.length / s.speed, () => { if (this && s._run == run) s.clip.SampleAnimation(gameObject, s.length); });
+			}
 			return true;
 		}
 		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers); }
@@ -119,8 +162,8 @@ namespace UnityEngine
 			else EngineLoop.Later(wait, () => { if (this) Play(animation); });
 			return s;
 		}
-		public void Stop() { foreach (var s in _states) s._playing = false; }
-		public void Stop(string name) { var s = Find(name); if (s != null) s._playing = false; }
+		public void Stop() { foreach (var s in _states) s.Halt(); }
+		public void Stop(string name) { var s = Find(name); if (s != null) s.Halt(); }
 		public void Sample() { }
 	}
 }
