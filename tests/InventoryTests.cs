@@ -75,6 +75,48 @@ namespace Game.Tests
 			Harness.BackToLobby();
 		}
 	
+		/// <summary>The dice screen's dust gacha: a normal ticket bought draws dust on the machine; its skip button ends the draw, the result
+		/// popup shows the dust drawn and a touch closes it.</summary>
+		[Fact]
+		public void A_dust_gacha_draw_shows_its_result_until_a_touch()
+		{
+			Open<GUIdice>("btn_dice");
+			Click("btn_piece_gacha", 30);
+			Assert.True(Until(() => Commands.FindObject("GridButton/btn_normal") != null), "no dust gacha screen");
+			Harness.Frames(30);
+			Click("GridButton/btn_normal");
+			Click("Resize_Yes_No_Popup/Anchor/btn_ok");
+			Assert.True(Until(() => Commands.FindObject("Anchor/btn_skip") != null), "the draw did not start");
+			Click("Anchor/btn_skip");
+			var popup = UnityEngine.Object.FindObjectOfType<Dice_Dust_Gacha_Result_Popup>();
+			Assert.NotNull(popup);
+			Assert.True(Until(() => Commands.FindObject("Dice_Dust_Gacha_Result_Popup/TouchArea").GetComponent<UIButton>().isEnabled));
+			Click("Dice_Dust_Gacha_Result_Popup/TouchArea");
+			Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<Dice_Dust_Gacha_Result_Popup>() == null), "the result did not close");
+			Harness.BackToLobby();
+		}
+
+		/// <summary>The skill card screen's gacha: a card pack bought with gold draws a card; the result shows it face down, a touch turns it,
+		/// and the close button goes back to the gacha screen with the card in the inventory.</summary>
+		[Fact]
+		public void A_drawn_skill_card_is_turned_and_its_result_closed()
+		{
+			Open<GUIskill>("btn_skillcard");
+			int count = Kept().Items.Skills.Count;
+			Click("Btn_gacha", 30);
+			Assert.True(Until(() => Commands.FindObject("Grid/Shop_List (0)") != null), "no skill card gacha screen");
+			Harness.Frames(30);
+			Click("Grid/Shop_List (0)");
+			Click("Resize_Yes_No_Popup/Anchor/btn_ok");
+			Assert.True(Until(() => Commands.FindObject("card/pivot_3/card_ani/img_skillcard_back") != null), "no result");
+			Click("card/pivot_3/card_ani/img_skillcard_back");
+			Assert.True(Until(() => Commands.FindObject("Skillcard_Gacha_Result_Popup/art_cam_3/Anchor/btn_close") != null), "the card was not turned");
+			Click("Skillcard_Gacha_Result_Popup/art_cam_3/Anchor/btn_close");
+			Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<Skillcard_Gacha_Result_Popup>() == null), "the result did not close");
+			Assert.Equal(count + 1, Kept().Items.Skills.Count);
+			Harness.BackToLobby();
+		}
+
 		static GameObject LargeCard(int skillCardID)
 		{
 			return UnityEngine.Object.FindObjectsOfType<ITEM_skillcard_large_list>().First(x => x._SkillCardItem._SkillCard.iteminfo_skill_ID == skillCardID).gameObject;

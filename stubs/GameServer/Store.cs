@@ -16,7 +16,7 @@ namespace GameServer
 		public int NationalFlag;
 		public int Mcc;
 		public long Exp;
-		public long Cash, Gold = 10000, Joy, Dust, Mileage;
+		public long Cash, Gold = 15000, Joy, Dust, Mileage;	// a new account's gold: enough for a few of the shop's gold products
 		public int SkillcardDust;
 		public long CreateTime;
 	}
