@@ -51,6 +51,8 @@ namespace Player
 			root.transform.Find("AnchorBottom").localPosition = new Vector3(0f, -Screen.height / 2f, 0f);
 			var button = root.transform.Find("AnchorBottom/slingshot_rollbutton");
 			var slingshot = button.GetComponent<UISlingShotButton>();
+			foreach (var blank in new[] { slingshot._slingshotPrefab, slingshot._playAnimationObject.gameObject })	// the blanks the new component was given
+				UnityEngine.Object.DestroyImmediate(blank);
 			slingshot._slingshotPrefab = button.gameObject;
 			slingshot._playAnimationObject = button.gameObject.AddComponent<Animation>();
 			foreach (var point in new[] { "StartPoint", "EndPoint" })
