@@ -39,13 +39,13 @@ namespace Game.Tests
 		public void A_bought_character_is_equipped_and_another_one_can_be_equipped_again()
 		{
 			var screen = Open<GUIcharacter>("btn_character");
-			if (!GameGlobal.Instance().Inventory.HasCharacter(2))
+			if (!GameGlobal.Instance().Inventory.HasCharacter(5))
 			{
 				long gold = GameGlobal.Instance().WalletInfo.gold_value;
-				Click("Character_List_2");
+				Click("Character_List_5");
 				Click("btn_buy");
 				Click("btn_ok");
-				Assert.True(Until(() => GameGlobal.Instance().EquipInfo.character.iteminfo_char_ID == 2), "the bought character was not equipped");
+				Assert.True(Until(() => GameGlobal.Instance().EquipInfo.character.iteminfo_char_ID == 5), "the bought character was not equipped");
 				Assert.Equal(gold - 5000, GameGlobal.Instance().WalletInfo.gold_value);
 				Assert.Equal(Kept().Gold, GameGlobal.Instance().WalletInfo.gold_value);
 			}
@@ -75,6 +75,48 @@ namespace Game.Tests
 			Harness.BackToLobby();
 		}
 	
+		/// <summary>The dice screen's dust gacha: a normal ticket bought draws dust on the machine; its skip button ends the draw, the result
+		/// popup shows the dust drawn and a touch closes it.</summary>
+		[Fact]
+		public void A_dust_gacha_draw_shows_its_result_until_a_touch()
+		{
+			Open<GUIdice>("btn_dice");
+			Click("btn_piece_gacha", 30);
+			Assert.True(Until(() => Commands.FindObject("GridButton/btn_normal") != null), "no dust gacha screen");
+			Harness.Frames(30);
+			Click("GridButton/btn_normal");
+			Click("Resize_Yes_No_Popup/Anchor/btn_ok");
+			Assert.True(Until(() => Commands.FindObject("Anchor/btn_skip") != null), "the draw did not start");
+			Click("Anchor/btn_skip");
+			var popup = UnityEngine.Object.FindObjectOfType<Dice_Dust_Gacha_Result_Popup>();
+			Assert.NotNull(popup);
+			Assert.True(Until(() => Commands.FindObject("Dice_Dust_Gacha_Result_Popup/TouchArea").GetComponent<UIButton>().isEnabled));
+			Click("Dice_Dust_Gacha_Result_Popup/TouchArea");
+			Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<Dice_Dust_Gacha_Result_Popup>() == null), "the result did not close");
+			Harness.BackToLobby();
+		}
+
+		/// <summary>The skill card screen's gacha: a card pack bought with gold draws a card; the result shows it face down, a touch turns it,
+		/// and the close button goes back to the gacha screen with the card in the inventory.</summary>
+		[Fact]
+		public void A_drawn_skill_card_is_turned_and_its_result_closed()
+		{
+			Open<GUIskill>("btn_skillcard");
+			int count = Kept().Items.Skills.Count;
+			Click("Btn_gacha", 30);
+			Assert.True(Until(() => Commands.FindObject("Grid/Shop_List (0)") != null), "no skill card gacha screen");
+			Harness.Frames(30);
+			Click("Grid/Shop_List (0)");
+			Click("Resize_Yes_No_Popup/Anchor/btn_ok");
+			Assert.True(Until(() => Commands.FindObject("card/pivot_3/card_ani/img_skillcard_back") != null), "no result");
+			Click("card/pivot_3/card_ani/img_skillcard_back");
+			Assert.True(Until(() => Commands.FindObject("Skillcard_Gacha_Result_Popup/art_cam_3/Anchor/btn_close") != null), "the card was not turned");
+			Click("Skillcard_Gacha_Result_Popup/art_cam_3/Anchor/btn_close");
+			Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<Skillcard_Gacha_Result_Popup>() == null), "the result did not close");
+			Assert.Equal(count + 1, Kept().Items.Skills.Count);
+			Harness.BackToLobby();
+		}
+
 		static GameObject LargeCard(int skillCardID)
 		{
 			return UnityEngine.Object.FindObjectsOfType<ITEM_skillcard_large_list>().First(x => x._SkillCardItem._SkillCard.iteminfo_skill_ID == skillCardID).gameObject;
@@ -83,11 +125,13 @@ namespace Game.Tests
 		[Fact]
 		public void A_skill_card_put_into_the_full_deck_is_kept_when_the_screen_is_left()
 		{
-			Open<GUIskill>("btn_skillcard");
+			var screen = Open<GUIskill>("btn_skillcard");
+			// the list lays out the cards it holds (the lines in view and the next), so any of them is picked by its name
+			Assert.Equal(Math.Min(12, screen._lstSkillCardLarge.Count), UnityEngine.Object.FindObjectsOfType<ITEM_skillcard_large_list>().Count(c => c.name.StartsWith("Skillcard_Large_List_")));
 			var deck = Kept().Items.Decks[Kept().Items.DeckIndex];
 			long card = Kept().Items.Skills.First(s => s.Id == 10).Seq;
 			Assert.DoesNotContain(card, deck);
-			Commands.Click(LargeCard(10));
+			Click(LargeCard(10).name);
 			Click("SkillSlot_02/Skillcard_Small_List(Clone)");
 			Click("Skill_title/btn_back");
 			Assert.True(Until(Harness.InLobby), "the skill screen did not go back after the deck was saved");
