@@ -143,6 +143,7 @@ public partial class NetworkProcess
 	public void Send_CG_LOGIN()
 	{
 		GameGlobal global = GameGlobal.Instance();
+		global.Inventory = new Inventory();	// the login's item lists fill it (another account's belongings are not kept)
 		P_CG_LOGIN packet = new P_CG_LOGIN();
 		packet.accountSeq = global._account_Seq;
 		packet.checkSum = global._checkSum;
