@@ -80,6 +80,17 @@ namespace Player
 				Resources.RegisterPrefab("UI/Prefab/InGame/" + alert, () => BuildPrefab(alert, new[] { "skill_name:UILabel", "skill_turn:UILabel" }, true));
 			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_STATUS_ALERT_PAY_TOLL", () => BuildPrefab("INGAME_STATUS_ALERT_PAY_TOLL", new[] { "txt_money:UILabel", "TOLL_DISCOUNT/text_02:UILabel" }, true));
 			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_OBJECT_BUILDING", () => BuildPrefab("INGAME_OBJECT_BUILDING", new[] { "building4" }, true));
+			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_POPUP_BETTING", () => BuildPrefab("INGAME_POPUP_BETTING", s_bettingPopup, true));
 		}
+
+		/// <summary>The betting popup (a block of one's own): the three bets, the bet buttons and the labels popup_betting finds by searching.</summary>
+		static readonly string[] s_bettingPopup =
+		{
+			":popup_betting", "sp_bg", "text_now_toll:UILabel", "text_apply_toll:UILabel", "text_block_name:UILabel", "text_batting:UILabel", "HUD_01_position",
+			"betting_button_icon_x1/img_select", "betting_button_icon_x1/button_left",
+			"betting_button_icon_x2/img_select", "betting_button_icon_x2/button_left", "betting_button_icon_x2/complete_type/img_x2:UISprite", "betting_button_icon_x2/img_x2:UISprite",
+			"betting_button_icon_x4/img_select", "betting_button_icon_x4/button_left", "betting_button_icon_x4/disabled_type/img_4x:UISprite", "betting_button_icon_x4/img_4x:UISprite",
+			"betting_button_off", "betting_button_none", "betting_button_on/img_joy_arrow", "betting_button_on/betting_fee:UILabel", "betting_button_on/img_text_FREE:UILabel",
+		};
 	}
 }

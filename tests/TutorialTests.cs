@@ -68,6 +68,67 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A new account goes on from tutorial 1 through the menu: each step's reward (the skill cards it supplies), then
+		/// tutorial 2 (a skill card of the hand used before the dice) and tutorial 3 (a bet of x4 on a city of its own) to their ends,
+		/// each completed on the server; the last reward's character leaves for the lobby.</summary>
+		[Fact]
+		public void A_new_account_plays_tutorials_2_and_3_from_the_menu_to_their_end()
+		{
+			Harness.EnterLobby();
+			string owner = PlayerPrefs.GetString("DRADEVO_USERKEY");
+			LogInAs("8" + System.Environment.TickCount64 % 100000000);
+			try
+			{
+				Click("step1/step1_action/btn_challenge");
+				var account = GameServer.Store.Current.Find(GameGlobal.Instance()._account_Seq);
+				Click("Tutorial_Tooltip(Clone)/Tap");
+				EndStep(account, 1);
+				Click("Tutorial_Tooltip(Clone)/Tap");
+				var main = Object.FindObjectOfType<ingame_main>();
+				var manager = Object.FindObjectOfType<PlayTutorialManager>();
+				// the guide's tooltip is gone: the tutorial waits for a touch on a card of the hand
+				Assert.True(Harness.RunUntil(() => manager.CurTutorialPhase._endTriggerList[0].type == PLAYTUTORIAL_END_TRIGGER_TYPE.SKILL_CARD_CLICK, 20));
+				Click("Skill_Card(Clone)");
+				Click("Skill_Card(Clone)/btn_use");
+				Assert.True(Harness.RunUntil(() => !main.SkillHud.CurMySkills().Contains(2), 10), "the card was not used");
+				EndStep(account, 2);
+				Click("Tutorial_Tooltip(Clone)/Tap");
+				Click("betting_button_icon_x4");
+				Click("betting_button_on");
+				main = Object.FindObjectOfType<ingame_main>();
+				Assert.True(Harness.RunUntil(() => main.GetBlockBuff(13).GetBuffByType(BUFF_TYPE.BFT_BETTING_TYPE_2) != null, 10), "no bet on city 13");
+				EndStep(account, 3);
+				Click("TUTORIAL_POPUP_RESULT_CHARACTER(Clone)/btn_exit");
+				Assert.True(Harness.RunUntil(() => Commands.FindObject("Nickname_Input_Popup/Anchor/moveObj/btn_ok") != null, 60), "no nickname popup");
+				Commands.Run("type Nickname_Input_Popup/Anchor/moveObj/insert_nick/Input Tutee" + account.AccountSeq);
+				Click("Nickname_Input_Popup/Anchor/moveObj/btn_ok");
+				Assert.True(Harness.RunUntil(Harness.InLobby, 30), "the lobby did not come up");
+			}
+			finally
+			{
+				if (!Harness.InLobby())
+				{
+					GameGlobal.Instance().isIngameTutorial = false;
+					GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
+				}
+				LogInAs(owner);
+				Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the owner did not come back");
+			}
+		}
+
+		/// <summary>A tutorial step's result: a touch ends it (completed on the server), its reward's cards are shown and closed,
+		/// and the menu offers the next step (after step 3: the character).</summary>
+		static void EndStep(GameServer.Account account, int step)
+		{
+			Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<popup_result>()?.GetComponent<UIEventTrigger>() != null, 60), "no result of step " + step);
+			Assert.True(Harness.RunUntil(() => Commands.Run("click INGAME_RESULT_FREE_WIN(Clone)") >= 0 && Commands.FindObject("step" + step + "/step" + step + "_action/btn_reward") != null, 30));
+			Assert.True(Harness.RunUntil(() => account.TutorialStates[0] == (1L << step) - 1, 10), "step " + step + " not completed");
+			Click("step" + step + "/step" + step + "_action/btn_reward");
+			Click("TUTORIAL_Skillcard_Gacha(Clone)/back_board/btn_close");
+			if (step < 3)
+				Click("step" + (step + 1) + "/step" + (step + 1) + "_action/btn_challenge");
+		}
+
 		/// <summary>The close button of the tutorial's menu and its exit button (used above) are there unless the AB test
 		/// "tutorial_hide_exit_btn" holds a new account (no nickname) in the tutorial.</summary>
 		[Fact]

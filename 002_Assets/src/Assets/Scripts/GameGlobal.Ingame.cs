@@ -35,6 +35,7 @@ public partial class GameGlobal
 		RoomInfo = new ROOM_INFO();
 		Users.Clear();
 		isContinueGame = false;
+		isIngameTutorial = false;	// the tutorial's room is left with it (its last step's character goes to the lobby this way)
 	}
 
 	/// <summary>
