@@ -113,6 +113,54 @@ namespace Game.Tests
 			Xunit.Assert.True(RunUntil(InLobby, 60), "the lobby did not come back");
 		}
 
+		/// <summary>The owner's joy for a class's play type (its Class_Grade_Info Limit_Joy_Min): bought with gold in the shop's joy tab,
+		/// as a user does, while his joy is below it.</summary>
+		public static void BuyJoyFor(Define.PLAY_TYPE playType)
+		{
+			EnterLobby();
+			var g = GameGlobal.Instance();
+			string name = StringManager.Instance().GetString(DataManager.instance._shopInfoMap[201].nameIndex);
+			while (g.WalletInfo.joy_value < DataManager.instance.GetClassGradeInfo((int)playType).limitJoyMin)
+			{
+				long joy = g.WalletInfo.joy_value;
+				Player.Commands.Run("click btn_shop");
+				RunUntil(() => Player.Commands.FindObject("btn_tab_joy/off")?.activeInHierarchy == true || Player.Commands.FindObject("btn_tab_joy/on")?.activeInHierarchy == true, 30);
+				Frames(10);
+				Player.Commands.Run("click btn_tab_joy");
+				Xunit.Assert.True(RunUntil(() => Player.Commands.FindObject("Shop_List")?.activeInHierarchy == true, 5), "no joy tab");
+				var item = Array.Find(UnityEngine.Object.FindObjectsOfType<ITEM_shop_list>(), i => i.gameObject.activeInHierarchy
+					&& Array.Exists(i.GetComponentsInChildren<UILabel>(), l => l.text == name));
+				Player.Commands.Click(item.transform.Find("Anchor/ItemInfo/art_cam_4_panel/btn_purchase").gameObject);
+				EngineLoop.Frame();
+				Player.Commands.Run("click Shop_Buy_Fool_Popup/Anchor/btn_ok");
+				Xunit.Assert.True(RunUntil(() => g.WalletInfo.joy_value != joy, 10), "no joy bought");
+				// the purchase's "received" popups are closed by their OK, as the user does
+				CloseAll("Resize_Ok_Popup/Anchor/btn_ok", 5);
+				BackToLobby();
+				CloseClassChange();
+			}
+		}
+
+		/// <summary>The lobby tells a new class of the owner's joy (the class change popup), which the user closes; false: none came.</summary>
+		public static bool CloseClassChange()
+		{
+			if (!RunUntil(() => Player.Commands.FindObject("Class_Change_Notification_Popup/btn_ok") != null, 3))
+				return false;
+			CloseAll("Class_Change_Notification_Popup/btn_ok", 5);
+			return true;
+		}
+
+		/// <summary>Touches the button while it shows, until no popup is left.</summary>
+		public static void CloseAll(string button, double seconds)
+		{
+			RunUntil(() =>
+			{
+				if (Player.Commands.FindObject(button) != null)
+					Player.Commands.Run("click " + button);
+				return Player.Commands.FindObject(button) == null && GameGlobal.Instance()._PopupCnt == 0;
+			}, seconds);
+		}
+
 		public static void Frames(int count)
 		{
 			for (int i = 0; i < count; i++)

@@ -201,10 +201,43 @@ namespace Game.Tests
 			Assert.True(Until(Harness.InLobby, 30));
 		}
 
+		/// <summary>The classes' joy bands (Class_Grade_Info, rookie first): the owner's class is the highest whose minimum his joy
+		/// reaches; below a band a class lacks joy, above it the joy is over; universe has no top; practice and free games take any joy.</summary>
+		[Fact]
+		public void Class_rules_a_class_follows_the_joy_within_its_rising_band()
+		{
+			Harness.EnterLobby();
+			var g = GameGlobal.Instance();
+			long joy = g.WalletInfo.joy_value, previous = -1;
+			try
+			{
+				g.WalletInfo.joy_value = 0;
+				Assert.Equal(Define.CLASS_TYPE.ROOKIE, g.GetCurClassType());
+				Assert.Equal(Define.CLASS_ENTER_TYPE.IMPOSSIBLE_LACK_JOY, util.GetClassEnterType(Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE));
+				Assert.Equal(Define.CLASS_ENTER_TYPE.POSSIBLE, util.GetClassEnterType(Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE_NEWBE));
+				Assert.Equal(Define.CLASS_ENTER_TYPE.POSSIBLE, util.GetClassEnterType(Define.PLAY_TYPE.PLAY_TYPE_FREE_INDIVIDUAL_3));
+				for (var ui = UIDefine.CLASS_UI_TYPE.ROOKIE; ui <= UIDefine.CLASS_UI_TYPE.UNIVERS; ui++)
+				{
+					var type = g.GetPlayType(ui);
+					CLASS_GRADE_INFO info = DataManager.instance.GetClassGradeInfo((int)type);
+					Assert.True(info.limitJoyMin > previous, ui + " does not rise");
+					previous = info.limitJoyMin;
+					g.WalletInfo.joy_value = info.limitJoyMin;
+					Assert.Equal(g.GetClassType(ui), g.GetCurClassType());
+					Assert.Equal(Define.CLASS_ENTER_TYPE.POSSIBLE, util.GetClassEnterType(type));
+					bool open = ui == UIDefine.CLASS_UI_TYPE.UNIVERS;
+					Assert.Equal(open, info.limitJoyMax == -1);
+					g.WalletInfo.joy_value = open ? long.MaxValue / 2 : info.limitJoyMax + 1;
+					Assert.Equal(open ? Define.CLASS_ENTER_TYPE.POSSIBLE : Define.CLASS_ENTER_TYPE.IMPOSSIBLE_OVER_JOY, util.GetClassEnterType(type));
+				}
+			}
+			finally { g.WalletInfo.joy_value = joy; }
+		}
+
 		[Fact]
 		public void The_lobby_tells_a_class_change_since_the_last_entry()
 		{
-			Harness.EnterLobby();
+			Harness.BuyJoyFor(Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_PRO);	// above the class the lobby last saw
 			int current = (int)GameGlobal.Instance().GetCurClassType();
 			PlayerPrefs.SetInt(PlayerPrefsKey.LAST_CLASS_ENTER_TYPE, current == 2 ? 3 : 2);
 			BackToLobby();
@@ -331,7 +364,7 @@ namespace Game.Tests
 		[Fact]
 		public void A_winning_streaks_game_won_counts_one_win_one_left_is_lost_and_the_second_loss_ends_the_day()
 		{
-			Harness.EnterLobby();
+			Harness.BuyJoyFor(Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_PRO);	// winning streaks are played from the pro class on
 			WinAStreakGame();
 			PlayAndLeaveAStreakGame();
 			Assert.True(ShownPast("WinningStreaks_Lose_Popup/label_winning"));

@@ -158,7 +158,7 @@ namespace Game.Tests
 		[Fact]
 		public void A_quick_match_starts_when_enough_players_wait_and_moves_the_owner_to_the_game()
 		{
-			Harness.EnterLobby();
+			Harness.BuyJoyFor(Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE);	// the rookie class's joy at least
 			using var second = new ProtocolClient();
 			using var third = new ProtocolClient();
 			Commands.Run("click btn_quick_start");
@@ -171,7 +171,7 @@ namespace Game.Tests
 			third.Send(new PacketWriter(RoomGame.CG_AUTO_MATCH).Int(quick).Int(1).Zeros(12 + 24 + 8));
 			Assert.NotNull(second.WaitFor(RoomGame.GC_GAME_START));
 			Assert.True(Harness.RunUntil(() => Global.GetCurrentScene() == GameGlobal.SCENE.SCENE_GAME, 30), "the owner did not go to the game");
-			Assert.InRange(Global.RoomInfo.playType, 3, 8);	// played as the class of the owner's joy (GRADE_INDIVIDUAL_3_ROOKIE..UNIVERS)
+			Assert.Equal((int)Global.GetCurClassType() + 2, Global.RoomInfo.playType);	// played as the class of the owner's joy (GRADE_INDIVIDUAL_3_ROOKIE..UNIVERS)
 			Assert.Equal(3, Global.Users.Count);
 			Harness.BackToLobby();
 		}

@@ -51,8 +51,9 @@ namespace Game.Tests
 
 			var wallet = GameGlobal.Instance().WalletInfo;
 			var hudGold = Commands.FindObject("Hud/AnchorTop/Panel/gold/cell/label").GetComponent<UILabel>().text;
-			ClosePopups();
+			Harness.CloseAll("Resize_Ok_Popup/Anchor/btn_ok", 5);
 			Harness.BackToLobby();
+			Harness.CloseClassChange();	// the lobby tells a class the joy brought
 			Assert.True(bought, "the server did not answer the purchase");
 			Assert.Equal(gold - product.sell_value, wallet.gold_value);
 			Assert.Equal(joy + product.rewardItemInfo.reward_iteminfo_value, wallet.joy_value);
