@@ -39,6 +39,7 @@ namespace Game.Tests
 			raw.AddRange(RawKeysShown());
 			string member = Commands.FindObject("Option_Popup/option/lb_member_number").GetComponent<UILabel>().text;
 			ClosePopups();
+			Harness.BuyJoyFor(Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE);	// a quick match needs the rookie class's joy
 			Commands.Run("click btn_quick_start");
 			Assert.True(Harness.RunUntil(() => UnityEngine.Object.FindObjectOfType<Instance_Item_Buy_Popup>() != null, 5));
 			Harness.Frames(10);
