@@ -30,6 +30,8 @@ namespace Player
 				return popup;
 			});
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Mission_Achievements_Reward_Popup", () => BuildPrefab("Mission_Achievements_Reward_Popup", s_missionRewardPopup));
+			// the lobby's level-up popup (a game's exp or the console's "/ exp" crossed a level): its OK button is bound by name
+			Resources.RegisterPrefab("UI/Prefab/OutGame/User_Levelup_Popup", () => BuildPrefab("User_Levelup_Popup", new[] { "btn_ok:UIButton", "Label_levelup_num:UILabel" }));
 			// the try popup counts its reward groups and steps by looking them up until one is missing
 			Resources.RegisterPrefab("UI/Prefab/OutGame/WinningStreaks_Try_Popup", () =>
 			{

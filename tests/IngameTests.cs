@@ -8,25 +8,14 @@ namespace Game.Tests
 	[Collection("Player")]
 	public class IngameTests
 	{
-		static (long, string, int) s_owner;
+		/// <summary>The logged-in owner, who plays test play as himself (his opponent is the next account seq).</summary>
+		static long Owner { get { return GameGlobal.Instance().OwnerInfo.accountSeq; } }
 
-		/// <summary>Test play plays as account 1 (dummy_server.InitTestOwner): the logged-in owner comes back for the other tests.</summary>
 		static void EndTestPlay()
 		{
-			RestoreOwner();
-			var g = GameGlobal.Instance();
 			if (!Harness.InLobby())
-				g.ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
+				GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
 			Assert.True(Harness.RunUntil(Harness.InLobby, 60));
-		}
-
-		/// <summary>Before the lobby comes back: its requests go out as the logged-in owner, not as test play's account 1.</summary>
-		static void RestoreOwner()
-		{
-			var g = GameGlobal.Instance();
-			g.OwnerInfo.accountSeq = g._account_Seq = s_owner.Item1;
-			g._ip = s_owner.Item2;
-			g._port = s_owner.Item3;
 		}
 
 		static bool Touch(Component c)
@@ -43,11 +32,12 @@ namespace Game.Tests
 		{
 			Harness.EnterLobby();
 			var g = GameGlobal.Instance();
-			s_owner = (g.OwnerInfo.accountSeq, g._ip, g._port);
 			Player.Host.TestPlay = true;
 			g.MyInfoSetting();
 			var deck = g.Users[0]._userSkillDeck;
-			deck.iteminfo_skill_ID_list[deck.index][0] = 2;		// the hand holds card 2 (a buff of its user)
+			// the hand (the deck's first three) holds card 2 (a buff of its user) once: a new account's deck 0 is cards 1..9,
+			// which the skill card test of the inventory changes
+			new long[] { 2, 3, 4 }.CopyTo(deck.iteminfo_skill_ID_list[deck.index], 0);
 			g.Users.Add(new GameUser());
 			foreach (var u in g.Users)
 				u._playInfo._playMoney = money;
@@ -70,19 +60,26 @@ namespace Game.Tests
 		public void TestPlayGoesFromDiceToResult()
 		{
 			StartTestPlay(300000);
+			long owner = Owner;
 			try
 			{
+			// dummy_server starts as the game server does (GC_APPLY_START_ITEM): the HUDs count up the start money
+			var money = Main.GetPlayInfo(owner).HUD.GetComponentsInChildren<UILabel>(true);
+			Assert.Contains(money, l => l.name == "txt_money" && l.text != "0");
 			Assert.True(PlayTurn());		// player 1 throws 3 and 4 and takes the free city 7
-			Assert.Equal(1L, Main.GetBlock(7).Owner);
+			Assert.Equal(Owner, Main.GetBlock(7).Owner);
 			Assert.True(PlayTurn());		// player 2 lands there and pays the toll
-			Assert.True(Main.GetPlayers()[2].PlayMoney < 300000);
+			Assert.True(Main.GetPlayers()[Owner + 1].PlayMoney < 300000);
 			for (int i = 0; i < 60 && Object.FindObjectOfType<popup_result>() == null; i++)
 				PlayTurn();
 			Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<popup_result>() != null && Object.FindObjectOfType<popup_result>().GetComponent<UIEventTrigger>() != null, 30), "no result popup");
-			Assert.True(Main.GetPlayers()[2].Bankruptcy);	// the game ended when player 2 could not pay a toll
-			RestoreOwner();
+			Assert.True(Main.GetPlayers()[Owner + 1].Bankruptcy);	// the game ended when player 2 could not pay a toll
+			Input.PressKey(KeyCode.Space);		// the game is over: a throw more ends nothing again
+			Harness.RunUntil(() => false, 1);
+			Assert.Single(Object.FindObjectsOfType<popup_result>());
 			Player.Commands.Click(Object.FindObjectOfType<popup_result>().gameObject);
 			Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come back");
+			Assert.Equal(owner, GameGlobal.Instance()._account_Seq);	// the lobby's requests go out as the owner
 			}
 			finally { EndTestPlay(); }
 		}
@@ -117,13 +114,13 @@ namespace Game.Tests
 			try
 			{
 				Assert.True(PlayTurn());
-				Assert.Equal(1L, Main.GetBlock(7).Owner);
-				Assert.Equal(3000000L, Main.GetPlayers()[1].PlayMoney);		// taking a free city costs nothing
+				Assert.Equal(Owner, Main.GetBlock(7).Owner);
+				Assert.Equal(3000000L, Main.GetPlayers()[Owner].PlayMoney);		// taking a free city costs nothing
 				Assert.True(PlayTurn());
-				Assert.True(Harness.RunUntil(() => Main.GetPlayers()[2].PlayMoney < 3000000, 10));
-				long toll = 3000000 - Main.GetPlayers()[2].PlayMoney;
-				Assert.True(Harness.RunUntil(() => Main.GetPlayers()[1].PlayMoney == 3000000 + toll, 10));
-				Assert.False(Main.GetPlayers()[2].Bankruptcy);
+				Assert.True(Harness.RunUntil(() => Main.GetPlayers()[Owner + 1].PlayMoney < 3000000, 10));
+				long toll = 3000000 - Main.GetPlayers()[Owner + 1].PlayMoney;
+				Assert.True(Harness.RunUntil(() => Main.GetPlayers()[Owner].PlayMoney == 3000000 + toll, 10));
+				Assert.False(Main.GetPlayers()[Owner + 1].Bankruptcy);
 			}
 			finally { EndTestPlay(); }
 		}
@@ -139,8 +136,8 @@ namespace Game.Tests
 				server.diceNum1 = 4;
 				server.diceNum2 = 5;
 				Assert.True(PlayTurn());
-				Assert.Equal(9, Main.GetPlayers()[1].CurrentBlockId());
-				Assert.Equal(3, Main.GetPlayers()[1].PrisonRemainedCount());
+				Assert.Equal(9, Main.GetPlayers()[Owner].CurrentBlockId());
+				Assert.Equal(3, Main.GetPlayers()[Owner].PrisonRemainedCount());
 				Assert.True(PlayTurn());
 				Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<popup_jail_break>() != null, 10), "no jail break popup");
 			}
@@ -155,7 +152,7 @@ namespace Game.Tests
 		{
 			Harness.EnterLobby();
 			var g = GameGlobal.Instance();
-			s_owner = (g.OwnerInfo.accountSeq, g._ip, g._port);
+			long owner = Owner;
 			GameGlobal.IsDeveloping = true;
 			Player.Host.TestPlay = true;
 			try
@@ -167,8 +164,8 @@ namespace Game.Tests
 				Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("step1_free/btn_AI") != null, 10), "no AI button");
 				Player.Commands.Run("click step1_free/btn_AI");
 				Assert.True(Harness.RunUntil(() => Main != null && Main._turnControl != null && Main._turnControl.CurrentTurnUserId() > 0, 60), "the game did not start");
-				Account[] seats = Store.Current.Games[s_owner.Item1].Room.Slots;
-				Assert.Equal(s_owner.Item1, seats[0].AccountSeq);
+				Account[] seats = Store.Current.Games[owner].Room.Slots;
+				Assert.Equal(owner, seats[0].AccountSeq);
 				Assert.True(seats[1].AccountSeq < 0 && seats.Length == 2 && g.Users.Count == 2);
 				Player.Host.TestPlay = false;
 				Assert.True(PlayTurn());
@@ -176,7 +173,7 @@ namespace Game.Tests
 			finally
 			{
 				GameGlobal.IsDeveloping = Player.Host.TestPlay = false;
-				Store.Current.Games.Remove(s_owner.Item1);
+				Store.Current.Games.Remove(owner);
 				EndTestPlay();
 			}
 		}

@@ -1,6 +1,7 @@
 // Stand-in of the game server's lobby side: the login on the game socket (CG_LOGIN checked against the
 // session key the web login gave; user creation; the owner's data); every other packet goes to the handler of
-// its job (items, rooms, missions, shop, lobby, guilds and mail). It does not play the game's rules.
+// its job (items, rooms, missions, shop, lobby, guilds and mail, cheats). A player whose game connection closes leaves his game.
+// It does not play the game's rules.
 using System;
 
 namespace GameServer
@@ -45,7 +46,22 @@ namespace GameServer
 				return;
 			if (TutorialGame.Handle(_store, session, packet))
 				return;
+			if (CheatGame.Handle(_store, session, packet))
+				return;
 			Log.Write("game: no answer for packet " + type);
+		}
+
+		/// <summary>The connection closed: a player in a game (this connection his game connection) leaves it.</summary>
+		protected override void Disconnected(Session session)
+		{
+			if (session.Account == null)
+				return;
+			lock (_store.Lock)
+			{
+				Session current;
+				if (_store.GameSessions.TryGetValue(session.Account.AccountSeq, out current) && current == session)
+					IngameGame.Leave(_store, session.Account);
+			}
 		}
 
 		/// <summary>CG_LOGIN: version_CG, version_GC, accountSeq, checkSum, ...</summary>

@@ -3,8 +3,12 @@
 // items GC_APPLY_START_ITEM) and is ready (CG_READY_OK), gives the turns in slot order (GC_GIVE_TURN, GC_PAUSE_TURN), rolls
 // the dice of the player whose turn it is (GC_THROW_DICE) and moves him (GC_MOVE_FORWARD, GC_TURN_END), goes on when every
 // player has finished the turn (CG_FINISH_TURN) and ends the game after the map's rounds (GC_GAME_END), won by the player who went the
-// most steps; a winning streaks game counts in its players' records. A computer player throws at once.
-// It does not play the game's rules (no blocks bought, no tolls, no money).
+// most steps; a winning streaks game counts in its players' records. A computer player throws at once, and so does the server
+// for a player in auto play (CG_AUTO_PLAY, on and off). A player who leaves (CG_EXIT_PLAY, or his connection closes) is out: the
+// others are told (GC_EXIT_PLAY), his turns are passed over and nothing waits for him; a winning streaks game left is lost.
+// A skill card used (CG_USE_SKILLCARD) is shown to every player; an ingame chat line and a shared status go to the others.
+// The end pays each player the exp and gold of the game's battle reward row (UserLevel).
+// It does not play the game's rules (no blocks bought, no tolls, no money, no skill card effects).
 using System;
 using System.IO;
 using System.Linq;
@@ -14,9 +18,12 @@ namespace GameServer
 {
 	public static class IngameGame
 	{
-		public const int CG_SINGLE_MATCH = 10012, CG_LOADING_SUCCESS = 10072, CG_READY_OK = 10073, CG_THROW_DICE = 10074, CG_FINISH_TURN = 10076;
+		public const int CG_SINGLE_MATCH = 10012, CG_EXIT_PLAY = 10013, CG_LOADING_SUCCESS = 10072, CG_READY_OK = 10073, CG_THROW_DICE = 10074,
+			CG_FINISH_TURN = 10076, CG_USE_SKILLCARD = 10078, CG_SHARED_STATUS = 10079, CG_INGAME_CHAT = 10081, CG_AUTO_PLAY = 10082;
 		public const int GC_APPLY_START_ITEM = 20089, GC_GIVE_TURN = 20090, GC_PAUSE_TURN = 20091, GC_THROW_DICE = 20094, GC_MOVE_FORWARD = 20095,
-			GC_TURN_END = 20138, GC_GAME_END = 20145;
+			GC_USE_SKILLCARD = 20106, GC_SHARED_STATUS = 20126, GC_INGAME_CHAT = 20128, GC_AUTO_PLAY = 20129, GC_TURN_END = 20138,
+			GC_EXIT_PLAY = 20140, GC_GAME_END = 20145;
+		const int SHARED_STATUS_LENGTH = 65, INGAME_CHAT_LENGTH = 129;
 		static readonly Random s_random = new Random();
 
 		public static bool Handle(Store store, Session session, PacketReader packet)
@@ -31,31 +38,105 @@ namespace GameServer
 					return true;
 				}
 				Game g;
-				if (packet.Type < CG_LOADING_SUCCESS || packet.Type > CG_FINISH_TURN || !store.Games.TryGetValue(a.AccountSeq, out g))
+				if (packet.Type < CG_LOADING_SUCCESS && packet.Type != CG_EXIT_PLAY || packet.Type > CG_AUTO_PLAY || !store.Games.TryGetValue(a.AccountSeq, out g))
 					return false;
-				if (packet.Type == CG_THROW_DICE)
+				switch (packet.Type)
 				{
-					if (g.Room.Slots[g.Turn] == a && g.Expect == CG_THROW_DICE)
-						Throw(store, g);
-				}
-				else if (packet.Type == g.Expect && g.Waiting.Remove(a) && g.Waiting.Count == 0)
-				{
-					if (packet.Type == CG_LOADING_SUCCESS)
-					{
-						// no start items (-1 in each player's four item values), no today's effect cities, no start block buff
-						PacketWriter start = new PacketWriter(GC_APPLY_START_ITEM).Long(0);
-						for (int i = 0; i < 16; i++)
-							start.Int(-1);
-						ToAll(store, g, start.Zeros(4 * 4 + 8), "GC_APPLY_START_ITEM");
-						Expect(g, CG_READY_OK);
-					}
-					else if (packet.Type == CG_READY_OK)
-						GiveTurn(store, g, g.Room.Slots[g.Turn]);
-					else
-						NextTurn(store, g);
+					case CG_EXIT_PLAY:
+						Leave(store, a);
+						break;
+					case CG_THROW_DICE:
+						if (g.Room.Slots[g.Turn] == a && g.Expect == CG_THROW_DICE)
+							Throw(store, g);
+						break;
+					case CG_AUTO_PLAY:
+						{
+							packet.Int();
+							bool on = packet.Bool();
+							if (on) g.Auto.Add(a); else g.Auto.Remove(a);
+							ToAll(store, g, new PacketWriter(GC_AUTO_PLAY).Long(a.AccountSeq).Bool(on), "GC_AUTO_PLAY " + on);
+							if (on && g.Room.Slots[g.Turn] == a && g.Expect == CG_THROW_DICE)
+								Throw(store, g);
+							break;
+						}
+					case CG_USE_SKILLCARD:
+						{
+							// skillIndex, skillID, targetBlockID, targetPlayerID: the turn's player plays the card (the turn pauses for it)
+							packet.Int();
+							int skill = packet.Int(), block = packet.Int();
+							long target = packet.Long();
+							if (g.Room.Slots[g.Turn] != a || g.Expect != CG_THROW_DICE)
+							{
+								RoomGame.Send(store, a, new PacketWriter(GC_USE_SKILLCARD).Long(a.AccountSeq).Int(1).Int(skill).Long(target).Int(block).ToArray(), "GC_USE_SKILLCARD failed");
+								break;
+							}
+							ToAll(store, g, new PacketWriter(GC_USE_SKILLCARD).Long(a.AccountSeq).Int(0).Int(skill).Long(target).Int(block), "GC_USE_SKILLCARD " + skill);
+							ToAll(store, g, new PacketWriter(GC_PAUSE_TURN).Long(a.AccountSeq).Bool(true), "GC_PAUSE_TURN");
+							ToAll(store, g, new PacketWriter(GC_PAUSE_TURN).Long(a.AccountSeq).Bool(false), "GC_PAUSE_TURN");
+							break;
+						}
+					case CG_SHARED_STATUS:
+						ToOthers(store, g, a, new PacketWriter(GC_SHARED_STATUS).Long(a.AccountSeq).Bytes(packet.Bytes(SHARED_STATUS_LENGTH)).Int(0), "GC_SHARED_STATUS");
+						break;
+					case CG_INGAME_CHAT:
+						ToOthers(store, g, a, new PacketWriter(GC_INGAME_CHAT).Long(a.AccountSeq).Bytes(packet.Bytes(INGAME_CHAT_LENGTH)), "GC_INGAME_CHAT");
+						break;
+					default:
+						if (packet.Type == g.Expect && g.Waiting.Remove(a) && g.Waiting.Count == 0)
+							AllAnswered(store, g);
+						else if (packet.Type != g.Expect)
+							return false;
+						break;
 				}
 				return true;
 			}
+		}
+
+		/// <summary>Every player still in the game sent what the game waited for: the start items, the first turn or the next turn.</summary>
+		static void AllAnswered(Store store, Game g)
+		{
+			if (g.Expect == CG_LOADING_SUCCESS)
+			{
+				// no start items (-1 in each player's four item values), no today's effect cities, no start block buff
+				PacketWriter start = new PacketWriter(GC_APPLY_START_ITEM).Long(0);
+				for (int i = 0; i < 16; i++)
+					start.Int(-1);
+				ToAll(store, g, start.Zeros(4 * 4 + 8), "GC_APPLY_START_ITEM");
+				Expect(g, CG_READY_OK);
+			}
+			else if (g.Expect == CG_READY_OK && !g.Left.Contains(g.Room.Slots[g.Turn]))
+				GiveTurn(store, g, g.Room.Slots[g.Turn]);
+			else
+				NextTurn(store, g);
+		}
+
+		/// <summary>The player leaves his game (its exit, or his connection closed): the others are told, his turns are passed over
+		/// and no wait waits for him; a winning streaks game left is lost. A game no player is left in is gone.</summary>
+		public static void Leave(Store store, Account a)
+		{
+			Game g;
+			if (!store.Games.TryGetValue(a.AccountSeq, out g) || g.Left.Contains(a))
+				return;
+			ToAll(store, g, new PacketWriter(GC_EXIT_PLAY).Long(a.AccountSeq).Long(a.AccountSeq).Long(a.AccountSeq).Bool(false).Long(a.Joy).Long(a.Joy)
+				.Int(0).Long(0).Long(0).Bool(true), "GC_EXIT_PLAY " + a.AccountSeq);
+			g.Left.Add(a);
+			store.Games.Remove(a.AccountSeq);
+			store.Playing.Remove(a.AccountSeq);
+			if (g.Room.PlayType == Store.PLAY_TYPE_WINNING_STREAK)
+			{
+				Store.StreakResult(store.Record(a), false, OptionsGame.GAME_TYPE_DISCONNETED);
+				RoomGame.Send(store, a, OptionsGame.Record(new PacketWriter(OptionsGame.GC_UPDATE_GAME_RECORD_INFO), store.Record(a)).ToArray(), "GC_UPDATE_GAME_RECORD_INFO");
+			}
+			if (g.Room.Slots.All(p => p.AccountSeq <= 0 || g.Left.Contains(p)))
+			{
+				foreach (Account p in g.Room.Slots)
+					store.Games.Remove(p.AccountSeq);
+				return;
+			}
+			if (g.Room.Slots[g.Turn] == a && g.Expect == CG_THROW_DICE)
+				NextTurn(store, g);
+			else if (g.Waiting.Remove(a) && g.Waiting.Count == 0)
+				AllAnswered(store, g);
 		}
 
 		/// <summary>CG_SINGLE_MATCH: playType, mapID, the computer players' single_npc indexes (-1: none): the owner and the computer
@@ -97,14 +178,21 @@ namespace GameServer
 		{
 			g.Expect = type;
 			g.Waiting.Clear();
-			g.Waiting.UnionWith(g.Room.Slots.Where(p => p.AccountSeq > 0));
+			g.Waiting.UnionWith(g.Room.Slots.Where(p => p.AccountSeq > 0 && !g.Left.Contains(p)));
 		}
 
+		/// <summary>To every player still in the game.</summary>
 		static void ToAll(Store store, Game g, PacketWriter packet, string what)
+		{
+			ToOthers(store, g, null, packet, what);
+		}
+
+		static void ToOthers(Store store, Game g, Account but, PacketWriter packet, string what)
 		{
 			byte[] bytes = packet.ToArray();
 			foreach (Account p in g.Room.Slots)
-				RoomGame.Send(store, p, bytes, what);
+				if (p != but && !g.Left.Contains(p))
+					RoomGame.Send(store, p, bytes, what);
 		}
 
 		/// <summary>The turn goes from one player to the player of the game's turn slot, who may throw (BR_ROLL).</summary>
@@ -114,7 +202,7 @@ namespace GameServer
 			ToAll(store, g, new PacketWriter(GC_GIVE_TURN).Long(from.AccountSeq).Long(to).Int(g.Cycles).Int(0).Bool(false).Bool(false), "GC_GIVE_TURN " + to);
 			ToAll(store, g, new PacketWriter(GC_PAUSE_TURN).Long(to).Bool(false), "GC_PAUSE_TURN");
 			g.Expect = CG_THROW_DICE;
-			if (to <= 0)
+			if (to <= 0 || g.Auto.Contains(g.Room.Slots[g.Turn]))
 				Throw(store, g);
 		}
 
@@ -133,40 +221,61 @@ namespace GameServer
 			Expect(g, CG_FINISH_TURN);
 		}
 
-		/// <summary>Every player finished the turn: the next slot's turn (a round less when it comes back to slot 0), or the end.</summary>
+		/// <summary>Every player finished the turn: the next slot's turn (a round less when it comes back to slot 0; the slots of
+		/// players who left are passed over), or the end.</summary>
 		static void NextTurn(Store store, Game g)
 		{
 			Account from = g.Room.Slots[g.Turn];
-			g.Turn = (g.Turn + 1) % g.Room.Slots.Length;
-			if (g.Turn == 0 && --g.Cycles <= 0)
-				End(store, g);
-			else
-				GiveTurn(store, g, from);
+			do
+			{
+				g.Turn = (g.Turn + 1) % g.Room.Slots.Length;
+				if (g.Turn == 0 && --g.Cycles <= 0)
+				{
+					End(store, g);
+					return;
+				}
+			} while (g.Left.Contains(g.Room.Slots[g.Turn]));
+			GiveTurn(store, g, from);
 		}
 
-		/// <summary>GC_GAME_END: the game was played (roomInitPlaySuccess); each player's result with his joy unchanged, won by the
-		/// player who went the most steps (the earlier slot of equals). A winning streaks game counts in each player's record
-		/// (GC_UPDATE_GAME_RECORD_INFO before the end, as the result screen reads it).</summary>
+		/// <summary>GC_GAME_END: the game was played (roomInitPlaySuccess); each player's result, won by the player who went the most
+		/// steps (the earlier slot of equals; players who left lose): the exp, gold and class joy of UserLevel.GameReward (kept on the
+		/// account, a crossed level told). A guild
+		/// member's game adds its exp to his guild's rank points, joy won adds to the week's accrued joy. A winning streaks game counts in
+		/// each player's record (GC_UPDATE_GAME_RECORD_INFO before the end, as the result screen reads it); a streak step's reward goes
+		/// into the wallet.</summary>
 		static void End(Store store, Game g)
 		{
-			int winner = Array.IndexOf(g.Steps, g.Steps.Max());
-			for (int i = 0; i < g.Room.Slots.Length; i++)
-			{
-				Account p = g.Room.Slots[i];
-				store.Playing.Remove(p.AccountSeq);
-				if (g.Room.PlayType != Store.PLAY_TYPE_WINNING_STREAK || p.AccountSeq <= 0)
-					continue;
-				Store.StreakResult(store.Record(p), i == winner, 0);
-				RoomGame.Send(store, p, OptionsGame.Record(new PacketWriter(OptionsGame.GC_UPDATE_GAME_RECORD_INFO), store.Record(p)).ToArray(), "GC_UPDATE_GAME_RECORD_INFO");
-			}
+			int winner = Enumerable.Range(0, g.Room.Slots.Length).Where(i => !g.Left.Contains(g.Room.Slots[i])).OrderByDescending(i => g.Steps[i]).ThenBy(i => i).First();
 			PacketWriter w = new PacketWriter(GC_GAME_END).Long(0).Bool(true).Zeros(61);
 			for (int i = 0; i < 4; i++)
 			{
 				Account p = i < g.Room.Slots.Length ? g.Room.Slots[i] : null;
 				if (p == null)
+				{
 					w.Long(-1).Zeros(38);
-				else
-					w.Long(p.AccountSeq).Bool(i == winner).Long(p.Joy).Long(p.Joy).Int(0).Long(0).Long(0).Bool(false);
+					continue;
+				}
+				bool left = g.Left.Contains(p), win = i == winner;
+				long joy = p.Joy, exp = 0, gold = 0;
+				if (p.AccountSeq > 0 && !left)
+				{
+					store.Playing.Remove(p.AccountSeq);
+					UserLevel.GameReward(store, p, g.Room.PlayType, win, out exp, out gold);
+					store.Social.AddGuildRankPoint(p.AccountSeq, exp);
+					if (p.Joy > joy)
+						store.Social.AddAccrueJoy(p.AccountSeq, p.Joy - joy);
+					if (g.Room.PlayType == Store.PLAY_TYPE_WINNING_STREAK)
+					{
+						GameRecord r = store.Record(p);
+						Store.StreakResult(r, win, 0);
+						var step = win ? Store.Row("winningstreaks__daily_reward", "winning_count", r.DailyCount) : null;
+						if (step != null && Store.AddWallet(p, (int)Store.Number(step, "reward_itemtype"), Store.Number(step, "reward_itemvalue")))
+							RoomGame.Send(store, p, UserLevel.Wallet(p), "GC_UPDATE_WALLET_INFO");
+						RoomGame.Send(store, p, OptionsGame.Record(new PacketWriter(OptionsGame.GC_UPDATE_GAME_RECORD_INFO), r).ToArray(), "GC_UPDATE_GAME_RECORD_INFO");
+					}
+				}
+				w.Long(p.AccountSeq).Bool(win).Long(joy).Long(p.Joy).Int((int)exp).Long(0).Long(gold).Bool(left);
 			}
 			ToAll(store, g, w, "GC_GAME_END");
 			foreach (Account p in g.Room.Slots)

@@ -1,7 +1,7 @@
 // Stand-in of the game server's task missions: the owner's missions in the login answer, their progress (each national
 // flag setting counts), taking a done mission's reward into the wallet (once; a mission not waiting for its reward is
-// refused) and giving up a mission, which starts it again. And the owner's game record with its winning streaks: a
-// winning streaks game left (CG_EXIT_PLAY) is lost; at the login after a week with a streak, that week's reward (the
+// refused) and giving up a mission, which starts it again. And the owner's game record with its winning streaks (a
+// winning streaks game left is lost: IngameGame.Leave); at the login after a week with a streak, that week's reward (the
 // client's weekly reward table) goes into the wallet and the client is told. Answers the packets the client's Decoding reads.
 using System;
 
@@ -10,7 +10,7 @@ namespace GameServer
 	public static class OptionsGame
 	{
 		public const int CG_UPDATE_GAME_RECORD_INFO = 10052, GC_UPDATE_GAME_RECORD_INFO = 20068;
-		public const int CG_EXIT_PLAY = 10013, CG_CLEAR_LAST_GAME_RECORD = 10019, GC_LAST_WINNING_STREAKS_INFO = 20033, GAME_TYPE_DISCONNETED = 1;
+		public const int CG_CLEAR_LAST_GAME_RECORD = 10019, GC_LAST_WINNING_STREAKS_INFO = 20033, GAME_TYPE_DISCONNETED = 1;
 		public const int CG_UPDATE_USER_NATIONAL_FLAG = 10053, CG_RECEIVE_USER_MISSION_REWARD = 10067, CG_DELETE_USER_MISSION = 10068;
 		public const int GC_UPDATE_WALLET_INFO = 20022, GC_INSERT_USER_MISSION = 20029, GC_UPDATE_USER_MISSION = 20030,
 			GC_RECEIVE_USER_MISSION_REWARD = 20083, GC_DELETE_USER_MISSION = 20084;
@@ -44,18 +44,6 @@ namespace GameServer
 						r.LastChallenge = false;
 					}
 					return true;
-				case CG_EXIT_PLAY:
-					lock (store.Lock)
-					{
-						int playType;
-						if (!store.Playing.TryGetValue(a.AccountSeq, out playType))
-							return false;
-						store.Playing.Remove(a.AccountSeq);
-						if (playType != Store.PLAY_TYPE_WINNING_STREAK)
-							return false;
-						Store.StreakResult(store.Record(a), false, GAME_TYPE_DISCONNETED);
-					}
-					goto case CG_UPDATE_GAME_RECORD_INFO;
 				case CG_UPDATE_GAME_RECORD_INFO:
 					lock (store.Lock)
 						session.Send(Record(new PacketWriter(GC_UPDATE_GAME_RECORD_INFO), store.Record(a)).ToArray(), "GC_UPDATE_GAME_RECORD_INFO");

@@ -89,6 +89,7 @@ namespace GameServer
 		public void Rewind() { _offset = 8; }
 		public int Int() { int v = BitConverter.ToInt32(_bytes, _offset); _offset += 4; return v; }
 		public long Long() { long v = BitConverter.ToInt64(_bytes, _offset); _offset += 8; return v; }
+		public bool Bool() { return _bytes[_offset++] != 0; }
 		public byte[] Bytes(int count) { byte[] v = new byte[count]; Buffer.BlockCopy(_bytes, _offset, v, 0, count); _offset += count; return v; }
 	}
 }

@@ -103,7 +103,7 @@ namespace GameServer
 		}
 
 		/// <summary>USER_INFO as its Decoding reads it.</summary>
-		static PacketWriter UserInfo(PacketWriter w, Account a)
+		public static PacketWriter UserInfo(PacketWriter w, Account a)
 		{
 			return w.Int(0).Long(a.AccountSeq).Text(a.NickName, Sizes.NickName).Text("", Sizes.PicUrl).Int(0).Int(0)
 				.Long(DateTime.UtcNow.Ticks).Bool(false).Bool(false).Int(0).Long(a.Exp).Int(a.Mcc).Int(a.NationalFlag)

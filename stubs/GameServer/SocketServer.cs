@@ -78,6 +78,7 @@ namespace GameServer
 			catch (ObjectDisposedException) { }
 			Log.Write(_name + ": client disconnected");
 			client.Close();
+			Disconnected(session);
 		}
 
 		static byte[] ReadExactly(NetworkStream stream, int count)
@@ -95,6 +96,8 @@ namespace GameServer
 		}
 
 		protected virtual void Connected(Session session) { }
+
+		protected virtual void Disconnected(Session session) { }
 
 		protected abstract void Handle(Session session, PacketReader packet);
 	}

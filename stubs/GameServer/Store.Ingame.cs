@@ -1,5 +1,6 @@
 // Stand-in of the game server's started games: each game's players (its room), whose turn it is, the rounds left,
-// where each player stands on the board and which players' answers the game waits for — in memory while it runs.
+// where each player stands on the board, which players' answers the game waits for, who plays by auto play and who left — in
+// memory while it runs.
 using System.Collections.Generic;
 
 namespace GameServer
@@ -17,6 +18,8 @@ namespace GameServer
 		/// <summary>The packet the game waits for, and the players (not the computer's) who have not sent it yet.</summary>
 		public int Expect;
 		public readonly HashSet<Account> Waiting = new HashSet<Account>();
+		/// <summary>The players whose turns the server plays (auto play), and those who left the game.</summary>
+		public readonly HashSet<Account> Auto = new HashSet<Account>(), Left = new HashSet<Account>();
 	}
 
 	public partial class Store

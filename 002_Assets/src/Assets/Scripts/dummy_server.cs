@@ -193,6 +193,10 @@ public class dummy_server : MonoBehaviour
 
 		if (_tutorialManager == null)
 		{
+			P_GC_APPLY_START_ITEM startItem = new P_GC_APPLY_START_ITEM();	// no start items, as the game server's start: the HUDs count up the start money
+			startItem.type = (int)Packet_GC.PACKET_GC.GC_APPLY_START_ITEM;
+			for (int j = 0; j < 16; j++) startItem.startItemValue[j / 4, j % 4] = -1;
+			_inGame.Receiver(startItem.type, startItem);
 			BroadcastGiveTurn(users[_currentTurnSlot]._userInfo.accountSeq, users[_currentTurnSlot]._userInfo.accountSeq, (int)Define.BUTTON_ROLL.BR_ROLL);
 			BroadcastPauseTurn(users[_currentTurnSlot]._userInfo.accountSeq, false);
 		}
@@ -226,6 +230,8 @@ public class dummy_server : MonoBehaviour
 
 	public void InitTestOwner()
 	{
+		if (GameGlobal.Instance()._account_Seq > 0)
+			return;	// a logged-in owner plays test play as himself: the lobby's requests after it go out as him
 		GameGlobal.Instance().OwnerInfo.accountSeq = 1;
 		GameGlobal.Instance()._account_Seq = 1;
 
@@ -1035,6 +1041,7 @@ public class dummy_server : MonoBehaviour
 			result.playResultInfoList[i] = new BATTLE_RESULT_PLAYER_INFO { _playerId = i < users.Count ? users[i]._userInfo.accountSeq : -1, _isWin = i < users.Count && users[i]._playInfo._playMoney == best };
 
 		_inGame.Receiver((int)PACKETID.S2C_GAME_END, result);
+		enabled = false;	// the game is over: no more throws (Update)
 	}
 
 	bool CalcTurn()

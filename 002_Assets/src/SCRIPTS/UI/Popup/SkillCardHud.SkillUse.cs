@@ -68,7 +68,7 @@ public partial class SkillCardHud
 					yield return null;
 				}
 
-				if (!InUseSkill || _skillTargetPlayerId < 0)
+				if (!InUseSkill || _skillTargetPlayerId == -1)
 				{
 					yield break;
 				}
