@@ -178,6 +178,128 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A game against the computer on the server stand-in, played to its end by auto play (the client turns it on at its second
+		/// timed-out turn; the server then plays the owner's turns): the result shows the exp and gold of the game's reward row, the server keeps
+		/// them, and the exp that crosses a level (the console's "/ exp" brought the owner just below it) brings the lobby's level-up popup.</summary>
+		[Fact]
+		public void AGameAgainstTheComputerEndsByAutoPlayWithItsReward()
+		{
+			Harness.EnterLobby();
+			var g = GameGlobal.Instance();
+			long owner = Owner;
+			Account kept = Store.Current.Find(owner);
+			int level = g.GetMyLevel();
+			long below = DataManager.instance.UserLevelToExp(level + 1) - 1, gold = kept.Gold;
+			OptionsTests.Console("/ exp " + (below - g.OwnerInfo.exp));
+			Assert.True(Harness.RunUntil(() => g.OwnerInfo.exp == below, 10), "the console's exp did not come");
+			Player.Commands.Run("click ConsoleWindow/TitleField/BtnExit");
+			GameGlobal.IsDeveloping = true;
+			try
+			{
+				g.SetCurGradeType(Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE_NEWBE);
+				PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.SETTINGS, arg = new Setting_Popup.ARG { _IsFree = true } });
+				Assert.True(Harness.RunUntil(() => GUIManager.Instance.GetPopupRoot<Setting_Popup>() != null && GUIManager.Instance.GetPopupRoot<Setting_Popup>()._Step0.IsTouchEnabled(), 10));
+				Player.Commands.Run("click step0_map/btn_original");
+				Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("step1_free/btn_AI") != null, 10), "no AI button");
+				Player.Commands.Run("click step1_free/btn_AI");
+				Assert.True(Harness.RunUntil(() => Main != null && Main._turnControl != null && Main.IsOwnerTurn() && !Main.IsPausedTurn, 60), "the game did not start");
+				Store.Current.Games[owner].Cycles = 1;
+				Main.OnAutoPlay(true);
+				// the server throws for the owner at once (his own turn's time-out would come after 30 s)
+				Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<popup_result>() != null, 20), "no result");
+				System.Func<string, string> label = name => System.Array.Find(Object.FindObjectOfType<popup_result>().GetComponentsInChildren<UILabel>(true), l => l.name == name)?.text;
+				Assert.True(Harness.RunUntil(() => label("text_EXP") == "EXP +" + (kept.Exp - below), 30), "no exp shown");
+				Assert.Equal("Gold +" + (kept.Gold - gold), label("text_gold"));
+				Assert.True(kept.Exp - below > 0 && kept.Gold > gold && g.levelUp == level + 1);
+				var result = Object.FindObjectOfType<popup_result>();
+				Assert.True(Harness.RunUntil(() => result.GetComponent<UIEventTrigger>() != null, 30), "the result takes no touch");
+				Player.Commands.Click(result.gameObject);
+				Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("User_Levelup_Popup/btn_ok") != null, 60), "no level-up popup in the lobby");
+				Assert.Equal(kept.Exp, g.OwnerInfo.exp);
+				Player.Commands.Run("click User_Levelup_Popup/btn_ok");
+			}
+			finally
+			{
+				GameGlobal.IsDeveloping = false;
+				Store.Current.Games.Remove(owner);
+				EndTestPlay();
+			}
+		}
+
+		/// <summary>Three players of the protocol in a game: a chat line and a shared status reach the others, a skill card used on the
+		/// turn is shown to all; a player whose connection closes is out (the others are told, the turn wait goes on without him and his
+		/// turns are passed over); auto play throws for its player.</summary>
+		[Fact]
+		public void InAGamePlayersTalkUseCardsAndLeave()
+		{
+			Harness.EnterLobby();
+			var c = new[] { new ProtocolClient(), new ProtocolClient(), new ProtocolClient() };
+			try
+			{
+				const int FREE_3 = (int)Define.PLAY_TYPE.PLAY_TYPE_FREE_INDIVIDUAL_3;
+				foreach (var p in c)
+					p.Send(new PacketWriter(RoomGame.CG_AUTO_MATCH).Int(FREE_3).Int(1).Zeros(12 + 24 + 8));
+				foreach (var p in c)
+					Assert.NotNull(p.WaitFor(RoomGame.GC_GAME_START));
+				foreach (int packet in new[] { IngameGame.CG_LOADING_SUCCESS, IngameGame.CG_READY_OK })
+					foreach (var p in c)
+						p.Send(new PacketWriter(packet));
+				Account[] seats = Store.Current.Games[c[0].Account.AccountSeq].Room.Slots;
+				var first = System.Array.Find(c, p => p.Account == seats[0]);
+				var others = System.Array.FindAll(c, p => p != first);
+				foreach (var p in c)
+					Assert.Equal(first.Account.AccountSeq, GivenTo(p));
+
+				others[0].Send(new PacketWriter(IngameGame.CG_INGAME_CHAT).Text("hello", 129));
+				others[0].Send(new PacketWriter(IngameGame.CG_SHARED_STATUS).Text("status", 65));
+				foreach (var p in new[] { first, others[1] })
+				{
+					PacketReader chat = p.WaitFor(IngameGame.GC_INGAME_CHAT);
+					Assert.Equal(others[0].Account.AccountSeq, chat.Long());
+					Assert.Equal("hello", System.Text.Encoding.UTF8.GetString(chat.Bytes(5)));
+					Assert.NotNull(p.WaitFor(IngameGame.GC_SHARED_STATUS));
+				}
+				Assert.Null(others[0].WaitFor(IngameGame.GC_INGAME_CHAT, 0.5));
+
+				first.Send(new PacketWriter(IngameGame.CG_USE_SKILLCARD).Int(0).Int(2).Int(-1).Long(-1));
+				foreach (var p in c)
+				{
+					PacketReader used = p.WaitFor(IngameGame.GC_USE_SKILLCARD);
+					Assert.Equal(first.Account.AccountSeq, used.Long());
+					Assert.Equal(0, used.Int());		// RC_SUCCESS
+					Assert.Equal(2, used.Int());
+				}
+
+				others[1].Dispose();
+				foreach (var p in new[] { first, others[0] })
+				{
+					PacketReader exit = p.WaitFor(IngameGame.GC_EXIT_PLAY);
+					exit.Long();
+					Assert.Equal(others[1].Account.AccountSeq, exit.Long());
+				}
+				first.Send(new PacketWriter(IngameGame.CG_AUTO_PLAY).Int(30).Bool(true).Bool(false));
+				Assert.NotNull(first.WaitFor(IngameGame.GC_AUTO_PLAY));
+				foreach (var p in new[] { first, others[0] })
+				{
+					Assert.NotNull(p.WaitFor(IngameGame.GC_TURN_END));		// the server threw for the auto player
+					p.Send(new PacketWriter(IngameGame.CG_FINISH_TURN));
+				}
+				Assert.Equal(others[0].Account.AccountSeq, GivenTo(first));
+				others[0].Send(new PacketWriter(IngameGame.CG_THROW_DICE).Zeros(4));
+				foreach (var p in new[] { first, others[0] })
+				{
+					Assert.NotNull(p.WaitFor(IngameGame.GC_TURN_END));
+					p.Send(new PacketWriter(IngameGame.CG_FINISH_TURN));
+				}
+				Assert.Equal(first.Account.AccountSeq, GivenTo(first));		// the slot of the player who left is passed over
+			}
+			finally
+			{
+				foreach (var p in c)
+					p.Dispose();
+			}
+		}
+
 		/// <summary>The player a protocol client's next GC_GIVE_TURN gives the turn to.</summary>
 		static long GivenTo(ProtocolClient c)
 		{

@@ -63,7 +63,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The debug console, opened with the touch drawing of the screen's corners, runs the command typed in.</summary>
-		static void Console(string command)
+		internal static void Console(string command)
 		{
 			foreach (var corner in new[] { new Vector2(0, Screen.height), new Vector2(Screen.width, Screen.height), new Vector2(Screen.width, 0), Vector2.zero })
 			{
@@ -394,6 +394,28 @@ namespace Game.Tests
 			Input.PressKey(KeyCode.RightArrow);
 			Assert.True(Until(() => Shown("Resize_Toast_Popup/pivot/common/lblMessage") && Text("Resize_Toast_Popup/pivot/common/lblMessage") == "You received Joy.", 5));
 			Console("Pt 0");
+			Click("ConsoleWindow/TitleField/BtnExit");
+		}
+
+		/// <summary>The console's "/" lines are the server's cheats: gold, mileage and skill card dust go into the kept wallet and the client's,
+		/// exp onto the account with the level up it crosses (GC_USER_LEVEL_UP); cash comes only from purchases and is refused.</summary>
+		[Fact]
+		public void The_consoles_server_cheats_change_what_the_server_keeps()
+		{
+			Harness.EnterLobby();
+			var g = GameGlobal.Instance();
+			Account kept = Store.Current.Find(g._account_Seq);
+			long gold = g.WalletInfo.gold_value, cash = kept.Cash, mileage = kept.Mileage;
+			Console("/ cash 5");
+			Console("/ gold 500");
+			Console("/ mileage 7");
+			Assert.True(Until(() => g.WalletInfo.gold_value == gold + 500 && g.WalletInfo.mileage_value == mileage + 7, 10), "the wallet did not change");
+			Assert.Equal(gold + 500, kept.Gold);
+			Assert.Equal(cash, kept.Cash);
+			int level = g.GetMyLevel();
+			Console("/ exp " + (DataManager.instance.UserLevelToExp(level + 1) - g.OwnerInfo.exp));
+			Assert.True(Until(() => g.GetMyLevel() == level + 1 && g.levelUp == level + 1, 10), "no level up");
+			g.levelUp = -1;		// the lobby's level-up popup it brings is tested by the game against the computer (IngameTests)
 			Click("ConsoleWindow/TitleField/BtnExit");
 		}
 

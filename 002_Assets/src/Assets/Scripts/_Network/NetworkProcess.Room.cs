@@ -72,7 +72,14 @@ public partial class NetworkProcess
 					MLog.Log("GC_GAME_START " + global.Users.Count + " players, play type " + global.RoomInfo.playType);
 					global.isInGameReady = true;
 					if (global.RoomInfo.playType == (int)Define.PLAY_TYPE.PLAY_TYPE_AI_2)
-						global.ChangeScene(GameGlobal.SCENE.SCENE_GAME);	// a single match: no match popup or room waits for it
+					{
+						// a single match: no match popup or room waits for it; the room settings that asked for it close (the lobby's
+						// popups wait for the open ones to close)
+						Setting_Popup settings = PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.SETTINGS) as Setting_Popup;
+						if (settings != null)
+							PopupManager.ClosePopupEx(settings._PopupInfo, settings.gameObject, true);
+						global.ChangeScene(GameGlobal.SCENE.SCENE_GAME);
+					}
 					return true;
 				}
 			case Packet_GC.PACKET_GC.GC_MATCHING_NOTICE:
