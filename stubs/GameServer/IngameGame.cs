@@ -38,8 +38,10 @@ namespace GameServer
 					return true;
 				}
 				Game g;
-				if (packet.Type < CG_LOADING_SUCCESS && packet.Type != CG_EXIT_PLAY || packet.Type > CG_AUTO_PLAY || !store.Games.TryGetValue(a.AccountSeq, out g))
+				if (packet.Type < CG_LOADING_SUCCESS && packet.Type != CG_EXIT_PLAY || packet.Type > CG_AUTO_PLAY)
 					return false;
+				if (!store.Games.TryGetValue(a.AccountSeq, out g))
+					return packet.Type == CG_SHARED_STATUS || packet.Type == CG_INGAME_CHAT;	// no game (the client's own test play or tutorial): no one to tell
 				switch (packet.Type)
 				{
 					case CG_EXIT_PLAY:
@@ -84,7 +86,7 @@ namespace GameServer
 					default:
 						if (packet.Type == g.Expect && g.Waiting.Remove(a) && g.Waiting.Count == 0)
 							AllAnswered(store, g);
-						else if (packet.Type != g.Expect)
+						else if (packet.Type != CG_LOADING_SUCCESS && packet.Type != CG_READY_OK && packet.Type != CG_FINISH_TURN)
 							return false;
 						break;
 				}
@@ -261,7 +263,7 @@ namespace GameServer
 				if (p.AccountSeq > 0 && !left)
 				{
 					store.Playing.Remove(p.AccountSeq);
-					UserLevel.GameReward(store, p, g.Room.PlayType, win, out exp, out gold);
+					UserLevel.GameReward(store, p, g.Room.PlayedAs, win, out exp, out gold);
 					store.Social.AddGuildRankPoint(p.AccountSeq, exp);
 					if (p.Joy > joy)
 						store.Social.AddAccrueJoy(p.AccountSeq, p.Joy - joy);

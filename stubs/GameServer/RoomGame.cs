@@ -251,6 +251,7 @@ namespace GameServer
 			// a quick match (73) and a winning streaks game are played as the class of the host's joy (GRADE_INDIVIDUAL_3_ROOKIE..UNIVERS):
 			// the game screen knows only the class play types
 			int pt = r.PlayType == 73 || r.PlayType == Store.PLAY_TYPE_WINNING_STREAK ? Enumerable.Range(3, 6).Where(t => CanEnter(t, r.Host)).DefaultIfEmpty(3).Last() : r.PlayType;
+			r.PlayedAs = pt;
 			bool team = r.PlayType == 39 || r.PlayType >= 14 && r.PlayType < 26;
 			PacketWriter start = new PacketWriter(GC_GAME_START).Int(0);
 			for (int i = 0; i < 4; i++)

@@ -9,6 +9,8 @@ namespace GameServer
 	{
 		public Account Host;
 		public int PlayType, MapID;
+		/// <summary>The play type the game is played as (a quick match's or winning streaks game's class); set at the start.</summary>
+		public int PlayedAs;
 		/// <summary>The accounts in the slots: joined members, or invited ones not yet joined (Joined false).</summary>
 		public Account[] Slots;
 		public bool[] Joined;
