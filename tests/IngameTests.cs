@@ -179,7 +179,8 @@ namespace Game.Tests
 		}
 
 		/// <summary>A game against the computer on the server stand-in, played to its end by auto play (the client turns it on at its second
-		/// timed-out turn; the server then plays the owner's turns): the result shows the exp and gold of the game's reward row, the server keeps
+		/// timed-out turn; the server then plays the owner's turns), after the owner used a card aimed at the computer (shown back by the server):
+		/// the result shows the exp and gold of the game's reward row, the server keeps
 		/// them, and the exp that crosses a level (the console's "/ exp" brought the owner just below it) brings the lobby's level-up popup.</summary>
 		[Fact]
 		public void AGameAgainstTheComputerEndsByAutoPlayWithItsReward()
@@ -204,6 +205,16 @@ namespace Game.Tests
 				Player.Commands.Run("click step1_free/btn_AI");
 				Assert.True(Harness.RunUntil(() => Main != null && Main._turnControl != null && Main.IsOwnerTurn() && !Main.IsPausedTurn, 60), "the game did not start");
 				Store.Current.Games[owner].Cycles = 1;
+				// card 1 of the hand (an instant move) aims at an enemy: the computer's HUD is picked (its account id is negative)
+				var card = System.Array.Find(Object.FindObjectsOfType<UIMessageSkillCard>(), x => x.SkillID == 1);
+				Player.Commands.Click(card.gameObject);
+				GameObject use = card.transform.Find("btn_use").gameObject;
+				Assert.True(Harness.RunUntil(() => use.activeInHierarchy, 5), "no use button");
+				Player.Commands.Click(use);
+				long computer = Store.Current.Games[owner].Room.Slots[1].AccountSeq;
+				Assert.True(Harness.RunUntil(() => Main.SkillHud.SkillPickPhase == SkillCardHud.SKILL_PICK_PHASE.CHAR_PICK, 5), "no target pick");
+				Player.Commands.Click(Main.GetPlayInfo(computer).HUD.transform.Find("main/bg_moneyinfo").gameObject);
+				Assert.True(Harness.RunUntil(() => !Main.SkillHud.CurMySkills().Contains(1), 10), "the card aimed at the computer was not used");
 				Main.OnAutoPlay(true);
 				// the server throws for the owner at once (his own turn's time-out would come after 30 s)
 				Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<popup_result>() != null, 20), "no result");
