@@ -8,25 +8,14 @@ namespace Game.Tests
 	[Collection("Player")]
 	public class IngameTests
 	{
-		static (long, string, int) s_owner;
+		/// <summary>The logged-in owner, who plays test play as himself (his opponent is the next account seq).</summary>
+		static long Owner { get { return GameGlobal.Instance().OwnerInfo.accountSeq; } }
 
-		/// <summary>Test play plays as account 1 (dummy_server.InitTestOwner): the logged-in owner comes back for the other tests.</summary>
 		static void EndTestPlay()
 		{
-			RestoreOwner();
-			var g = GameGlobal.Instance();
 			if (!Harness.InLobby())
-				g.ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
+				GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
 			Assert.True(Harness.RunUntil(Harness.InLobby, 60));
-		}
-
-		/// <summary>Before the lobby comes back: its requests go out as the logged-in owner, not as test play's account 1.</summary>
-		static void RestoreOwner()
-		{
-			var g = GameGlobal.Instance();
-			g.OwnerInfo.accountSeq = g._account_Seq = s_owner.Item1;
-			g._ip = s_owner.Item2;
-			g._port = s_owner.Item3;
 		}
 
 		static bool Touch(Component c)
@@ -43,11 +32,12 @@ namespace Game.Tests
 		{
 			Harness.EnterLobby();
 			var g = GameGlobal.Instance();
-			s_owner = (g.OwnerInfo.accountSeq, g._ip, g._port);
 			Player.Host.TestPlay = true;
 			g.MyInfoSetting();
 			var deck = g.Users[0]._userSkillDeck;
-			deck.iteminfo_skill_ID_list[deck.index][0] = 2;		// the hand holds card 2 (a buff of its user)
+			// the hand (the deck's first three) holds card 2 (a buff of its user) once: a new account's deck 0 is cards 1..9,
+			// which the skill card test of the inventory changes
+			new long[] { 2, 3, 4 }.CopyTo(deck.iteminfo_skill_ID_list[deck.index], 0);
 			g.Users.Add(new GameUser());
 			foreach (var u in g.Users)
 				u._playInfo._playMoney = money;
@@ -70,19 +60,26 @@ namespace Game.Tests
 		public void TestPlayGoesFromDiceToResult()
 		{
 			StartTestPlay(300000);
+			long owner = Owner;
 			try
 			{
+			// dummy_server starts as the game server does (GC_APPLY_START_ITEM): the HUDs count up the start money
+			var money = Main.GetPlayInfo(owner).HUD.GetComponentsInChildren<UILabel>(true);
+			Assert.Contains(money, l => l.name == "txt_money" && l.text != "0");
 			Assert.True(PlayTurn());		// player 1 throws 3 and 4 and takes the free city 7
-			Assert.Equal(1L, Main.GetBlock(7).Owner);
+			Assert.Equal(Owner, Main.GetBlock(7).Owner);
 			Assert.True(PlayTurn());		// player 2 lands there and pays the toll
-			Assert.True(Main.GetPlayers()[2].PlayMoney < 300000);
+			Assert.True(Main.GetPlayers()[Owner + 1].PlayMoney < 300000);
 			for (int i = 0; i < 60 && Object.FindObjectOfType<popup_result>() == null; i++)
 				PlayTurn();
 			Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<popup_result>() != null && Object.FindObjectOfType<popup_result>().GetComponent<UIEventTrigger>() != null, 30), "no result popup");
-			Assert.True(Main.GetPlayers()[2].Bankruptcy);	// the game ended when player 2 could not pay a toll
-			RestoreOwner();
+			Assert.True(Main.GetPlayers()[Owner + 1].Bankruptcy);	// the game ended when player 2 could not pay a toll
+			Input.PressKey(KeyCode.Space);		// the game is over: a throw more ends nothing again
+			Harness.RunUntil(() => false, 1);
+			Assert.Single(Object.FindObjectsOfType<popup_result>());
 			Player.Commands.Click(Object.FindObjectOfType<popup_result>().gameObject);
 			Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come back");
+			Assert.Equal(owner, GameGlobal.Instance()._account_Seq);	// the lobby's requests go out as the owner
 			}
 			finally { EndTestPlay(); }
 		}
@@ -117,13 +114,13 @@ namespace Game.Tests
 			try
 			{
 				Assert.True(PlayTurn());
-				Assert.Equal(1L, Main.GetBlock(7).Owner);
-				Assert.Equal(3000000L, Main.GetPlayers()[1].PlayMoney);		// taking a free city costs nothing
+				Assert.Equal(Owner, Main.GetBlock(7).Owner);
+				Assert.Equal(3000000L, Main.GetPlayers()[Owner].PlayMoney);		// taking a free city costs nothing
 				Assert.True(PlayTurn());
-				Assert.True(Harness.RunUntil(() => Main.GetPlayers()[2].PlayMoney < 3000000, 10));
-				long toll = 3000000 - Main.GetPlayers()[2].PlayMoney;
-				Assert.True(Harness.RunUntil(() => Main.GetPlayers()[1].PlayMoney == 3000000 + toll, 10));
-				Assert.False(Main.GetPlayers()[2].Bankruptcy);
+				Assert.True(Harness.RunUntil(() => Main.GetPlayers()[Owner + 1].PlayMoney < 3000000, 10));
+				long toll = 3000000 - Main.GetPlayers()[Owner + 1].PlayMoney;
+				Assert.True(Harness.RunUntil(() => Main.GetPlayers()[Owner].PlayMoney == 3000000 + toll, 10));
+				Assert.False(Main.GetPlayers()[Owner + 1].Bankruptcy);
 			}
 			finally { EndTestPlay(); }
 		}
@@ -139,8 +136,8 @@ namespace Game.Tests
 				server.diceNum1 = 4;
 				server.diceNum2 = 5;
 				Assert.True(PlayTurn());
-				Assert.Equal(9, Main.GetPlayers()[1].CurrentBlockId());
-				Assert.Equal(3, Main.GetPlayers()[1].PrisonRemainedCount());
+				Assert.Equal(9, Main.GetPlayers()[Owner].CurrentBlockId());
+				Assert.Equal(3, Main.GetPlayers()[Owner].PrisonRemainedCount());
 				Assert.True(PlayTurn());
 				Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<popup_jail_break>() != null, 10), "no jail break popup");
 			}
@@ -156,7 +153,7 @@ namespace Game.Tests
 		{
 			Harness.EnterLobby();
 			var g = GameGlobal.Instance();
-			s_owner = (g.OwnerInfo.accountSeq, g._ip, g._port);
+			long owner = Owner;
 			GameGlobal.IsDeveloping = true;
 			try
 			{
@@ -166,10 +163,10 @@ namespace Game.Tests
 				Player.Commands.Run("click step0_map/btn_original");
 				Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("step1_free/btn_AI") != null, 10), "no AI button");
 				Player.Commands.Run("click step1_free/btn_AI");
-				Assert.True(Harness.RunUntil(() => Main != null && Main._turnControl != null && Main._turnControl.CurrentTurnUserId() != 0, 60), "the game did not start");
-				var game = Store.Current.Games[s_owner.Item1];
+				Assert.True(Harness.RunUntil(() => Main != null && Main._turnControl != null && Main._turnControl.CurrentTurnUserId() > 0, 60), "the game did not start");
+				var game = Store.Current.Games[owner];
 				Account[] seats = game.Room.Slots;
-				Assert.Equal(s_owner.Item1, seats[0].AccountSeq);
+				Assert.Equal(owner, seats[0].AccountSeq);
 				Assert.True(seats[1].AccountSeq < 0 && seats.Length == 2 && g.Users.Count == 2);
 				for (int turn = 0; turn < 2; turn++)
 				{
@@ -185,8 +182,141 @@ namespace Game.Tests
 			finally
 			{
 				GameGlobal.IsDeveloping = false;
-				Store.Current.Games.Remove(s_owner.Item1);
+				Store.Current.Games.Remove(owner);
 				EndTestPlay();
+			}
+		}
+
+		/// <summary>A game against the computer on the server stand-in, played to its end by auto play (the client turns it on at its second
+		/// timed-out turn; the server then plays the owner's turns), after the owner used a card aimed at the computer (shown back by the server):
+		/// the result shows the exp and gold of the game's reward row, the server keeps
+		/// them, and the exp that crosses a level (the console's "/ exp" brought the owner just below it) brings the lobby's level-up popup.</summary>
+		[Fact]
+		public void AGameAgainstTheComputerEndsByAutoPlayWithItsReward()
+		{
+			Harness.EnterLobby();
+			var g = GameGlobal.Instance();
+			long owner = Owner;
+			Account kept = Store.Current.Find(owner);
+			int level = g.GetMyLevel();
+			long below = DataManager.instance.UserLevelToExp(level + 1) - 1, gold = kept.Gold;
+			OptionsTests.Console("/ exp " + (below - g.OwnerInfo.exp));
+			Assert.True(Harness.RunUntil(() => g.OwnerInfo.exp == below, 10), "the console's exp did not come");
+			Player.Commands.Run("click ConsoleWindow/TitleField/BtnExit");
+			GameGlobal.IsDeveloping = true;
+			try
+			{
+				g.SetCurGradeType(Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE_NEWBE);
+				PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.SETTINGS, arg = new Setting_Popup.ARG { _IsFree = true } });
+				Assert.True(Harness.RunUntil(() => GUIManager.Instance.GetPopupRoot<Setting_Popup>() != null && GUIManager.Instance.GetPopupRoot<Setting_Popup>()._Step0.IsTouchEnabled(), 10));
+				Player.Commands.Run("click step0_map/btn_original");
+				Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("step1_free/btn_AI") != null, 10), "no AI button");
+				Player.Commands.Run("click step1_free/btn_AI");
+				Assert.True(Harness.RunUntil(() => Main != null && Main._turnControl != null && Main.IsOwnerTurn() && !Main.IsPausedTurn, 60), "the game did not start");
+				Store.Current.Games[owner].Cycles = 1;
+				// card 1 of the hand (an instant move) aims at an enemy: the computer's HUD is picked (its account id is negative)
+				var card = System.Array.Find(Object.FindObjectsOfType<UIMessageSkillCard>(), x => x.SkillID == 1);
+				Player.Commands.Click(card.gameObject);
+				GameObject use = card.transform.Find("btn_use").gameObject;
+				Assert.True(Harness.RunUntil(() => use.activeInHierarchy, 5), "no use button");
+				Player.Commands.Click(use);
+				long computer = Store.Current.Games[owner].Room.Slots[1].AccountSeq;
+				Assert.True(Harness.RunUntil(() => Main.SkillHud.SkillPickPhase == SkillCardHud.SKILL_PICK_PHASE.CHAR_PICK, 5), "no target pick");
+				Player.Commands.Click(Main.GetPlayInfo(computer).HUD.transform.Find("main/bg_moneyinfo").gameObject);
+				Assert.True(Harness.RunUntil(() => !Main.SkillHud.CurMySkills().Contains(1), 10), "the card aimed at the computer was not used");
+				Main.OnAutoPlay(true);
+				// the server throws for the owner at once (his own turn's time-out would come after 30 s)
+				Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<popup_result>() != null, 20), "no result");
+				System.Func<string, string> label = name => System.Array.Find(Object.FindObjectOfType<popup_result>().GetComponentsInChildren<UILabel>(true), l => l.name == name)?.text;
+				Assert.True(Harness.RunUntil(() => label("text_EXP") == "EXP +" + (kept.Exp - below), 30), "no exp shown");
+				Assert.Equal("Gold +" + (kept.Gold - gold), label("text_gold"));
+				Assert.True(kept.Exp - below > 0 && kept.Gold > gold && g.levelUp == level + 1);
+				var result = Object.FindObjectOfType<popup_result>();
+				Assert.True(Harness.RunUntil(() => result.GetComponent<UIEventTrigger>() != null, 30), "the result takes no touch");
+				Player.Commands.Click(result.gameObject);
+				Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("User_Levelup_Popup/btn_ok") != null, 60), "no level-up popup in the lobby");
+				Assert.Equal(kept.Exp, g.OwnerInfo.exp);
+				Player.Commands.Run("click User_Levelup_Popup/btn_ok");
+			}
+			finally
+			{
+				GameGlobal.IsDeveloping = false;
+				Store.Current.Games.Remove(owner);
+				EndTestPlay();
+			}
+		}
+
+		/// <summary>Three players of the protocol in a game: a chat line and a shared status reach the others, a skill card used on the
+		/// turn is shown to all; a player whose connection closes is out (the others are told, the turn wait goes on without him and his
+		/// turns are passed over); auto play throws for its player.</summary>
+		[Fact]
+		public void InAGamePlayersTalkUseCardsAndLeave()
+		{
+			Harness.EnterLobby();
+			var c = new[] { new ProtocolClient(), new ProtocolClient(), new ProtocolClient() };
+			try
+			{
+				const int FREE_3 = (int)Define.PLAY_TYPE.PLAY_TYPE_FREE_INDIVIDUAL_3;
+				foreach (var p in c)
+					p.Send(new PacketWriter(RoomGame.CG_AUTO_MATCH).Int(FREE_3).Int(1).Zeros(12 + 24 + 8));
+				foreach (var p in c)
+					Assert.NotNull(p.WaitFor(RoomGame.GC_GAME_START));
+				foreach (int packet in new[] { IngameGame.CG_LOADING_SUCCESS, IngameGame.CG_READY_OK })
+					foreach (var p in c)
+						p.Send(new PacketWriter(packet));
+				Account[] seats = Store.Current.Games[c[0].Account.AccountSeq].Room.Slots;
+				var first = System.Array.Find(c, p => p.Account == seats[0]);
+				var others = System.Array.FindAll(c, p => p != first);
+				foreach (var p in c)
+					Assert.Equal(first.Account.AccountSeq, GivenTo(p));
+
+				others[0].Send(new PacketWriter(IngameGame.CG_INGAME_CHAT).Text("hello", 129));
+				others[0].Send(new PacketWriter(IngameGame.CG_SHARED_STATUS).Text("status", 65));
+				foreach (var p in new[] { first, others[1] })
+				{
+					PacketReader chat = p.WaitFor(IngameGame.GC_INGAME_CHAT);
+					Assert.Equal(others[0].Account.AccountSeq, chat.Long());
+					Assert.Equal("hello", System.Text.Encoding.UTF8.GetString(chat.Bytes(5)));
+					Assert.NotNull(p.WaitFor(IngameGame.GC_SHARED_STATUS));
+				}
+				Assert.Null(others[0].WaitFor(IngameGame.GC_INGAME_CHAT, 0.5));
+
+				first.Send(new PacketWriter(IngameGame.CG_USE_SKILLCARD).Int(0).Int(2).Int(-1).Long(-1));
+				foreach (var p in c)
+				{
+					PacketReader used = p.WaitFor(IngameGame.GC_USE_SKILLCARD);
+					Assert.Equal(first.Account.AccountSeq, used.Long());
+					Assert.Equal(0, used.Int());		// RC_SUCCESS
+					Assert.Equal(2, used.Int());
+				}
+
+				others[1].Dispose();
+				foreach (var p in new[] { first, others[0] })
+				{
+					PacketReader exit = p.WaitFor(IngameGame.GC_EXIT_PLAY);
+					exit.Long();
+					Assert.Equal(others[1].Account.AccountSeq, exit.Long());
+				}
+				first.Send(new PacketWriter(IngameGame.CG_AUTO_PLAY).Int(30).Bool(true).Bool(false));
+				Assert.NotNull(first.WaitFor(IngameGame.GC_AUTO_PLAY));
+				foreach (var p in new[] { first, others[0] })
+				{
+					Assert.NotNull(p.WaitFor(IngameGame.GC_TURN_END));		// the server threw for the auto player
+					p.Send(new PacketWriter(IngameGame.CG_FINISH_TURN));
+				}
+				Assert.Equal(others[0].Account.AccountSeq, GivenTo(first));
+				others[0].Send(new PacketWriter(IngameGame.CG_THROW_DICE).Zeros(4));
+				foreach (var p in new[] { first, others[0] })
+				{
+					Assert.NotNull(p.WaitFor(IngameGame.GC_TURN_END));
+					p.Send(new PacketWriter(IngameGame.CG_FINISH_TURN));
+				}
+				Assert.Equal(first.Account.AccountSeq, GivenTo(first));		// the slot of the player who left is passed over
+			}
+			finally
+			{
+				foreach (var p in c)
+					p.Dispose();
 			}
 		}
 
