@@ -194,7 +194,7 @@ namespace Game.Tests
 			Assert.True(items.Decks[2].All(s => s == 0));
 			Click("card_preset/btn_preset");
 			Click("pivotAni/btn_preset3");
-			Assert.True(Until(() => items.Decks[2][0] != 0), "the preset was not filled");
+			Assert.True(Until(() => items.Decks[2][0] != 0 && NetworkProcess.Instance()._LastSendLockPacketCG == 0), "the preset was not filled");
 			Assert.Equal(items.Decks[0], items.Decks[2]);
 			Click("pivotAni/btn_preset3");
 			Assert.True(Until(() => GameGlobal.Instance().SkillDeckInfo.index == 2), "the preset was not chosen");

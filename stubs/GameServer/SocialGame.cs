@@ -1,8 +1,10 @@
 // Stand-in of the game server's guild and mailbox requests: the player's guild events, creating, joining, leaving
 // and deleting a guild (the SocialStore's rules), the mailbox (the mails the Store keeps: the list, taking a mail's
 // wallet item), and the chat event (a hidden word typed in the chat: its reward, once, as a mail; the words and
-// rewards are the client's table chatevent__chatevent). A refused request answers GC_ERROR (code: the SocialError,
-// value: the request's type).
+// rewards are the client's table chatevent__chatevent, the mail's sender and message its string keys), joy gifts
+// between friends (sent, taken one by one or all at once: the SocialStore's rules) and the guild rank reward (once
+// a week, as a mail of the row of the client's table rank__rankreward_guild that the guild's rank reaches). A
+// refused request answers GC_ERROR (code: the SocialError, value: the request's type).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -12,9 +14,11 @@ namespace GameServer
 	public static class SocialGame
 	{
 		public const int CG_USER_MAIL_LIST = 10014, CG_USER_GUILD_EVENT_LIST = 10024, CG_DELETE_USER_GUILD_EVENT = 10025, CG_RECEIVE_MAIL = 10031, CG_USE_CHAT_EVENT = 10058,
-			CG_CREATE_GUILD = 10061, CG_JOIN_GUILD = 10062, CG_LEAVE_GUILD = 10063, CG_DELETE_GUILD = 10064;
+			CG_CREATE_GUILD = 10061, CG_JOIN_GUILD = 10062, CG_LEAVE_GUILD = 10063, CG_DELETE_GUILD = 10064, CG_USE_GUILD_RANK_REWARD = 10065,
+			CG_RECEIVE_FRIEND_GIFT_JOY = 10054, CG_RECEIVE_FRIEND_GIFT_JOY_ALL = 10055, CG_SEND_FRIEND_GIFT_JOY = 10056;
 		public const int GC_ERROR = 20003, GC_USER_MAIL_LIST = 20014, GC_USER_GUILD_EVENT_LIST = 20027, GC_RECEIVE_MAIL_WALLET = 20042, GC_USE_CHAT_EVENT = 20074,
-			GC_CREATE_GUILD = 20077, GC_JOIN_GUILD = 20078, GC_LEAVE_GUILD = 20079, GC_DELETE_GUILD = 20080;
+			GC_CREATE_GUILD = 20077, GC_JOIN_GUILD = 20078, GC_LEAVE_GUILD = 20079, GC_DELETE_GUILD = 20080, GC_USE_GUILD_RANK_REWARD = 20081,
+			GC_RECEIVE_FRIEND_GIFT_JOY = 20070, GC_RECEIVE_FRIEND_GIFT_JOY_ALL = 20071, GC_SEND_FRIEND_GIFT_JOY = 20072;
 		/// <summary>A mail that is gone, past its limit time or of an item this stand-in does not hand out; a guild the
 		/// wallet can't pay; a chat event that is off or was used.</summary>
 		public const int ERROR_RECEIVE_MAIL = 20031, ERROR_CREATE_GUILD = 20061, ERROR_CHAT_EVENT = 20058;
@@ -50,7 +54,7 @@ namespace GameServer
 						}
 						if (code != 0)
 							break;
-						Mail m = store.SendMail(a.AccountSeq, "", int.Parse(f[3]), long.Parse(f[5]), TimeSpan.FromDays(7));
+						Mail m = store.SendMail(a.AccountSeq, Store.Text(f[6]), int.Parse(f[3]), long.Parse(f[5]), TimeSpan.FromDays(7), Store.Text(f[7]));
 						session.Send(MailInfo(new PacketWriter(GC_USE_CHAT_EVENT).Int(index), m).ToArray(), "GC_USE_CHAT_EVENT");
 						return true;
 					}
@@ -116,6 +120,58 @@ namespace GameServer
 						if (code == 0)
 							session.Send(new PacketWriter(answer).Long(g.Seq).ToArray(), answer == GC_LEAVE_GUILD ? "GC_LEAVE_GUILD" : "GC_DELETE_GUILD");
 						break;
+					}
+				case CG_SEND_FRIEND_GIFT_JOY:
+					{
+						long friend = packet.Long();
+						code = s.SendGift(a.AccountSeq, friend);
+						if (code == 0)
+							session.Send(new PacketWriter(GC_SEND_FRIEND_GIFT_JOY).Long(friend).Long(s.GiftCoolTime(a.AccountSeq, friend)).ToArray(), "GC_SEND_FRIEND_GIFT_JOY");
+						break;
+					}
+				case CG_RECEIVE_FRIEND_GIFT_JOY:
+				case CG_RECEIVE_FRIEND_GIFT_JOY_ALL:
+					{
+						bool all = packet.Type == CG_RECEIVE_FRIEND_GIFT_JOY_ALL;
+						long friend = all ? 0 : packet.Long();
+						int count = 0;
+						long joy = 0;
+						foreach (Account f in all ? s.Friends(a.AccountSeq) : new List<Account> { s.Account(friend) })
+						{
+							long got = f == null ? 0 : s.TakeGift(a.AccountSeq, f.AccountSeq);
+							count += got > 0 ? 1 : 0;
+							joy += got;
+						}
+						if (count == 0)
+						{
+							code = SocialError.GIFT_JOY;
+							break;
+						}
+						PacketWriter w = all ? new PacketWriter(GC_RECEIVE_FRIEND_GIFT_JOY_ALL).Int(count) : new PacketWriter(GC_RECEIVE_FRIEND_GIFT_JOY).Long(friend);
+						lock (store.Lock)
+						{
+							Store.AddWallet(a, ItemType.JOY, joy);
+							Wallet(w, a);
+						}
+						s.AddAccrueJoy(a.AccountSeq, joy);
+						session.Send(w.ToArray(), all ? "GC_RECEIVE_FRIEND_GIFT_JOY_ALL " + count : "GC_RECEIVE_FRIEND_GIFT_JOY");
+						return true;
+					}
+				case CG_USE_GUILD_RANK_REWARD:
+					{
+						string rankName = Encoding.UTF8.GetString(packet.Bytes(51)).TrimEnd('\0');
+						long week = SocialStore.WeekStart(SocialStore.Now);
+						g = s.GuildOf(a.AccountSeq);
+						code = rankName != SocialStore.RankName(week) ? SocialError.GUILD_RANK_REWARD : s.TakeGuildRankReward(a.AccountSeq);
+						if (code != 0)
+							break;
+						// No,Rank_min,Rank_max,Rank_fix,reward_itemType1,reward_iteminfo1,reward_iteminfo_value1,...: the first row whose Rank_max the rank reaches
+						int rank = s.GuildRanking(week).IndexOf(g) + 1;
+						string[][] rows = Array.ConvertAll(System.IO.File.ReadAllLines(Store.DataFile("rank__rankreward_guild.csv")), l => l.Split(','));
+						string[] reward = Array.Find(rows, f => f[0] != "No" && rank <= int.Parse(f[2]));
+						Mail m = reward == null ? new Mail() : store.SendMail(a.AccountSeq, Store.Text("GUILD_RANK_MAIL_FROM"), int.Parse(reward[4]), long.Parse(reward[6]), TimeSpan.FromDays(7), Store.Text(reward[7]));
+						session.Send(MailInfo(MailInfo(MailInfo(new PacketWriter(GC_USE_GUILD_RANK_REWARD), m), new Mail()), new Mail()).ToArray(), "GC_USE_GUILD_RANK_REWARD");
+						return true;
 					}
 				default:
 					return false;

@@ -42,7 +42,7 @@ namespace GameServer
 
 		static readonly Dictionary<string, Func<SocialStore, long, NameValueCollection, JsonObject>> s_friend = new Dictionary<string, Func<SocialStore, long, NameValueCollection, JsonObject>>
 		{
-			{ "GetAllFriendList", (s, me, q) => Users(s, s.Friends(me)) },
+			{ "GetAllFriendList", (s, me, q) => Ok("users", new JsonArray(s.Friends(me).Select(a => { JsonObject u = UserJson(s, a); u["gift"] = s.GiftRecord(me, a.AccountSeq); return (JsonNode)u; }).ToArray())) },
 			{ "GetFriendRequestList", (s, me, q) => Users(s, s.FriendRequests(me)) },
 			{ "GetFriendRecommendList", (s, me, q) => Users(s, s.RecommendFriends(me, Long(q, "exp"), 20)) },
 			{ "GetUsersInfo", GetUsersInfo },

@@ -18,6 +18,9 @@ namespace GameServer
 		public const int INVALID_ACHIEVEMENT_PLATFORM = 80010;
 		public const int NOT_GUILD_MEMBER = 70001, ALREADY_HAS_GUILD = 70002, INVALID_GUILD_GRADE = 70003, INVALID_GUILDKEY = 70004,
 			ALREADY_GUILD_STAMP = 70005, NOT_STAMP_YESTERDAY = 70007;
+		/// <summary>The game server's refusals (GC_ERROR): a joy gift that can't be sent or taken, a guild name another
+		/// guild has, a guild rank reward taken or not due.</summary>
+		public const int GIFT_JOY = 20054, GUILD_NAME = 20061, GUILD_RANK_REWARD = 20065;
 	}
 
 	/// <summary>Define.GUILD_USER_GRADE</summary>
@@ -42,8 +45,19 @@ namespace GameServer
 		public readonly HashSet<long> RequestsIn = new HashSet<long>();
 		/// <summary>Joy gathered, by the week's start.</summary>
 		public readonly Dictionary<long, long> WeekJoy = new Dictionary<long, long>();
+		/// <summary>When he last sent each friend a joy gift (UTC seconds), by the friend.</summary>
+		public readonly Dictionary<long, long> GiftsSent = new Dictionary<long, long>();
+		/// <summary>The joy gifts friends sent him, by the friend.</summary>
+		public readonly Dictionary<long, JoyGift> GiftsIn = new Dictionary<long, JoyGift>();
 		/// <summary>His SNS achievement states, by the achievement's seq.</summary>
 		public readonly Dictionary<int, SnsAchievement> Achievements = new Dictionary<int, SnsAchievement>();
+	}
+
+	/// <summary>A friend's joy gift: when it was sent (UTC seconds) and whether it was taken.</summary>
+	public class JoyGift
+	{
+		public long Time;
+		public bool Received;
 	}
 
 	/// <summary>A player's state of an SNS achievement: its progress and the platforms it was registered on.</summary>
@@ -324,6 +338,77 @@ namespace GameServer
 		}
 
 		// ---------------------------------------------------------------------------------------------------------
+		// joy gifts between friends: one a friend a day (the next from the next day), as many a day as the client's
+		// global data row GIFT_JOY_DAILY_LIMIT says; a gift can be taken for a week, and gives GIFT_JOY_GET joy
+
+		/// <summary>A value of the client's global data table (Data/globaldata__globaldata.csv: index,desc,Value).</summary>
+		public static long GlobalData(int index)
+		{
+			string row = Array.Find(System.IO.File.ReadAllLines(Store.DataFile("globaldata__globaldata.csv")), l => l.StartsWith(index + ","));
+			return row == null ? 0 : long.Parse(row.Split(',')[2]);
+		}
+
+		/// <summary>How many gifts the player sent today.</summary>
+		public int GiftsSentToday(long accountSeq)
+		{
+			lock (Lock)
+				return User(accountSeq).GiftsSent.Values.Count(t => t >= DayStart(Now));
+		}
+
+		/// <summary>Until when the player can't send the friend another gift (UTC seconds; 0 when he never sent one).</summary>
+		public long GiftCoolTime(long accountSeq, long friend)
+		{
+			lock (Lock)
+			{
+				long sent;
+				return User(accountSeq).GiftsSent.TryGetValue(friend, out sent) ? DayStart(sent) + Day : 0;
+			}
+		}
+
+		/// <summary>For the game server (CG_SEND_FRIEND_GIFT_JOY): a gift to a friend, who finds it in his records.</summary>
+		public int SendGift(long from, long to)
+		{
+			lock (Lock)
+			{
+				if (!User(from).Friends.Contains(to) || GiftCoolTime(from, to) > Now || GiftsSentToday(from) >= GlobalData(9))
+					return SocialError.GIFT_JOY;
+				User(from).GiftsSent[to] = Now;
+				User(to).GiftsIn[from] = new JoyGift { Time = Now };
+				return 0;
+			}
+		}
+
+		/// <summary>For the game server (CG_RECEIVE_FRIEND_GIFT_JOY): takes a friend's gift that waits; the joy it gives (0: none waits).</summary>
+		public long TakeGift(long accountSeq, long friend)
+		{
+			lock (Lock)
+			{
+				JoyGift g;
+				if (!User(accountSeq).GiftsIn.TryGetValue(friend, out g) || g.Received || g.Time + Week <= Now)
+					return 0;
+				g.Received = true;
+				return GlobalData(8);
+			}
+		}
+
+		/// <summary>The gift record between the player and a friend (Receive_GetFriendGiftJoyRecordsPacket, SocialJson's "gift").</summary>
+		public System.Text.Json.Nodes.JsonObject GiftRecord(long accountSeq, long friend)
+		{
+			lock (Lock)
+			{
+				JoyGift g;
+				User(accountSeq).GiftsIn.TryGetValue(friend, out g);
+				return new System.Text.Json.Nodes.JsonObject
+				{
+					["userkey"] = friend,
+					["send_cool_time"] = GiftCoolTime(accountSeq, friend),
+					["receive_effective_time"] = g == null ? 0 : g.Time + Week,
+					["is_received"] = g != null && g.Received,
+				};
+			}
+		}
+
+		// ---------------------------------------------------------------------------------------------------------
 		// the weekly accrued joy ranking
 
 		/// <summary>For the game server: joy a player gathered (counts for this week's ranking).</summary>
@@ -410,6 +495,8 @@ namespace GameServer
 					return SocialError.NO_USER;
 				if (GuildOf(accountSeq) != null)
 					return SocialError.ALREADY_HAS_GUILD;
+				if (_guilds.Values.Any(g => string.Equals(g.Name, (name ?? "").Trim(), StringComparison.OrdinalIgnoreCase)))
+					return SocialError.GUILD_NAME;
 				guild = new Guild { Seq = _nextSeq++, Name = name ?? "", Flag = flag, Mcc = a.Mcc, CreateTime = Now };
 				_guilds[guild.Seq] = guild;
 				AddMember(guild, accountSeq, GuildGrade.Master);
@@ -502,7 +589,8 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>For the game server (CG_USE_GUILD_RANK_REWARD): the member took the reward of this week's ranking.</summary>
+		/// <summary>For the game server (CG_USE_GUILD_RANK_REWARD): the member took the reward of this week's ranking,
+		/// once.</summary>
 		public int TakeGuildRankReward(long accountSeq)
 		{
 			lock (Lock)
@@ -510,7 +598,10 @@ namespace GameServer
 				Guild g = GuildOf(accountSeq);
 				if (g == null)
 					return SocialError.NOT_GUILD_MEMBER;
-				g.Member(accountSeq).RewardRankName = RankName(WeekStart(Now));
+				string week = RankName(WeekStart(Now));
+				if (g.Member(accountSeq).RewardRankName == week)
+					return SocialError.GUILD_RANK_REWARD;
+				g.Member(accountSeq).RewardRankName = week;
 				return 0;
 			}
 		}

@@ -1,5 +1,7 @@
 // Stand-in of the game servers' connection handling: a TCP listener on 127.0.0.1; each client gets a thread
-// that cuts the byte stream into packets by the 8-byte header (size, type) and hands each to the server's handler.
+// that cuts the byte stream into packets by the 8-byte header (size, type) and hands each to the server's handler,
+// a network's delay after it came (NetworkDelayMs): on the loopback an answer would otherwise come back within the
+// client's frame that sent the request, which the game's real servers, across a network, never do.
 using System;
 using System.IO;
 using System.Net;
@@ -13,6 +15,9 @@ namespace GameServer
 		protected readonly Store _store;
 		readonly int _port;
 		readonly string _name;
+		/// <summary>The least time between a request and its handling: more than one frame of the client (30 a second), as
+		/// a real server's answer comes no sooner than that.</summary>
+		public const int NetworkDelayMs = 50;
 
 		protected SocketServer(Store store, int port, string name)
 		{
@@ -71,6 +76,7 @@ namespace GameServer
 					if (body == null)
 						break;
 					Buffer.BlockCopy(body, 0, packet, 8, body.Length);
+					Thread.Sleep(NetworkDelayMs);
 					Handle(session, new PacketReader(packet));
 				}
 			}

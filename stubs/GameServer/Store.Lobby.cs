@@ -1,5 +1,5 @@
 // Stand-in of the game's databases, the lobby part: each account's newbie stamps (how many, when the next is due)
-// and the publisher's image notices (one welcome notice to begin with).
+// and the publisher's image notices (one welcome notice to begin with), and the exception reports clients sent.
 using System.Collections.Generic;
 
 namespace GameServer
@@ -21,6 +21,9 @@ namespace GameServer
 		{
 			new ImageNotice { Image = "/notice/welcome.png", Small = "/notice/welcome_small.png", Target = "" },
 		};
+
+		/// <summary>The clients' exception reports ("seq nick: log"), under Lock.</summary>
+		public readonly List<string> ExceptionReports = new List<string>();
 
 		readonly Dictionary<long, NewbieStamp> _stamps = new Dictionary<long, NewbieStamp>();
 

@@ -51,11 +51,11 @@ namespace GameServer
 
 		/// <summary>Puts a mail into the account's mailbox (for the servers' senders: rewards, gifts, the operators); an
 		/// account online gets it at once.</summary>
-		public Mail SendMail(long accountSeq, string from, int itemType, long value, TimeSpan keep)
+		public Mail SendMail(long accountSeq, string from, int itemType, long value, TimeSpan keep, string message = "")
 		{
 			lock (_lock)
 			{
-				Mail m = new Mail { Seq = ++_nextMailSeq, From = from, ItemType = itemType, Value = value, SendTime = DateTime.UtcNow.Ticks, LimitTime = DateTime.UtcNow.Add(keep).Ticks };
+				Mail m = new Mail { Seq = ++_nextMailSeq, From = from, Message = message ?? "", ItemType = itemType, Value = value, SendTime = DateTime.UtcNow.Ticks, LimitTime = DateTime.UtcNow.Add(keep).Ticks };
 				if (!_mailboxes.ContainsKey(accountSeq))
 					_mailboxes[accountSeq] = new List<Mail>();
 				_mailboxes[accountSeq].Add(m);
@@ -64,6 +64,16 @@ namespace GameServer
 					SocialGame.SendMails(session, new List<Mail> { m });
 				return m;
 			}
+		}
+
+		/// <summary>The client's English text of a string key (its string table), for the mails the servers write; the key
+		/// itself when the table has no such row.</summary>
+		public static string Text(string key)
+		{
+			if (string.IsNullOrEmpty(key))
+				return "";
+			string row = Array.Find(System.IO.File.ReadAllLines(DataFile("../ExcludeAssetBundle/String/string_en.csv")), l => l.StartsWith(key + ","));
+			return row == null ? key : row.Substring(key.Length + 1).Trim('"');
 		}
 
 		public SocialStore Social

@@ -42,8 +42,21 @@ namespace GameServer
 		void Serve(HttpListenerContext context)
 		{
 			string path = context.Request.Url.AbsolutePath.TrimEnd('/');
-			NameValueCollection query = context.Request.QueryString;
+			NameValueCollection query = new NameValueCollection(context.Request.QueryString);
+			if (context.Request.HasEntityBody)
+				using (var form = new System.IO.StreamReader(context.Request.InputStream))
+					query.Add(System.Web.HttpUtility.ParseQueryString(form.ReadToEnd()));
 			Log.Write("web: " + path);
+			if (path.StartsWith("/notice/") && path.EndsWith(".png"))
+			{
+				// the image notices' pictures: this server has no images, each is a blank one
+				byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAQAAAC1HAwCAAAAC0lEQVR42mNkYAAAAAYAAjCB0C8AAAAASUVORK5CYII=");
+				context.Response.ContentType = "image/png";
+				context.Response.ContentLength64 = png.Length;
+				context.Response.OutputStream.Write(png, 0, png.Length);
+				context.Response.Close();
+				return;
+			}
 			JsonObject answer = Answer(path, query);
 			int status = 200;
 			if (answer == null)
