@@ -385,6 +385,7 @@ public class FriendManager : Singleton<FriendManager>
                 _RankInfoAccrueJoy.lastWeekTime = receivePacket.lastWeekTime;
                 _RankInfoAccrueJoy.thisWeekTime = receivePacket.thisWeekTime;
                 _RankInfoAccrueJoy.nextWeekTime = receivePacket.nextWeekTime;
+                GameGlobal.Instance()._remindEndTime[GameGlobal.TIMER_TYPE.RANK_REWARD] = receivePacket.nextWeekTime;
 
                 _RankInfoAccrueJoy.curWeekMyInfo.rank = receivePacket.curWeekMyInfo.rank;
                 _RankInfoAccrueJoy.curWeekMyInfo.accrue_joy = receivePacket.curWeekMyInfo.accrue_joy;

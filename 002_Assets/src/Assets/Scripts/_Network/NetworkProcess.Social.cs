@@ -1,6 +1,6 @@
 // The project's packet hub, guild and mailbox part (missing from the sources, written from the guild scenes, GuildManager
-// and the mailbox popup): the owner's guild from the guild answers, his guild events, a mail's wallet item taken and
-// the chat event's reward (ChatManager).
+// and the mailbox popup): the owner's guild from the guild answers, his guild events, a mail's wallet item taken,
+// the chat event's reward (ChatManager), and the friends' joy gifts sent and taken (the friends popup and its rows).
 using System;
 
 public partial class NetworkProcess
@@ -34,6 +34,46 @@ public partial class NetworkProcess
 				break;
 			case Packet_GC.PACKET_GC.GC_USE_CHAT_EVENT:
 				ChatManager.Instance.On_GC_USE_CHAT_EVENT((P_GC_USE_CHAT_EVENT)obj);
+				break;
+			case Packet_GC.PACKET_GC.GC_SEND_FRIEND_GIFT_JOY:
+				{
+					P_GC_SEND_FRIEND_GIFT_JOY packet = (P_GC_SEND_FRIEND_GIFT_JOY)obj;
+					Friends_Popup popup = PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.FRIENDS) as Friends_Popup;
+					if (popup == null)
+						break;
+					UserInfo friend = popup.GetFriendInfo(packet.updateUserKey).userInfo;
+					if (friend != null)
+						friend.giftJoyRecord.sendCoolTime = packet.sendCoolTime;
+					popup._SendGiftCnt++;
+					popup.RefreshUi();
+					break;
+				}
+			case Packet_GC.PACKET_GC.GC_RECEIVE_FRIEND_GIFT_JOY:
+				{
+					P_GC_RECEIVE_FRIEND_GIFT_JOY packet = (P_GC_RECEIVE_FRIEND_GIFT_JOY)obj;
+					ReceiveWallet(packet.walletInfo);
+					ITEM_Freinds_Popup_List item = ITEM_Freinds_Popup_List.s_clickedListItem;
+					ITEM_Freinds_Popup_List.s_clickedListItem = null;
+					if (item != null)
+						item.OnFinishReceiveGiftJoy(packet);
+					Friends_Popup popup = PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.FRIENDS) as Friends_Popup;
+					if (popup != null)
+						popup.RefreshUi();
+					break;
+				}
+			case Packet_GC.PACKET_GC.GC_RECEIVE_FRIEND_GIFT_JOY_ALL:
+				{
+					P_GC_RECEIVE_FRIEND_GIFT_JOY_ALL packet = (P_GC_RECEIVE_FRIEND_GIFT_JOY_ALL)obj;
+					ReceiveWallet(packet.walletInfo);
+					Friends_Popup popup = PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.FRIENDS) as Friends_Popup;
+					if (popup != null)
+						popup.OnFinishReceiveGiftJoyAll(packet);
+					break;
+				}
+			case Packet_GC.PACKET_GC.GC_ERROR:
+				// a refused gift: its row takes a touch again
+				if (((P_GC_ERROR)obj).errorValue == (int)Packet_CG.PACKET_CG.CG_RECEIVE_FRIEND_GIFT_JOY)
+					ITEM_Freinds_Popup_List.s_clickedListItem = null;
 				break;
 			case Packet_GC.PACKET_GC.GC_RECEIVE_MAIL_WALLET:
 				{

@@ -71,6 +71,9 @@ public partial class WebNetworkMgr
 			{
 				FriendManager.instance.DeleteFriend(userKey);
 				RefreshFriendsPopup();
+				Friends_Popup friendsPopup = PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.FRIENDS) as Friends_Popup;
+				if (friendsPopup != null)
+					friendsPopup.OnFinishDeleteFriend(userKey);
 			}
 			if (finishCb != null)
 				finishCb(packetWrapper);
