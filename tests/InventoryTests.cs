@@ -171,7 +171,9 @@ namespace Game.Tests
 			long gold = kept.Gold;
 			var sizes = DataManager.instance._skillcardInventoryInfoList;
 			Click("SKill_count/btn_plus");
+			Assert.True(Until(() => Commands.FindObject("btn_expand") != null));
 			Click("btn_expand");
+			Assert.True(Until(() => Commands.FindObject("btn_ok") != null));
 			Click("btn_ok");
 			Assert.True(Until(() => GameGlobal.Instance().Inventory.skillCardMaxCount == sizes[1].inventorySize), "the inventory was not enlarged");
 			Assert.Equal(sizes[1].inventorySize, kept.Items.SkillSlots);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -80,6 +81,10 @@ namespace Game.Tests
 			Commands.Run("click Newbie_Stamp_Popup/btn_close");
 
 			Assert.True(taken, "the server did not give the stamp");
+			// day 1's row of the stamp table is paid as a mail
+			var row = DataManager.instance._newbestampList[0].rewardItemInfo;
+			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().Inventory._mailList.Any(m => m.itemType == row.reward_ItemType && m.itemValue == row.reward_iteminfo_value
+				&& Utility.ByteToString(m.nickName, -1) == StringManager.Instance().GetString(row.nameIndex)), 10), "the stamp's reward mail did not come");
 			Assert.True(GameGlobal.Instance().GetRemindTime(GameGlobal.TIMER_TYPE.NEWBIE_STAMP) > 0, "the next stamp is due later");
 			Assert.True(Harness.RunUntil(() => PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.NEWBIE_STAMP) == null, 10));
 		}

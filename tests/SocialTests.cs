@@ -213,6 +213,9 @@ namespace Game.Tests
 			Assert.True(Click("btn_chat"));
 			Commands.Run("type Chat/Input " + StringManager.Instance().GetString("chatevent_word_0"));
 			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().Inventory.GetMailCount() == mails + 1, 10), "no mail came");
+			var mail = GameGlobal.Instance().Inventory._mailList.OrderBy(m => m.seq).Last();
+			Assert.Equal(StringManager.Instance().GetString("chatevent_mail_from"), Utility.ByteToString(mail.nickName, -1));
+			Assert.Equal(StringManager.Instance().GetString("chatevent_mail_0"), Utility.ByteToString(mail.message, -1));
 			Assert.True(Click("btn_mailbox"));
 			Assert.True(Click("Mailbox_Popup_List_0/btn_reward"));
 			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().WalletInfo.gold_value == gold + 500, 10), "the gold did not come");
@@ -228,28 +231,144 @@ namespace Game.Tests
 			BackToLobby();
 		}
 
+		/// <summary>The row of the friends popup that shows the player, and its button.</summary>
+		static GameObject FriendButton(Account friend, string button)
+		{
+			var row = UnityEngine.Object.FindObjectsOfType<ITEM_Freinds_Popup_List>().Select(i => i.gameObject)
+				.FirstOrDefault(go => go.GetComponentsInChildren<UILabel>().Any(l => l.text == friend.NickName));
+			var go = row == null ? null : row.transform.Find("btns/" + button);
+			return go != null && go.gameObject.activeInHierarchy ? go.gameObject : null;
+		}
+
+		[Fact]
+		public void Friend_gifts_a_gift_is_taken_one_goes_back_and_a_deleted_friend_leaves_the_list()
+		{
+			Harness.EnterLobby();
+			Account other = Other("social-tests-gifter");
+			Server.Social.DeleteFriend(Me, other.AccountSeq);
+			Server.Social.RequestFriend(other.AccountSeq, Me);
+			Assert.Equal(0, Server.Social.AcceptFriend(Me, other.AccountSeq));
+			Assert.Equal(0, Server.Social.SendGift(other.AccountSeq, Me));
+			long joy = GameGlobal.Instance().WalletInfo.joy_value;
+
+			Assert.True(Click("btn_community"));
+			Harness.Frames(60);
+			Assert.True(Click("Community_Popup/btn_friend"));
+			Assert.True(Harness.RunUntil(() => FriendButton(other, "btn_receive_gp") != null, 10), "the friend's gift is not shown");
+			Commands.Click(FriendButton(other, "btn_receive_gp"));
+			long gift = SocialStore.GlobalData((int)Define.CONFIG1.GIFT_JOY_GET);
+			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().WalletInfo.joy_value == joy + gift, 10), "the gift's joy did not come");
+			Assert.Equal(joy + gift, Server.Find(Me).Joy);
+
+			// once taken, a gift goes back (one a friend a day, counted)
+			Assert.True(Harness.RunUntil(() => FriendButton(other, "btn_send_gp") != null, 10), "no send button");
+			Commands.Click(FriendButton(other, "btn_send_gp"));
+			Assert.True(Harness.RunUntil(() => Server.Social.User(other.AccountSeq).GiftsIn.ContainsKey(Me), 10), "the gift did not reach the friend");
+			Assert.True(Harness.RunUntil(() => FriendButton(other, "btn_send_disable") != null, 10), "the friend can be sent another gift today");
+			Assert.Equal(1, (int)GiftRankRoutes.Answer(Server, "/friend/GetSendGiftJoyCount", new NameValueCollection { { "account_seq", Me.ToString() } })["send_cnt"]);
+
+			// deleted, he leaves the open list
+			Commands.Click(FriendButton(other, "btn_del"));
+			Assert.True(Click("Resize_Yes_No_Popup/Anchor/btn_ok"));
+			Assert.True(Harness.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ITEM_Freinds_Popup_List>()
+				.All(i => !i.gameObject.activeInHierarchy || !i.GetComponentsInChildren<UILabel>().Any(l => l.text == other.NickName)), 10), "the deleted friend is still listed");
+			Assert.DoesNotContain(Server.Social.Friends(Me), a => a.AccountSeq == other.AccountSeq);
+			Assert.True(Click("Friends_Popup/btn_close"));
+			Assert.True(Harness.RunUntil(() => PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.FRIENDS) == null, 10));
+			Click("Community_Popup/btn_close");
+			Harness.RunUntil(() => GameGlobal.Instance()._PopupCnt == 0, 10);
+			BackToLobby();
+		}
+
+		[Fact]
+		public void A_members_weekly_rank_comes_from_the_guilds_points_and_the_rank_reward_is_taken_once()
+		{
+			Harness.EnterLobby();
+			GuildlessAtLevel5();
+			Guild guild;
+			Assert.Equal(0, Server.Social.CreateGuild(Me, "Rankers" + (Me % 1000), 0, out guild));
+			GameGlobal.Instance().OwnerInfo.guildSeq = guild.Seq;
+			Server.Social.AddGuildRankPoint(Me, 70);
+			GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_GUILD);
+			Assert.True(Harness.RunUntil(() => GuildManager.instance._ownerGuildInfo != null && GuildManager.instance._ownerInfo != null, 30), "the guild scene did not load the guild");
+
+			WeekMyInfo rank = null;
+			WebNetworkMgr.instance.SendGetMyRank(pw => rank = ((ObveVik.Packet.ReceiveGetMyRankInfoPacket)pw._ReceivePacket).curWeekMyInfo, Me);
+			Assert.True(Harness.RunUntil(() => rank != null, 10));
+			Assert.Equal(1, rank.rank);
+			Assert.Equal(70, rank.rankpoint);
+
+			// the reward of this week's ranking: a mail, once
+			int mails = GameGlobal.Instance().Inventory.GetMailCount();
+			string week = GuildManager.instance._ownerGuildInfo.week_rankname;
+			NetworkProcess.Instance().Send_CG_USE_GUILD_RANK_REWARD(week);
+			Assert.True(Harness.RunUntil(() => PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.GUILD_RANKING_REWARD_RESULT) != null, 10), "no reward popup");
+			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().Inventory.GetMailCount() == mails + 1, 10), "no reward mail");
+			Assert.Equal(week, guild.Member(Me).RewardRankName);
+			NetworkProcess.Instance().Send_CG_USE_GUILD_RANK_REWARD(week);
+			Harness.RunUntil(() => false, 1);
+			Assert.Equal(mails + 1, GameGlobal.Instance().Inventory.GetMailCount());
+			Assert.Single(Server.Mails(Me, 0), m => m.From == StringManager.Instance().GetString("GUILD_RANK_MAIL_FROM"));
+			BackToLobby();
+		}
+
+		[Fact]
+		public void The_ranking_popup_counts_the_season_down_to_the_weeks_end()
+		{
+			Harness.EnterLobby();
+			Assert.True(Click("btn_community"));
+			Harness.Frames(60);
+			Assert.True(Click("Community_Popup/btn_ranking"));
+			Assert.True(Harness.RunUntil(() => FriendManager.instance._RankInfoAccrueJoy._received, 10));
+			long weekEnd = SocialStore.WeekStart(SocialStore.Now) + SocialStore.Week;
+			Assert.InRange(GameGlobal.Instance().GetRemindTime(GameGlobal.TIMER_TYPE.RANK_REWARD), weekEnd - SocialStore.Now - 60, weekEnd - SocialStore.Now + 60);
+			Harness.Frames(30);
+			var time = Commands.FindObject("time/lblTime");
+			if (time != null)
+				Assert.NotEqual(StringManager.Instance().GetString("s2288"), time.GetComponent<UILabel>().text);
+			BackToLobby();
+		}
+
 		// ------------------------------------------------------------------------------------------------------------
 		// the rules
 
 		[Fact]
-		public void Guild_rules_a_too_short_name_is_refused_and_a_full_guild_takes_no_one()
+		public void Guild_rules_a_taken_or_too_short_name_is_refused_and_a_full_guild_takes_no_one()
 		{
 			Harness.EnterLobby();
 			GuildlessAtLevel5();
-			int guilds = Server.Social.Guilds().Count;
-
-			OpenGuildCreation();
-			Commands.Run("type pop_create/moveObj/insert_nick/Input A");
-			Assert.True(Click("pop_create/moveObj/btn_ok_price"));
-			Assert.True(Harness.RunUntil(() => Commands.FindObject("Resize_Ok_Popup") != null, 5), "no refusal");
-			Assert.Null(Commands.FindObject("Resize_Yes_No_Popup"));
-			Assert.Equal(guilds, Server.Social.Guilds().Count);
 
 			Account master = Other("social-tests-full");
 			Server.Social.LeaveGuild(master.AccountSeq);
 			Guild full;
 			Server.Social.CreateGuild(master.AccountSeq, "Full" + (Me % 1000), 0, out full);
 			full.MaxMembers = 1;
+			int guilds = Server.Social.Guilds().Count;
+			long gold = GameGlobal.Instance().WalletInfo.gold_value;
+
+			// the screen starts before its guild events come (they set its invite mark)
+			string thrown = null;
+			Action<string, string, LogType> log = (text, stack, type) => { if (type == LogType.Exception) thrown = text + stack; };
+			Application.logMessageReceived += log;
+			OpenGuildCreation();
+			Application.logMessageReceived -= log;
+			Assert.Null(thrown);
+
+			// a name another guild has is refused by the server: no guild, no price paid
+			Commands.Run("type pop_create/moveObj/insert_nick/Input " + full.Name);
+			Assert.True(Click("pop_create/moveObj/btn_ok_price"));
+			Assert.True(Click("Resize_Yes_No_Popup/Anchor/btn_ok"));
+			Harness.RunUntil(() => false, 1);
+			Assert.Null(Server.Social.GuildOf(Me));
+			Assert.Equal(gold, GameGlobal.Instance().WalletInfo.gold_value);
+			Assert.Equal(GameGlobal.SCENE.SCENE_GUILD_CREATE, GameGlobal.Instance().GetCurrentScene());
+
+			Commands.Run("type pop_create/moveObj/insert_nick/Input A");
+			Assert.True(Click("pop_create/moveObj/btn_ok_price"));
+			Assert.True(Harness.RunUntil(() => Commands.FindObject("Resize_Ok_Popup") != null, 5), "no refusal");
+			Assert.Null(Commands.FindObject("Resize_Yes_No_Popup"));
+			Assert.Equal(guilds, Server.Social.Guilds().Count);
+
 			Commands.Run("click pop_create/moveObj/btn_close");
 			GUIManager.Instance.ClearAllPopup();
 			Assert.True(Click("Anchor/Right/tab/btn_tab_search"));
