@@ -173,8 +173,8 @@ namespace Game.Tests
 			Click("SKill_count/btn_plus");
 			Assert.True(Until(() => Commands.FindObject("btn_expand") != null));
 			Click("btn_expand");
-			Assert.True(Until(() => Commands.FindObject("btn_ok") != null));
-			Click("btn_ok");
+			Assert.True(Until(() => Commands.FindObject("Resize_Yes_No_Popup/Anchor/btn_ok") != null));
+			Click("Resize_Yes_No_Popup/Anchor/btn_ok");
 			Assert.True(Until(() => GameGlobal.Instance().Inventory.skillCardMaxCount == sizes[1].inventorySize), "the inventory was not enlarged");
 			Assert.Equal(sizes[1].inventorySize, kept.Items.SkillSlots);
 			Assert.Equal(gold - sizes[1].buyiteminfoValue, kept.Gold);
