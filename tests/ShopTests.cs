@@ -51,12 +51,16 @@ namespace Game.Tests
 
 			var wallet = GameGlobal.Instance().WalletInfo;
 			var hudGold = Commands.FindObject("Hud/AnchorTop/Panel/gold/cell/label").GetComponent<UILabel>().text;
+			// one receipt popup is up at a time (it is shown again after the golden egg effect, not twice)
+			Harness.Frames(30);
+			int receipts = Object.FindObjectsOfType<Resize_Ok_Popup>().Count(p => p.gameObject.activeInHierarchy);
 			ClosePopups();
 			Harness.BackToLobby();
 			Assert.True(bought, "the server did not answer the purchase");
 			Assert.Equal(gold - product.sell_value, wallet.gold_value);
 			Assert.Equal(joy + product.rewardItemInfo.reward_iteminfo_value, wallet.joy_value);
 			Assert.Equal(wallet.gold_value.ToString("N0"), hudGold);
+			Assert.Equal(1, receipts);
 		}
 
 		/// <summary>A store product (the gem tab's in-app product) goes to the store's billing, which answers unpaid:

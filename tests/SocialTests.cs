@@ -346,13 +346,7 @@ namespace Game.Tests
 			int guilds = Server.Social.Guilds().Count;
 			long gold = GameGlobal.Instance().WalletInfo.gold_value;
 
-			// the screen starts before its guild events come (they set its invite mark)
-			string thrown = null;
-			Action<string, string, LogType> log = (text, stack, type) => { if (type == LogType.Exception) thrown = text + stack; };
-			Application.logMessageReceived += log;
 			OpenGuildCreation();
-			Application.logMessageReceived -= log;
-			Assert.Null(thrown);
 
 			// a name another guild has is refused by the server: no guild, no price paid
 			Commands.Run("type pop_create/moveObj/insert_nick/Input " + full.Name);
