@@ -215,8 +215,10 @@ namespace Game.Tests
 			long gold = kept.Gold;
 			var sizes = DataManager.instance._skillcardInventoryInfoList;
 			Click("SKill_count/btn_plus");
+			Assert.True(Until(() => Commands.FindObject("btn_expand") != null));
 			Click("btn_expand");
-			Click("btn_ok");
+			Assert.True(Until(() => Commands.FindObject("Resize_Yes_No_Popup/Anchor/btn_ok") != null));
+			Click("Resize_Yes_No_Popup/Anchor/btn_ok");
 			Assert.True(Until(() => GameGlobal.Instance().Inventory.skillCardMaxCount == sizes[1].inventorySize), "the inventory was not enlarged");
 			Assert.Equal(sizes[1].inventorySize, kept.Items.SkillSlots);
 			Assert.Equal(gold - sizes[1].buyiteminfoValue, kept.Gold);
@@ -238,7 +240,7 @@ namespace Game.Tests
 			Assert.True(items.Decks[2].All(s => s == 0));
 			Click("card_preset/btn_preset");
 			Click("pivotAni/btn_preset3");
-			Assert.True(Until(() => items.Decks[2][0] != 0), "the preset was not filled");
+			Assert.True(Until(() => items.Decks[2][0] != 0 && NetworkProcess.Instance()._LastSendLockPacketCG == 0), "the preset was not filled");
 			Assert.Equal(items.Decks[0], items.Decks[2]);
 			Click("pivotAni/btn_preset3");
 			Assert.True(Until(() => GameGlobal.Instance().SkillDeckInfo.index == 2), "the preset was not chosen");

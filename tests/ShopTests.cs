@@ -54,6 +54,9 @@ namespace Game.Tests
 
 			var wallet = GameGlobal.Instance().WalletInfo;
 			var hudGold = Commands.FindObject("Hud/AnchorTop/Panel/gold/cell/label").GetComponent<UILabel>().text;
+			// one receipt popup is up at a time (it is shown again after the golden egg effect, not twice)
+			Harness.Frames(30);
+			int receipts = Object.FindObjectsOfType<Resize_Ok_Popup>().Count(p => p.gameObject.activeInHierarchy);
 			Harness.CloseAll("Resize_Ok_Popup/Anchor/btn_ok", 5);
 			Harness.BackToLobby();
 			Harness.CloseClassChange();	// the lobby tells a class the joy brought
@@ -61,6 +64,7 @@ namespace Game.Tests
 			Assert.Equal(gold - product.sell_value, wallet.gold_value);
 			Assert.Equal(joy + product.rewardItemInfo.reward_iteminfo_value, wallet.joy_value);
 			Assert.Equal(wallet.gold_value.ToString("N0"), hudGold);
+			Assert.Equal(1, receipts);
 		}
 
 		/// <summary>A store product (the gem tab's in-app product) goes to the store's billing, which answers unpaid:
