@@ -76,6 +76,8 @@ namespace Game.Tests
 			else if (!InLobby() && GameGlobal.Instance().GetCurrentScene() != GameGlobal.SCENE.SCENE_LOGIN)
 				GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);	// a failed test may have left another scene
 			Xunit.Assert.True(RunUntil(InLobby, 60), "the lobby did not come up");
+			if (Player.Commands.FindObject("User_Levelup_Popup/btn_ok") != null)
+				CloseAll("User_Levelup_Popup/btn_ok", 5);	// the last game's exp crossed a level: its popup is closed, as the user does
 			if (!s_lobbySettled)
 			{
 				s_lobbySettled = true;

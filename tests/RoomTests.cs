@@ -27,6 +27,7 @@ namespace Game.Tests
 			new Thread(Read) { IsBackground = true }.Start();
 			Send(new PacketWriter(PacketType.CG_LOGIN).Int(96).Int(96).Long(Account.AccountSeq).Int(Account.CheckSum));
 			Send(new PacketWriter(PacketType.CG_USER_MAIL_LIST).Long(0));
+			WaitFor(PacketType.GC_USER_MAIL_LIST);	// logged in: the server answers a request a moment after it came, as a real one does
 		}
 
 		public void Send(PacketWriter packet)

@@ -48,13 +48,19 @@ namespace Game.Tests
 			Harness.BackToLobby();
 		}
 
-		/// <summary>The owner without a guild, at level 5 (a guild can be made from there): the player has played that far.</summary>
+		/// <summary>The owner without a guild, at level 5 (a guild can be made from there): a tester gets there with the debug console's "/ exp".</summary>
 		static void GuildlessAtLevel5()
 		{
 			Server.Social.LeaveGuild(Me);
-			GameGlobal.Instance().OwnerInfo.guildSeq = 0;
-			Server.Find(Me).Exp = 1000;
-			GameGlobal.Instance().OwnerInfo.exp = 1000;
+			var g = GameGlobal.Instance();
+			g.OwnerInfo.guildSeq = 0;
+			long need = DataManager.instance.UserLevelToExp(5) - g.OwnerInfo.exp;
+			if (need <= 0)
+				return;
+			OptionsTests.Console("/ exp " + need);
+			Assert.True(Harness.RunUntil(() => g.GetMyLevel() >= 5, 10), "the console's exp did not come");
+			g.levelUp = -1;		// the lobby's level-up popup is tested by the game against the computer (IngameTests)
+			Commands.Run("click ConsoleWindow/TitleField/BtnExit");
 		}
 
 		/// <summary>From the lobby to the guild creation screen (the community popup's guild button).</summary>

@@ -119,16 +119,17 @@ namespace GameServer
 			Game g;
 			if (!store.Games.TryGetValue(a.AccountSeq, out g) || g.Left.Contains(a))
 				return;
-			ToAll(store, g, new PacketWriter(GC_EXIT_PLAY).Long(a.AccountSeq).Long(a.AccountSeq).Long(a.AccountSeq).Bool(false).Long(a.Joy).Long(a.Joy)
-				.Int(0).Long(0).Long(0).Bool(true), "GC_EXIT_PLAY " + a.AccountSeq);
-			g.Left.Add(a);
-			store.Games.Remove(a.AccountSeq);
-			store.Playing.Remove(a.AccountSeq);
+			// the record first: the leaver's client reads it in the game scene, which his exit answer leaves
 			if (g.Room.PlayType == Store.PLAY_TYPE_WINNING_STREAK)
 			{
 				Store.StreakResult(store.Record(a), false, OptionsGame.GAME_TYPE_DISCONNETED);
 				RoomGame.Send(store, a, OptionsGame.Record(new PacketWriter(OptionsGame.GC_UPDATE_GAME_RECORD_INFO), store.Record(a)).ToArray(), "GC_UPDATE_GAME_RECORD_INFO");
 			}
+			ToAll(store, g, new PacketWriter(GC_EXIT_PLAY).Long(a.AccountSeq).Long(a.AccountSeq).Long(a.AccountSeq).Bool(false).Long(a.Joy).Long(a.Joy)
+				.Int(0).Long(0).Long(0).Bool(true), "GC_EXIT_PLAY " + a.AccountSeq);
+			g.Left.Add(a);
+			store.Games.Remove(a.AccountSeq);
+			store.Playing.Remove(a.AccountSeq);
 			if (g.Room.Slots.All(p => p.AccountSeq <= 0 || g.Left.Contains(p)))
 			{
 				foreach (Account p in g.Room.Slots)

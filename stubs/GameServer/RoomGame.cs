@@ -264,6 +264,7 @@ namespace GameServer
 				start.Int(i).Int(i).Int(0).Int(team ? i / 2 : 0).Zeros(32).Long(IngameGame.StartMoney(pt)).Zeros(USER_PLAY_INFO_SIZE - 56);
 			byte[] gameStart = start.ToArray();
 			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			IngameGame.Begin(store, r);	// the game is there before its players hear of it
 			foreach (Account p in r.Slots)
 			{
 				store.Playing[p.AccountSeq] = r.PlayType;
@@ -271,7 +272,6 @@ namespace GameServer
 					.Int(2).Int(pt).Int(0).Long(now).ToArray(), "GC_AUTO_MATCH");
 				Send(store, p, gameStart, "GC_GAME_START");
 			}
-			IngameGame.Begin(store, r);
 		}
 	}
 }
