@@ -40,7 +40,7 @@ namespace GameServer
 						case "skillcarddust":
 							int type = words[0] == "gold" ? ItemType.GOLD : words[0] == "joy" ? ItemType.JOY : words[0] == "mileage" ? ItemType.MILEAGE_POINT : ItemType.SKILLCARD_DUST;
 							Store.AddWallet(a, type, amount);
-							RoomGame.Send(store, a, UserLevel.Wallet(a), "GC_UPDATE_WALLET_INFO");
+							RoomGame.Send(store, a, OptionsGame.WalletUpdate(a), "GC_UPDATE_WALLET_INFO");
 							result = RC_SUCCESS;
 							break;
 						case "weekend_rank":

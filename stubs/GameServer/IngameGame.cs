@@ -274,7 +274,7 @@ namespace GameServer
 						Store.StreakResult(r, win, 0);
 						var step = win ? Store.Row("winningstreaks__daily_reward", "winning_count", r.DailyCount) : null;
 						if (step != null && Store.AddWallet(p, (int)Store.Number(step, "reward_itemtype"), Store.Number(step, "reward_itemvalue")))
-							RoomGame.Send(store, p, UserLevel.Wallet(p), "GC_UPDATE_WALLET_INFO");
+							RoomGame.Send(store, p, OptionsGame.WalletUpdate(p), "GC_UPDATE_WALLET_INFO");
 						RoomGame.Send(store, p, OptionsGame.Record(new PacketWriter(OptionsGame.GC_UPDATE_GAME_RECORD_INFO), r).ToArray(), "GC_UPDATE_GAME_RECORD_INFO");
 					}
 				}

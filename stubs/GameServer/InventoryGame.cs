@@ -79,7 +79,7 @@ namespace GameServer
 							return "not enough money";
 						var c = new OwnedCharacter { Id = id, Grade = Grade(Store.Number(shop, "Grade")), Enchant = 1 };
 						items.Characters[id] = c;
-						Send(session, Wallet(StartingItems.Character(new PacketWriter(GC_BUY_ITEM_CHARACTER), c), a), "GC_BUY_ITEM_CHARACTER " + id);
+						Send(session, OptionsGame.Wallet(StartingItems.Character(new PacketWriter(GC_BUY_ITEM_CHARACTER), c), a), "GC_BUY_ITEM_CHARACTER " + id);
 						return null;
 					}
 				case CG_ENCHANT_CHARACTER:
@@ -99,7 +99,7 @@ namespace GameServer
 							c.Grade++;
 						else
 							c.Enchant++;
-						Send(session, Wallet(StartingItems.Character(new PacketWriter(GC_ENCHANT_CHARACTER), c), a), "GC_ENCHANT_CHARACTER " + c.Id + " grade " + c.Grade + " level " + c.Enchant);
+						Send(session, OptionsGame.Wallet(StartingItems.Character(new PacketWriter(GC_ENCHANT_CHARACTER), c), a), "GC_ENCHANT_CHARACTER " + c.Id + " grade " + c.Grade + " level " + c.Enchant);
 						return null;
 					}
 				case CG_EQUIP_USER_DICE:
@@ -149,7 +149,7 @@ namespace GameServer
 						else
 							d.Enchant = next;
 						PacketWriter w = StartingItems.Other(StartingItems.Dice(new PacketWriter(make ? GC_BUY_ITEM_DICE : GC_ENCHANT_DICE), d), dust);
-						Send(session, make ? Wallet(w, a).Zeros(Sizes.USER_MAIL_INFO) : Wallet(w, a), (make ? "GC_BUY_ITEM_DICE " : "GC_ENCHANT_DICE ") + id + " enchant " + d.Enchant);
+						Send(session, make ? OptionsGame.Wallet(w, a).Zeros(Sizes.USER_MAIL_INFO) : OptionsGame.Wallet(w, a), (make ? "GC_BUY_ITEM_DICE " : "GC_ENCHANT_DICE ") + id + " enchant " + d.Enchant);
 						return null;
 					}
 				case CG_RESELL_DICE_DUST:
@@ -161,7 +161,7 @@ namespace GameServer
 							return "not that much dust";
 						dust.Value -= count;
 						Store.AddWallet(a, (int)Store.Number(row, "resell_itemtype"), count * Store.Number(row, "resell_itemvalue"));
-						Send(session, Wallet(StartingItems.Other(new PacketWriter(GC_RESELL_DICE_DUST), dust), a), "GC_RESELL_DICE_DUST " + count);
+						Send(session, OptionsGame.Wallet(StartingItems.Other(new PacketWriter(GC_RESELL_DICE_DUST), dust), a), "GC_RESELL_DICE_DUST " + count);
 						return null;
 					}
 				case OutgameGame.CG_BUY_ITEM:
@@ -190,7 +190,7 @@ namespace GameServer
 							}
 							StartingItems.Skill(w, card);
 						}
-						Send(session, Wallet(w, a).Zeros(Sizes.USER_MAIL_INFO), "GC_BUY_ITEM_SKILLCARD product " + productID);
+						Send(session, OptionsGame.Wallet(w, a).Zeros(Sizes.USER_MAIL_INFO), "GC_BUY_ITEM_SKILLCARD product " + productID);
 						return null;
 					}
 				case CG_DISENCHANT_SKILLCARD:
@@ -206,7 +206,7 @@ namespace GameServer
 							a.SkillcardDust += (int)Store.Number(Store.Row("skillcard__SkillCard_Div", "SkillLevel", card.Grade), "DustPoint");
 							items.Skills.Remove(card);
 						}
-						PacketWriter w = Wallet(new PacketWriter(GC_DISENCHANT_SKILLCARD), a).Short((short)seqs.Length);
+						PacketWriter w = OptionsGame.Wallet(new PacketWriter(GC_DISENCHANT_SKILLCARD), a).Short((short)seqs.Length);
 						foreach (long seq in seqs)
 							w.Long(seq);
 						Send(session, w, "GC_DISENCHANT_SKILLCARD " + seqs.Length + " cards, skill card dust " + a.SkillcardDust);
@@ -220,7 +220,7 @@ namespace GameServer
 						if (!Pay(a, next, "Sell_ItemType", "Sell_Value"))
 							return "not enough money";
 						items.SkillSlots = (short)Store.Number(next, "Max_inventory");
-						Send(session, Wallet(new PacketWriter(GC_BUY_SKILLCARD_SLOT).Short(items.SkillSlots), a), "GC_BUY_SKILLCARD_SLOT " + items.SkillSlots);
+						Send(session, OptionsGame.Wallet(new PacketWriter(GC_BUY_SKILLCARD_SLOT).Short(items.SkillSlots), a), "GC_BUY_SKILLCARD_SLOT " + items.SkillSlots);
 						return null;
 					}
 				case CG_EQUIP_USER_SKILLCARD:
@@ -273,7 +273,7 @@ namespace GameServer
 			if (dust == null)
 				items.Others.Add(dust = new OwnedOther { Seq = Store.NextItemSeq(), Type = StartingItems.DICE_DUST_TYPE, Id = id });
 			dust.Value += value;
-			PacketWriter w = Wallet(StartingItems.Other(new PacketWriter(GC_BUY_ITEM_OTHER).Int(product.ProductID).Int(1), dust), a).Zeros(Sizes.USER_CHARGE_INFO).Zeros(Sizes.USER_MAIL_INFO);
+			PacketWriter w = OptionsGame.Wallet(StartingItems.Other(new PacketWriter(GC_BUY_ITEM_OTHER).Int(product.ProductID).Int(1), dust), a).Zeros(Sizes.USER_CHARGE_INFO).Zeros(Sizes.USER_MAIL_INFO);
 			Send(session, w, "GC_BUY_ITEM_OTHER dice dust " + id + " +" + value);
 			return null;
 		}
@@ -293,12 +293,6 @@ namespace GameServer
 				return false;
 			Store.AddWallet(a, type, -value);
 			return true;
-		}
-
-		/// <summary>WALLET_INFO as its Decoding reads it.</summary>
-		static PacketWriter Wallet(PacketWriter w, Account a)
-		{
-			return w.Long(a.Cash).Long(0).Long(a.Gold).Long(a.Joy).Long(a.Dust).Long(a.Mileage).Int(a.SkillcardDust);
 		}
 
 		/// <summary>The tables' character grade (Define.CHARACTER_FAKE_GRADE_TYPE: 20, 30, 40, 50-53, 60) and the kept grade (0-7).</summary>

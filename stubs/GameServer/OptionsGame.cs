@@ -70,7 +70,7 @@ namespace GameServer
 					m.State = Store.MISSION_CLOSED;
 					Store.AddWallet(a, m.RewardItemType, m.RewardValue);
 					session.Send(new PacketWriter(GC_RECEIVE_USER_MISSION_REWARD).Int(seq).ToArray(), "GC_RECEIVE_USER_MISSION_REWARD");
-					session.Send(new PacketWriter(GC_UPDATE_WALLET_INFO).Long(a.Cash).Long(0).Long(a.Gold).Long(a.Joy).Long(a.Dust).Long(a.Mileage).Int(a.SkillcardDust).ToArray(), "GC_UPDATE_WALLET_INFO");
+					session.Send(WalletUpdate(a), "GC_UPDATE_WALLET_INFO");
 					return true;
 				}
 				Store.Start(m);
@@ -78,6 +78,18 @@ namespace GameServer
 				session.Send(Info(new PacketWriter(GC_INSERT_USER_MISSION), m).ToArray(), "GC_INSERT_USER_MISSION");
 			}
 			return true;
+		}
+
+		/// <summary>WALLET_INFO as its Decoding reads it.</summary>
+		public static PacketWriter Wallet(PacketWriter w, Account a)
+		{
+			return w.Long(a.Cash).Long(0).Long(a.Gold).Long(a.Joy).Long(a.Dust).Long(a.Mileage).Int(a.SkillcardDust);
+		}
+
+		/// <summary>GC_UPDATE_WALLET_INFO: the account's wallet.</summary>
+		public static byte[] WalletUpdate(Account a)
+		{
+			return Wallet(new PacketWriter(GC_UPDATE_WALLET_INFO), a).ToArray();
 		}
 
 		/// <summary>USER_GAME_RECORD as its Decoding reads it.</summary>

@@ -63,12 +63,6 @@ namespace GameServer
 			session.Send(new PacketWriter(GC_ERROR).Int(code).Int(value).ToArray(), "GC_ERROR " + what);
 		}
 
-		/// <summary>WALLET_INFO as its Decoding reads it.</summary>
-		static PacketWriter Wallet(PacketWriter w, Account a)
-		{
-			return w.Long(a.Cash).Long(0).Long(a.Gold).Long(a.Joy).Long(a.Dust).Long(a.Mileage).Int(a.SkillcardDust);
-		}
-
 		/// <summary>CG_BUY_ITEM_CHANGE_NICKNAME: productID, userItemSeq, nickName[61]. The first nickname (productID -1) is free.</summary>
 		static void ChangeNickName(Store store, Session session, PacketReader packet)
 		{
@@ -85,7 +79,7 @@ namespace GameServer
 			Log.Write("game: account " + a.AccountSeq + " is now '" + nick + "'");
 			PacketWriter w = new PacketWriter(GC_BUY_ITEM_CHANGE_NICKNAME).Int(productID).Text(nick, Sizes.NickName);
 			lock (store.Lock)
-				Wallet(w, a);
+				OptionsGame.Wallet(w, a);
 			w.Zeros(USER_ITEM_OTHER_SIZE);
 			session.Send(w.ToArray(), "GC_BUY_ITEM_CHANGE_NICKNAME");
 		}
@@ -116,7 +110,7 @@ namespace GameServer
 				Store.AddWallet(a, product.RewardItemType, product.RewardValue);
 				Log.Write("game: account " + a.AccountSeq + " bought product " + productID + ": gold " + a.Gold + ", joy " + a.Joy + ", cash " + a.Cash);
 				PacketWriter w = new PacketWriter(GC_BUY_ITEM_WALLET).Int(productID);
-				Wallet(w, a);
+				OptionsGame.Wallet(w, a);
 				w.Zeros(Sizes.USER_CHARGE_INFO).Zeros(Sizes.USER_MAIL_INFO);
 				session.Send(w.ToArray(), "GC_BUY_ITEM_WALLET");
 			}

@@ -96,7 +96,7 @@ namespace GameServer
 							lock (store.Lock)
 							{
 								Store.AddWallet(a, type, -value);
-								Wallet(w, a);
+								OptionsGame.Wallet(w, a);
 							}
 							session.Send(w.ToArray(), "GC_CREATE_GUILD " + g.Name);
 						}
@@ -151,7 +151,7 @@ namespace GameServer
 						lock (store.Lock)
 						{
 							Store.AddWallet(a, ItemType.JOY, joy);
-							Wallet(w, a);
+							OptionsGame.Wallet(w, a);
 						}
 						s.AddAccrueJoy(a.AccountSeq, joy);
 						session.Send(w.ToArray(), all ? "GC_RECEIVE_FRIEND_GIFT_JOY_ALL " + count : "GC_RECEIVE_FRIEND_GIFT_JOY");
@@ -179,12 +179,6 @@ namespace GameServer
 			if (code != 0)
 				session.Send(new PacketWriter(GC_ERROR).Int(code).Int(packet.Type).ToArray(), "GC_ERROR " + code);
 			return true;
-		}
-
-		/// <summary>WALLET_INFO as its Decoding reads it.</summary>
-		static PacketWriter Wallet(PacketWriter w, Account a)
-		{
-			return w.Long(a.Cash).Long(0).Long(a.Gold).Long(a.Joy).Long(a.Dust).Long(a.Mileage).Int(a.SkillcardDust);
 		}
 
 		/// <summary>GC_USER_MAIL_LIST: the newest mail's seq and up to 20 mails (USER_MAIL_INFO), oldest first (the client
@@ -218,7 +212,7 @@ namespace GameServer
 				}
 				store.RemoveMail(a.AccountSeq, seq);
 				Store.AddWallet(a, m.ItemType, m.Value);
-				session.Send(Wallet(new PacketWriter(GC_RECEIVE_MAIL_WALLET).Long(seq), a).ToArray(), "GC_RECEIVE_MAIL_WALLET");
+				session.Send(OptionsGame.Wallet(new PacketWriter(GC_RECEIVE_MAIL_WALLET).Long(seq), a).ToArray(), "GC_RECEIVE_MAIL_WALLET");
 			}
 		}
 	}

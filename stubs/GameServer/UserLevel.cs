@@ -42,14 +42,7 @@ namespace GameServer
 				a.Joy = Math.Max(0, a.Joy + (win ? Store.Number(classes[playType], "Gain_Joy_Max") : -Store.Number(classes[playType], "Loss_Joy_Max")));
 			a.Gold += gold;
 			AddExp(store, a, exp);
-			RoomGame.Send(store, a, Wallet(a), "GC_UPDATE_WALLET_INFO");
-		}
-
-		/// <summary>GC_UPDATE_WALLET_INFO: the account's wallet as WALLET_INFO's Decoding reads it.</summary>
-		public static byte[] Wallet(Account a)
-		{
-			return new PacketWriter(OptionsGame.GC_UPDATE_WALLET_INFO).Long(a.Cash).Long(0).Long(a.Gold).Long(a.Joy).Long(a.Dust).Long(a.Mileage)
-				.Int(a.SkillcardDust).ToArray();
+			RoomGame.Send(store, a, OptionsGame.WalletUpdate(a), "GC_UPDATE_WALLET_INFO");
 		}
 	}
 }
