@@ -116,6 +116,17 @@ namespace Game.Tests
 			}, 40);
 		}
 
+		/// <summary>Logs out from the options, as the user does, back to the login screen.</summary>
+		public static void LogOut()
+		{
+			foreach (var button in new[] { "btn_setting", "Option_Popup/option/login/btn_logout", "Logout_Popup/btn_ok" })
+			{
+				Xunit.Assert.True(RunUntil(() => Player.Commands.FindObject(button) != null, 60), "no " + button);
+				Player.Commands.Run("click " + button);
+			}
+			Xunit.Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<GUIlogin>() != null, 30), "no login screen");
+		}
+
 		/// <summary>Back to the lobby, as a test that left it does before it ends.</summary>
 		public static void BackToLobby()
 		{

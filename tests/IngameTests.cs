@@ -157,12 +157,7 @@ namespace Game.Tests
 			GameGlobal.IsDeveloping = true;
 			try
 			{
-				g.SetCurGradeType(Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE_NEWBE);
-				PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.SETTINGS, arg = new Setting_Popup.ARG { _IsFree = true } });
-				Assert.True(Harness.RunUntil(() => GUIManager.Instance.GetPopupRoot<Setting_Popup>() != null && GUIManager.Instance.GetPopupRoot<Setting_Popup>()._Step0.IsTouchEnabled(), 10));
-				Player.Commands.Run("click step0_map/btn_original");
-				Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("step1_free/btn_AI") != null, 10), "no AI button");
-				Player.Commands.Run("click step1_free/btn_AI");
+				StartSingleMatch();
 				Assert.True(Harness.RunUntil(() => Main != null && Main._turnControl != null && Main._turnControl.CurrentTurnUserId() > 0, 60), "the game did not start");
 				var game = Store.Current.Games[owner];
 				Account[] seats = game.Room.Slots;
@@ -187,6 +182,17 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The room settings of a free game on the normal map (the class screen's practice), whose AI button starts a single match.</summary>
+		static void StartSingleMatch()
+		{
+			GameGlobal.Instance().SetCurGradeType(Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE_NEWBE);
+			PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.SETTINGS, arg = new Setting_Popup.ARG { _IsFree = true } });
+			Assert.True(Harness.RunUntil(() => GUIManager.Instance.GetPopupRoot<Setting_Popup>() != null && GUIManager.Instance.GetPopupRoot<Setting_Popup>()._Step0.IsTouchEnabled(), 10));
+			Player.Commands.Run("click step0_map/btn_original");
+			Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("step1_free/btn_AI") != null, 10), "no AI button");
+			Player.Commands.Run("click step1_free/btn_AI");
+		}
+
 		/// <summary>A game against the computer on the server stand-in, played to its end by auto play (the client turns it on at its second
 		/// timed-out turn; the server then plays the owner's turns), after the owner used a card aimed at the computer (shown back by the server):
 		/// the result shows the exp and gold of the game's reward row, the server keeps
@@ -206,12 +212,7 @@ namespace Game.Tests
 			GameGlobal.IsDeveloping = true;
 			try
 			{
-				g.SetCurGradeType(Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE_NEWBE);
-				PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.SETTINGS, arg = new Setting_Popup.ARG { _IsFree = true } });
-				Assert.True(Harness.RunUntil(() => GUIManager.Instance.GetPopupRoot<Setting_Popup>() != null && GUIManager.Instance.GetPopupRoot<Setting_Popup>()._Step0.IsTouchEnabled(), 10));
-				Player.Commands.Run("click step0_map/btn_original");
-				Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("step1_free/btn_AI") != null, 10), "no AI button");
-				Player.Commands.Run("click step1_free/btn_AI");
+				StartSingleMatch();
 				Assert.True(Harness.RunUntil(() => Main != null && Main._turnControl != null && Main.IsOwnerTurn() && !Main.IsPausedTurn, 60), "the game did not start");
 				Store.Current.Games[owner].Cycles = 1;
 				// card 1 of the hand (an instant move) aims at an enemy: the computer's HUD is picked (its account id is negative)

@@ -20,10 +20,7 @@ namespace Game.Tests
 		/// <summary>Logs out from the options and touches a button of the login screen.</summary>
 		static void LogOutAndTouch(string button)
 		{
-			Click("btn_setting");
-			Click("Option_Popup/option/login/btn_logout");
-			Click("Logout_Popup/btn_ok");
-			Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<GUIlogin>() != null, 30));
+			Harness.LogOut();
 			Click("TouchScreen");
 			Click(button);
 		}

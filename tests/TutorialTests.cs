@@ -18,22 +18,46 @@ namespace Game.Tests
 		/// <summary>Logs out from the options and logs in as a guest of the user key (another key: another account).</summary>
 		static void LogInAs(string userKey)
 		{
-			Click("btn_setting");
-			Click("Option_Popup/option/login/btn_logout");
-			Click("Logout_Popup/btn_ok");
-			Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<GUIlogin>() != null, 30));
+			Harness.LogOut();
 			PlayerPrefs.SetString("DRADEVO_USERKEY", userKey);
 			Click("TouchScreen");
 			Click("btn_GuestLogin");
 		}
 
-		[Fact]
-		public void A_new_account_plays_the_tutorial_to_its_end_then_names_itself_in_the_lobby()
+		/// <summary>A new account (a new user key) plays from its login; the owner logs in again after it.</summary>
+		static void AsNewAccount(string keyPrefix, System.Action play)
 		{
 			Harness.EnterLobby();
 			string owner = PlayerPrefs.GetString("DRADEVO_USERKEY");
-			LogInAs("7" + System.Environment.TickCount64 % 100000000);
+			LogInAs(keyPrefix + System.Environment.TickCount64 % 100000000);
 			try
+			{
+				play();
+			}
+			finally
+			{
+				if (!Harness.InLobby())
+				{
+					GameGlobal.Instance().isIngameTutorial = false;
+					GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
+				}
+				LogInAs(owner);
+				Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the owner did not come back");
+			}
+		}
+
+		/// <summary>The lobby's nickname popup answered with "Tutee" and the account, as the new user does.</summary>
+		static void NameInLobby(GameServer.Account account)
+		{
+			Commands.Run("type Nickname_Input_Popup/Anchor/moveObj/insert_nick/Input Tutee" + account.AccountSeq);
+			Click("Nickname_Input_Popup/Anchor/moveObj/btn_ok");
+			Assert.True(Harness.RunUntil(Harness.InLobby, 30), "the lobby did not come up");
+		}
+
+		[Fact]
+		public void A_new_account_plays_the_tutorial_to_its_end_then_names_itself_in_the_lobby()
+		{
+			AsNewAccount("7", () =>
 			{
 				Click("step1/step1_action/btn_challenge");
 				Assert.True(Harness.RunUntil(() => Commands.FindObject("Tutorial_Tooltip(Clone)") != null, 30), "no tooltip");
@@ -51,21 +75,9 @@ namespace Game.Tests
 				// the lobby asks the new account for its nickname
 				Assert.True(Harness.RunUntil(() => Commands.FindObject("Nickname_Input_Popup/Anchor/moveObj/btn_ok") != null, 60), "no nickname popup");
 				Assert.False(Harness.InLobby());
-				Commands.Run("type Nickname_Input_Popup/Anchor/moveObj/insert_nick/Input Tutee" + account.AccountSeq);
-				Click("Nickname_Input_Popup/Anchor/moveObj/btn_ok");
-				Assert.True(Harness.RunUntil(Harness.InLobby, 30), "the lobby did not come up");
+				NameInLobby(account);
 				Assert.Equal("Tutee" + account.AccountSeq, account.NickName);
-			}
-			finally
-			{
-				if (!Harness.InLobby())
-				{
-					GameGlobal.Instance().isIngameTutorial = false;
-					GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
-				}
-				LogInAs(owner);
-				Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the owner did not come back");
-			}
+			});
 		}
 
 		/// <summary>A new account goes on from tutorial 1 through the menu: each step's reward (the skill cards it supplies), then
@@ -74,10 +86,7 @@ namespace Game.Tests
 		[Fact]
 		public void A_new_account_plays_tutorials_2_and_3_from_the_menu_to_their_end()
 		{
-			Harness.EnterLobby();
-			string owner = PlayerPrefs.GetString("DRADEVO_USERKEY");
-			LogInAs("8" + System.Environment.TickCount64 % 100000000);
-			try
+			AsNewAccount("8", () =>
 			{
 				Click("step1/step1_action/btn_challenge");
 				var account = GameServer.Store.Current.Find(GameGlobal.Instance()._account_Seq);
@@ -100,20 +109,8 @@ namespace Game.Tests
 				EndStep(account, 3);
 				Click("TUTORIAL_POPUP_RESULT_CHARACTER(Clone)/btn_exit");
 				Assert.True(Harness.RunUntil(() => Commands.FindObject("Nickname_Input_Popup/Anchor/moveObj/btn_ok") != null, 60), "no nickname popup");
-				Commands.Run("type Nickname_Input_Popup/Anchor/moveObj/insert_nick/Input Tutee" + account.AccountSeq);
-				Click("Nickname_Input_Popup/Anchor/moveObj/btn_ok");
-				Assert.True(Harness.RunUntil(Harness.InLobby, 30), "the lobby did not come up");
-			}
-			finally
-			{
-				if (!Harness.InLobby())
-				{
-					GameGlobal.Instance().isIngameTutorial = false;
-					GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);
-				}
-				LogInAs(owner);
-				Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the owner did not come back");
-			}
+				NameInLobby(account);
+			});
 		}
 
 		/// <summary>A tutorial step's result: a touch ends it (completed on the server), its reward's cards are shown and closed,
