@@ -53,6 +53,27 @@ namespace Game.Tests
 				BootScreen = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " " + GameGlobal.Instance().GetCurrentScene();
 		}
 
+		/// <summary>A restart: a new Player process (the host program, as `dotnet run --project Player` starts it) on the server stand-in,
+		/// signed in as the guest of that user key, given the typed lines; what it wrote.</summary>
+		public static string RunPlayer(string userKey, params string[] lines)
+		{
+			var dir = Directory.CreateTempSubdirectory("game-tests-player-").FullName;
+			var prefs = Path.Combine(dir, "PlayerPrefs.txt");
+			File.WriteAllText(prefs, "DRADEVO_USERKEY\t" + userKey + "\n");
+			var start = new System.Diagnostics.ProcessStartInfo("dotnet") { WorkingDirectory = dir, RedirectStandardInput = true, RedirectStandardOutput = true };
+			start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
+			start.Environment["PLAYERPREFS_FILE"] = prefs;
+			using var player = System.Diagnostics.Process.Start(start);
+			var output = player.StandardOutput.ReadToEndAsync();
+			foreach (var line in lines)
+				player.StandardInput.WriteLine(line);
+			player.StandardInput.WriteLine("quit");
+			if (!player.WaitForExit(120000))
+				player.Kill();
+			Directory.Delete(dir, true);
+			return output.Result;
+		}
+
 		public static bool InLobby()
 		{
 			return GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_LOBBY

@@ -80,6 +80,43 @@ namespace Game.Tests
 			});
 		}
 
+		/// <summary>What an account completed is kept at its login after a restart: tutorial 1 (the options' tutorial menu offers step 2)
+		/// and the shop's entry guide (completed on entering the shop once).</summary>
+		[Fact]
+		public void A_login_after_a_restart_keeps_the_completed_tutorial_step_and_shop_guide()
+		{
+			string key = null;
+			AsNewAccount("6", () =>
+			{
+				key = PlayerPrefs.GetString("DRADEVO_USERKEY");
+				Click("step1/step1_action/btn_challenge");
+				var account = GameServer.Store.Current.Find(GameGlobal.Instance()._account_Seq);
+				Assert.True(Harness.RunUntil(() => Commands.FindObject("Tutorial_Tooltip(Clone)") != null, 30), "no tooltip");
+				Harness.RunUntil(() => false, 1);
+				Click("Tutorial_Tooltip(Clone)");
+				Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<popup_result>()?.GetComponent<UIEventTrigger>() != null, 60), "no result");
+				Assert.True(Harness.RunUntil(() => Commands.Run("click INGAME_RESULT_FREE_WIN(Clone)") >= 0 && Commands.FindObject("step1/step1_action/btn_reward") != null, 30));
+				Click("TUTORIAL_MENU(Clone)/btn_close");
+				Click("TUTORIAL_POPUP_EXIT(Clone)/btn_ok");
+				Click("TUTORIAL_POPUP_EXIT_REPLAY(Clone)/btn_ok");
+				Assert.True(Harness.RunUntil(() => Commands.FindObject("Nickname_Input_Popup/Anchor/moveObj/btn_ok") != null, 60), "no nickname popup");
+				NameInLobby(account);
+				Harness.SettleLobbyPopups();
+				Click("btn_shop");
+				Assert.True(Harness.RunUntil(() => Commands.FindObject("Tutorial_Tooltip(Clone)") != null, 10), "no shop guide");
+				Assert.True(Harness.RunUntil(() => account.TutorialStates[1] == 1, 10), "the shop guide was not completed");
+				Harness.BackToLobby();
+			});
+			// a new start signs in to that account again: its shop shows no guide, its tutorial menu offers step 2
+			string output = Harness.RunPlayer(key, "wait 150", "click TouchScreen", "wait 10", "click btn_GuestLogin", "wait 100",
+				"click Notice_Popup/Anchor/btn_cancel", "wait 20", "click Newbie_Stamp_Popup/btn_close", "wait 20", "click btn_shop", "wait 60",
+				"click btn_setting", "wait 20", "click Option_Popup/tab/tab2", "click btn_tutorial", "wait 30", "show");
+			string screen = output.Substring(output.LastIndexOf("== scene"));
+			Assert.StartsWith("== scene scene_shop", screen);
+			Assert.DoesNotContain("Tutorial_Tooltip(Clone)", screen);
+			Assert.Matches(@"step2_action\s*\n\s*btn_challenge", screen);
+		}
+
 		/// <summary>A new account goes on from tutorial 1 through the menu: each step's reward (the skill cards it supplies), then
 		/// tutorial 2 (a skill card of the hand used before the dice) and tutorial 3 (a bet of x4 on a city of its own) to their ends,
 		/// each completed on the server; the last reward's character leaves for the lobby.</summary>

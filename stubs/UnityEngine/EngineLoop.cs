@@ -1,5 +1,5 @@
 // Stand-in of Unity's player loop: what the host calls once a frame. Start, Update, coroutines,
-// LateUpdate, end-of-frame coroutines, timers (Invoke, delayed Destroy), destruction and scene loads.
+// Start of what they made, LateUpdate, end-of-frame coroutines, timers (Invoke, delayed Destroy), destruction and scene loads.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -50,12 +50,7 @@ namespace UnityEngine
 			lock (s_mainThread) { posted = s_mainThread.ToArray(); s_mainThread.Clear(); }
 			foreach (var a in posted) Safe(a);
 
-			while (s_starts.Count > 0)
-			{
-				var starts = s_starts.ToArray();
-				s_starts.Clear();
-				foreach (var mb in starts) Safe(mb.RunStart);
-			}
+			RunStarts();
 			foreach (var mb in s_behaviours.ToArray())
 				if (mb._started && mb.isActiveAndEnabled) Safe(() => mb.Call("Update"));
 
@@ -64,6 +59,7 @@ namespace UnityEngine
 				else if (t.cancelled) s_timers.Remove(t);
 
 			StepCoroutines(false);
+			RunStarts();	// what this frame's Update, timers and coroutines made is started before LateUpdate, as Unity does
 			foreach (var mb in s_behaviours.ToArray())
 				if (mb._started && mb.isActiveAndEnabled) Safe(() => mb.Call("LateUpdate"));
 			GUI.NewFrame();
@@ -75,6 +71,16 @@ namespace UnityEngine
 			s_destroy.Clear();
 			foreach (var o in doomed) Safe(() => Object.DestroyImmediate(o));
 			Input.EndFrame();
+		}
+
+		static void RunStarts()
+		{
+			while (s_starts.Count > 0)
+			{
+				var starts = s_starts.ToArray();
+				s_starts.Clear();
+				foreach (var mb in starts) Safe(mb.RunStart);
+			}
 		}
 
 		static void StepCoroutines(bool endOfFrame)
