@@ -146,6 +146,15 @@ namespace Player
 					root.transform.Find("PivotPopup/Popup" + layer + "/Camera").gameObject.AddComponent<Camera>().clearFlags = CameraClearFlags.Depth;
 				return root;
 			});
+			// the toast: its clip's event at the clip's end closes it (the toast's time: 2 s, the game guide's toast time when its row names none)
+			Resources.RegisterPrefab("UI/Prefab/Common/Resize_Toast_Popup", () =>
+			{
+				var toast = BuildPrefab("Resize_Toast_Popup", new string[0], true);
+				var clip = new AnimationClip { name = "common_popup_toast", length = 2f };
+				clip.AddEvent(new AnimationEvent { functionName = "OnFinishToast", time = 2f });
+				toast.AddComponent<Animation>().AddClip(clip, clip.name);
+				return toast;
+			});
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Lobby_UI_Root", () =>
 			{
 				var lobby = BuildPrefab("Lobby_UI_Root", s_lobbyRoot);

@@ -1,7 +1,8 @@
-// Stand-in of Unity's legacy animation (Animation, AnimationState, AnimationClip, AnimationCurve): Play keeps the clip's
-// name and the clock; a clip is playing until its length has passed (at once for a missing clip). Nothing moves; of a
+// Stand-in of Unity's legacy animation (Animation, AnimationState, AnimationClip, AnimationCurve, AnimationEvent): Play keeps
+// the clip's name and the clock; a clip is playing until its length has passed (at once for a missing clip). Nothing moves; of a
 // clip's curves only the objects' activation (GameObject "m_IsActive") is applied: its value at the clip's start when
-// it is played, and at its end when it has played to its end.
+// it is played, and at its end when it has played to its end. A clip's events call their function on the animated object's
+// scripts (SendMessage) when the clip, played on undisturbed, reaches their time.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,9 +32,17 @@ namespace UnityEngine
 		}
 	}
 
+	public class AnimationEvent
+	{
+		public string functionName { get; set; }
+		public float time { get; set; }
+	}
+
 	public class AnimationClip : Object
 	{
 		internal readonly List<(string path, AnimationCurve curve)> _activeCurves = new List<(string, AnimationCurve)>();
+		internal readonly List<AnimationEvent> _events = new List<AnimationEvent>();
+		public void AddEvent(AnimationEvent evt) { _events.Add(evt); }
 		public float length { get; set; }
 		/// <summary>Poses the object at a time of the clip: only the activation of the objects the clip animates.</summary>
 		public void SampleAnimation(GameObject go, float time)
@@ -144,12 +153,15 @@ namespace UnityEngine
 			if (s == null) return false;
 			foreach (var o in _states) if (o != s) o.Halt();
 			s.Start(s.speed >= 0f ? 0f : s.length);
+			int run = s._run;
 			if (s.clip != null && s.clip._activeCurves.Count > 0)
 			{
 				s.clip.SampleAnimation(gameObject, s.time);
-				int run = s._run;
 				if (s.speed > 0f) EngineLoop.Later(s.length / s.speed, () => { if (this && s._run == run) s.clip.SampleAnimation(gameObject, s.length); });
 			}
+			if (s.clip != null && s.speed > 0f)
+				foreach (var e in s.clip._events)
+					EngineLoop.Later(e.time / s.speed, () => { if (this && s._run == run && gameObject.activeInHierarchy) gameObject.SendMessage(e.functionName); });
 			return true;
 		}
 		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers); }
