@@ -66,7 +66,18 @@ namespace Player
 					var sp = arg.Split(new[] { ' ' }, 2);
 					var go = FindObject(sp[0]);
 					var input = go != null ? go.GetComponents<UIInput>().FirstOrDefault() : null;
-					if (input == null) { Debug.Log("[host] no input at '" + sp[0] + "'"); return 0; }
+					if (input == null)
+					{
+						// on a screen drawn with IMGUI: the text field drawn after the label (or button) the line starts with
+						var drawn = GUI.TakeDrawn();
+						var label = drawn.Where((d, i) => i + 1 < drawn.Count && drawn[i + 1].StartsWith("<") && !d.StartsWith("<"))
+							.Select(d => d.StartsWith("[") && d.EndsWith("]") ? d.Substring(1, d.Length - 2) : d)
+							.Where(l => arg == l || arg.StartsWith(l + " ")).OrderByDescending(l => l.Length).FirstOrDefault();
+						if (label == null) { Debug.Log("[host] no input at '" + sp[0] + "'"); return 0; }
+						Debug.Log("[host] type into the text field of " + label);
+						GUI.QueueType(label, arg.Length > label.Length ? arg.Substring(label.Length + 1) : "");
+						return 0;
+					}
 					Input.Touch(new Vector2(Screen.width / 2f, Screen.height / 2f));
 					input.value = sp.Length > 1 ? sp[1] : "";
 					input.Submit();
