@@ -108,7 +108,7 @@ namespace Game.Tests
 				Harness.BackToLobby();
 			});
 			// a new start signs in to that account again: its shop shows no guide, its tutorial menu offers step 2
-			string output = Harness.RunPlayer(key, "wait 150", "click TouchScreen", "wait 10", "click btn_GuestLogin", "wait 100",
+			string output = Harness.RunPlayer(key, "wait 200", "click TouchScreen", "wait 10", "click btn_GuestLogin", "wait 150",
 				"click Notice_Popup/Anchor/btn_cancel", "wait 20", "click Newbie_Stamp_Popup/btn_close", "wait 20", "click btn_shop", "wait 60",
 				"click btn_setting", "wait 20", "click Option_Popup/tab/tab2", "click btn_tutorial", "wait 30", "show");
 			string screen = output.Substring(output.LastIndexOf("== scene"));
