@@ -1,5 +1,5 @@
-// The shop's prefabs whose objects the shop code looks up (see Host.BuildPrefab): the buy popups and the treasure
-// box result bind their buttons by name (UIRootEx), so their objects and components are listed.
+// The shop's prefabs whose objects the shop code looks up (see Host.BuildPrefab): the buy popups, the treasure
+// box result and the free joy charge bind their buttons by name (UIRootEx), so their objects and components are listed.
 using UnityEngine;
 
 namespace Player
@@ -10,6 +10,8 @@ namespace Player
 		{
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Shop_Buy_Fool_Popup", () => BuildPrefab("Shop_Buy_Fool_Popup", s_shopBuyFoolPopup));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Shop_Buy_Popup", () => BuildPrefab("Shop_Buy_Popup", s_shopBuyPopup));
+			// the free joy charge, below the rookie class's joy: its buttons are bound by name
+			Resources.RegisterPrefab("UI/Prefab/OutGame/Free_Joy_Popup", () => BuildPrefab("Free_Joy_Popup", new[] { "lb_desc:UILabel", "btn_charge:UIButton", "btn_close:UIButton" }));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Treasurebox_Result_Popup", () =>
 			{
 				var popup = BuildPrefab("Treasurebox_Result_Popup", s_treasureboxResultPopup);

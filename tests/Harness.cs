@@ -101,24 +101,32 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>The popups the lobby shows by itself when it first comes up (image notice, newbie stamp, the buff of the day),
-		/// closed as a user does, so that the tests start on a free lobby.</summary>
-		public static void SettleLobbyPopups()
+		/// <summary>The popups the lobby shows by itself when it first comes up (image notice, newbie stamp, the buff of the day; after a
+		/// game below the rookie class's joy the free charge, touched at its freeCharge button), closed as a user does, so that the tests start on a free lobby.</summary>
+		public static void SettleLobbyPopups(string freeCharge = "btn_close")
 		{
 			var global = GameGlobal.Instance();
+			bool offered = global.GetPrevScene() == GameGlobal.SCENE.SCENE_GAME
+				&& global.WalletInfo.joy_value < DataManager.instance.GetClassGradeInfo((int)Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE).limitJoyMin;
 			RunUntil(() =>
 			{
 				if (PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.IMG_NOTICE) != null)
 					Player.Commands.Run("click Notice_Popup/Anchor/btn_cancel");
 				else if (PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.NEWBIE_STAMP) != null)
 					Player.Commands.Run("click Newbie_Stamp_Popup/btn_close");
-				return global.todayBuffEvent != Define.DAY_BUFF_EVENT.DAY_BUFF_BEGIN && global.lastDisplayedBuffEvent == global.todayBuffEvent && global._PopupCnt == 0;
+				else if (PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.FREE_CHARGE) != null)
+				{
+					Player.Commands.Run("click Free_Joy_Popup/" + freeCharge);
+					offered = false;
+				}
+				return global.todayBuffEvent != Define.DAY_BUFF_EVENT.DAY_BUFF_BEGIN && global.lastDisplayedBuffEvent == global.todayBuffEvent && global._PopupCnt == 0 && !offered;
 			}, 40);
 		}
 
 		/// <summary>Logs out from the options, as the user does, back to the login screen.</summary>
 		public static void LogOut()
 		{
+			CloseAll("Free_Joy_Popup/btn_close", 1);	// a popup the user closes before he reaches the options
 			foreach (var button in new[] { "btn_setting", "Option_Popup/option/login/btn_logout", "Logout_Popup/btn_ok" })
 			{
 				Xunit.Assert.True(RunUntil(() => Player.Commands.FindObject(button) != null, 60), "no " + button);

@@ -82,12 +82,13 @@ namespace Game.Tests
 
 		/// <summary>A new account goes on from tutorial 1 through the menu: each step's reward (the skill cards it supplies), then
 		/// tutorial 2 (a skill card of the hand used before the dice) and tutorial 3 (a bet of x4 on a city of its own) to their ends,
-		/// each completed on the server; the last reward's character leaves for the lobby.</summary>
+		/// each completed on the server; the last reward's character leaves for the lobby. The rewards are the account's, also after a relogin.</summary>
 		[Fact]
 		public void A_new_account_plays_tutorials_2_and_3_from_the_menu_to_their_end()
 		{
 			AsNewAccount("8", () =>
 			{
+				string key = PlayerPrefs.GetString("DRADEVO_USERKEY");
 				Click("step1/step1_action/btn_challenge");
 				var account = GameServer.Store.Current.Find(GameGlobal.Instance()._account_Seq);
 				Click("Tutorial_Tooltip(Clone)/Tap");
@@ -107,9 +108,50 @@ namespace Game.Tests
 				main = Object.FindObjectOfType<ingame_main>();
 				Assert.True(Harness.RunUntil(() => main.GetBlockBuff(13).GetBuffByType(BUFF_TYPE.BFT_BETTING_TYPE_2) != null, 10), "no bet on city 13");
 				EndStep(account, 3);
+				OwnsRewards();
 				Click("TUTORIAL_POPUP_RESULT_CHARACTER(Clone)/btn_exit");
 				Assert.True(Harness.RunUntil(() => Commands.FindObject("Nickname_Input_Popup/Anchor/moveObj/btn_ok") != null, 60), "no nickname popup");
 				NameInLobby(account);
+				LogInAs(key);
+				Assert.True(Harness.RunUntil(Harness.InLobby, 60));
+				OwnsRewards();
+			});
+		}
+
+		/// <summary>The steps' rewards, as their popups showed them: character 7 (the end of step 3) and the nine skill cards, beside the 11 a new account has.</summary>
+		static void OwnsRewards()
+		{
+			var inventory = GameGlobal.Instance().Inventory;
+			Assert.True(Harness.RunUntil(() => inventory.GetCharacter(7) != null && inventory._skillCardList.Count == 20, 10), "the rewards are not owned");
+			foreach (int id in new[] { 139, 25, 58, 49, 73, 43, 33, 77 })
+				Assert.Contains(inventory._skillCardList, c => c.iteminfo_skill_ID == id);
+		}
+
+		/// <summary>The lobby after a game (here the tutorial's) offers a new account below the rookie class's joy the free charge: it
+		/// brings the table's joy, which the lobby shows; below that joy again (the console's cheat), after a relogin, the class
+		/// screen's offer tells the wait and has no charge until the table's wait is over.</summary>
+		[Fact]
+		public void A_new_account_below_the_rookie_joy_takes_the_free_charge_once_until_its_wait_is_over()
+		{
+			AsNewAccount("9", () =>
+			{
+				string key = PlayerPrefs.GetString("DRADEVO_USERKEY");
+				Harness.LeaveNewAccountTutorial();
+				var g = GameGlobal.Instance();
+				Harness.SettleLobbyPopups("btn_charge");
+				Assert.True(Harness.RunUntil(() => g.WalletInfo.joy_value > 0, 10), "no free charge");
+				var account = GameServer.Store.Current.Find(g._account_Seq);
+				long joy = DataManager.instance._freeChargeInfo.chargeItemValue;
+				Assert.True(Harness.RunUntil(() => Commands.FindObject("joy/lb_joy")?.GetComponent<UILabel>().text == joy.ToString(), 5), "the lobby shows no joy");
+				Assert.Equal(joy, account.Joy);
+				OptionsTests.Console("/ joy -" + joy);
+				Assert.True(Harness.RunUntil(() => account.Joy == 0 && g.WalletInfo.joy_value == 0, 10));
+				LogInAs(key);
+				Click("btn_champion");
+				Assert.True(Harness.RunUntil(() => Commands.Run("click Grid/rookie") == 0 && Commands.FindObject("Free_Joy_Popup/lb_desc") != null, 10), "no free charge popup");
+				Assert.Null(Commands.FindObject("Free_Joy_Popup/btn_charge"));
+				Assert.Equal(account.FreeChargeTime, g.userChargeInfo.limitchargetime_free);
+				Click("Free_Joy_Popup/btn_close");
 			});
 		}
 

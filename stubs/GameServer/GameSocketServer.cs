@@ -115,7 +115,7 @@ namespace GameServer
 			w.Int(0).Long(a.AccountSeq).Text(a.NickName, Sizes.NickName).Text("", Sizes.PicUrl).Int(0).Int(0)
 				.Long(DateTime.UtcNow.Ticks).Bool(false).Bool(false).Int(0).Long(a.Exp).Int(a.Mcc).Int(a.NationalFlag)
 				.Long(-1).Text("", Sizes.GuildName);
-			w.Zeros(Sizes.USER_CHARGE_INFO);
+			OutgameGame.ChargeInfo(w, a);
 			// WALLET_INFO
 			w.Long(a.Cash).Long(0).Long(a.Gold).Long(a.Joy).Long(a.Dust).Long(a.Mileage).Int(a.SkillcardDust);
 			StartingItems.EquipInfo(w, a);

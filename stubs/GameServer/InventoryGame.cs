@@ -273,7 +273,7 @@ namespace GameServer
 			if (dust == null)
 				items.Others.Add(dust = new OwnedOther { Seq = Store.NextItemSeq(), Type = StartingItems.DICE_DUST_TYPE, Id = id });
 			dust.Value += value;
-			PacketWriter w = OptionsGame.Wallet(StartingItems.Other(new PacketWriter(GC_BUY_ITEM_OTHER).Int(product.ProductID).Int(1), dust), a).Zeros(Sizes.USER_CHARGE_INFO).Zeros(Sizes.USER_MAIL_INFO);
+			PacketWriter w = OutgameGame.ChargeInfo(OptionsGame.Wallet(StartingItems.Other(new PacketWriter(GC_BUY_ITEM_OTHER).Int(product.ProductID).Int(1), dust), a), a).Zeros(Sizes.USER_MAIL_INFO);
 			Send(session, w, "GC_BUY_ITEM_OTHER dice dust " + id + " +" + value);
 			return null;
 		}

@@ -1,18 +1,25 @@
 // Stand-in of the game server's lobby requests of the outgame screens: the nickname (first one and changes, a
 // nickname another account has is refused), the server clock, today's buff, the national flag, the user settings
 // and buying a shop product with the wallet (the product's price and reward are the shop table's; a price the wallet
-// can't pay is refused). Answers the packets the client's Decoding reads.
+// can't pay is refused); the free joy charge (Data/globaldata__freecharge.csv: below its limit joy, the charge's joy, then
+// none until its wait, in seconds, is over; USER_CHARGE_INFO carries that time). Answers the packets the client's Decoding reads.
 using System;
 using System.Text;
 
 namespace GameServer
 {
+	public partial class Account
+	{
+		/// <summary>When the next free joy charge may be used (UTC seconds; 0: now).</summary>
+		public long FreeChargeTime;
+	}
+
 	public static class OutgameGame
 	{
 		public const int CG_UPDATE_USER_INFO = 10020, CG_SERVER_TIME = 10021, CG_DAY_BUFF_EVENT = 10022, CG_BUY_ITEM = 10032,
-			CG_BUY_ITEM_CHANGE_NICKNAME = 10034, CG_UPDATE_USER_NATIONAL_FLAG = 10053;
+			CG_BUY_ITEM_CHANGE_NICKNAME = 10034, CG_UPDATE_USER_NATIONAL_FLAG = 10053, CG_USE_FREE_CHARGE = 10046;
 		public const int GC_ERROR = 20003, GC_SERVER_TIME = 20023, GC_DAY_BUFF_EVENT = 20024, GC_BUY_ITEM_WALLET = 20048,
-			GC_BUY_ITEM_CHANGE_NICKNAME = 20049, GC_UPDATE_USER_NATIONAL_FLAG = 20069;
+			GC_BUY_ITEM_CHANGE_NICKNAME = 20049, GC_UPDATE_USER_NATIONAL_FLAG = 20069, GC_USE_FREE_CHARGE = 20061;
 
 		/// <summary>NetworkProcess.ERROR_NICKNAME_ALREADY_USED; a refused purchase (the wallet can't pay, no such product).</summary>
 		public const int ERROR_NICKNAME_ALREADY_USED = 20034, ERROR_BUY_ITEM = 20032;
@@ -54,8 +61,39 @@ namespace GameServer
 				case CG_BUY_ITEM:
 					BuyItem(store, session, packet);
 					return true;
+				case CG_USE_FREE_CHARGE:
+					FreeCharge(store, session);
+					return true;
 			}
 			return false;
+		}
+
+		/// <summary>USER_CHARGE_INFO: the next free charge's time, the SNS joy's (none).</summary>
+		public static PacketWriter ChargeInfo(PacketWriter w, Account a)
+		{
+			return w.Long(a.FreeChargeTime).Long(0);
+		}
+
+		/// <summary>CG_USE_FREE_CHARGE: the free charge table's joy into the wallet, the next charge after its wait (GC_USE_FREE_CHARGE:
+		/// the charge info, the wallet). Refused before that time and at the table's limit joy or above.</summary>
+		static void FreeCharge(Store store, Session session)
+		{
+			Account a = session.Account;
+			var row = Store.Rows("globaldata__freecharge")[0];
+			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			lock (store.Lock)
+			{
+				if (a.FreeChargeTime > now || Store.WalletValue(a, (int)Store.Number(row, "limit_itemtype")) >= Store.Number(row, "limit_itemvalue"))
+				{
+					Log.Write("game: account " + a.AccountSeq + " free charge refused (next at " + a.FreeChargeTime + ", joy " + a.Joy + ")");
+					Error(session, ERROR_BUY_ITEM, CG_USE_FREE_CHARGE, "(no free charge now)");
+					return;
+				}
+				Store.AddWallet(a, (int)Store.Number(row, "charge_itemtype"), Store.Number(row, "charge_itemvalue"));
+				a.FreeChargeTime = now + Store.Number(row, "limit_change_time");
+				Log.Write("game: account " + a.AccountSeq + " free charge: joy " + a.Joy + ", next at " + a.FreeChargeTime);
+				session.Send(OptionsGame.Wallet(ChargeInfo(new PacketWriter(GC_USE_FREE_CHARGE), a), a).ToArray(), "GC_USE_FREE_CHARGE");
+			}
 		}
 
 		static void Error(Session session, int code, int value, string what)
@@ -111,7 +149,7 @@ namespace GameServer
 				Log.Write("game: account " + a.AccountSeq + " bought product " + productID + ": gold " + a.Gold + ", joy " + a.Joy + ", cash " + a.Cash);
 				PacketWriter w = new PacketWriter(GC_BUY_ITEM_WALLET).Int(productID);
 				OptionsGame.Wallet(w, a);
-				w.Zeros(Sizes.USER_CHARGE_INFO).Zeros(Sizes.USER_MAIL_INFO);
+				ChargeInfo(w, a).Zeros(Sizes.USER_MAIL_INFO);
 				session.Send(w.ToArray(), "GC_BUY_ITEM_WALLET");
 			}
 		}

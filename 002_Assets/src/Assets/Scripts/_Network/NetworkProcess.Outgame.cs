@@ -94,6 +94,12 @@ public partial class NetworkProcess
 		Post(new P_CG_USE_NEWBE_STAMP());
 	}
 
+	/// <summary>Uses the owner's free joy charge (Free_Joy_Popup).</summary>
+	public void Send_CG_USE_FREE_CHARGE()
+	{
+		Post(new P_CG_USE_FREE_CHARGE());
+	}
+
 	public void Send_CG_USE_VIP_PRIVILEGE(Define.VIP_PRIVILEGE_TYPE type)
 	{
 		P_CG_USE_VIP_PRIVILEGE packet = new P_CG_USE_VIP_PRIVILEGE();
@@ -374,6 +380,13 @@ public partial class NetworkProcess
 					if (packet.userItemInfo != null && packet.userItemInfo.seq > 0)
 						global.Inventory.AddOrUpdateOtherItem(packet.userItemInfo);
 					global.Inventory.AddMail(packet.userMailInfo);
+					return true;
+				}
+			case Packet_GC.PACKET_GC.GC_USE_FREE_CHARGE:
+				{
+					P_GC_USE_FREE_CHARGE packet = (P_GC_USE_FREE_CHARGE)obj;
+					global.userChargeInfo = packet.chargeInfo;
+					ReceiveWallet(packet.walletInfo);
 					return true;
 				}
 			case Packet_GC.PACKET_GC.GC_BUY_ITEM_SKILLCARD:

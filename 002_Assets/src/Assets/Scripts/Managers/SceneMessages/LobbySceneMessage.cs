@@ -668,7 +668,7 @@ public class LobbySceneMessage : SceneMessageEx
 				else
 				{
 					// XXX : json 파일에서 레벨별 Joy값을 읽어옵니다.
-					CLASS_GRADE_INFO rookeyClassInfo = DataManager.instance._classGradeInfoMap[(int)Define.CLASS_TYPE.ROOKIE];
+					CLASS_GRADE_INFO rookeyClassInfo = DataManager.instance._classGradeInfoMap[(int)Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE];
 					if (GameGlobal.Instance().WalletInfo.joy_value < rookeyClassInfo.limitJoyMin)
 					{
 						PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.FREE_CHARGE });
@@ -940,6 +940,7 @@ public class LobbySceneMessage : SceneMessageEx
 			case Packet_GC.PACKET_GC.GC_USE_FREE_CHARGE:
 				{
 					_guiLobby.RefreshShopNewIcon();
+					_guiLobby.RefreshJoy();
 				}
 				break;
 			case Packet_GC.PACKET_GC.GC_UPDATE_USER_NATIONAL_FLAG:
