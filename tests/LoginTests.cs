@@ -55,6 +55,32 @@ namespace Game.Tests
 			return linked.Trim();
 		}
 
+		/// <summary>The game connection drops with the lobby's popups open: its popup's OK goes to the login screen, which holds
+		/// none of them and counts no popup; the next login's lobby comes up.</summary>
+		[Fact]
+		public void After_a_dropped_connection_the_login_screen_holds_no_popup_of_the_last_session()
+		{
+			Harness.EnterLobby();
+			Click("btn_mission");
+			Click("btn_inventory");
+			Assert.True(Harness.RunUntil(() => Commands.FindObject("Inventory_Popup") != null, 10), "no inventory popup");
+			// the server closes the player's game connection (the one his last packet came on: after a relogin, once it is used)
+			var server = GameServer.Store.Current;
+			Assert.True(Harness.RunUntil(() =>
+			{
+				lock (server.Lock)
+					server.GameSessions[GameGlobal.Instance()._account_Seq].Close();
+				return Commands.FindObject("Resize_Ok_Popup/Anchor/btn_ok") != null;
+			}, 10), "the drop was not told");
+			Click("Resize_Ok_Popup/Anchor/btn_ok");
+			Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<GUIlogin>() != null, 30), "no login screen");
+			Harness.Frames(2);
+			Assert.Empty(System.Array.FindAll(Object.FindObjectsOfType<POPUP_Base>(), p => p._PopupInfo != null));
+			Assert.Equal(0, GameGlobal.Instance()._PopupCnt);
+			Click("TouchScreen");
+			Lobby();
+		}
+
 		[Fact]
 		public void The_Facebook_and_email_logins_open_their_own_accounts_which_the_options_show_linked()
 		{

@@ -156,6 +156,38 @@ namespace Game.Tests
 			Harness.BackToLobby();
 		}
 
+		/// <summary>The room invitation opens on its friends tab, which lists the friend the friends popup showed a moment ago (a fresh
+		/// list): invited from his row, he joins, and the full room (a third player) moves them to the game.</summary>
+		[Fact]
+		public void A_friend_invited_from_the_rooms_friends_tab_joins_and_plays()
+		{
+			Harness.EnterLobby();
+			using var friend = new ProtocolClient();
+			using var third = new ProtocolClient();
+			Store.Current.Social.RequestFriend(friend.Account.AccountSeq, Global._account_Seq);
+			Assert.Equal(0, Store.Current.Social.AcceptFriend(Global._account_Seq, friend.Account.AccountSeq));
+			Commands.Run("click btn_community");
+			Harness.Frames(60);
+			Commands.Run("click Community_Popup/btn_friend");
+			Assert.True(Harness.RunUntil(() => FriendManager.instance._mapFriendUserInfo.ContainsKey(friend.Account.AccountSeq), 10), "the friends popup does not list him");
+			Harness.CloseAll("Friends_Popup/btn_close", 5);
+			Harness.CloseAll("Community_Popup/btn_close", 5);
+
+			OpenRoom();
+			Commands.Run("click User2/Room_User_List(Clone)/invite/btn_friend");
+			Func<ITEM_room_invite_friends_list> row = () => Array.Find(UnityEngine.Object.FindObjectsOfType<ITEM_room_invite_friends_list>(),
+				i => Array.Exists(i.GetComponentsInChildren<UILabel>(), l => l.text == friend.Account.NickName));
+			Assert.True(Harness.RunUntil(() => row() != null, 10), "the friends tab does not list him");
+			Commands.Click(row().transform.Find("img/frame_on/btn_invite").gameObject);
+			Join(friend, friend.WaitFor(RoomGame.GC_SUGGEST_GUEST));
+			Assert.True(Harness.RunUntil(() => Members() == 2, 30), "the friend did not join");
+			Join(third, INVITE_3, 1, Global._account_Seq, 2);
+			Assert.True(Harness.RunUntil(() => Global.GetCurrentScene() == GameGlobal.SCENE.SCENE_GAME, 30), "the owner did not go to the game");
+			Assert.NotNull(friend.WaitFor(RoomGame.GC_GAME_START));
+			Assert.Contains(friend.Account.AccountSeq, Global.Users.ConvertAll(x => x._userInfo.accountSeq));
+			Harness.BackToLobby();
+		}
+
 		[Fact]
 		public void A_quick_match_starts_when_enough_players_wait_and_moves_the_owner_to_the_game()
 		{

@@ -120,6 +120,12 @@ namespace GameServer
 			_name = name;
 		}
 
+		/// <summary>Closes the connection from the server's end, as a dropped network does.</summary>
+		public void Close()
+		{
+			_client.Close();
+		}
+
 		public void Send(byte[] packet, string what)
 		{
 			Log.Write(_name + ": answer " + what + " (" + packet.Length + " bytes)");

@@ -123,6 +123,7 @@ public class FriendManager : Singleton<FriendManager>
         {
             if (TimeManager.GetCurrntUTCTime() - _lastLoadFriendTime < 30 * 60)
             {
+                if (finishCb != null) finishCb();
                 return;
             }
         }

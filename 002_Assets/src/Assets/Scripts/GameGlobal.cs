@@ -117,9 +117,16 @@ public partial class GameGlobal : MonoBehaviour
 		return scene.ToString().ToLowerInvariant();
 	}
 
+	/// <summary>Loads the scene; the popups still open are closed (as their own close does) unless <paramref name="keepPopup"/>.</summary>
 	public void ChangeScene(SCENE scene, bool fast = false, bool keepPopup = false, bool force = false)
 	{
 		MLog.Log("ChangeScene " + _currentScene + " -> " + scene);
+		if (!keepPopup)
+		{
+			foreach (POPUP_Base popup in FindObjectsOfType<POPUP_Base>())
+				if (popup._PopupInfo != null)
+					PopupManager.ClosePopupEx(popup._PopupInfo, popup.gameObject, true);
+		}
 		if (currentSceneMsg != null)
 		{
 			currentSceneMsg.Release();

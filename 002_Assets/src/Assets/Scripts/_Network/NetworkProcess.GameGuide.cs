@@ -41,13 +41,18 @@ public partial class NetworkProcess
 		Post(packet);
 	}
 
-	/// <summary>Takes the owner's wallet from an answer; with <paramref name="updateHud"/> the money HUD shows it.</summary>
+	/// <summary>Takes the owner's wallet from an answer; with <paramref name="updateHud"/> the money HUD (and the lobby's joy) shows it.</summary>
 	public void ReceiveWallet(WALLET_INFO walletInfo, bool updateHud = true)
 	{
 		if (walletInfo == null)
 			return;
 		GameGlobal.Instance().WalletInfo = walletInfo;
-		if (updateHud)
-			GUIManager.Instance.UpdateBaseHud();
+		if (!updateHud)
+			return;
+		GUIManager.Instance.UpdateBaseHud();
+		SceneMessageEx scene = GameGlobal.Instance().currentSceneMsg;
+		GUIlobby lobby = scene == null ? null : scene._CurrentRoot as GUIlobby;
+		if (lobby != null)
+			lobby.RefreshJoy();
 	}
 }

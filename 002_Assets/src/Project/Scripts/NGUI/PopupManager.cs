@@ -810,7 +810,7 @@ public class PopupManager : MonoBehaviour
         string ani = Instance.CheckOutAnimation(popupInfo.popupType);
         if (skipAnimation || popupObj.GetComponent<Animation>() == null || string.IsNullOrEmpty(ani))
         {
-            _popupTypes.Remove(popupInfo.popupType);
+            bool counted = _popupTypes.Remove(popupInfo.popupType);
 
             UIRootEx rootEx = popupObj.GetComponent<UIRootEx>();
             if (rootEx != null)
@@ -819,7 +819,7 @@ public class PopupManager : MonoBehaviour
             }
 
             Destroy(popupObj);
-            GameGlobal.Instance()._PopupCnt--;
+            if (counted) GameGlobal.Instance()._PopupCnt--;
             Instance.StartCoroutine("ActivatePopupBackBoardOnlyOne");
         }
         else
