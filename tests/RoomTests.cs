@@ -200,6 +200,7 @@ namespace Game.Tests
 			Assert.True(Harness.RunUntil(() => PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.COMMON_MATCH) != null, 10), "the match did not start waiting");
 
 			int quick = (int)Define.PLAY_TYPE.PLAY_TYPE_QUICK;
+			Assert.True(Harness.RunUntil(() => { lock (Store.Current.Lock) return Store.Current.MatchQueue.TryGetValue(quick, out var q) && q.Exists(x => x.AccountSeq == Global._account_Seq); }, 10), "the owner does not wait first");	// he hosts the match
 			second.Send(new PacketWriter(RoomGame.CG_AUTO_MATCH).Int(quick).Int(1).Zeros(12 + 24 + 8));
 			third.Send(new PacketWriter(RoomGame.CG_AUTO_MATCH).Int(quick).Int(1).Zeros(12 + 24 + 8));
 			Assert.NotNull(second.WaitFor(RoomGame.GC_GAME_START));
