@@ -940,7 +940,6 @@ public class LobbySceneMessage : SceneMessageEx
 			case Packet_GC.PACKET_GC.GC_USE_FREE_CHARGE:
 				{
 					_guiLobby.RefreshShopNewIcon();
-					_guiLobby.RefreshJoy();
 				}
 				break;
 			case Packet_GC.PACKET_GC.GC_UPDATE_USER_NATIONAL_FLAG:
