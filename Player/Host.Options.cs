@@ -30,6 +30,13 @@ namespace Player
 				return popup;
 			});
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Mission_Achievements_Reward_Popup", () => BuildPrefab("Mission_Achievements_Reward_Popup", s_missionRewardPopup));
+			// the e-mail account popup: the texts its labels hold in the prefab (Management_Popup sets only the e-mail button's)
+			Resources.RegisterPrefab("UI/Prefab/OutGame/Management_Popup", () => BuildPrefab("Management_Popup", new[]
+			{
+				"Anchor/moveObj/label_retry:UILabel=Your e-mail address is not verified yet.", "Anchor/moveObj/btn_retry/label:UILabel=Send again",
+				"Anchor/moveObj/label_accreditation:UILabel=Your e-mail address is verified.", "Anchor/moveObj/btn_change_password/label:UILabel=Change password",
+				"Anchor/moveObj/btn_change_password_final/label:UILabel=Save password",
+			}, true));
 			// the lobby's level-up popup (a game's exp or the console's "/ exp" crossed a level): its OK button is bound by name
 			Resources.RegisterPrefab("UI/Prefab/OutGame/User_Levelup_Popup", () => BuildPrefab("User_Levelup_Popup", new[] { "btn_ok:UIButton", "Label_levelup_num:UILabel" }));
 			// the try popup counts its reward groups and steps by looking them up until one is missing

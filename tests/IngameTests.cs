@@ -419,6 +419,9 @@ namespace Game.Tests
 				Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("step1/step1_action/btn_challenge") != null, 60), "no tutorial menu");
 				Player.Commands.Run("click step1/step1_action/btn_challenge");
 				Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("Tutorial_Tooltip(Clone)/Tap") != null, 30), "no tooltip");
+				// the tutorial's start fills the HUDs' money (its FILL_PLAY_MONEY guide, with the first tooltip)
+				string money = StringManager.Instance().GetStringFromMoney(Main.GetPlayers()[g.OwnerInfo.accountSeq].PlayMoney, true);
+				Assert.True(Harness.RunUntil(() => System.Array.Exists(Main.GetPlayInfo(g.OwnerInfo.accountSeq).HUD.GetComponentsInChildren<UILabel>(true), l => l.name == "txt_money" && l.text == money), 5), "no money on the HUD");
 				var manager = Object.FindObjectOfType<PlayTutorialManager>();
 				Harness.RunUntil(() => false, 2);
 				Assert.Equal(0, manager.CurTutorialPhase.index);		// the tooltip holds the tutorial until a touch

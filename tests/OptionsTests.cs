@@ -314,6 +314,8 @@ namespace Game.Tests
 			Click("Grid/winning_streaks");
 			Click("WinningStreaks_Try_Popup/btn_ok");
 			Click("Instance_Item_Buy_Popup/btn_ok");
+			foreach (var other in others)	// the others' joy reaches the pro class too (the console's cheat)
+				other.Send(new PacketWriter(CheatGame.CG_CHEAT_COMMAND).Text("joy 1000", 256));
 			foreach (var other in others)
 				other.Send(new PacketWriter(RoomGame.CG_AUTO_MATCH).Int(Store.PLAY_TYPE_WINNING_STREAK).Int(-1).Zeros(12 + 24 + 8));
 			Assert.True(Until(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_GAME && UnityEngine.Object.FindObjectOfType<ingame_main>() != null, 30));
@@ -359,6 +361,7 @@ namespace Game.Tests
 			Assert.Equal(popup_winning_streak.POPUP_TYPE.WIN_TYPE, UnityEngine.Object.FindObjectOfType<popup_winning_streak>().PopupType);
 			Click(Commands.PathOf(UnityEngine.Object.FindObjectOfType<popup_winning_streak>().transform) + "/btn_ok");
 			Assert.True(Until(Harness.InLobby, 60));
+			Harness.CloseClassChange();	// the class's joy the game won may bring another class
 		}
 
 		[Fact]

@@ -177,6 +177,84 @@ namespace Game.Tests
 			Harness.BackToLobby();
 		}
 
+		/// <summary>A class game from the class screen's pro class (its room settings tell the joy the class wins) with two players of the
+		/// protocol, played for a round to its end: the owner's joy moves by the class's Class_Grade_Info row (Gain_Joy_Max won,
+		/// Loss_Joy_Max lost), kept on the server and shown by the result and the lobby.</summary>
+		[Fact]
+		public void A_class_games_end_moves_the_joy_by_the_class_row()
+		{
+			const Define.PLAY_TYPE PRO = Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_PRO;
+			Harness.BuyJoyFor(PRO);
+			CLASS_GRADE_INFO row = DataManager.instance.GetClassGradeInfo((int)PRO);
+			Account kept = Store.Current.Find(Global._account_Seq);
+			long joy = kept.Joy;
+			using var second = new ProtocolClient();
+			using var third = new ProtocolClient();
+			var others = new[] { second, third };
+			try
+			{
+				Commands.Run("click btn_champion");
+				Assert.True(Harness.RunUntil(() => Commands.FindObject("Grid/professional/on")?.activeInHierarchy == true && UICamera.isEnableInput, 10), "the pro class is not on");
+				Commands.Run("click Grid/professional");
+				Assert.True(Harness.RunUntil(() => GUIManager.Instance.GetPopupRoot<Setting_Popup>()?._Step0?.IsTouchEnabled() == true, 10), "no room settings");
+				Commands.Run("click step0_map/btn_original");
+				Assert.True(Harness.RunUntil(() => Commands.FindObject("step1/label_desc") != null, 10));
+				Assert.Contains(StringManager.Instance().GetStringFromMoney(row.gainJoyMax / 2), Commands.FindObject("step1/label_desc").GetComponent<UILabel>().text);
+				Commands.Run("click step1_ranking/btn_1vs1vs1");
+				Assert.True(Harness.RunUntil(() => Commands.FindObject("Instance_Item_Buy_Popup/btn_ok") != null, 10), "no match popup");
+				Commands.Run("click Instance_Item_Buy_Popup/btn_ok");
+				foreach (var c in others)
+				{
+					c.Send(new PacketWriter(CheatGame.CG_CHEAT_COMMAND).Text("joy " + row.limitJoyMin, 256));
+					c.Send(new PacketWriter(RoomGame.CG_AUTO_MATCH).Int((int)PRO).Int(1).Zeros(12 + 24 + 8));
+				}
+				Assert.True(Harness.RunUntil(() => Global.GetCurrentScene() == GameGlobal.SCENE.SCENE_GAME, 30), "the owner did not go to the game");
+				var game = Store.Current.Games[kept.AccountSeq];
+				game.Cycles = 1;
+				foreach (var c in others)
+					c.Send(new PacketWriter(IngameGame.CG_LOADING_SUCCESS));
+				foreach (var c in others)
+				{
+					Assert.NotNull(c.WaitFor(IngameGame.GC_APPLY_START_ITEM, 60));
+					c.Send(new PacketWriter(IngameGame.CG_READY_OK));
+				}
+				// a round in slot order: the owner throws by the slingshot, the others by the protocol; every player finishes each turn
+				foreach (Account p in game.Room.Slots)
+				{
+					foreach (var c in others)
+						Assert.NotNull(c.WaitFor(IngameGame.GC_GIVE_TURN, 60));
+					if (p == kept)
+					{
+						Assert.True(Harness.RunUntil(() => Commands.FindObject("slingshot_rollbutton/StartPoint") != null, 30), "the slingshot is not shown");
+						Commands.Run("drag slingshot_rollbutton/StartPoint 1223 56 20");
+					}
+					Array.Find(others, c => c.Account == p)?.Send(new PacketWriter(IngameGame.CG_THROW_DICE).Zeros(4));
+					foreach (var c in others)
+					{
+						Assert.NotNull(c.WaitFor(IngameGame.GC_TURN_END, 60));
+						c.Send(new PacketWriter(IngameGame.CG_FINISH_TURN));
+					}
+				}
+				Assert.True(Harness.RunUntil(() => UnityEngine.Object.FindObjectOfType<popup_result>() != null, 60), "no result");
+				bool win = Global.LastGameInfo._isWin;
+				Assert.Equal(win ? row.gainJoyMax : -Math.Min(row.lossJoyMax, joy), kept.Joy - joy);
+				Assert.NotEqual(joy, kept.Joy);
+				var result = UnityEngine.Object.FindObjectOfType<popup_result>();
+				Func<string> money = () => Array.Find(result.GetComponentsInChildren<UILabel>(true), l => l.name == "text_money")?.text;
+				Assert.True(Harness.RunUntil(() => money() == StringManager.Instance().GetStringFromMoney(kept.Joy - joy, true), 30), "the result shows no joy");
+				Assert.True(Harness.RunUntil(() => result.GetComponents<UIEventTrigger>().Length > 0, 30), "the result takes no touch");
+				Commands.Click(result.gameObject);
+				Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come back");
+				Assert.Equal(kept.Joy, Global.WalletInfo.joy_value);
+				Harness.CloseClassChange();
+			}
+			finally
+			{
+				if (!Harness.InLobby())
+					Harness.BackToLobby();
+			}
+		}
+
 		/// <summary>A protocol client's host invites the owner (the Player) into his room: the invitation popup shows.</summary>
 		static void Invited(ProtocolClient host, int pt)
 		{
