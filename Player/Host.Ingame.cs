@@ -110,7 +110,16 @@ namespace Player
 			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_STATUS_ALERT_PAY_TOLL", () => BuildPrefab("INGAME_STATUS_ALERT_PAY_TOLL", new[] { "txt_money:UILabel", "TOLL_DISCOUNT/text_02:UILabel" }, true));
 			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_OBJECT_BUILDING", () => BuildPrefab("INGAME_OBJECT_BUILDING", new[] { "building4" }, true));
 			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_POPUP_BETTING", () => BuildPrefab("INGAME_POPUP_BETTING", s_bettingPopup, true));
+			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_POPUP_PLAYER_INFO", () => BuildPrefab("INGAME_POPUP_PLAYER_INFO", s_playerInfoPopup, true));
 		}
+
+		/// <summary>A player's info popup (a touch on his HUD): the prefab holds popup_player_info, whose Awake finds its buttons and slots.</summary>
+		static readonly string[] s_playerInfoPopup =
+		{
+			":popup_player_info", "btn_add_friends", "btn_add_ing_friends", "btn_my_friends", "btn_npc", "btn_auto_game", "btn_auto_game_ing",
+			"btn_auto_game_off", "character_slot/stat_info", "character_slot/3d_root", "character_info/sp_char_name:UILabel",
+			"dice_slot/sp_dice_name:UILabel", "sp_bg",
+		};
 
 		/// <summary>The betting popup (a block of one's own): the three bets, the bet buttons and the labels popup_betting finds by searching.</summary>
 		static readonly string[] s_bettingPopup =

@@ -32,6 +32,14 @@ namespace Player
 			{ "scene_skill_gacha", "SkillGachaSceneMessage" },
 		};
 
+		/// <summary>Scene name to the objects the scene holds besides its "MainMessage": where the screens stand the equipped 3D
+		/// character (GUIlobby finds "Anchor/CharacterRoot/SeatPosition", GUIcharacter "character_3D").</summary>
+		static readonly Dictionary<string, string> s_sceneObjects = new Dictionary<string, string>
+		{
+			{ "scene_lobby", "Anchor/CharacterRoot/SeatPosition" },
+			{ "scene_character", "character_3D" },
+		};
+
 		/// <summary>Sets up the player (build settings, scenes, prefabs) and loads the first scene.</summary>
 		public static void Boot(string firstScene = FirstScene)
 		{
@@ -111,6 +119,17 @@ namespace Player
 		/// <summary>A game scene: its "MainMessage" object with the scene's message component.</summary>
 		static void BuildSceneMessage(string scene, string messageType)
 		{
+			string objects;
+			if (s_sceneObjects.TryGetValue(scene, out objects))
+			{
+				Transform parent = null;
+				foreach (var part in objects.Split('/'))
+				{
+					var child = new GameObject(part);
+					child.transform.SetParent(parent, false);
+					parent = child.transform;
+				}
+			}
 			var go = new GameObject("MainMessage");
 			Type type = messageType == null ? null : typeof(GameGlobal).Assembly.GetType(messageType);
 			if (type == null)
@@ -149,7 +168,18 @@ namespace Player
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Lobby_UI_Root", () =>
 			{
 				var lobby = BuildPrefab("Lobby_UI_Root", s_lobbyRoot);
-				lobby.transform.Find("AnchorTop/google_sidemenu/btn_android/menu").gameObject.AddComponent<Animation>();	// its show/hide clips
+				// the side menu's clips: "android_show" shows its buttons, "android_hide" hides them at its end; closed until it is opened
+				var menu = lobby.transform.Find("AnchorTop/google_sidemenu/btn_android/menu");
+				var animation = menu.gameObject.AddComponent<Animation>();
+				foreach (var (clip, shown) in new[] { ("android_show", 1f), ("android_hide", 0f) })
+				{
+					var c = new AnimationClip { name = clip, length = 0.3f };
+					foreach (Transform button in menu)
+						c.SetCurve(button.name, typeof(GameObject), "m_IsActive", new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.3f, shown)));
+					animation.AddClip(c, clip);
+				}
+				foreach (Transform button in menu)
+					button.gameObject.SetActive(false);
 				return lobby;
 			});
 			// popups and screens whose root holds only the components the code adds (GetPopupRoot<T> and GetComponent<T> find no other screen's
@@ -195,8 +225,11 @@ namespace Player
 			"Anchor_Fake/FakeLogin/lbl_ip:UILabel",
 			"Anchor_Fake/FakeLogin/input_id/lbl_id:UILabel",
 			"Anchor_Fake/FakeLogin/input_ip/lbl_ip:UILabel",
-			"Anchor_Fake/FakeLogin/input_uselocalwebserver",
-			"Anchor_Fake/FakeLogin/input_developer_log",
+			"Anchor_Fake/FakeLogin/input_uselocalwebserver/btn_uselocalwebserver:UIToggle",
+			"Anchor_Fake/FakeLogin/input_developer_log/btn_developer_log:UIToggle",
+			"Anchor_Fake/FakeLogin/input_create/btn_create:UIToggle",
+			"Anchor_Fake/FakeLogin/input_tutorial/btn_tutorial:UIToggle",
+			"Anchor_Fake/FakeLogin/Tab/btn_language/lblName:UILabel",
 			"Anchor_bottom/panel/TouchScreen:UIButton",
 			"Anchor_bottom/panel/Progress Bar:UISlider",
 			"Anchor_bottom/panel/Progress Bar/Label:UILabel",
@@ -318,7 +351,8 @@ namespace Player
 			"main/skill_status_infomation/buff_text:ScrollText", "main/ability_status_infomation/buff_text:ScrollText",
 			"ITEM/own_building/label:UILabel", "main/ranking/rank_ani/txt_rankingNum/txt:UILabel", "main/BuyoutInfo/label:UILabel", "main/SkillInfo/label:UILabel",
 			"main/bg_moneyinfo/txt_money:UILabel", "main/bg_moneyinfo/txt_joy:UILabel", "main/bg_moneyinfo/img_text_FREE", "main/JAILBREAK_REMAINING_TURN",
-			"main/INGAME_MONEY_IN", "main/INGAME_MONEY_OUT", "main/INGAME_LOAN_IN", "main/INGAME_LOAN_OUT",
+			"main/INGAME_MONEY_IN/Label:UILabel", "main/INGAME_MONEY_OUT/Label:UILabel", "main/INGAME_LOAN_IN/Label:UILabel", "main/INGAME_LOAN_OUT/Label:UILabel",
+			"main/INGAME_MONEY_IN/group", "main/INGAME_MONEY_OUT/group", "main/INGAME_LOAN_IN/group", "main/INGAME_LOAN_OUT/group",
 		};
 
 		/// <summary>The ingame block info popup: the boards' labels and sprites that popup_block_info finds by searching.</summary>
@@ -378,7 +412,7 @@ namespace Player
 		/// <summary>A map's block prefab, from the same map JSON that dummy_server.LoadMap reads: a root whose children are
 		/// the blocks in id order ("START" first, as ingame_main.AllocBlockID numbers them), each with its block_link (type,
 		/// next/prev/by wired), block_deal (toll id, group) or block_resort (toll id) and its "block_ani" with the "char_mount" the
-		/// pieces stand on, the "ground" and the "building_mount" buildings go on.
+		/// pieces stand on, the "ground" (a resort's with its animation) and the "building_mount" buildings go on.
 		/// The blocks go round a square ring, a side a quarter of them.</summary>
 		static GameObject BuildBoard(string name, string mapJson)
 		{
@@ -421,7 +455,10 @@ namespace Player
 					deal._group = b.GetProperty("group").GetInt32();
 				}
 				else if (link.blockType == ingame_main.Block.Type.BT_RESORT)
+				{
 					go.AddComponent<block_resort>()._tollID = b.GetProperty("tollID").GetInt32();
+					ani.transform.Find("ground").gameObject.AddComponent<Animation>();	// the resort's ground clips (ingame_main.Clear plays its disappearing)
+				}
 				blocks[id] = go;
 			}
 			foreach (var b in map.EnumerateArray())

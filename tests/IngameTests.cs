@@ -387,6 +387,36 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>In an online game a touch on another player's HUD opens his info (it stays open past the touch), whose friend button
+		/// sends him a friend request that reaches the server.</summary>
+		[Fact]
+		public void A_touch_on_a_players_HUD_opens_his_info_whose_friend_request_reaches_the_server()
+		{
+			Harness.EnterLobby();
+			long owner = GameGlobal.Instance()._account_Seq;
+			using var second = new ProtocolClient();
+			using var third = new ProtocolClient();
+			try
+			{
+				RoomTests.OpenRoom();
+				RoomTests.Join(second, RoomTests.Invite(second));
+				RoomTests.Join(third, (int)Define.PLAY_TYPE.PLAY_TYPE_FREE_INDIVIDUAL_INVITE_3, 1, owner, 2);
+				Assert.True(Harness.RunUntil(() => Main != null && Main.Characters.ContainsKey(second.Account.AccountSeq)
+					&& Main.Characters[second.Account.AccountSeq].GetComponent<GamePlayer>().HUD != null, 60), "no HUD of the second player");
+				var hud = Main.Characters[second.Account.AccountSeq].GetComponent<GamePlayer>().HUD;
+				Player.Commands.Click(hud.transform.Find("main/bg_moneyinfo").gameObject);
+				Harness.Frames(5);
+				Assert.NotNull(Player.Commands.FindObject("INGAME_POPUP_PLAYER_INFO(Clone)/btn_add_friends"));
+				Player.Commands.Run("click INGAME_POPUP_PLAYER_INFO(Clone)/btn_add_friends");
+				Assert.True(Harness.RunUntil(() => Store.Current.Social.FriendRequests(second.Account.AccountSeq).Exists(a => a.AccountSeq == owner), 10),
+					"no friend request reached the server");
+			}
+			finally
+			{
+				Harness.BackToLobby();
+			}
+		}
+
 		/// <summary>The tutorial's exit button leaves it in the middle (after its two questions) for the lobby.</summary>
 		[Fact]
 		public void TutorialCanBeLeftByItsExitButton()

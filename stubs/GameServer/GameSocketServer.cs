@@ -111,10 +111,7 @@ namespace GameServer
 		{
 			PacketWriter w = new PacketWriter(PacketType.GC_LOGIN_USER_INFO);
 			w.Long(DateTime.UtcNow.Ticks).Int(0);
-			// USER_INFO
-			w.Int(0).Long(a.AccountSeq).Text(a.NickName, Sizes.NickName).Text("", Sizes.PicUrl).Int(0).Int(0)
-				.Long(DateTime.UtcNow.Ticks).Bool(false).Bool(false).Int(0).Long(a.Exp).Int(a.Mcc).Int(a.NationalFlag)
-				.Long(-1).Text("", Sizes.GuildName);
+			RoomGame.UserInfo(w, a);
 			w.Zeros(Sizes.USER_CHARGE_INFO);
 			// WALLET_INFO
 			w.Long(a.Cash).Long(0).Long(a.Gold).Long(a.Joy).Long(a.Dust).Long(a.Mileage).Int(a.SkillcardDust);

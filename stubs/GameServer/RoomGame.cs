@@ -102,12 +102,13 @@ namespace GameServer
 			Send(store, a, new PacketWriter(GC_MATCHING_NOTICE).Int(cause).ToArray(), "GC_MATCHING_NOTICE " + cause);
 		}
 
-		/// <summary>USER_INFO as its Decoding reads it.</summary>
+		/// <summary>USER_INFO as its Decoding reads it (with the account's guild).</summary>
 		public static PacketWriter UserInfo(PacketWriter w, Account a)
 		{
+			Guild g = Store.Current.Social.GuildOf(a.AccountSeq);
 			return w.Int(0).Long(a.AccountSeq).Text(a.NickName, Sizes.NickName).Text("", Sizes.PicUrl).Int(0).Int(0)
 				.Long(DateTime.UtcNow.Ticks).Bool(false).Bool(false).Int(0).Long(a.Exp).Int(a.Mcc).Int(a.NationalFlag)
-				.Long(-1).Text("", Sizes.GuildName);
+				.Long(g == null ? -1 : g.Seq).Text(g == null ? "" : g.Name, Sizes.GuildName);
 		}
 
 		/// <summary>Tells every member (and invited account) of the room the slots' accounts and each joined member.</summary>

@@ -40,9 +40,16 @@ namespace UnityEngine
 		/// <summary>Runs an action on the frame loop's thread at the next frame (used by the network and web stand-ins).</summary>
 		public static void Post(Action action) { lock (s_mainThread) s_mainThread.Enqueue(action); }
 
+		static int s_phase;	// 0 between frames (the host's input), 1 a frame's start (scene loads, network, Start), 2 from its Update on
+		/// <summary>The first frame whose Update a behaviour enabled now gets: one enabled from a frame's Update on is updated from the
+		/// next frame (Unity adds it to the updated ones at the next Update); the host's input between frames is the next frame's Update
+		/// (NGUI's touches come in its UICamera's Update), so what a touch enables is updated from the frame after.</summary>
+		internal static int NextUpdateFrame { get { return Time.frameCount + (s_phase == 0 ? 2 : s_phase == 1 ? 0 : 1); } }
+
 		/// <summary>Runs one frame.</summary>
 		public static void Frame()
 		{
+			s_phase = 1;
 			Time.Advance(1f / FrameRate);
 			Safe(Input.BeginFrame);
 			Safe(SceneManagement.SceneManager.LoadPending);
@@ -56,8 +63,9 @@ namespace UnityEngine
 				s_starts.Clear();
 				foreach (var mb in starts) Safe(mb.RunStart);
 			}
+			s_phase = 2;
 			foreach (var mb in s_behaviours.ToArray())
-				if (mb._started && mb.isActiveAndEnabled) Safe(() => mb.Call("Update"));
+				if (mb._started && mb.isActiveAndEnabled && Time.frameCount >= mb._updateFrom) Safe(() => mb.Call("Update"));
 
 			foreach (var t in s_timers.ToArray())
 				if (!t.cancelled && Time.time >= t.at) { s_timers.Remove(t); Safe(t.action); }
@@ -75,6 +83,7 @@ namespace UnityEngine
 			s_destroy.Clear();
 			foreach (var o in doomed) Safe(() => Object.DestroyImmediate(o));
 			Input.EndFrame();
+			s_phase = 0;
 		}
 
 		static void StepCoroutines(bool endOfFrame)

@@ -10,6 +10,7 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool _awoken, _started, _startQueued;
+		internal int _updateFrom;	// the first frame whose Update it gets (enabled in a frame: the next one)
 		internal List<Coroutine> _coroutines = new List<Coroutine>();
 		public bool useGUILayout { get; set; } = true;
 
@@ -69,6 +70,7 @@ namespace UnityEngine
 		}
 		void CallEnable()
 		{
+			_updateFrom = EngineLoop.NextUpdateFrame;
 			Call("OnEnable");
 			if (!_started && !_startQueued) { _startQueued = true; EngineLoop.QueueStart(this); }
 		}
