@@ -414,7 +414,9 @@ namespace Game.Tests
 			Console("P 1");
 			Assert.True(Until(() => Shown("Cheat_Popup/Anchor/no/input_id/label"), 5));
 			Assert.False(Shown("UI_DebugConsole/AnchorCenter/ConsoleWindow"));
-			// the arrow keys go through the rows (cheat/cheat_popup): row 2 opens its popup of the string table
+			// the arrow keys go through the rows (cheat/cheat_popup): row 2 opens its popup of the string table (the popup the command
+			// opened is updated, and reads keys, from the frame after the next)
+			Harness.Frames(1);
 			Input.PressKey(KeyCode.RightArrow);
 			Assert.True(Until(() => Shown("Resize_Yes_No_Title_Popup/Anchor/set_nick/label"), 5));
 			Assert.Equal("You received Gold.", Text("Resize_Yes_No_Title_Popup/Anchor/set_nick/label"));
@@ -424,6 +426,7 @@ namespace Game.Tests
 			Assert.True(Until(() => !Shown("Cheat_Popup"), 5));
 
 			Console("Pt 1");
+			Harness.Frames(1);
 			Input.PressKey(KeyCode.RightArrow);
 			Assert.True(Until(() => Shown("Resize_Toast_Popup/pivot/common/lblMessage") && Text("Resize_Toast_Popup/pivot/common/lblMessage") == "You received Joy.", 5));
 			Console("Pt 0");
