@@ -158,6 +158,7 @@ namespace Player
 			Resources.RegisterPrefab("UI/Prefab/OutGame/SkillGacha_UI_Root", () => KnownRoot(BuildPrefab("SkillGacha_UI_Root", new string[0], true)));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Inventory_Popup", () => BuildPrefab("Inventory_Popup", s_inventoryPopup, true));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/User_Info_Popup", () => BuildPrefab("User_Info_Popup", s_userInfoPopup, true));
+			Resources.RegisterPrefab("UI/Prefab/OutGame/User_Character_Popup", () => BuildPrefab("User_Character_Popup", new[] { "btn_close:UIButton" }));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/National_Flag_Setting_Popup", () => BuildPrefab("National_Flag_Setting_Popup", s_nationalFlagPopup));
 			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_UI_ROOT", () => JoinSlingshot(BuildPrefab("INGAME_UI_ROOT", IngameRootObjects(), true)));
 			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_POPUP_BLOCK_INFO", () => BuildPrefab("INGAME_POPUP_BLOCK_INFO", s_blockInfoPopup, true));

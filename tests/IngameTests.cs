@@ -331,7 +331,7 @@ namespace Game.Tests
 
 		/// <summary>An online game of the owner's room with two players of the protocol: the server gives the owner the first turn, rolls the
 		/// dice he throws (the client throws them when his turn's time runs out) and moves him where it keeps him; once every player finished the
-		/// turn the next one plays, and after the last round the game ends with the result.</summary>
+		/// turn the next one plays, and after the last round the game ends with the result. The owner's emoticon reaches the others.</summary>
 		[Fact]
 		public void OnlineTurnsArePlayedThroughTheServer()
 		{
@@ -355,6 +355,14 @@ namespace Game.Tests
 				foreach (var c in others)
 					Assert.Equal(owner, GivenTo(c));
 				Assert.True(Harness.RunUntil(() => Main.IsOwnerTurn() && !Main.IsPausedTurn, 30), "the owner did not get the first turn");
+				Player.Commands.Run("click btn_emoticon");		// the owner's emoticon reaches the others
+				Player.Commands.Run("click emo_btn_1");
+				foreach (var c in others)
+				{
+					PacketReader emoticon = c.WaitFor(IngameGame.GC_EMOTICON);
+					Assert.Equal(owner, emoticon.Long());
+					Assert.Equal(1, emoticon.Int());
+				}
 
 				var game = Store.Current.Games[owner];
 				foreach (var c in others)

@@ -370,6 +370,10 @@ namespace Game.Tests
 			Assert.True(ShownPast("WinningStreaks_Lose_Popup/label_winning"));
 			Assert.Equal("Your streak ended at 1 win.", Text("WinningStreaks_Lose_Popup/label_winning"));
 			Click("WinningStreaks_Lose_Popup/btn_ok");
+			// seen once: the server clears the last game's record and the next lobby shows neither again
+			Assert.True(Until(() => GameGlobal.Instance().gameRecordInfo.lastType != (int)Define.GAME_TYPE.GAME_TYPE_DISCONNETED, 5));
+			BackToLobby();
+			Assert.False(Until(() => Shown("Disconnect_Result_Popup") || Shown("WinningStreaks_Lose_Popup"), 3));
 
 			// the losses allowed a day are used up: the day's streak ends and the class screen lets no one in
 			PlayAndLeaveAStreakGame();

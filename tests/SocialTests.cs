@@ -146,6 +146,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void A_guild_member_who_logs_in_again_is_still_in_his_guild()
+		{
+			Harness.EnterLobby();
+			GuildlessAtLevel5();
+			OpenGuildCreation();
+			Commands.Run("type pop_create/moveObj/insert_nick/Input Keepers" + (Me % 1000));
+			Assert.True(Click("pop_create/moveObj/btn_ok_price"));
+			Assert.True(Click("Resize_Yes_No_Popup/Anchor/btn_ok"));
+			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_GUILD, 30), "the guild scene did not come up");
+			BackToLobby();
+
+			Harness.LogOut();
+			Assert.True(Click("TouchScreen"));
+			Assert.True(Click("btn_GuestLogin"));
+			Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come up");
+			Harness.SettleLobbyPopups();
+			Assert.True(Click("btn_community"));
+			Harness.Frames(60);
+			Assert.True(Click("Community_Popup/btn_guild"));
+			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_GUILD || GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_GUILD_CREATE, 30));
+			Assert.Equal(GameGlobal.SCENE.SCENE_GUILD, GameGlobal.Instance().GetCurrentScene());
+			BackToLobby();
+		}
+
+		[Fact]
 		public void A_chat_line_reaches_the_other_player_in_the_lobby_room_and_in_the_guild()
 		{
 			Harness.EnterLobby();
@@ -246,6 +271,60 @@ namespace Game.Tests
 				.FirstOrDefault(go => go.GetComponentsInChildren<UILabel>().Any(l => l.text == friend.NickName));
 			var go = row == null ? null : row.transform.Find("btns/" + button);
 			return go != null && go.gameObject.activeInHierarchy ? go.gameObject : null;
+		}
+
+		/// <summary>A friend's row's picture opens his details (the server's GC_USER_DETAIL_INFO): his nickname and guild.</summary>
+		[Fact]
+		public void A_friends_details_open_from_his_row_with_his_guild()
+		{
+			Harness.EnterLobby();
+			Account other = Other("social-tests-detail");
+			Guild guild = Server.Social.GuildOf(other.AccountSeq);
+			if (guild == null)
+				Assert.Equal(0, Server.Social.CreateGuild(other.AccountSeq, "Details" + (other.AccountSeq % 1000), 0, out guild));
+			Server.Social.DeleteFriend(Me, other.AccountSeq);
+			Server.Social.RequestFriend(other.AccountSeq, Me);
+			Assert.Equal(0, Server.Social.AcceptFriend(Me, other.AccountSeq));
+
+			Assert.True(Click("btn_community"));
+			Harness.Frames(60);
+			Assert.True(Click("Community_Popup/btn_friend"));
+			Assert.True(Harness.RunUntil(() => FriendButton(other, "btn_del") != null, 10), "the friend is not listed");
+			Commands.Click(FriendButton(other, "btn_del").transform.parent.parent.Find("img_pic").gameObject);
+			Assert.True(Harness.RunUntil(() => Commands.FindObject("User_Character_Popup/Anchor/user_info/sp_nickname") != null, 10), "no details");
+			Assert.Equal(other.NickName, Commands.FindObject("User_Character_Popup/Anchor/user_info/sp_nickname").GetComponent<UILabel>().text);
+			Assert.Equal(guild.Name, Commands.FindObject("User_Character_Popup/Anchor/user_info/sp_guildname").GetComponent<UILabel>().text);
+			Assert.True(Click("User_Character_Popup/btn_close"));
+			Assert.True(Click("Friends_Popup/btn_close"));
+			Click("Community_Popup/btn_close");
+			Harness.RunUntil(() => GameGlobal.Instance()._PopupCnt == 0, 10);
+			BackToLobby();
+		}
+
+		/// <summary>The chat event's word, once used, is refused after a relogin by the game itself ("s2342"): the login's privileges
+		/// carry it.</summary>
+		[Fact]
+		public void The_chat_events_word_once_used_is_refused_after_a_relogin_with_the_games_message()
+		{
+			Harness.EnterLobby();
+			string word = StringManager.Instance().GetString("chatevent_word_0");
+			Assert.True(Click("btn_chat"));
+			Commands.Run("type Chat/Input " + word);
+			Assert.True(Harness.RunUntil(() => Server.UsedChatEvents.Contains(Me + ":0"), 10), "the word was not used");
+			Harness.LogOut();
+			Assert.True(Click("TouchScreen"));
+			Assert.True(Click("btn_GuestLogin"));
+			Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come up");
+			Harness.SettleLobbyPopups();
+
+			int mails = GameGlobal.Instance().Inventory.GetMailCount();
+			Assert.True(Click("btn_chat"));
+			Commands.Run("type Chat/Input " + word);
+			const string toast = "Resize_Toast_Popup/pivot/common/lblMessage";
+			Assert.True(Harness.RunUntil(() => Commands.FindObject(toast)?.GetComponent<UILabel>().text == StringManager.Instance().GetString("s2342"), 5), "the word was not refused");
+			Harness.Frames(30);
+			Assert.Equal(mails, GameGlobal.Instance().Inventory.GetMailCount());
+			BackToLobby();
 		}
 
 		[Fact]

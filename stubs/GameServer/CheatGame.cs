@@ -31,7 +31,7 @@ namespace GameServer
 					{
 						case "exp":
 							UserLevel.AddExp(store, a, amount);
-							RoomGame.Send(store, a, StartingItems.EquipInfo(RoomGame.UserInfo(new PacketWriter(RoomGame.GC_USER_INFO), a), a).ToArray(), "GC_USER_INFO");
+							RoomGame.Send(store, a, StartingItems.EquipInfo(RoomGame.UserInfo(new PacketWriter(RoomGame.GC_USER_INFO), store, a), a).ToArray(), "GC_USER_INFO");
 							result = RC_SUCCESS;
 							break;
 						case "gold":

@@ -111,15 +111,12 @@ namespace GameServer
 		{
 			PacketWriter w = new PacketWriter(PacketType.GC_LOGIN_USER_INFO);
 			w.Long(DateTime.UtcNow.Ticks).Int(0);
-			// USER_INFO
-			w.Int(0).Long(a.AccountSeq).Text(a.NickName, Sizes.NickName).Text("", Sizes.PicUrl).Int(0).Int(0)
-				.Long(DateTime.UtcNow.Ticks).Bool(false).Bool(false).Int(0).Long(a.Exp).Int(a.Mcc).Int(a.NationalFlag)
-				.Long(-1).Text("", Sizes.GuildName);
+			RoomGame.UserInfo(w, _store, a);
 			w.Zeros(Sizes.USER_CHARGE_INFO);
 			// WALLET_INFO
 			w.Long(a.Cash).Long(0).Long(a.Gold).Long(a.Joy).Long(a.Dust).Long(a.Mileage).Int(a.SkillcardDust);
 			StartingItems.EquipInfo(w, a);
-			OptionsGame.Record(TutorialGame.States(w.Zeros(Sizes.USER_PRIVILEGE_INFO), a), _store, a);
+			OptionsGame.Record(TutorialGame.States(SocialGame.Privilege(w, _store, a), a), _store, a);
 			LobbyGame.MonthStamp(w, _store, a);
 			ShopGame.TodayTreasureBox(StartingItems.Decks(w, a), a);
 			OptionsGame.LoginMissions(_store, w, a);

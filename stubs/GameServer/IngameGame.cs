@@ -6,7 +6,7 @@
 // most steps; a winning streaks game counts in its players' records. A computer player throws at once, and so does the server
 // for a player in auto play (CG_AUTO_PLAY, on and off). A player who leaves (CG_EXIT_PLAY, or his connection closes) is out: the
 // others are told (GC_EXIT_PLAY), his turns are passed over and nothing waits for him; a winning streaks game left is lost.
-// A skill card used (CG_USE_SKILLCARD) is shown to every player; an ingame chat line and a shared status go to the others.
+// A skill card used (CG_USE_SKILLCARD) is shown to every player; an emoticon, an ingame chat line and a shared status go to the others.
 // The end pays each player the exp and gold of the game's battle reward row (UserLevel).
 // It does not play the game's rules (no blocks bought, no tolls, no money, no skill card effects).
 using System;
@@ -19,9 +19,9 @@ namespace GameServer
 	public static class IngameGame
 	{
 		public const int CG_SINGLE_MATCH = 10012, CG_EXIT_PLAY = 10013, CG_LOADING_SUCCESS = 10072, CG_READY_OK = 10073, CG_THROW_DICE = 10074,
-			CG_FINISH_TURN = 10076, CG_USE_SKILLCARD = 10078, CG_SHARED_STATUS = 10079, CG_INGAME_CHAT = 10081, CG_AUTO_PLAY = 10082;
+			CG_FINISH_TURN = 10076, CG_USE_SKILLCARD = 10078, CG_SHARED_STATUS = 10079, CG_EMOTICON = 10080, CG_INGAME_CHAT = 10081, CG_AUTO_PLAY = 10082;
 		public const int GC_APPLY_START_ITEM = 20089, GC_GIVE_TURN = 20090, GC_PAUSE_TURN = 20091, GC_THROW_DICE = 20094, GC_MOVE_FORWARD = 20095,
-			GC_USE_SKILLCARD = 20106, GC_SHARED_STATUS = 20126, GC_INGAME_CHAT = 20128, GC_AUTO_PLAY = 20129, GC_TURN_END = 20138,
+			GC_USE_SKILLCARD = 20106, GC_SHARED_STATUS = 20126, GC_EMOTICON = 20127, GC_INGAME_CHAT = 20128, GC_AUTO_PLAY = 20129, GC_TURN_END = 20138,
 			GC_EXIT_PLAY = 20140, GC_GAME_END = 20145;
 		const int SHARED_STATUS_LENGTH = 65, INGAME_CHAT_LENGTH = 129;
 		static readonly Random s_random = new Random();
@@ -41,7 +41,7 @@ namespace GameServer
 				if (packet.Type < CG_LOADING_SUCCESS && packet.Type != CG_EXIT_PLAY || packet.Type > CG_AUTO_PLAY)
 					return false;
 				if (!store.Games.TryGetValue(a.AccountSeq, out g))
-					return packet.Type == CG_SHARED_STATUS || packet.Type == CG_INGAME_CHAT;	// no game (the client's own test play or tutorial): no one to tell
+					return packet.Type == CG_SHARED_STATUS || packet.Type == CG_EMOTICON || packet.Type == CG_INGAME_CHAT;	// no game (the client's own test play or tutorial): no one to tell
 				switch (packet.Type)
 				{
 					case CG_EXIT_PLAY:
@@ -79,6 +79,10 @@ namespace GameServer
 						}
 					case CG_SHARED_STATUS:
 						ToOthers(store, g, a, new PacketWriter(GC_SHARED_STATUS).Long(a.AccountSeq).Bytes(packet.Bytes(SHARED_STATUS_LENGTH)).Int(0), "GC_SHARED_STATUS");
+						break;
+					case CG_EMOTICON:
+						// emotionType, causeType: shown at once (remainTime 0)
+						ToOthers(store, g, a, new PacketWriter(GC_EMOTICON).Long(a.AccountSeq).Int(packet.Int()).Int(packet.Int()).Long(0), "GC_EMOTICON");
 						break;
 					case CG_INGAME_CHAT:
 						ToOthers(store, g, a, new PacketWriter(GC_INGAME_CHAT).Long(a.AccountSeq).Bytes(packet.Bytes(INGAME_CHAT_LENGTH)), "GC_INGAME_CHAT");

@@ -1,7 +1,7 @@
 // Stand-in of the game server's task missions: the owner's missions in the login answer, their progress (each national
 // flag setting counts), taking a done mission's reward into the wallet (once; a mission not waiting for its reward is
 // refused) and giving up a mission, which starts it again. And the owner's game record with its winning streaks (a
-// winning streaks game left is lost: IngameGame.Leave); at the login after a week with a streak, that week's reward (the
+// winning streaks game left is lost: IngameGame.Leave; its last game, once seen, cleared and sent back); at the login after a week with a streak, that week's reward (the
 // client's weekly reward table) goes into the wallet and the client is told. Answers the packets the client's Decoding reads.
 using System;
 
@@ -42,6 +42,7 @@ namespace GameServer
 						GameRecord r = store.Record(a);
 						r.LastType = r.LastWin = 0;
 						r.LastChallenge = false;
+						session.Send(Record(new PacketWriter(GC_UPDATE_GAME_RECORD_INFO), r).ToArray(), "GC_UPDATE_GAME_RECORD_INFO");
 					}
 					return true;
 				case CG_UPDATE_GAME_RECORD_INFO:

@@ -102,12 +102,13 @@ namespace GameServer
 			Send(store, a, new PacketWriter(GC_MATCHING_NOTICE).Int(cause).ToArray(), "GC_MATCHING_NOTICE " + cause);
 		}
 
-		/// <summary>USER_INFO as its Decoding reads it.</summary>
-		public static PacketWriter UserInfo(PacketWriter w, Account a)
+		/// <summary>USER_INFO as its Decoding reads it, with the account's guild (-1: none).</summary>
+		public static PacketWriter UserInfo(PacketWriter w, Store store, Account a)
 		{
+			Guild g = store.Social.GuildOf(a.AccountSeq);
 			return w.Int(0).Long(a.AccountSeq).Text(a.NickName, Sizes.NickName).Text("", Sizes.PicUrl).Int(0).Int(0)
 				.Long(DateTime.UtcNow.Ticks).Bool(false).Bool(false).Int(0).Long(a.Exp).Int(a.Mcc).Int(a.NationalFlag)
-				.Long(-1).Text("", Sizes.GuildName);
+				.Long(g == null ? -1 : g.Seq).Text(g == null ? "" : g.Name, Sizes.GuildName);
 		}
 
 		/// <summary>Tells every member (and invited account) of the room the slots' accounts and each joined member.</summary>
@@ -125,7 +126,7 @@ namespace GameServer
 				for (int j = 0; j < r.Slots.Length; j++)
 				{
 					if (r.Slots[j] != null && r.Joined[j])
-						Send(store, r.Slots[i], StartingItems.EquipInfo(UserInfo(new PacketWriter(GC_USER_INFO), r.Slots[j]), r.Slots[j]).ToArray(), "GC_USER_INFO " + r.Slots[j].AccountSeq);
+						Send(store, r.Slots[i], StartingItems.EquipInfo(UserInfo(new PacketWriter(GC_USER_INFO), store, r.Slots[j]), r.Slots[j]).ToArray(), "GC_USER_INFO " + r.Slots[j].AccountSeq);
 				}
 			}
 		}
@@ -255,7 +256,7 @@ namespace GameServer
 			bool team = r.PlayType == 39 || r.PlayType >= 14 && r.PlayType < 26;
 			PacketWriter start = new PacketWriter(GC_GAME_START).Int(0);
 			for (int i = 0; i < 4; i++)
-				if (i < r.Slots.Length) UserInfo(start, r.Slots[i]); else start.Int(-1).Long(-1).Zeros(693 - 12);
+				if (i < r.Slots.Length) UserInfo(start, store, r.Slots[i]); else start.Int(-1).Long(-1).Zeros(693 - 12);
 			for (int i = 0; i < 4; i++)
 				if (i < r.Slots.Length) StartingItems.EquipInfo(start, r.Slots[i]); else start.Zeros(Sizes.USER_EQUIP_INFO);
 			for (int i = 0; i < 4; i++)	// each player's skill card decks: the hand is drawn from the deck in use

@@ -1,4 +1,4 @@
-// Stand-in of the game server's guild and mailbox requests: the player's guild events, creating, joining, leaving
+// Stand-in of the game server's guild and mailbox requests: a player's details, the player's guild events, creating, joining, leaving
 // and deleting a guild (the SocialStore's rules), the mailbox (the mails the Store keeps: the list, taking a mail's
 // wallet item), and the chat event (a hidden word typed in the chat: its reward, once, as a mail; the words and
 // rewards are the client's table chatevent__chatevent, the mail's sender and message its string keys), joy gifts
@@ -13,6 +13,7 @@ namespace GameServer
 {
 	public static class SocialGame
 	{
+		public const int CG_USER_DETAIL_INFO = 10007, GC_USER_DETAIL_INFO = 20008;
 		public const int CG_USER_MAIL_LIST = 10014, CG_USER_GUILD_EVENT_LIST = 10024, CG_DELETE_USER_GUILD_EVENT = 10025, CG_RECEIVE_MAIL = 10031, CG_USE_CHAT_EVENT = 10058,
 			CG_CREATE_GUILD = 10061, CG_JOIN_GUILD = 10062, CG_LEAVE_GUILD = 10063, CG_DELETE_GUILD = 10064, CG_USE_GUILD_RANK_REWARD = 10065,
 			CG_RECEIVE_FRIEND_GIFT_JOY = 10054, CG_RECEIVE_FRIEND_GIFT_JOY_ALL = 10055, CG_SEND_FRIEND_GIFT_JOY = 10056;
@@ -35,6 +36,14 @@ namespace GameServer
 			Guild g = null;
 			switch (packet.Type)
 			{
+				case CG_USER_DETAIL_INFO:
+					{
+						// a player's details (the friends list's and the guild member row's user info): his USER_INFO and equipment
+						Account d = s.Account(packet.Long());
+						if (d != null)
+							session.Send(StartingItems.EquipInfo(RoomGame.UserInfo(new PacketWriter(GC_USER_DETAIL_INFO), store, d), d).ToArray(), "GC_USER_DETAIL_INFO " + d.AccountSeq);
+						return true;
+					}
 				case CG_USER_MAIL_LIST:
 					SendMails(session, store.Mails(a.AccountSeq, packet.Long()));
 					return true;
@@ -179,6 +188,17 @@ namespace GameServer
 			if (code != 0)
 				session.Send(new PacketWriter(GC_ERROR).Int(code).Int(packet.Type).ToArray(), "GC_ERROR " + code);
 			return true;
+		}
+
+		/// <summary>USER_PRIVILEGE_INFO as its Decoding reads it: of what it holds the stand-in keeps only the chat events the
+		/// account used (1 each); no day pass, VIP exp or purchase (nothing is paid).</summary>
+		public static PacketWriter Privilege(PacketWriter w, Store store, Account a)
+		{
+			w.Long(0).Long(0).Bool(false).Zeros(13 * 4).Bool(false);
+			lock (store.Lock)
+				for (int i = 0; i < 30; i++)
+					w.Int(store.UsedChatEvents.Contains(a.AccountSeq + ":" + i) ? 1 : 0);
+			return w.Long(0).Int(0);
 		}
 
 		/// <summary>GC_USER_MAIL_LIST: the newest mail's seq and up to 20 mails (USER_MAIL_INFO), oldest first (the client

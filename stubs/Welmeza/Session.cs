@@ -84,7 +84,7 @@ internal static class AccountCalls
 			case EmailOperationType.EMAIL_CHANGE:
 				if (!LocalAccount.IsValidEmail(email)) return ((int)JoypleEmailChangeError.BadEmail, "bad e-mail");
 				long owner = LocalAccount.EmailAccount(email);
-				if (owner != 0 && owner != LocalAccount.userKey) return ((int)JoypleEmailChangeError.BadEmail, "the e-mail has another account");
+				if (owner != 0 && owner != LocalAccount.userKey) return ((int)JoypleEmailChangeError.AlreadyExistUid, "the e-mail has another account");
 				LocalAccount.email = email;
 				LocalAccount.emailCertified = false;
 				return (0, null);
