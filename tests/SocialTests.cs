@@ -145,23 +145,36 @@ namespace Game.Tests
 			BackToLobby();
 		}
 
+		/// <summary>A guild member (he joined another player's guild on the screens) who logs in again is still in it: the guild
+		/// button opens his guild.</summary>
 		[Fact]
 		public void A_guild_member_who_logs_in_again_is_still_in_his_guild()
 		{
 			Harness.EnterLobby();
-			GuildlessAtLevel5();
-			OpenGuildCreation();
-			Commands.Run("type pop_create/moveObj/insert_nick/Input Keepers" + (Me % 1000));
-			Assert.True(Click("pop_create/moveObj/btn_ok_price"));
-			Assert.True(Click("Resize_Yes_No_Popup/Anchor/btn_ok"));
+			Server.Social.LeaveGuild(Me);
+			GameGlobal.Instance().OwnerInfo.guildSeq = 0;
+			Account master = Other("social-tests-master");
+			Guild guild = Server.Social.GuildOf(master.AccountSeq);
+			if (guild == null)
+				Assert.Equal(0, Server.Social.CreateGuild(master.AccountSeq, "Keepers" + (master.AccountSeq % 1000), 0, out guild));
+			Assert.True(Click("btn_community"));
+			Harness.Frames(60);
+			Assert.True(Click("Community_Popup/btn_guild"));
+			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_GUILD_CREATE, 30));
+			Harness.Frames(60);
+			Assert.True(Click("Anchor/Right/tab/btn_tab_search"));
+			Commands.Run("type Anchor/Right/search/search/Input " + master.NickName);
+			Assert.True(Click("Anchor/Right/search/search/btn_search"));
+			Assert.True(Click("Guild_List_Item(Clone)"));
+			Assert.True(Click("Anchor/Left/select/btn_join"));
 			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_GUILD, 30), "the guild scene did not come up");
+			Assert.Equal(guild, Server.Social.GuildOf(Me));
 			BackToLobby();
 
 			Harness.LogOut();
 			Assert.True(Click("TouchScreen"));
 			Assert.True(Click("btn_GuestLogin"));
 			Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come up");
-			Harness.SettleLobbyPopups();
 			Assert.True(Click("btn_community"));
 			Harness.Frames(60);
 			Assert.True(Click("Community_Popup/btn_guild"));
@@ -296,8 +309,6 @@ namespace Game.Tests
 			Assert.Equal(guild.Name, Commands.FindObject("User_Character_Popup/Anchor/user_info/sp_guildname").GetComponent<UILabel>().text);
 			Assert.True(Click("User_Character_Popup/btn_close"));
 			Assert.True(Click("Friends_Popup/btn_close"));
-			Click("Community_Popup/btn_close");
-			Harness.RunUntil(() => GameGlobal.Instance()._PopupCnt == 0, 10);
 			BackToLobby();
 		}
 
@@ -315,7 +326,6 @@ namespace Game.Tests
 			Assert.True(Click("TouchScreen"));
 			Assert.True(Click("btn_GuestLogin"));
 			Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come up");
-			Harness.SettleLobbyPopups();
 
 			int mails = GameGlobal.Instance().Inventory.GetMailCount();
 			Assert.True(Click("btn_chat"));
