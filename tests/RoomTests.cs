@@ -168,6 +168,8 @@ namespace Game.Tests
 			Assert.True(Harness.RunUntil(() => PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.COMMON_MATCH) != null, 10), "the match did not start waiting");
 
 			int quick = (int)Define.PLAY_TYPE.PLAY_TYPE_QUICK;
+			// the owner waits first (each connection's request is handled a moment after it came: the others' could overtake his)
+			Assert.True(Harness.RunUntil(() => { lock (Store.Current.Lock) return Store.Current.MatchQueue.TryGetValue(quick, out var q) && q.Any(a => a.AccountSeq == Global._account_Seq); }, 10), "the owner does not wait");
 			second.Send(new PacketWriter(RoomGame.CG_AUTO_MATCH).Int(quick).Int(1).Zeros(12 + 24 + 8));
 			third.Send(new PacketWriter(RoomGame.CG_AUTO_MATCH).Int(quick).Int(1).Zeros(12 + 24 + 8));
 			Assert.NotNull(second.WaitFor(RoomGame.GC_GAME_START));
