@@ -111,12 +111,12 @@ namespace GameServer
 		{
 			PacketWriter w = new PacketWriter(PacketType.GC_LOGIN_USER_INFO);
 			w.Long(DateTime.UtcNow.Ticks).Int(0);
-			RoomGame.UserInfo(w, a);
+			RoomGame.UserInfo(w, _store, a);
 			OutgameGame.ChargeInfo(w, a);
 			// WALLET_INFO
 			w.Long(a.Cash).Long(0).Long(a.Gold).Long(a.Joy).Long(a.Dust).Long(a.Mileage).Int(a.SkillcardDust);
 			StartingItems.EquipInfo(w, a);
-			OptionsGame.Record(TutorialGame.States(w.Zeros(Sizes.USER_PRIVILEGE_INFO), a), _store, a);
+			OptionsGame.Record(TutorialGame.States(SocialGame.Privilege(w, _store, a), a), _store, a);
 			LobbyGame.MonthStamp(w, _store, a);
 			ShopGame.TodayTreasureBox(StartingItems.Decks(w, a), a);
 			OptionsGame.LoginMissions(_store, w, a);
