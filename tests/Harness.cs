@@ -98,7 +98,10 @@ namespace Game.Tests
 				GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);	// a failed test may have left another scene
 			Xunit.Assert.True(RunUntil(InLobby, 60), "the lobby did not come up");
 			if (Player.Commands.FindObject("User_Levelup_Popup/btn_ok") != null)
+			{
 				CloseAll("User_Levelup_Popup/btn_ok", 5);	// the last game's exp crossed a level: its popup is closed, as the user does
+				CloseClassChange();	// and the class change its joy brought, shown after it
+			}
 			if (!s_lobbySettled)
 			{
 				s_lobbySettled = true;

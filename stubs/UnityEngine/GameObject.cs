@@ -142,8 +142,16 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			foreach (var c in _components) if (type.IsInstanceOfType(c) && !c._destroyed) return c;
-			if (_autoComponents && CanAdd(type)) return AddComponent(type);
+			if (_autoComponents && CanAdd(type) && !HoldsKin(type)) return AddComponent(type);
 			return null;
+		}
+		/// <summary>Whether the object holds a script of the same kind (a common base below MonoBehaviour, e.g. another screen's
+		/// root script): a placeholder gets no second one, as a prefab holds one screen script.</summary>
+		bool HoldsKin(Type type)
+		{
+			for (var b = type.BaseType; b != null && b != typeof(MonoBehaviour) && b.IsSubclassOf(typeof(MonoBehaviour)); b = b.BaseType)
+				foreach (var c in _components) if (b.IsInstanceOfType(c) && !c._destroyed) return true;
+			return false;
 		}
 		public Component GetComponent(string type)
 		{
