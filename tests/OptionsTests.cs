@@ -333,25 +333,7 @@ namespace Game.Tests
 			var game = Store.Current.Games[GameGlobal.Instance()._account_Seq];
 			game.Cycles = 1;
 			game.Steps[Array.IndexOf(game.Room.Slots, Store.Current.Find(GameGlobal.Instance()._account_Seq))] = 100;
-			foreach (var c in others)
-				c.Send(new PacketWriter(IngameGame.CG_LOADING_SUCCESS));
-			foreach (var c in others)
-			{
-				Assert.NotNull(c.WaitFor(IngameGame.GC_APPLY_START_ITEM, 60));
-				c.Send(new PacketWriter(IngameGame.CG_READY_OK));
-			}
-			// each turn in slot order (the owner's client throws when his turn's time runs out), every player finishing it
-			foreach (Account p in game.Room.Slots)
-			{
-				foreach (var c in others)
-					Assert.NotNull(c.WaitFor(IngameGame.GC_GIVE_TURN, 60));
-				Array.Find(others, c => c.Account == p)?.Send(new PacketWriter(IngameGame.CG_THROW_DICE).Zeros(4));
-				foreach (var c in others)
-				{
-					Assert.NotNull(c.WaitFor(IngameGame.GC_TURN_END, 60));
-					c.Send(new PacketWriter(IngameGame.CG_FINISH_TURN));
-				}
-			}
+			RoomTests.PlayARound(game, others, null);	// the owner's client throws when his turn's time runs out
 			Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<popup_result>() != null, 60), "no result");
 			Assert.Equal(wins + 1, GameGlobal.Instance().gameRecordInfo.winningStreaksDailyCount);
 			var result = UnityEngine.Object.FindObjectOfType<popup_result>();

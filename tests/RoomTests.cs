@@ -244,30 +244,11 @@ namespace Game.Tests
 				Assert.True(Harness.RunUntil(() => Global.GetCurrentScene() == GameGlobal.SCENE.SCENE_GAME, 30), "the owner did not go to the game");
 				var game = Store.Current.Games[kept.AccountSeq];
 				game.Cycles = 1;
-				foreach (var c in others)
-					c.Send(new PacketWriter(IngameGame.CG_LOADING_SUCCESS));
-				foreach (var c in others)
+				PlayARound(game, others, () =>	// the owner throws by the slingshot
 				{
-					Assert.NotNull(c.WaitFor(IngameGame.GC_APPLY_START_ITEM, 60));
-					c.Send(new PacketWriter(IngameGame.CG_READY_OK));
-				}
-				// a round in slot order: the owner throws by the slingshot, the others by the protocol; every player finishes each turn
-				foreach (Account p in game.Room.Slots)
-				{
-					foreach (var c in others)
-						Assert.NotNull(c.WaitFor(IngameGame.GC_GIVE_TURN, 60));
-					if (p == kept)
-					{
-						Assert.True(Harness.RunUntil(() => Commands.FindObject("slingshot_rollbutton/StartPoint") != null, 30), "the slingshot is not shown");
-						Commands.Run("drag slingshot_rollbutton/StartPoint 1223 56 20");
-					}
-					Array.Find(others, c => c.Account == p)?.Send(new PacketWriter(IngameGame.CG_THROW_DICE).Zeros(4));
-					foreach (var c in others)
-					{
-						Assert.NotNull(c.WaitFor(IngameGame.GC_TURN_END, 60));
-						c.Send(new PacketWriter(IngameGame.CG_FINISH_TURN));
-					}
-				}
+					Assert.True(Harness.RunUntil(() => Commands.FindObject("slingshot_rollbutton/StartPoint") != null, 30), "the slingshot is not shown");
+					Commands.Run("drag slingshot_rollbutton/StartPoint 1223 56 20");
+				});
 				Assert.True(Harness.RunUntil(() => UnityEngine.Object.FindObjectOfType<popup_result>() != null, 60), "no result");
 				bool win = Global.LastGameInfo._isWin;
 				Assert.Equal(win ? row.gainJoyMax : -Math.Min(row.lossJoyMax, joy), kept.Joy - joy);
@@ -285,6 +266,34 @@ namespace Game.Tests
 			{
 				if (!Harness.InLobby())
 					Harness.BackToLobby();
+			}
+		}
+
+		/// <summary>The others load and get ready; then one round in slot order: the others throw by the protocol, the owner as
+		/// <paramref name="ownerThrows"/> does (null: his turn's time-out throws), every player finishing each turn.</summary>
+		internal static void PlayARound(GameServer.Game game, ProtocolClient[] others, Action ownerThrows)
+		{
+			foreach (var c in others)
+				c.Send(new PacketWriter(IngameGame.CG_LOADING_SUCCESS));
+			foreach (var c in others)
+			{
+				Assert.NotNull(c.WaitFor(IngameGame.GC_APPLY_START_ITEM, 60));
+				c.Send(new PacketWriter(IngameGame.CG_READY_OK));
+			}
+			foreach (Account p in game.Room.Slots)
+			{
+				foreach (var c in others)
+					Assert.NotNull(c.WaitFor(IngameGame.GC_GIVE_TURN, 60));
+				ProtocolClient other = Array.Find(others, c => c.Account == p);
+				if (other != null)
+					other.Send(new PacketWriter(IngameGame.CG_THROW_DICE).Zeros(4));
+				else if (ownerThrows != null)
+					ownerThrows();
+				foreach (var c in others)
+				{
+					Assert.NotNull(c.WaitFor(IngameGame.GC_TURN_END, 60));
+					c.Send(new PacketWriter(IngameGame.CG_FINISH_TURN));
+				}
 			}
 		}
 
