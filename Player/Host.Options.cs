@@ -1,5 +1,5 @@
 // The host's prefab tables of the options screens (missions, ranking, winning streaks, class, options, the debug
-// console): the objects of each prefab that the code finds by name or binds its buttons to.
+// console, the app review): the objects of each prefab that the code finds by name or binds its buttons to.
 using UnityEngine;
 
 namespace Player
@@ -39,6 +39,8 @@ namespace Player
 			}, true));
 			// the lobby's level-up popup (a game's exp or the console's "/ exp" crossed a level): its OK button is bound by name
 			Resources.RegisterPrefab("UI/Prefab/OutGame/User_Levelup_Popup", () => BuildPrefab("User_Levelup_Popup", new[] { "btn_ok:UIButton", "Label_levelup_num:UILabel" }));
+			// the app review popup (the lobby after a won game, the console's showappreview): its buttons are bound by name
+			Resources.RegisterPrefab("UI/Prefab/OutGame/App_Review_Popup", () => BuildPrefab("App_Review_Popup", new[] { "lb_desc:UILabel", "btn_review:UIButton", "btn_close:UIButton" }));
 			// the try popup counts its reward groups and steps by looking them up until one is missing
 			Resources.RegisterPrefab("UI/Prefab/OutGame/WinningStreaks_Try_Popup", () =>
 			{

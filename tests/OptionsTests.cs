@@ -142,6 +142,23 @@ namespace Game.Tests
 			Assert.True(Until(Harness.InLobby, 60), "the lobby did not come back");
 		}
 
+		/// <summary>The console's showappreview opens the app review popup (as the lobby does after a won game): its review button
+		/// sends the review, which the server keeps in the account's privileges (the lobby's check), also after a relogin.</summary>
+		[Fact]
+		public void The_app_review_popup_sends_the_review_which_the_account_keeps()
+		{
+			Harness.EnterLobby();
+			Console("showappreview 1");
+			Click("ConsoleWindow/TitleField/BtnExit");
+			Assert.Equal("Enjoying the game? Please leave us a review in the store.", Commands.FindObject("App_Review_Popup/lb_desc").GetComponent<UILabel>().text);
+			Click("App_Review_Popup/btn_review");
+			Assert.True(Until(() => GameGlobal.Instance().privileageInfo.app_review && !Shown("App_Review_Popup"), 10), "the review is not kept");
+			Assert.True(Store.Current.Find(GameGlobal.Instance()._account_Seq).AppReview);
+			Harness.LogOut();
+			LogInAgain();
+			Assert.True(GameGlobal.Instance().privileageInfo.app_review);
+		}
+
 		[Fact]
 		public void The_ranking_popup_shows_the_servers_rank_and_the_reward_table()
 		{

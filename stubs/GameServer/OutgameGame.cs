@@ -2,7 +2,8 @@
 // nickname another account has is refused), the server clock, today's buff, the national flag, the user settings
 // and buying a shop product with the wallet (the product's price and reward are the shop table's; a price the wallet
 // can't pay is refused); the free joy charge (Data/globaldata__freecharge.csv: below its limit joy, the charge's joy, then
-// none until its wait, in seconds, is over; USER_CHARGE_INFO carries that time). Answers the packets the client's Decoding reads.
+// none until its wait, in seconds, is over; USER_CHARGE_INFO carries that time); the app review (kept on the account, carried by
+// its privileges; no reward: no table names one). Answers the packets the client's Decoding reads.
 using System;
 using System.Text;
 
@@ -12,14 +13,18 @@ namespace GameServer
 	{
 		/// <summary>When the next free joy charge may be used (UTC seconds; 0: now).</summary>
 		public long FreeChargeTime;
+		/// <summary>The account reviewed the app (CG_USE_APP_REVIEW): its privileges carry it, so the lobby does not ask again.</summary>
+		public bool AppReview;
 	}
 
 	public static class OutgameGame
 	{
 		public const int CG_UPDATE_USER_INFO = 10020, CG_SERVER_TIME = 10021, CG_DAY_BUFF_EVENT = 10022, CG_BUY_ITEM = 10032,
-			CG_BUY_ITEM_CHANGE_NICKNAME = 10034, CG_UPDATE_USER_NATIONAL_FLAG = 10053, CG_USE_FREE_CHARGE = 10046;
+			CG_BUY_ITEM_CHANGE_NICKNAME = 10034, CG_UPDATE_USER_NATIONAL_FLAG = 10053, CG_USE_FREE_CHARGE = 10046,
+			CG_USE_APP_REVIEW = 10048;
 		public const int GC_ERROR = 20003, GC_SERVER_TIME = 20023, GC_DAY_BUFF_EVENT = 20024, GC_BUY_ITEM_WALLET = 20048,
-			GC_BUY_ITEM_CHANGE_NICKNAME = 20049, GC_UPDATE_USER_NATIONAL_FLAG = 20069, GC_USE_FREE_CHARGE = 20061;
+			GC_BUY_ITEM_CHANGE_NICKNAME = 20049, GC_UPDATE_USER_NATIONAL_FLAG = 20069, GC_USE_FREE_CHARGE = 20061,
+			GC_USE_APP_REVIEW = 20063;
 
 		/// <summary>NetworkProcess.ERROR_NICKNAME_ALREADY_USED; a refused purchase (the wallet can't pay, no such product).</summary>
 		public const int ERROR_NICKNAME_ALREADY_USED = 20034, ERROR_BUY_ITEM = 20032;
@@ -63,6 +68,12 @@ namespace GameServer
 					return true;
 				case CG_USE_FREE_CHARGE:
 					FreeCharge(store, session);
+					return true;
+				case CG_USE_APP_REVIEW:
+					lock (store.Lock)
+						a.AppReview = true;
+					Log.Write("game: account " + a.AccountSeq + " reviewed the app");
+					session.Send(SocialGame.Privilege(new PacketWriter(GC_USE_APP_REVIEW), store, a).ToArray(), "GC_USE_APP_REVIEW");
 					return true;
 			}
 			return false;

@@ -190,11 +190,11 @@ namespace GameServer
 			return true;
 		}
 
-		/// <summary>USER_PRIVILEGE_INFO as its Decoding reads it: of what it holds the stand-in keeps only the chat events the
-		/// account used (1 each); no day pass, VIP exp or purchase (nothing is paid).</summary>
+		/// <summary>USER_PRIVILEGE_INFO as its Decoding reads it: of what it holds the stand-in keeps only the app review and the chat
+		/// events the account used (1 each); no day pass, VIP exp or purchase (nothing is paid).</summary>
 		public static PacketWriter Privilege(PacketWriter w, Store store, Account a)
 		{
-			w.Long(0).Long(0).Bool(false).Zeros(13 * 4).Bool(false);
+			w.Long(0).Long(0).Bool(false).Zeros(13 * 4).Bool(a.AppReview);
 			lock (store.Lock)
 				for (int i = 0; i < 30; i++)
 					w.Int(store.UsedChatEvents.Contains(a.AccountSeq + ":" + i) ? 1 : 0);

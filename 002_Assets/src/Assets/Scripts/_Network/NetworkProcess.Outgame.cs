@@ -100,6 +100,12 @@ public partial class NetworkProcess
 		Post(new P_CG_USE_FREE_CHARGE());
 	}
 
+	/// <summary>Tells the server the owner reviewed the app (App_Review_Popup).</summary>
+	public void Send_CG_USE_APP_REVIEW()
+	{
+		Post(new P_CG_USE_APP_REVIEW());
+	}
+
 	public void Send_CG_USE_VIP_PRIVILEGE(Define.VIP_PRIVILEGE_TYPE type)
 	{
 		P_CG_USE_VIP_PRIVILEGE packet = new P_CG_USE_VIP_PRIVILEGE();
@@ -389,6 +395,9 @@ public partial class NetworkProcess
 					ReceiveWallet(packet.walletInfo);
 					return true;
 				}
+			case Packet_GC.PACKET_GC.GC_USE_APP_REVIEW:
+				global.privileageInfo = ((P_GC_USE_APP_REVIEW)obj).privilegeInfo;
+				return true;
 			case Packet_GC.PACKET_GC.GC_BUY_ITEM_SKILLCARD:
 				{
 					P_GC_BUY_ITEM_SKILLCARD packet = (P_GC_BUY_ITEM_SKILLCARD)obj;
