@@ -422,7 +422,8 @@ namespace Player
 		/// <summary>A map's block prefab, from the same map JSON that dummy_server.LoadMap reads: a root whose children are
 		/// the blocks in id order ("START" first, as ingame_main.AllocBlockID numbers them), each with its block_link (type,
 		/// next/prev/by wired), block_deal (toll id, group) or block_resort (toll id) and its "block_ani" with the "char_mount" the
-		/// pieces stand on, the "ground" (a resort's with its animation) and the "building_mount" buildings go on.
+		/// pieces stand on, the "ground" (a resort's with its animation) and the "building_mount" buildings go on; a prison has its
+		/// animation, its front and back bars and its "fish" with theirs.
 		/// The blocks go round a square ring, a side a quarter of them.</summary>
 		static GameObject BuildBoard(string name, string mapJson)
 		{
@@ -468,6 +469,14 @@ namespace Player
 				{
 					go.AddComponent<block_resort>()._tollID = b.GetProperty("tollID").GetInt32();
 					ani.transform.Find("ground").gameObject.AddComponent<Animation>();	// the resort's ground clips (ingame_main.Clear plays its disappearing)
+				}
+				else if (link.blockType == ingame_main.Block.Type.BT_PRISON || link.blockType == ingame_main.Block.Type.BT_PRISON_TAX)
+				{
+					// the prison's bounce clips, its front and back bars' lock clips and its fish's (block_control.DirectionPrison plays them)
+					go.AddComponent<Animation>();
+					foreach (var bars in new[] { "INGAME_OBJECT_PRISON_FRONT", "INGAME_OBJECT_PRISON_BACK" })
+						AddChild<Animation>(ani, bars);
+					AddChild<Animation>(go, "fish");
 				}
 				blocks[id] = go;
 			}

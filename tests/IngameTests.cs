@@ -125,10 +125,14 @@ namespace Game.Tests
 			finally { EndTestPlay(); }
 		}
 
-		/// <summary>dummy_server's prison: a player who stops on it is held three turns, and at the owner's next turn he is asked how to break out.</summary>
+		/// <summary>dummy_server's prison: a player who stops on it is held three turns, and at the owner's next turn he is asked how to break out.
+		/// The prison's direction (its bars' and HUD's clips) plays through without an exception.</summary>
 		[Fact]
 		public void PrisonHoldsWhoStopsOnIt()
 		{
+			string thrown = null;
+			System.Action<string, string, LogType> log = (text, stack, type) => { if (type == LogType.Exception && text.Contains("DirectionPrison")) thrown = text; };
+			Application.logMessageReceived += log;
 			StartTestPlay(3000000);
 			try
 			{
@@ -140,8 +144,9 @@ namespace Game.Tests
 				Assert.Equal(3, Main.GetPlayers()[Owner].PrisonRemainedCount());
 				Assert.True(PlayTurn());
 				Assert.True(Harness.RunUntil(() => Object.FindObjectOfType<popup_jail_break>() != null, 10), "no jail break popup");
+				Assert.Null(thrown);
 			}
-			finally { EndTestPlay(); }
+			finally { Application.logMessageReceived -= log; EndTestPlay(); }
 		}
 
 		/// <summary>A game against the computer: the room settings' AI button (shown in developing mode, the debug console's "developing 1")
