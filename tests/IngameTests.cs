@@ -347,9 +347,7 @@ namespace Game.Tests
 			var others = new[] { second, third };
 			try
 			{
-				RoomTests.OpenRoom();
-				RoomTests.Join(second, RoomTests.Invite(second));
-				RoomTests.Join(third, (int)Define.PLAY_TYPE.PLAY_TYPE_FREE_INDIVIDUAL_INVITE_3, 1, owner, 2);
+				RoomTests.FillRoom(second, third);
 				Assert.True(Harness.RunUntil(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_GAME, 30), "the full room did not start");
 				foreach (var c in others)
 					c.Send(new PacketWriter(IngameGame.CG_LOADING_SUCCESS));
@@ -411,9 +409,7 @@ namespace Game.Tests
 			using var third = new ProtocolClient();
 			try
 			{
-				RoomTests.OpenRoom();
-				RoomTests.Join(second, RoomTests.Invite(second));
-				RoomTests.Join(third, (int)Define.PLAY_TYPE.PLAY_TYPE_FREE_INDIVIDUAL_INVITE_3, 1, owner, 2);
+				RoomTests.FillRoom(second, third);
 				Assert.True(Harness.RunUntil(() => Main != null && Main.Characters.ContainsKey(second.Account.AccountSeq)
 					&& Main.Characters[second.Account.AccountSeq].GetComponent<GamePlayer>().HUD != null, 60), "no HUD of the second player");
 				var hud = Main.Characters[second.Account.AccountSeq].GetComponent<GamePlayer>().HUD;

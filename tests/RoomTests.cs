@@ -117,6 +117,14 @@ namespace Game.Tests
 			return guest.WaitFor(RoomGame.GC_SUGGEST_GUEST);
 		}
 
+		/// <summary>The owner's 1 vs 1 vs 1 room: the second player invited and joining, the third taking the last slot; the full room starts.</summary>
+		internal static void FillRoom(ProtocolClient second, ProtocolClient third)
+		{
+			OpenRoom();
+			Join(second, Invite(second));
+			Join(third, INVITE_3, 1, Global._account_Seq, 2);
+		}
+
 		/// <summary>The guest joins the host's room (CG_JOIN_HOST: play type, map, host's server, host, slot, items, ticket).</summary>
 		internal static void Join(ProtocolClient guest, int pt, int map, long host, int slot)
 		{

@@ -63,14 +63,20 @@ namespace Game.Tests
 			Commands.Run("click ConsoleWindow/TitleField/BtnExit");
 		}
 
-		/// <summary>From the lobby to the guild creation screen (the community popup's guild button).</summary>
-		static void OpenGuildCreation()
+		/// <summary>From the lobby to the guild screen of a player without a guild (the community popup's guild button).</summary>
+		static void OpenGuildScreen()
 		{
 			Assert.True(Click("btn_community"));
 			Harness.Frames(60);
 			Assert.True(Click("Community_Popup/btn_guild"));
 			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_GUILD_CREATE, 30));
 			Harness.Frames(60);
+		}
+
+		/// <summary>From the lobby to the guild creation popup.</summary>
+		static void OpenGuildCreation()
+		{
+			OpenGuildScreen();
 			Assert.True(Click("Anchor/Left/btn_create"));
 			Harness.Frames(30);
 		}
@@ -157,11 +163,7 @@ namespace Game.Tests
 			Guild guild = Server.Social.GuildOf(master.AccountSeq);
 			if (guild == null)
 				Assert.Equal(0, Server.Social.CreateGuild(master.AccountSeq, "Keepers" + (master.AccountSeq % 1000), 0, out guild));
-			Assert.True(Click("btn_community"));
-			Harness.Frames(60);
-			Assert.True(Click("Community_Popup/btn_guild"));
-			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_GUILD_CREATE, 30));
-			Harness.Frames(60);
+			OpenGuildScreen();
 			Assert.True(Click("Anchor/Right/tab/btn_tab_search"));
 			Commands.Run("type Anchor/Right/search/search/Input " + master.NickName);
 			Assert.True(Click("Anchor/Right/search/search/btn_search"));
