@@ -13,8 +13,8 @@ namespace Player
 			"Anchor/step0/step0_guild/btn_minor", "Anchor/step0/step0_guild/btn_major",
 			"Anchor/step1/step1_free/btn_1vs1vs1", "Anchor/step1/step1_free/btn_2vs2", "Anchor/step1/step1_free/btn_AI",
 			"Anchor/step1/step1_ranking/btn_1vs1vs1", "Anchor/step1/step1_ranking/btn_2vs2",
-			"Anchor/step1/step1_free_small/btn_1vs1vs1", "Anchor/step1/step1_free_small/btn_1vs1", "Anchor/step1/step1_free_small/btn_AI",
-			"Anchor/step1/step1_ranking_small/btn_1vs1vs1", "Anchor/step1/step1_ranking_small/btn_1vs1",
+			"Anchor/step1/step1_free_small/btn_1vs1", "Anchor/step1/step1_free_small/btn_1vs1vs1", "Anchor/step1/step1_free_small/btn_AI",
+			"Anchor/step1/step1_ranking_small/btn_1vs1", "Anchor/step1/step1_ranking_small/btn_1vs1vs1",
 			"Anchor/step2/step2_ai/user_me", "Anchor/step2/step2_ai/user_ai",
 			"Anchor/step2/step2_user/btn_team", "Anchor/step2/step2_user/btn_random",
 		};
