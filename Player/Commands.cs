@@ -128,7 +128,7 @@ namespace Player
 			return n > 1 ? t.name + "[" + n + "]" : t.name;
 		}
 
-		/// <summary>The active objects of the current screen, with the text of their labels.</summary>
+		/// <summary>The active objects of the current screen, with the text their labels draw (NGUI's colour and style codes left out).</summary>
 		public static string Show()
 		{
 			var sb = new StringBuilder();
@@ -146,7 +146,7 @@ namespace Player
 			if (!t.gameObject.activeInHierarchy) return;
 			sb.Append(' ', depth * 2).Append(t.parent == null ? t.name : Segment(t));
 			var label = t.GetComponents<UILabel>().FirstOrDefault();
-			if (label != null && !string.IsNullOrEmpty(label.text)) sb.Append("  \"").Append(label.text.Replace("\n", "\\n")).Append('"');
+			if (label != null && !string.IsNullOrEmpty(label.text)) sb.Append("  \"").Append(label.processedText.Replace("\n", "\\n")).Append('"');
 			if (t.GetComponents<UIButton>().Length > 0) sb.Append("  [button]");
 			if (t.GetComponents<UIInput>().Length > 0) sb.Append("  [input]");
 			sb.AppendLine();

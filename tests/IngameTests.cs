@@ -66,6 +66,14 @@ namespace Game.Tests
 			// dummy_server starts as the game server does (GC_APPLY_START_ITEM): the HUDs count up the start money
 			var money = Main.GetPlayInfo(owner).HUD.GetComponentsInChildren<UILabel>(true);
 			Assert.Contains(money, l => l.name == "txt_money" && l.text != "0");
+			// a touch on the opponent's HUD opens his info: his dice (3) by its name, his abilities as plain texts
+			Player.Commands.Click(Main.GetPlayInfo(owner + 1).HUD.transform.Find("main/bg_moneyinfo").gameObject);
+			Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("INGAME_POPUP_PLAYER_INFO(Clone)/btn_add_friends") != null, 5), "no player info");
+			var info = Player.Commands.FindObject("INGAME_POPUP_PLAYER_INFO(Clone)").GetComponentsInChildren<UILabel>();
+			Assert.Contains(info, l => l.text == StringManager.Instance().GetString("dice_name_3"));
+			Assert.DoesNotContain(info, l => l.processedText.Contains("["));
+			Input.PressKey(KeyCode.Escape);
+			Assert.True(Harness.RunUntil(() => Player.Commands.FindObject("INGAME_POPUP_PLAYER_INFO(Clone)/btn_add_friends") == null, 5), "the info stays");
 			Assert.True(PlayTurn());		// player 1 throws 3 and 4 and takes the free city 7
 			Assert.Equal(Owner, Main.GetBlock(7).Owner);
 			Assert.True(PlayTurn());		// player 2 lands there and pays the toll
