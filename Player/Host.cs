@@ -3,6 +3,7 @@
 // the code needs. Everything else comes from the game's own code.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -204,6 +205,7 @@ namespace Player
 			Resources.RegisterPrefab("Model/character/char_01/char_01_ingame", () => BuildPrefab("char_01_ingame", s_ingameCharacter, true));
 			Resources.RegisterPrefab("UI/Prefab/InGame/TUTORIAL_INGAME", () => BuildPrefab("TUTORIAL_INGAME", s_tutorialIngame, true));
 			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_MAP_BLOCK_WORLD", () => BuildBoard("INGAME_MAP_BLOCK_WORLD", "Map_Data/world_map"));
+			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_MAP_BLOCK_SMALL", () => BuildBoard("INGAME_MAP_BLOCK_SMALL", "Map_Data/small_map"));
 			Resources.RegisterPrefab("ExcludeAssetBundle/UpdateLogic", () =>
 			{
 				var go = new GameObject("UpdateLogic");
@@ -424,16 +426,19 @@ namespace Player
 		/// next/prev/by wired), block_deal (toll id, group) or block_resort (toll id) and its "block_ani" with the "char_mount" the
 		/// pieces stand on, the "ground" (a resort's with its animation) and the "building_mount" buildings go on; a prison has its
 		/// animation, its front and back bars and its "fish" with theirs.
-		/// The blocks go round a square ring, a side a quarter of them.</summary>
+		/// The blocks go round a square ring, a side a quarter of them; a block with a "position" stands on that block's place
+		/// (the small board's cross side, where one block of a place shows): each block of such a place has the animation its change
+		/// plays and the parts of its kind that ingame_main.UniqueActiveBlock shows or hides.</summary>
 		static GameObject BuildBoard(string name, string mapJson)
 		{
 			var map = System.Text.Json.JsonDocument.Parse(Resources.Load<TextAsset>(mapJson).text).RootElement.GetProperty("BLOCKS");
 			var root = new GameObject(name);
 			var blocks = new Dictionary<int, GameObject>();
-			int count = map.GetArrayLength(), side = Math.Max(1, count / 4);
+			var places = map.EnumerateArray().Select(b => b.TryGetProperty("position", out var p) ? p.GetInt32() : b.GetProperty("id").GetInt32()).ToList();
+			int side = Math.Max(1, places.Distinct().Count() / 4), index = 0;
 			foreach (var b in map.EnumerateArray())
 			{
-				int id = b.GetProperty("id").GetInt32(), along = id % side, edge = id / side;
+				int id = b.GetProperty("id").GetInt32(), place = places[index++], along = place % side, edge = place / side;
 				var go = new GameObject(b.GetProperty("name").GetString());
 				go.transform.SetParent(root.transform, false);
 				float x = edge == 0 ? -along : edge == 1 ? -side : edge == 2 ? -side + along : 0f;
@@ -478,6 +483,12 @@ namespace Player
 						AddChild<Animation>(ani, bars);
 					AddChild<Animation>(go, "fish");
 				}
+				if (places.Count(p => p == place) > 1)
+				{
+					go.AddComponent<Animation>();
+					foreach (var part in s_crossParts.TryGetValue(link.blockType, out var parts) ? parts : new string[0])
+						new GameObject(part).transform.SetParent(ani.transform, false);
+				}
 				blocks[id] = go;
 			}
 			foreach (var b in map.EnumerateArray())
@@ -490,6 +501,15 @@ namespace Player
 			}
 			return root;
 		}
+
+		/// <summary>The parts of a cross side's block that ingame_main.UniqueActiveBlock shows or hides, by its kind (others: its block_ani).</summary>
+		static readonly Dictionary<ingame_main.Block.Type, string[]> s_crossParts = new Dictionary<ingame_main.Block.Type, string[]>
+		{
+			{ ingame_main.Block.Type.BT_GOOD_CROSS, new[] { "block_cross1", "tile00_d_01_00" } },
+			{ ingame_main.Block.Type.BT_BAD_CROSS, new[] { "block_cross2", "name_019" } },
+			{ ingame_main.Block.Type.BT_TRIP_WORLD, new[] { "block_cross1", "tile00_d_01_00", "fx_block_change_good" } },
+			{ ingame_main.Block.Type.BT_EXEC_GOLD_COW, new[] { "block_2way_y", "name01_01", "fx_block_change_goldcow" } },
+		};
 
 		static T AddChild<T>(GameObject parent, string name) where T : Component
 		{

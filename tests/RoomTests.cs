@@ -277,6 +277,45 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The small map's 1 vs 1 room from the class screen's practice (the room settings' btn_small, btn_1vs1): the guest invited
+		/// joins, the full room starts the game on the small board (its cross side), both load it, and a round played ends it with the result.</summary>
+		[Fact]
+		public void A_one_to_one_game_on_the_small_map_is_played_to_its_result()
+		{
+			Harness.EnterLobby();
+			using var guest = new ProtocolClient();
+			try
+			{
+				Commands.Run("click btn_champion");
+				Assert.True(Harness.RunUntil(() => Commands.FindObject("practice") != null && UICamera.isEnableInput, 10), "no class screen");
+				Commands.Run("click practice");
+				Assert.True(Harness.RunUntil(() => GUIManager.Instance.GetPopupRoot<Setting_Popup>()?._Step0?.IsTouchEnabled() == true, 10), "no room settings");
+				Commands.Run("click step0_map/btn_small");
+				Assert.True(Harness.RunUntil(() => Commands.FindObject("step1_free_small/btn_1vs1") != null, 10));
+				Commands.Run("click step1_free_small/btn_1vs1");
+				Assert.True(Harness.RunUntil(() => UnityEngine.Object.FindObjectOfType<GUIroom>() != null && UICamera.isEnableInput, 30), "the room did not come up");
+				Join(guest, Invite(guest));
+				Assert.True(Harness.RunUntil(() => Global.GetCurrentScene() == GameGlobal.SCENE.SCENE_GAME, 30), "the owner did not go to the game");
+				Assert.Equal((int)Define.MAP_ID.SMALL, Global.RoomInfo.mapID);
+				Assert.Equal(2, Global.Users.Count);
+				var game = Store.Current.Games[Global._account_Seq];
+				game.Cycles = 1;
+				PlayARound(game, new[] { guest }, () =>
+				{
+					Assert.True(Harness.RunUntil(() => Commands.FindObject("slingshot_rollbutton/StartPoint") != null, 30), "the slingshot is not shown");
+					Commands.Run("drag slingshot_rollbutton/StartPoint 1223 56 20");
+				});
+				Assert.True(Harness.RunUntil(() => UnityEngine.Object.FindObjectOfType<popup_result>()?.GetComponents<UIEventTrigger>().Length > 0, 60), "no result");
+				Commands.Click(UnityEngine.Object.FindObjectOfType<popup_result>().gameObject);
+				Assert.True(Harness.RunUntil(Harness.InLobby, 60), "the lobby did not come back");
+			}
+			finally
+			{
+				if (!Harness.InLobby())
+					Harness.BackToLobby();
+			}
+		}
+
 		/// <summary>The others load and get ready; then one round in slot order: the others throw by the protocol, the owner as
 		/// <paramref name="ownerThrows"/> does (null: his turn's time-out throws), every player finishing each turn.</summary>
 		internal static void PlayARound(GameServer.Game game, ProtocolClient[] others, Action ownerThrows)

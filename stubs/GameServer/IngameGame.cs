@@ -161,10 +161,12 @@ namespace GameServer
 			RoomGame.Start(store, new Room { Host = a, PlayType = pt, MapID = mapID, Slots = players, Joined = new bool[players.Length] });
 		}
 
-		/// <summary>A room's game starts (RoomGame.Start): the board of Map_Data/world_map, the map's rounds (battle_total_cycle).</summary>
+		/// <summary>A room's game starts (RoomGame.Start): the board of the map's map_list row (its Data_Path, e.g. Map_Data/world_map),
+		/// the map's rounds (battle_total_cycle).</summary>
 		public static void Begin(Store store, Room r)
 		{
-			var blocks = JsonDocument.Parse(File.ReadAllText(Store.DataFile("../Map_Data/world_map.json"))).RootElement.GetProperty("BLOCKS");
+			var map = Store.Row("map_info__map_list", "ID", r.MapID) ?? Store.Rows("map_info__map_list")[0];
+			var blocks = JsonDocument.Parse(File.ReadAllText(Store.DataFile("../" + map["Data_Path"] + ".json"))).RootElement.GetProperty("BLOCKS");
 			var g = new Game { Room = r, Positions = new int[r.Slots.Length], Steps = new int[r.Slots.Length], Next = new int[blocks.GetArrayLength()] };
 			foreach (JsonElement b in blocks.EnumerateArray())
 				g.Next[b.GetProperty("id").GetInt32()] = b.GetProperty("next").GetInt32();
