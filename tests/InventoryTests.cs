@@ -76,7 +76,7 @@ namespace Game.Tests
 		}
 	
 		/// <summary>The dice screen's dust gacha: a normal ticket bought draws dust on the machine; its skip button ends the draw, the result
-		/// popup shows the dust drawn and a touch closes it.</summary>
+		/// popup shows the dust drawn (not the dust owned after the draw) and a touch closes it.</summary>
 		[Fact]
 		public void A_dust_gacha_draw_shows_its_result_until_a_touch()
 		{
@@ -84,15 +84,21 @@ namespace Game.Tests
 			Click("btn_piece_gacha", 30);
 			Assert.True(Until(() => Commands.FindObject("GridButton/btn_normal") != null), "no dust gacha screen");
 			Harness.Frames(30);
-			Click("GridButton/btn_normal");
-			Click("Resize_Yes_No_Popup/Anchor/btn_ok");
-			Assert.True(Until(() => Commands.FindObject("Anchor/btn_skip") != null), "the draw did not start");
-			Click("Anchor/btn_skip");
-			var popup = UnityEngine.Object.FindObjectOfType<Dice_Dust_Gacha_Result_Popup>();
-			Assert.NotNull(popup);
-			Assert.True(Until(() => Commands.FindObject("Dice_Dust_Gacha_Result_Popup/TouchArea").GetComponent<UIButton>().isEnabled));
-			Click("Dice_Dust_Gacha_Result_Popup/TouchArea");
-			Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<Dice_Dust_Gacha_Result_Popup>() == null), "the result did not close");
+			Func<long> dust = () => Kept().Items.Others.Where(o => o.Type == GameServer.StartingItems.DICE_DUST_TYPE).Sum(o => o.Value);
+			for (int draw = 0; draw < 2; draw++)	// one of two draws is of a kind already owned (the table has two kinds)
+			{
+				long before = dust();
+				Click("GridButton/btn_normal");
+				if (draw == 0)
+					Click("Resize_Yes_No_Popup/Anchor/btn_ok");
+				Assert.True(Until(() => Commands.FindObject("Anchor/btn_skip") != null), "the draw did not start");
+				Click("Anchor/btn_skip");
+				Assert.NotNull(UnityEngine.Object.FindObjectOfType<Dice_Dust_Gacha_Result_Popup>());
+				Assert.True(Until(() => Commands.FindObject("Dice_Dust_Gacha_Result_Popup/TouchArea").GetComponent<UIButton>().isEnabled));
+				Assert.Equal((dust() - before).ToString(), Commands.FindObject("Dice_Dust_Gacha_Result_Popup/pop/piece_count/num").GetComponent<UILabel>().text);
+				Click("Dice_Dust_Gacha_Result_Popup/TouchArea");
+				Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<Dice_Dust_Gacha_Result_Popup>() == null), "the result did not close");
+			}
 			Harness.BackToLobby();
 		}
 

@@ -383,6 +383,9 @@ public partial class NetworkProcess
 					P_GC_BUY_ITEM_OTHER packet = (P_GC_BUY_ITEM_OTHER)obj;
 					ReceiveWallet(packet.walletInfo);
 					global.userChargeInfo = packet.userChargeInfo;
+					GUIdice_gacha diceGacha = global.currentSceneMsg == null ? null : global.currentSceneMsg._CurrentRoot as GUIdice_gacha;
+					if (diceGacha != null && packet.userItemInfo != null)
+						diceGacha.OnResultDiceDustGacha_SaveDiceDustCount(packet.userItemInfo);	// the dust before the draw, which its result shows against
 					if (packet.userItemInfo != null && packet.userItemInfo.seq > 0)
 						global.Inventory.AddOrUpdateOtherItem(packet.userItemInfo);
 					global.Inventory.AddMail(packet.userMailInfo);
