@@ -85,6 +85,8 @@ namespace Game.Tests
 			Assert.Equal(cash, after);
 		}
 
+		/// <summary>A product the gold can't pay: the move-to-shop popup takes the buy popup's place; once it is closed, the lobby's popups
+		/// that wait for the open ones to close come (the level-up the console's exp brought).</summary>
 		[Fact]
 		public void A_product_the_gold_cannot_pay_is_refused_with_the_move_to_shop_popup()
 		{
@@ -101,7 +103,13 @@ namespace Game.Tests
 			long after = GameGlobal.Instance().WalletInfo.gold_value;
 			Commands.Run("click btn_cancel");
 			Assert.True(Harness.RunUntil(() => PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.OKCANCEL) == null, 5), "the popup did not close");
+			var g = GameGlobal.Instance();
+			OptionsTests.Console("/ exp " + (DataManager.instance.UserLevelToExp(g.GetMyLevel() + 1) - g.OwnerInfo.exp));
+			Assert.True(Harness.RunUntil(() => g.levelUp > 0, 10), "the console's exp did not come");
+			Commands.Run("click ConsoleWindow/TitleField/BtnExit");
 			Harness.BackToLobby();
+			Assert.True(Harness.RunUntil(() => Commands.FindObject("User_Levelup_Popup/btn_ok") != null, 10), "no level-up popup in the lobby");
+			Commands.Run("click User_Levelup_Popup/btn_ok");
 			Assert.True(refused, "no move-to-shop popup");
 			Assert.Equal(gold, after);
 		}

@@ -462,8 +462,8 @@ namespace Game.Tests
 			Assert.Null(Commands.FindObject("Resize_Yes_No_Popup"));
 			Assert.Equal(guilds, Server.Social.Guilds().Count);
 
+			Commands.Run("click Resize_Ok_Popup/Anchor/btn_ok");
 			Commands.Run("click pop_create/moveObj/btn_close");
-			GUIManager.Instance.ClearAllPopup();
 			Assert.True(Click("Anchor/Right/tab/btn_tab_search"));
 			Harness.Frames(10);
 			Commands.Run("type Anchor/Right/search/search/Input " + master.NickName);

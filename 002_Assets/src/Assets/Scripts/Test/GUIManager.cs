@@ -235,8 +235,10 @@ public class GUIManager : UnityEngine.MonoBehaviour {
         for (int index = 0; index < this._arrPopupInfo.Length; ++index) {
             if (!((UnityEngine.Object)this._arrPopupInfo[index]._GoPopup == (UnityEngine.Object)null)) {
                 POPUP_Base component = this._arrPopupInfo[index]._GoPopup.GetComponent<POPUP_Base>();
-                if (!((UnityEngine.Object)component == (UnityEngine.Object)null) && component._PopupInfo != null && 1 < (int)component._PopupInfo.popupType && (int)component._PopupInfo.popupType < 9)
+                if (!((UnityEngine.Object)component == (UnityEngine.Object)null) && component._PopupInfo != null && 1 < (int)component._PopupInfo.popupType && (int)component._PopupInfo.popupType < 9) {
+                    PopupManager.ClosePopupEx(component._PopupInfo, component.gameObject, true);
                     UnityEngine.Object.DestroyImmediate((UnityEngine.Object)component.gameObject);
+                }
             }
         }
     }
