@@ -252,7 +252,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>Three players of the protocol in a game: a chat line and a shared status reach the others, a skill card used on the
+		/// <summary>Three players of the protocol in a game: a chat line reaches all, a shared status the others, a skill card used on the
 		/// turn is shown to all; a player whose connection closes is out (the others are told, the turn wait goes on without him and his
 		/// turns are passed over); auto play throws for its player.</summary>
 		[Fact]
@@ -278,14 +278,14 @@ namespace Game.Tests
 
 				others[0].Send(new PacketWriter(IngameGame.CG_INGAME_CHAT).Text("hello", 129));
 				others[0].Send(new PacketWriter(IngameGame.CG_SHARED_STATUS).Text("status", 65));
-				foreach (var p in new[] { first, others[1] })
+				foreach (var p in c)	// the sender's client shows his own line from the server's answer
 				{
 					PacketReader chat = p.WaitFor(IngameGame.GC_INGAME_CHAT);
 					Assert.Equal(others[0].Account.AccountSeq, chat.Long());
 					Assert.Equal("hello", System.Text.Encoding.UTF8.GetString(chat.Bytes(5)));
-					Assert.NotNull(p.WaitFor(IngameGame.GC_SHARED_STATUS));
 				}
-				Assert.Null(others[0].WaitFor(IngameGame.GC_INGAME_CHAT, 0.5));
+				foreach (var p in new[] { first, others[1] })
+					Assert.NotNull(p.WaitFor(IngameGame.GC_SHARED_STATUS));
 
 				first.Send(new PacketWriter(IngameGame.CG_USE_SKILLCARD).Int(0).Int(2).Int(-1).Long(-1));
 				foreach (var p in c)

@@ -6,7 +6,8 @@
 // most steps; a winning streaks game counts in its players' records. A computer player throws at once, and so does the server
 // for a player in auto play (CG_AUTO_PLAY, on and off). A player who leaves (CG_EXIT_PLAY, or his connection closes) is out: the
 // others are told (GC_EXIT_PLAY), his turns are passed over and nothing waits for him; a winning streaks game left is lost.
-// A skill card used (CG_USE_SKILLCARD) is shown to every player; an emoticon, an ingame chat line and a shared status go to the others.
+// A skill card used (CG_USE_SKILLCARD) and an ingame chat line (the sender's client shows his own from it) go to every player; an
+// emoticon and a shared status go to the others.
 // The end pays each player the exp and gold of the game's battle reward row (UserLevel).
 // It does not play the game's rules (no blocks bought, no tolls, no money, no skill card effects).
 using System;
@@ -85,7 +86,7 @@ namespace GameServer
 						ToOthers(store, g, a, new PacketWriter(GC_EMOTICON).Long(a.AccountSeq).Int(packet.Int()).Int(packet.Int()).Long(0), "GC_EMOTICON");
 						break;
 					case CG_INGAME_CHAT:
-						ToOthers(store, g, a, new PacketWriter(GC_INGAME_CHAT).Long(a.AccountSeq).Bytes(packet.Bytes(INGAME_CHAT_LENGTH)), "GC_INGAME_CHAT");
+						ToAll(store, g, new PacketWriter(GC_INGAME_CHAT).Long(a.AccountSeq).Bytes(packet.Bytes(INGAME_CHAT_LENGTH)), "GC_INGAME_CHAT");
 						break;
 					default:
 						if (packet.Type == g.Expect && g.Waiting.Remove(a) && g.Waiting.Count == 0)
