@@ -132,7 +132,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>From the login scene, the guest login again back to the lobby.</summary>
-		static void LogInAgain()
+		internal static void LogInAgain()
 		{
 			Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<GUIlogin>() != null, 30));
 			Click("TouchScreen");

@@ -202,6 +202,15 @@ namespace Game.Tests
 			Harness.BuyJoyFor(Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE);	// the rookie class's joy at least
 			using var second = new ProtocolClient();
 			using var third = new ProtocolClient();
+			StartQuickMatch(second, third);
+			Assert.Equal((int)Global.GetCurClassType() + 2, Global.RoomInfo.playType);	// played as the class of the owner's joy (GRADE_INDIVIDUAL_3_ROOKIE..UNIVERS)
+			Assert.Equal(3, Global.Users.Count);
+			Harness.BackToLobby();
+		}
+
+		/// <summary>The lobby's quick match, which the owner waits for first (he hosts it), joined by two players of the protocol.</summary>
+		static void StartQuickMatch(ProtocolClient second, ProtocolClient third)
+		{
 			Commands.Run("click btn_quick_start");
 			Assert.True(Harness.RunUntil(() => Commands.FindObject("Instance_Item_Buy_Popup/btn_ok") != null, 10), "no match popup");
 			Commands.Run("click Instance_Item_Buy_Popup/btn_ok");
@@ -213,9 +222,35 @@ namespace Game.Tests
 			third.Send(new PacketWriter(RoomGame.CG_AUTO_MATCH).Int(quick).Int(1).Zeros(12 + 24 + 8));
 			Assert.NotNull(second.WaitFor(RoomGame.GC_GAME_START));
 			Assert.True(Harness.RunUntil(() => Global.GetCurrentScene() == GameGlobal.SCENE.SCENE_GAME, 30), "the owner did not go to the game");
-			Assert.Equal((int)Global.GetCurClassType() + 2, Global.RoomInfo.playType);	// played as the class of the owner's joy (GRADE_INDIVIDUAL_3_ROOKIE..UNIVERS)
-			Assert.Equal(3, Global.Users.Count);
-			Harness.BackToLobby();
+		}
+
+		/// <summary>The owner leaves a quick match played as a class (his connection drops): the game is lost, he pays the class's
+		/// Loss_Joy_Max, kept on the server, and the lobby's result of the game left shows it after his next login.</summary>
+		[Fact]
+		public void A_class_game_left_is_lost_and_costs_the_class_loss()
+		{
+			Harness.BuyJoyFor(Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_PRO);
+			Account kept = Store.Current.Find(Global._account_Seq);
+			long joy = kept.Joy;
+			using var second = new ProtocolClient();
+			using var third = new ProtocolClient();
+			StartQuickMatch(second, third);
+			long loss = Math.Min(joy, DataManager.instance.GetClassGradeInfo(Global.RoomInfo.playType).lossJoyMax);
+			Ready(new[] { second, third });
+			// his connection drops (as when his Player quits): he is out of the game; his next login's lobby shows the game left
+			lock (Store.Current.Lock)
+				Store.Current.GameSessions[kept.AccountSeq].Close();
+			Assert.True(Harness.RunUntil(() => Commands.FindObject("Resize_Ok_Popup/Anchor/btn_ok") != null, 10), "the drop was not told");
+			Commands.Run("click Resize_Ok_Popup/Anchor/btn_ok");
+			OptionsTests.LogInAgain();
+			Assert.True(Harness.RunUntil(() => Commands.FindObject("Disconnect_Result_Popup/lb_joy") != null, 30), "no result of the game left");
+			Assert.True(loss > 0);
+			Assert.Equal(joy - loss, kept.Joy);
+			Assert.Equal(StringManager.Instance().GetStringFromMoney(-loss), Commands.FindObject("Disconnect_Result_Popup/lb_joy").GetComponent<UILabel>().text);
+			Commands.Run("click Disconnect_Result_Popup/btn_ok");
+			Assert.True(Harness.RunUntil(() => Global.gameRecordInfo.lastType != (int)Define.GAME_TYPE.GAME_TYPE_DISCONNETED, 5), "the result was not cleared");
+			Assert.Equal(kept.Joy, Global.WalletInfo.joy_value);
+			Harness.CloseClassChange();
 		}
 
 		/// <summary>A class game from the class screen's pro class (its room settings tell the joy the class wins) with two players of the
@@ -281,13 +316,7 @@ namespace Game.Tests
 		/// <paramref name="ownerThrows"/> does (null: his turn's time-out throws), every player finishing each turn.</summary>
 		internal static void PlayARound(GameServer.Game game, ProtocolClient[] others, Action ownerThrows)
 		{
-			foreach (var c in others)
-				c.Send(new PacketWriter(IngameGame.CG_LOADING_SUCCESS));
-			foreach (var c in others)
-			{
-				Assert.NotNull(c.WaitFor(IngameGame.GC_APPLY_START_ITEM, 60));
-				c.Send(new PacketWriter(IngameGame.CG_READY_OK));
-			}
+			Ready(others);
 			foreach (Account p in game.Room.Slots)
 			{
 				foreach (var c in others)
@@ -302,6 +331,18 @@ namespace Game.Tests
 					Assert.NotNull(c.WaitFor(IngameGame.GC_TURN_END, 60));
 					c.Send(new PacketWriter(IngameGame.CG_FINISH_TURN));
 				}
+			}
+		}
+
+		/// <summary>The others load and get ready.</summary>
+		static void Ready(ProtocolClient[] others)
+		{
+			foreach (var c in others)
+				c.Send(new PacketWriter(IngameGame.CG_LOADING_SUCCESS));
+			foreach (var c in others)
+			{
+				Assert.NotNull(c.WaitFor(IngameGame.GC_APPLY_START_ITEM, 60));
+				c.Send(new PacketWriter(IngameGame.CG_READY_OK));
 			}
 		}
 

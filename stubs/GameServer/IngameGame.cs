@@ -5,9 +5,9 @@
 // player has finished the turn (CG_FINISH_TURN) and ends the game after the map's rounds (GC_GAME_END), won by the player who went the
 // most steps; a winning streaks game counts in its players' records. A computer player throws at once, and so does the server
 // for a player in auto play (CG_AUTO_PLAY, on and off). A player who leaves (CG_EXIT_PLAY, or his connection closes) is out: the
-// others are told (GC_EXIT_PLAY), his turns are passed over and nothing waits for him; a winning streaks game left is lost.
-// A skill card used (CG_USE_SKILLCARD) and an ingame chat line (the sender's client shows his own from it) go to every player; an
-// emoticon and a shared status go to the others.
+// others are told (GC_EXIT_PLAY), his turns are passed over and nothing waits for him; a class or winning streaks game left is lost (he
+// pays the class's loss). A skill card used (CG_USE_SKILLCARD) and an ingame chat line (the sender's client shows his own from it) go to
+// every player; an emoticon and a shared status go to the others.
 // The end pays each player the exp and gold of the game's battle reward row (UserLevel).
 // It does not play the game's rules (no blocks bought, no tolls, no money, no skill card effects).
 using System;
@@ -118,19 +118,32 @@ namespace GameServer
 		}
 
 		/// <summary>The player leaves his game (its exit, or his connection closed): the others are told, his turns are passed over
-		/// and no wait waits for him; a winning streaks game left is lost. A game no player is left in is gone.</summary>
+		/// and no wait waits for him; a class or winning streaks game left is lost (the class's Loss_Joy_Max paid). A game no player is left in is gone.</summary>
 		public static void Leave(Store store, Account a)
 		{
 			Game g;
 			if (!store.Games.TryGetValue(a.AccountSeq, out g) || g.Left.Contains(a))
 				return;
-			// the record first: the leaver's client reads it in the game scene, which his exit answer leaves
-			if (g.Room.PlayType == Store.PLAY_TYPE_WINNING_STREAK)
+			// the record first: the leaver's client reads it in the game scene, which his exit answer leaves; a class game left is lost,
+			// and pays the class's loss, which the record carries
+			long joy = a.Joy;
+			bool classGame = UserLevel.ClassJoy(a, g.Room.PlayedAs, false), streak = g.Room.PlayType == Store.PLAY_TYPE_WINNING_STREAK;
+			if (classGame || streak)
 			{
-				Store.StreakResult(store.Record(a), false, OptionsGame.GAME_TYPE_DISCONNETED);
-				RoomGame.Send(store, a, OptionsGame.Record(new PacketWriter(OptionsGame.GC_UPDATE_GAME_RECORD_INFO), store.Record(a)).ToArray(), "GC_UPDATE_GAME_RECORD_INFO");
+				GameRecord r = store.Record(a);
+				if (streak)
+					Store.StreakResult(r, false, OptionsGame.GAME_TYPE_DISCONNETED);
+				else
+				{
+					r.LastType = OptionsGame.GAME_TYPE_DISCONNETED;
+					r.LastWin = 0;
+					r.LastChallenge = false;
+				}
+				r.LastJoy = a.Joy - joy;
+				RoomGame.Send(store, a, OptionsGame.Record(new PacketWriter(OptionsGame.GC_UPDATE_GAME_RECORD_INFO), r).ToArray(), "GC_UPDATE_GAME_RECORD_INFO");
+				RoomGame.Send(store, a, OptionsGame.WalletUpdate(a), "GC_UPDATE_WALLET_INFO");
 			}
-			ToAll(store, g, new PacketWriter(GC_EXIT_PLAY).Long(a.AccountSeq).Long(a.AccountSeq).Long(a.AccountSeq).Bool(false).Long(a.Joy).Long(a.Joy)
+			ToAll(store, g, new PacketWriter(GC_EXIT_PLAY).Long(a.AccountSeq).Long(a.AccountSeq).Long(a.AccountSeq).Bool(false).Long(joy).Long(a.Joy)
 				.Int(0).Long(0).Long(0).Bool(true), "GC_EXIT_PLAY " + a.AccountSeq);
 			g.Left.Add(a);
 			store.Games.Remove(a.AccountSeq);

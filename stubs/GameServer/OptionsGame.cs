@@ -1,7 +1,7 @@
 // Stand-in of the game server's task missions: the owner's missions in the login answer, their progress (each national
 // flag setting counts), taking a done mission's reward into the wallet (once; a mission not waiting for its reward is
 // refused) and giving up a mission, which starts it again. And the owner's game record with its winning streaks (a
-// winning streaks game left is lost: IngameGame.Leave; its last game, once seen, cleared and sent back); at the login after a week with a streak, that week's reward (the
+// class or winning streaks game left is lost, with the joy it cost: IngameGame.Leave; its last game, once seen, cleared and sent back); at the login after a week with a streak, that week's reward (the
 // client's weekly reward table) goes into the wallet and the client is told. Answers the packets the client's Decoding reads.
 using System;
 
@@ -41,6 +41,7 @@ namespace GameServer
 					{
 						GameRecord r = store.Record(a);
 						r.LastType = r.LastWin = 0;
+						r.LastJoy = 0;
 						r.LastChallenge = false;
 						session.Send(Record(new PacketWriter(GC_UPDATE_GAME_RECORD_INFO), r).ToArray(), "GC_UPDATE_GAME_RECORD_INFO");
 					}
@@ -96,7 +97,7 @@ namespace GameServer
 		/// <summary>USER_GAME_RECORD as its Decoding reads it.</summary>
 		public static PacketWriter Record(PacketWriter w, GameRecord r)
 		{
-			return w.Long(0).Long(r.TotalWin).Long(r.TotalLose).Int(r.LastType).Int(r.LastWin).Long(0).Bool(r.LastChallenge)
+			return w.Long(0).Long(r.TotalWin).Long(r.TotalLose).Int(r.LastType).Int(r.LastWin).Long(r.LastJoy).Bool(r.LastChallenge)
 				.Long(r.DailyTime).Int(r.DailyCount).Int(r.DailyLosing).Long(r.WeeklyTime).Int(r.WeeklyBest).Int(r.Best);
 		}
 

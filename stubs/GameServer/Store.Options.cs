@@ -64,6 +64,8 @@ namespace GameServer
 	{
 		public long TotalWin, TotalLose;
 		public int LastType, LastWin;
+		/// <summary>The joy the last game moved (a game left: the class's loss).</summary>
+		public long LastJoy;
 		public bool LastChallenge;
 		public long DailyTime, WeeklyTime;
 		public int DailyCount, DailyLosing, WeeklyBest, Best;

@@ -37,12 +37,21 @@ namespace GameServer
 			exp = Store.Number(row, win ? "win_exp" : "lose_exp");
 			gold = Level(a.Exp) <= Store.Number(Store.Row("globaldata__globaldata", "index", GLOBALDATA_GAME_GOLD_LIMIT_LEVEL), "Value")
 				? Store.Number(row, win ? "win_gold" : "lose_gold") : 0;
-			var classes = Store.Rows("globaldata__Class_Grade_Info");
-			if (playType >= 0 && playType < classes.Count && Store.Number(classes[playType], "Free") == 0)
-				a.Joy = Math.Max(0, a.Joy + (win ? Store.Number(classes[playType], "Gain_Joy_Max") : -Store.Number(classes[playType], "Loss_Joy_Max")));
+			ClassJoy(a, playType, win);
 			a.Gold += gold;
 			AddExp(store, a, exp);
 			RoomGame.Send(store, a, OptionsGame.WalletUpdate(a), "GC_UPDATE_WALLET_INFO");
+		}
+
+		/// <summary>A class game's joy: the class row's Gain_Joy_Max to a winner, its Loss_Joy_Max from a loser (down to 0); false (no
+		/// joy) when the play type's row is a free game's.</summary>
+		public static bool ClassJoy(Account a, int playType, bool win)
+		{
+			var classes = Store.Rows("globaldata__Class_Grade_Info");
+			if (playType < 0 || playType >= classes.Count || Store.Number(classes[playType], "Free") != 0)
+				return false;
+			a.Joy = Math.Max(0, a.Joy + (win ? Store.Number(classes[playType], "Gain_Joy_Max") : -Store.Number(classes[playType], "Loss_Joy_Max")));
+			return true;
 		}
 	}
 }

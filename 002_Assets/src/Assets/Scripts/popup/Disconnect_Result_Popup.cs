@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The result of the owner's last game, which his lost connection left (the project's popup, missing from the sources,
 /// written from the lobby that opens it when the game record's last game is GAME_TYPE_DISCONNETED): won or lost and the
-/// joy it ended with. Its OK tells the server that the result was seen (CG_CLEAR_LAST_GAME_RECORD).
+/// joy it moved (a game left: the class's loss). Its OK tells the server that the result was seen (CG_CLEAR_LAST_GAME_RECORD).
 /// </summary>
 public class Disconnect_Result_Popup : POPUP_Base
 {
