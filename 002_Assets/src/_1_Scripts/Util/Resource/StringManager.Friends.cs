@@ -5,13 +5,10 @@ using System;
 
 public partial class StringManager
 {
-	/// <summary>Seconds ago in hours (at least one) under a day, in days after.</summary>
+	/// <summary>Seconds ago as the largest whole unit, minutes under an hour (TimeToStrMinBefore).</summary>
 	public string TimeToStrHourBefore(long seconds)
 	{
-		seconds = Math.Max(0, seconds);
-		if (seconds < 86400)
-			return GetString("time_hour_before", Math.Max(1, seconds / 3600));
-		return GetString("time_day_before", seconds / 86400);
+		return TimeToStrMinBefore(seconds);
 	}
 
 	/// <summary>Seconds as hours:minutes.</summary>
