@@ -32,11 +32,10 @@ namespace Player
 			{ "scene_skill_gacha", "SkillGachaSceneMessage" },
 		};
 
-		/// <summary>Scene name to the objects the scene holds besides its "MainMessage": where the screens stand the equipped 3D
-		/// character (GUIlobby finds "Anchor/CharacterRoot/SeatPosition", GUIcharacter "character_3D").</summary>
+		/// <summary>Scene name to the objects the scene holds besides its "MainMessage": where the character screen stands the equipped 3D
+		/// character (GUIcharacter finds "character_3D"; the lobby's seat is its UI root's).</summary>
 		static readonly Dictionary<string, string> s_sceneObjects = new Dictionary<string, string>
 		{
-			{ "scene_lobby", "Anchor/CharacterRoot/SeatPosition" },
 			{ "scene_character", "character_3D" },
 		};
 
@@ -277,6 +276,7 @@ namespace Player
 			"Anchor/Game_start/btn_quick_start",
 			"Anchor/Game_start/btn_champion:UIButton",
 			"Anchor/Game_start/btn_champion/notice/balloon/lb_time:UILabel",
+			"Anchor/CharacterRoot/SeatPosition",	// where the equipped 3D character stands (GameObject.Find, once a login)
 			"AnchorTop/grp_notice",
 			"AnchorTop/google_sidemenu/menu_1",
 			"AnchorTop/google_sidemenu/menu_2",

@@ -35,8 +35,10 @@ namespace Game.Tests
 			return UnityEngine.Object.FindObjectOfType<T>();
 		}
 
+		/// <summary>The character screen equips a bought character and another one again; the lobby, back from the screen, stands the equipped character on its seat (its UI root's, kept since the first
+		/// lobby of the login), which stays after the shop.</summary>
 		[Fact]
-		public void A_bought_character_is_equipped_and_another_one_can_be_equipped_again()
+		public void A_bought_character_is_equipped_and_another_one_can_be_equipped_again_which_the_lobby_shows()
 		{
 			var screen = Open<GUIcharacter>("btn_character");
 			if (!GameGlobal.Instance().Inventory.HasCharacter(5))
@@ -54,7 +56,15 @@ namespace Game.Tests
 			Assert.True(Until(() => GameGlobal.Instance().EquipInfo.character.iteminfo_char_ID == 1));
 			Assert.Equal(1, Kept().Items.EquippedCharacter);
 			Assert.True(Commands.FindObject("btn_selected") != null && Commands.FindObject("btn_select") == null);
-			Harness.BackToLobby();
+			Click("btn_back");
+			Assert.True(Until(Harness.InLobby));
+			Assert.False(GameGlobal.Instance().Inventory.GetCharacter(1).isEquipChange, "the lobby did not stand the equipped character");
+			Assert.NotNull(Commands.FindObject("CharacterRoot/SeatPosition/Character/bird"));
+			Click("btn_shop");
+			Assert.True(Until(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_SHOP && Commands.FindObject("btn_back") != null));
+			Click("btn_back");
+			Assert.True(Until(Harness.InLobby));
+			Assert.NotNull(Commands.FindObject("CharacterRoot/SeatPosition/Character/bird"));
 		}
 	
 		[Fact]

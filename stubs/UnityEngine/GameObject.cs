@@ -225,14 +225,12 @@ namespace UnityEngine
 			if (string.IsNullOrEmpty(name)) return null;
 			if (name.Contains("/"))
 			{
-				var path = name.TrimStart('/');
-				int slash = path.IndexOf('/');
-				string first = slash < 0 ? path : path.Substring(0, slash);
-				foreach (var r in s_roots.ToArray())
+				// a path: from a root ("/a/b"), or from any active object ("a/b"), through existing children only
+				var parts = name.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+				foreach (var g in (name[0] == '/' ? s_roots.ToArray() : AllActive()).Where(g => parts.Length > 0 && g.name == parts[0] && g.activeInHierarchy))
 				{
-					if (r.name != first || !r.activeInHierarchy) continue;
-					if (slash < 0) return r;
-					var t = r.transform.Find(path.Substring(slash + 1));
+					var t = g.transform;
+					for (int i = 1; i < parts.Length && t != null; i++) t = t.ChildrenCopy().FirstOrDefault(c => c.name == parts[i]);
 					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 				}
 				return null;
