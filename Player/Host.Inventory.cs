@@ -61,6 +61,21 @@ namespace Player
 				var root = BuildPrefab("DiceGacha_UI_Root", objects.ToArray());
 				foreach (var path in new[] { "Anchor", "Anchor/text_eff", "Anchor/Gacha_machine/Count/num_01_ani", "Anchor/Gacha_machine/Count/num_02_ani" })
 					root.transform.Find(path).gameObject.AddComponent<Animation>();
+				// the machine's sequence (AniControlSequence._arrAnimation): its clip sets the counter going at its end (StartFlipNumber); the
+				// counter's looping flip turns a number each time round (OnFlipNumber) up to the drawn count, whose end shows the result
+				var machine = root.transform.Find("Anchor");
+				var start = new AnimationClip { name = "dice_piece_gacha_start", length = 1f };
+				start.AddEvent(new AnimationEvent { functionName = "StartFlipNumber", time = 1f });
+				machine.GetComponent<Animation>().AddClip(start, start.name);
+				machine.GetComponent<DiceDustGachaAnimationControl>()._arrAnimation = new[] { new AniControlInfo { _aniClip = start } };
+				foreach (var number in new[] { "num_01_ani", "num_02_ani" })
+				{
+					var flip = new AnimationClip { name = "dice_piece_gacha_number_change", length = 0.1f };
+					flip.AddEvent(new AnimationEvent { functionName = "OnFlipNumber", time = 0.1f });
+					var animation = machine.Find("Gacha_machine/Count/" + number).GetComponent<Animation>();
+					animation.AddClip(flip, flip.name);
+					animation[flip.name].wrapMode = WrapMode.Loop;
+				}
 				return root;
 			});
 		}

@@ -2,7 +2,7 @@
 // the clip's name and the clock; a clip is playing until its length has passed (at once for a missing clip). Nothing moves; of a
 // clip's curves only the objects' activation (GameObject "m_IsActive") is applied: its value at the clip's start when
 // it is played, and at its end when it has played to its end. A clip's events call their function on the animated object's
-// scripts (SendMessage) when the clip, played on undisturbed, reaches their time.
+// scripts (SendMessage) when the clip, played on undisturbed, reaches their time (a looping clip's each time round).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -77,7 +77,7 @@ namespace UnityEngine
 		internal void Start(float at) { _time = at; _startTime = Time.time; _playing = true; _run++; }
 		internal void Halt() { _playing = false; _run++; }
 		WrapMode Mode { get { return wrapMode != WrapMode.Default ? wrapMode : _owner != null ? _owner.wrapMode : WrapMode.Default; } }
-		bool Endless { get { var m = Mode; return m == WrapMode.Loop || m == WrapMode.PingPong || m == WrapMode.ClampForever; } }
+		internal bool Endless { get { var m = Mode; return m == WrapMode.Loop || m == WrapMode.PingPong || m == WrapMode.ClampForever; } }
 
 		public float time
 		{
@@ -161,8 +161,18 @@ namespace UnityEngine
 			}
 			if (s.clip != null && s.speed > 0f)
 				foreach (var e in s.clip._events)
-					EngineLoop.Later(e.time / s.speed, () => { if (this && s._run == run && gameObject.activeInHierarchy) gameObject.SendMessage(e.functionName); });
+					Call(s, run, e, e.time / s.speed);
 			return true;
+		}
+		/// <summary>An event of the clip at its time; a looping clip's again each time round, while it plays on undisturbed.</summary>
+		void Call(AnimationState s, int run, AnimationEvent e, float delay)
+		{
+			EngineLoop.Later(delay, () =>
+			{
+				if (!this || s._run != run) return;
+				if (gameObject.activeInHierarchy) gameObject.SendMessage(e.functionName);
+				if (s._run == run && s.Endless && s.length > 0f && s.speed > 0f) Call(s, run, e, s.length / s.speed);
+			});
 		}
 		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers); }
 		public AnimationState PlayQueued(string animation, QueueMode queue)
