@@ -156,12 +156,16 @@ namespace Player
 				mixer.AddGroup("Master/" + group);
 
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Login_UI_Root", () => BuildPrefab("Login_UI_Root", s_loginRoot));
-			// GUIManager's root: each popup layer's camera draws over the others, clearing the depth only (as NGUI's cameras do)
+			// GUIManager's root: each popup layer's camera draws over the others, clearing the depth only (as NGUI's cameras do); the screens'
+			// camera is NGUI's event camera (UICamera.mainCamera, which the details popup's skill card wheel places itself by)
 			Resources.RegisterPrefab("ExcludeAssetBundle/UIRoot", () =>
 			{
 				var root = GameObject.CreatePlaceholder("UIRoot");
 				for (int layer = 1; layer <= 5; layer++)
 					root.transform.Find("PivotPopup/Popup" + layer + "/Camera").gameObject.AddComponent<Camera>().clearFlags = CameraClearFlags.Depth;
+				var camera = root.transform.Find("PivotUIRoot/Camera").gameObject;
+				camera.AddComponent<Camera>().orthographic = true;
+				camera.AddComponent<UICamera>();
 				return root;
 			});
 			// the toast: its clip's event at the clip's end closes it (the toast's time: 2 s, the game guide's toast time when its row names none)

@@ -288,9 +288,20 @@ namespace Game.Tests
 			return go != null && go.gameObject.activeInHierarchy ? go.gameObject : null;
 		}
 
-		/// <summary>A friend's row's picture opens his details (the server's GC_USER_DETAIL_INFO): his nickname and guild.</summary>
+		/// <summary>A friend's row's picture opens his details (the server's GC_USER_DETAIL_INFO): his nickname and guild, and the skill
+		/// card wheel with the cards of his deck (each of a grade the cards show), on which a touched card opens large.</summary>
 		[Fact]
-		public void A_friends_details_open_from_his_row_with_his_guild()
+		public void A_friends_details_open_from_his_row_with_his_guild_and_deck()
+		{
+			string thrown = null;
+			Action<string, string, LogType> log = (text, stack, type) => { if (type == LogType.Exception && (text.Contains("User_Character_Popup") || text.Contains("SteeringWheel"))) thrown ??= text; };
+			Application.logMessageReceived += log;
+			try { FriendsDetails(); }
+			finally { Application.logMessageReceived -= log; }
+			Assert.Null(thrown);
+		}
+
+		static void FriendsDetails()
 		{
 			Harness.EnterLobby();
 			Account other = Other("social-tests-detail");
@@ -309,6 +320,11 @@ namespace Game.Tests
 			Assert.True(Harness.RunUntil(() => Commands.FindObject("User_Character_Popup/Anchor/user_info/sp_nickname") != null, 10), "no details");
 			Assert.Equal(other.NickName, Commands.FindObject("User_Character_Popup/Anchor/user_info/sp_nickname").GetComponent<UILabel>().text);
 			Assert.Equal(guild.Name, Commands.FindObject("User_Character_Popup/Anchor/user_info/sp_guildname").GetComponent<UILabel>().text);
+			var cards = Commands.FindObject("User_Character_Popup/Panel/Wheel").GetComponentsInChildren<Skillcard_Popup_Book_Card>();
+			Assert.Equal(other.Items.Decks[other.Items.DeckIndex].Select(seq => other.Items.Skills.Find(k => k.Seq == seq).Id), cards.Select(c => c._SkillCardItem?._SkillCard.iteminfo_skill_ID ?? 0));
+			Commands.Click(cards[0].gameObject);
+			Assert.True(Click("Skill_Large_Popup/btn_close"), "the card did not open");
+			Assert.True(Harness.RunUntil(() => PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.SKILL_LARGE) == null, 10));
 			Assert.True(Click("User_Character_Popup/btn_close"));
 			Assert.True(Click("Friends_Popup/btn_close"));
 			BackToLobby();
