@@ -202,7 +202,13 @@ namespace Player
 			Resources.RegisterPrefab("UI/Prefab/OutGame/User_Info_Popup", () => BuildPrefab("User_Info_Popup", s_userInfoPopup, true));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/User_Character_Popup", () => BuildPrefab("User_Character_Popup", new[] { "btn_close:UIButton" }));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/National_Flag_Setting_Popup", () => BuildPrefab("National_Flag_Setting_Popup", s_nationalFlagPopup));
-			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_UI_ROOT", () => JoinSlingshot(BuildPrefab("INGAME_UI_ROOT", IngameRootObjects(), true)));
+			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_UI_ROOT", () =>
+			{
+				var root = BuildPrefab("INGAME_UI_ROOT", IngameRootObjects(), true);
+				for (int hud = 1; hud <= 4; hud++)	// the emoticon balloons start hidden: an emoticon shows its player's a while
+					root.transform.Find("Anchor/Panel/HUD_0" + hud + "_emoticon_balloon").gameObject.SetActive(false);
+				return JoinSlingshot(root);
+			});
 			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_POPUP_BLOCK_INFO", () => BuildPrefab("INGAME_POPUP_BLOCK_INFO", s_blockInfoPopup, true));
 			Resources.RegisterPrefab("Model/character/char_01/char_01_ingame", () => BuildPrefab("char_01_ingame", s_ingameCharacter, true));
 			Resources.RegisterPrefab("UI/Prefab/InGame/TUTORIAL_INGAME", () => BuildPrefab("TUTORIAL_INGAME", s_tutorialIngame, true));
