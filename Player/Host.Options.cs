@@ -40,7 +40,14 @@ namespace Player
 			// the lobby's level-up popup (a game's exp or the console's "/ exp" crossed a level): its OK button is bound by name
 			Resources.RegisterPrefab("UI/Prefab/OutGame/User_Levelup_Popup", () => BuildPrefab("User_Levelup_Popup", new[] { "btn_ok:UIButton", "Label_levelup_num:UILabel" }));
 			// the app review popup (the lobby after a won game, the console's showappreview): its buttons are bound by name
-			Resources.RegisterPrefab("UI/Prefab/OutGame/App_Review_Popup", () => BuildPrefab("App_Review_Popup", new[] { "lb_desc:UILabel", "btn_review:UIButton", "btn_close:UIButton" }));
+			Resources.RegisterPrefab("UI/Prefab/OutGame/App_Review_Popup", () => BuildPrefab("App_Review_Popup", new[] { "lb_desc:UILabel", "btn_review:UIButton",
+				"btn_close:UIButton", "label_title:UILabel=app_review_title", "btn_review/label:UILabel=app_review_review", "btn_close/label:UILabel=app_review_later" }));
+			// the options' logout and e-mail link popups: the texts their labels hold (string table keys)
+			Resources.RegisterPrefab("UI/Prefab/OutGame/Logout_Popup", () => BuildPrefab("Logout_Popup", new[] { "label_title:UILabel=logout_title",
+				"label_desc:UILabel=logout_desc", "btn_ok/label:UILabel=popup_ok", "btn_cancel/label:UILabel=popup_cancel" }, true));
+			Resources.RegisterPrefab("UI/Prefab/Outgame/Join_Popup", () => BuildPrefab("Join_Popup", new[] { "Anchor/moveObj/label_title:UILabel=join_title",
+				"Anchor/moveObj/label_desc:UILabel=join_desc", "Anchor/moveObj/insert/label_email:UILabel=join_email",
+				"Anchor/moveObj/insert/label_password:UILabel=join_password", "Anchor/moveObj/btn_ok/label:UILabel=popup_ok" }, true));
 			// the try popup counts its reward groups and steps by looking them up until one is missing
 			Resources.RegisterPrefab("UI/Prefab/OutGame/WinningStreaks_Try_Popup", () =>
 			{
@@ -105,9 +112,9 @@ namespace Player
 		{
 			"lb_time:UILabel", "reward_list/lb_rank:UILabel", "reward_list/lb_reward:UILabel",
 			"reward_list/reward/txt_reward:UITexture", "reward_list/reward_next/txt_reward:UITexture",
-			"reward_list/btn_left:UIButton", "reward_list/btn_right:UIButton", "my_reward/label_title", "my_reward/joy/lb_my_accrue_joy:UILabel",
+			"reward_list/btn_left:UIButton", "reward_list/btn_right:UIButton", "my_reward/joy/lb_my_accrue_joy:UILabel",
 			"my_reward/lb_my_rank:UILabel", "my_reward/reward/lb_reward:UILabel", "my_reward/reward/txt_reward:UITexture", "my_reward/no_reward",
-			"my_reward/label_rank_empty", "btn_close:UIButton",
+			"my_reward/label_title:UILabel=ranking_reward_my_title", "my_reward/label_rank_empty:UILabel=ranking_reward_rank_empty", "btn_close:UIButton",
 		};
 
 		static readonly string[] s_missionRewardPopup =

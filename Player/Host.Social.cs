@@ -9,6 +9,8 @@ namespace Player
 		{
 			// a row of the joy ranking: Ranking_Popup_Item (a UIRootEx) binds the buttons of its objects by name when it wakes; the row has none
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Ranking_Popup_List", () => BuildPrefab("Ranking_Popup_List", s_rankingPopupList));
+			// the joy ranking: the text of its "no score" label (string table key)
+			Resources.RegisterPrefab("UI/Prefab/Outgame/Ranking_Popup", () => BuildPrefab("Ranking_Popup", new[] { "my_info/joy/lb_joy_noscore:UILabel=ranking_joy_noscore" }, true));
 			// the guild info popup: its invite tab's search field is an input (its label is the text the search reads)
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Guild_Info_Popup", () => BuildPrefab("Guild_Info_Popup", new[]
 			{

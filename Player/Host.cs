@@ -407,7 +407,7 @@ namespace Player
 			return root;
 		}
 
-		/// <summary>A prefab: a placeholder root with the named objects (path[:Component[=label text]]).</summary>
+		/// <summary>A prefab: a placeholder root with the named objects (path[:Component[=label text, or its string table key]]).</summary>
 		static GameObject BuildPrefab(string name, string[] objects, bool addsMissingComponents = false)
 		{
 			var root = GameObject.CreatePlaceholder(name);
@@ -424,7 +424,7 @@ namespace Player
 				var type = typeof(UIWidget).Assembly.GetType(comp[0]) ?? typeof(GameGlobal).Assembly.GetType(comp[0]);
 				var component = child.AddComponent(type);
 				if (comp.Length > 1 && component is UILabel label)
-					label.text = comp[1];
+					label.text = StringManager.Instance().GetString(comp[1]);
 			}
 			return root;
 		}
