@@ -86,7 +86,7 @@ namespace UnityEngine
 		}
 		public float normalizedTime
 		{
-			get { return length > 0f ? time / length : 1f; }
+			get { return length > 0f ? time / length : speed < 0f ? 0f : 1f; }	// a blank clip is at its end: played backwards, its start
 			set { time = value * length; }
 		}
 		internal bool IsRunning
