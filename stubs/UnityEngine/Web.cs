@@ -23,7 +23,8 @@ namespace UnityEngine
 
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
-		static readonly HttpClient s_http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		// an idle connection is not reused after 10 s: a server (HttpListener's) closes it after 15 s, and a request sent on it as it closes fails
+		static readonly HttpClient s_http = new HttpClient(new SocketsHttpHandler { PooledConnectionIdleTimeout = TimeSpan.FromSeconds(10) }) { Timeout = TimeSpan.FromSeconds(30) };
 		readonly object _lock = new object();
 		readonly string _url;
 		volatile bool _done;
