@@ -33,11 +33,10 @@ namespace Player
 			{ "scene_skill_gacha", "SkillGachaSceneMessage" },
 		};
 
-		/// <summary>Scene name to the objects the scene holds besides its "MainMessage": where the screens stand the equipped 3D
-		/// character (GUIlobby finds "Anchor/CharacterRoot/SeatPosition", GUIcharacter "character_3D").</summary>
+		/// <summary>Scene name to the objects the scene holds besides its "MainMessage": where the character screen stands the equipped 3D
+		/// character (GUIcharacter finds "character_3D"; the lobby's seat is its UI root's).</summary>
 		static readonly Dictionary<string, string> s_sceneObjects = new Dictionary<string, string>
 		{
-			{ "scene_lobby", "Anchor/CharacterRoot/SeatPosition" },
 			{ "scene_character", "character_3D" },
 		};
 
@@ -158,12 +157,16 @@ namespace Player
 				mixer.AddGroup("Master/" + group);
 
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Login_UI_Root", () => BuildPrefab("Login_UI_Root", s_loginRoot));
-			// GUIManager's root: each popup layer's camera draws over the others, clearing the depth only (as NGUI's cameras do)
+			// GUIManager's root: each popup layer's camera draws over the others, clearing the depth only (as NGUI's cameras do); the screens'
+			// camera is NGUI's event camera (UICamera.mainCamera, which the details popup's skill card wheel places itself by)
 			Resources.RegisterPrefab("ExcludeAssetBundle/UIRoot", () =>
 			{
 				var root = GameObject.CreatePlaceholder("UIRoot");
 				for (int layer = 1; layer <= 5; layer++)
 					root.transform.Find("PivotPopup/Popup" + layer + "/Camera").gameObject.AddComponent<Camera>().clearFlags = CameraClearFlags.Depth;
+				var camera = root.transform.Find("PivotUIRoot/Camera").gameObject;
+				camera.AddComponent<Camera>().orthographic = true;
+				camera.AddComponent<UICamera>();
 				return root;
 			});
 			// the toast: its clip's event at the clip's end closes it (the toast's time: 2 s, the game guide's toast time when its row names none)
@@ -200,7 +203,13 @@ namespace Player
 			Resources.RegisterPrefab("UI/Prefab/OutGame/User_Info_Popup", () => BuildPrefab("User_Info_Popup", s_userInfoPopup, true));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/User_Character_Popup", () => BuildPrefab("User_Character_Popup", new[] { "btn_close:UIButton" }));
 			Resources.RegisterPrefab("UI/Prefab/OutGame/National_Flag_Setting_Popup", () => BuildPrefab("National_Flag_Setting_Popup", s_nationalFlagPopup));
-			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_UI_ROOT", () => JoinSlingshot(BuildPrefab("INGAME_UI_ROOT", IngameRootObjects(), true)));
+			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_UI_ROOT", () =>
+			{
+				var root = BuildPrefab("INGAME_UI_ROOT", IngameRootObjects(), true);
+				for (int hud = 1; hud <= 4; hud++)	// the emoticon balloons start hidden: an emoticon shows its player's a while
+					root.transform.Find("Anchor/Panel/HUD_0" + hud + "_emoticon_balloon").gameObject.SetActive(false);
+				return JoinSlingshot(root);
+			});
 			Resources.RegisterPrefab("UI/Prefab/InGame/INGAME_POPUP_BLOCK_INFO", () => BuildPrefab("INGAME_POPUP_BLOCK_INFO", s_blockInfoPopup, true));
 			Resources.RegisterPrefab("Model/character/char_01/char_01_ingame", () => BuildPrefab("char_01_ingame", s_ingameCharacter, true));
 			Resources.RegisterPrefab("UI/Prefab/InGame/TUTORIAL_INGAME", () => BuildPrefab("TUTORIAL_INGAME", s_tutorialIngame, true));
@@ -279,6 +288,7 @@ namespace Player
 			"Anchor/Game_start/btn_quick_start",
 			"Anchor/Game_start/btn_champion:UIButton",
 			"Anchor/Game_start/btn_champion/notice/balloon/lb_time:UILabel",
+			"Anchor/CharacterRoot/SeatPosition",	// where the equipped 3D character stands (GameObject.Find, once a login)
 			"AnchorTop/grp_notice",
 			"AnchorTop/google_sidemenu/menu_1",
 			"AnchorTop/google_sidemenu/menu_2",
@@ -399,7 +409,7 @@ namespace Player
 			return root;
 		}
 
-		/// <summary>A prefab: a placeholder root with the named objects (path[:Component[=label text]]).</summary>
+		/// <summary>A prefab: a placeholder root with the named objects (path[:Component[=label text, or its string table key]]).</summary>
 		static GameObject BuildPrefab(string name, string[] objects, bool addsMissingComponents = false)
 		{
 			var root = GameObject.CreatePlaceholder(name);
@@ -416,7 +426,7 @@ namespace Player
 				var type = typeof(UIWidget).Assembly.GetType(comp[0]) ?? typeof(GameGlobal).Assembly.GetType(comp[0]);
 				var component = child.AddComponent(type);
 				if (comp.Length > 1 && component is UILabel label)
-					label.text = comp[1];
+					label.text = StringManager.Instance().GetString(comp[1]);
 			}
 			return root;
 		}
