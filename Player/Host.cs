@@ -400,7 +400,7 @@ namespace Player
 		static readonly string[] s_userInfoPopup =
 		{
 			"btn_close", "lb_user_nick", "txtr_char", "lb_user_level", "national_flag", "btn_vip_info", "btn_change_nick",
-			"lblRemainDay", "ico_record", "lb_record_value", "lb_no_record_value", "btn_share_record", "sp_vip_card",
+			"lblRemainDay", "ico_record", "lb_record_value", "lb_no_record_value:UILabel=user_info_no_record", "btn_share_record", "sp_vip_card",
 		};
 
 		static GameObject KnownRoot(GameObject root)

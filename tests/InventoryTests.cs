@@ -112,6 +112,40 @@ namespace Game.Tests
 			Harness.BackToLobby();
 		}
 
+		/// <summary>An unowned die, the Ruby Dice: its dust drawn by the dust gacha makes it (its compose popup's "Make") and it is equipped.</summary>
+		[Fact]
+		public void An_unowned_die_is_made_from_its_drawn_dust_and_equipped()
+		{
+			Harness.EnterLobby();
+			OptionsTests.Console("/ gold 20000");	// the draws' gold (a ticket 500)
+			Open<GUIdice>("btn_dice");
+			Assert.Null(GameGlobal.Instance().Inventory.GetDice(3));
+			Click("btn_piece_gacha", 30);
+			Assert.True(Until(() => Commands.FindObject("GridButton/btn_normal") != null), "no dust gacha screen");
+			Harness.Frames(30);
+			for (int draw = 0; draw < 30 && GameGlobal.Instance().Inventory.GetOwnDiceDustCount(3) < 3; draw++)
+			{
+				Click("GridButton/btn_normal");
+				Click("Resize_Yes_No_Popup/Anchor/btn_ok");
+				Assert.True(Until(() => Commands.FindObject("Anchor/btn_skip") != null), "the draw did not start");
+				Click("Anchor/btn_skip");
+				Assert.True(Until(() => Commands.FindObject("Dice_Dust_Gacha_Result_Popup/TouchArea").GetComponent<UIButton>().isEnabled));
+				Click("Dice_Dust_Gacha_Result_Popup/TouchArea");
+				Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<Dice_Dust_Gacha_Result_Popup>() == null), "the result did not close");
+			}
+			Click("btn_back", 30);
+			Assert.True(Until(() => Commands.FindObject("DICE_ITEM_3/btn_plus") != null), "no dice screen");
+			Click("DICE_ITEM_3/btn_plus");
+			Assert.Equal(StringManager.Instance().GetString("b1078"), Commands.FindObject("Compose/lblName").GetComponent<UILabel>().text);
+			Click("btnCompose");
+			Assert.True(Until(() => GameGlobal.Instance().Inventory.GetDice(3) != null), "the die was not made");
+			Click("btnClose");
+			Click("DICE_ITEM_3/btn_select");
+			Assert.True(Until(() => GameGlobal.Instance().EquipInfo.dice.iteminfo_dice_ID == 3), "the made die was not equipped");
+			Assert.Equal(GameGlobal.Instance().Inventory.GetDice(3).seq, Kept().Items.EquippedDice);
+			Harness.BackToLobby();
+		}
+
 		/// <summary>The skill card screen's gacha: a card pack bought with gold draws a card; the result shows it face down, a touch turns it,
 		/// and the close button goes back to the gacha screen with the card in the inventory.</summary>
 		[Fact]

@@ -321,7 +321,6 @@ namespace Game.Tests
 			UnityEngine.Object.FindObjectOfType<ingame_main>().OnExit();
 			Assert.True(Until(() => GameGlobal.Instance().gameRecordInfo.winningStreaksDailyLosingCount == played + 1, 10));
 			Assert.True(GameGlobal.Instance()._isWinningStreaksMode);
-			GameGlobal.Instance()._PopupCnt = 0;
 			BackToLobby();
 		}
 

@@ -127,7 +127,7 @@ public class Vip_Popup : POPUP_Base
 	
 
 
-		if (grade == 1) 
+		if (grade <= 1) 
 		{
 			_goLeftArrow.SetActive (false);
 		}
