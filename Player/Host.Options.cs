@@ -41,7 +41,7 @@ namespace Player
 			Resources.RegisterPrefab("UI/Prefab/OutGame/User_Levelup_Popup", () => BuildPrefab("User_Levelup_Popup", new[] { "btn_ok:UIButton", "Label_levelup_num:UILabel" }));
 			// the result of the game a lost connection left (the lobby shows it after the login)
 			Resources.RegisterPrefab("UI/Prefab/OutGame/Disconnect_Result_Popup", () => BuildPrefab("Disconnect_Result_Popup", new[] { "label_title:UILabel=disconnect_result_title",
-				"win", "lose", "lb_joy:UILabel", "btn_ok/label:UILabel=popup_ok" }, true));
+				"btn_ok/label:UILabel=popup_ok" }, true));
 			// the app review popup (the lobby after a won game, the console's showappreview): its buttons are bound by name
 			Resources.RegisterPrefab("UI/Prefab/OutGame/App_Review_Popup", () => BuildPrefab("App_Review_Popup", new[] { "lb_desc:UILabel", "btn_review:UIButton",
 				"btn_close:UIButton", "label_title:UILabel=app_review_title", "btn_review/label:UILabel=app_review_review", "btn_close/label:UILabel=app_review_later" }));

@@ -90,26 +90,39 @@ namespace Game.Tests
 		[Fact]
 		public void A_dust_gacha_draw_shows_its_result_until_a_touch()
 		{
-			Open<GUIdice>("btn_dice");
-			Click("btn_piece_gacha", 30);
-			Assert.True(Until(() => Commands.FindObject("GridButton/btn_normal") != null), "no dust gacha screen");
-			Harness.Frames(30);
+			OpenDustGacha();
 			Func<long> dust = () => Kept().Items.Others.Where(o => o.Type == GameServer.StartingItems.DICE_DUST_TYPE).Sum(o => o.Value);
 			for (int draw = 0; draw < 2; draw++)	// one of two draws is of a kind already owned (the table has two kinds)
 			{
 				long before = dust();
-				Click("GridButton/btn_normal");
-				if (draw == 0)
-					Click("Resize_Yes_No_Popup/Anchor/btn_ok");
-				Assert.True(Until(() => Commands.FindObject("Anchor/btn_skip") != null), "the draw did not start");
-				Click("Anchor/btn_skip");
-				Assert.NotNull(UnityEngine.Object.FindObjectOfType<Dice_Dust_Gacha_Result_Popup>());
-				Assert.True(Until(() => Commands.FindObject("Dice_Dust_Gacha_Result_Popup/TouchArea").GetComponent<UIButton>().isEnabled));
-				Assert.Equal((dust() - before).ToString(), Commands.FindObject("Dice_Dust_Gacha_Result_Popup/pop/piece_count/num").GetComponent<UILabel>().text);
-				Click("Dice_Dust_Gacha_Result_Popup/TouchArea");
-				Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<Dice_Dust_Gacha_Result_Popup>() == null), "the result did not close");
+				DrawDust(() => Assert.Equal((dust() - before).ToString(), Commands.FindObject("Dice_Dust_Gacha_Result_Popup/pop/piece_count/num").GetComponent<UILabel>().text));
 			}
 			Harness.BackToLobby();
+		}
+
+		/// <summary>From the lobby through the dice screen to its dust gacha screen.</summary>
+		static void OpenDustGacha()
+		{
+			Open<GUIdice>("btn_dice");
+			Click("btn_piece_gacha", 30);
+			Assert.True(Until(() => Commands.FindObject("GridButton/btn_normal") != null), "no dust gacha screen");
+			Harness.Frames(30);
+		}
+
+		/// <summary>A normal ticket's draw on the dust gacha screen (its purchase confirmed when asked), skipped to its result, which
+		/// <paramref name="atResult"/> reads before a touch closes it.</summary>
+		static void DrawDust(Action atResult = null)
+		{
+			Click("GridButton/btn_normal");
+			if (Commands.FindObject("Resize_Yes_No_Popup/Anchor/btn_ok") != null)
+				Click("Resize_Yes_No_Popup/Anchor/btn_ok");
+			Assert.True(Until(() => Commands.FindObject("Anchor/btn_skip") != null), "the draw did not start");
+			Click("Anchor/btn_skip");
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<Dice_Dust_Gacha_Result_Popup>());
+			Assert.True(Until(() => Commands.FindObject("Dice_Dust_Gacha_Result_Popup/TouchArea").GetComponent<UIButton>().isEnabled));
+			atResult?.Invoke();
+			Click("Dice_Dust_Gacha_Result_Popup/TouchArea");
+			Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<Dice_Dust_Gacha_Result_Popup>() == null), "the result did not close");
 		}
 
 		/// <summary>An unowned die, the Ruby Dice: its dust drawn by the dust gacha makes it (its compose popup's "Make") and it is equipped.</summary>
@@ -118,21 +131,10 @@ namespace Game.Tests
 		{
 			Harness.EnterLobby();
 			OptionsTests.Console("/ gold 20000");	// the draws' gold (a ticket 500)
-			Open<GUIdice>("btn_dice");
 			Assert.Null(GameGlobal.Instance().Inventory.GetDice(3));
-			Click("btn_piece_gacha", 30);
-			Assert.True(Until(() => Commands.FindObject("GridButton/btn_normal") != null), "no dust gacha screen");
-			Harness.Frames(30);
+			OpenDustGacha();
 			for (int draw = 0; draw < 30 && GameGlobal.Instance().Inventory.GetOwnDiceDustCount(3) < 3; draw++)
-			{
-				Click("GridButton/btn_normal");
-				Click("Resize_Yes_No_Popup/Anchor/btn_ok");
-				Assert.True(Until(() => Commands.FindObject("Anchor/btn_skip") != null), "the draw did not start");
-				Click("Anchor/btn_skip");
-				Assert.True(Until(() => Commands.FindObject("Dice_Dust_Gacha_Result_Popup/TouchArea").GetComponent<UIButton>().isEnabled));
-				Click("Dice_Dust_Gacha_Result_Popup/TouchArea");
-				Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<Dice_Dust_Gacha_Result_Popup>() == null), "the result did not close");
-			}
+				DrawDust();
 			Click("btn_back", 30);
 			Assert.True(Until(() => Commands.FindObject("DICE_ITEM_3/btn_plus") != null), "no dice screen");
 			Click("DICE_ITEM_3/btn_plus");
