@@ -97,6 +97,7 @@ public class GUISpotLight : MonoBehaviour
 		}
 
 		_TargetGameObject = target;
+		_goFollow = null;
 		Vector2 pos = new Vector2();
 		_getPositionMono._calcType = calcType;
 
@@ -141,6 +142,7 @@ public class GUISpotLight : MonoBehaviour
         _x = x;
 		_y = y;
 
+		_goFollow = follow_target;
 		if(follow_target != null)
 		{
 			_goFollow = follow_target;
