@@ -28,6 +28,7 @@ public class GUITutorialToast : MonoBehaviour
 	{
 		MLog.Log(string.Format("Tutorial Toast Msg : {0}", msg));
 		
+		StopCoroutine("CoWaitClosingAni");
 		gameObject.SetActive(true);
 		_goToastPop.SetActive(true);
 		_lblToastMsg.text = msg;
@@ -48,6 +49,7 @@ public class GUITutorialToast : MonoBehaviour
 			_goToastPop.GetComponent<Animation>().Stop();
 			_goToastPop.GetComponent<Animation>().Play("guide_tutorial_toast_in");
 			StopCoroutine("CoWaitOpenningAni");
+			StopCoroutine("CoDelay");
 			StartCoroutine("CoWaitOpenningAni", duration);
 		}
 	}
