@@ -637,13 +637,15 @@ public class UIRootEx : MonoBehaviour
             slider.value = 0f;
         }
 
-        float diff = distValue - slider.value;
+        float startValue = slider.value;
+        float diff = distValue - startValue;
 
         float curTime = Time.time;
         while (true)
         {
-            slider.value += diff * ((Time.time - curTime) / duration);
-            if (slider.value >= distValue)
+            float t = Mathf.Clamp01((Time.time - curTime) / duration);
+            slider.value = startValue + diff * t;
+            if (t >= 1f)
             {
                 yield break;
             }
@@ -699,10 +701,20 @@ public class UIRootEx : MonoBehaviour
              
         while (true)
         {
+            if ((Time.time - _TempStartTime) > info.duration || _TempMeshRenderer.material.color.a >= 1.0f)
+            {
+                break;
+            }
+
             _TempCurAlpha = Mathf.Clamp01(_TempCurAlpha + _TempStep * Time.deltaTime);
             _TempMeshRenderer.material.color = new Color(0f, 0f, 0f, _TempCurAlpha);
             yield return null;
         }        
+
+        if (info.autoReverse)
+        {
+            _TempMeshRenderer.material.color = new Color(0f, 0f, 0f, _TempPrev);
+        }
     }
 
     /// <summary>
