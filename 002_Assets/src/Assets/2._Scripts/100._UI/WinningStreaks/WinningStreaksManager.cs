@@ -108,8 +108,8 @@ partial class WinningStreaksManager : Singleton<WinningStreaksManager>
 		_allowedLoseCount = receivePacket.allow_lose_count;
 		_maxWinningCount = receivePacket.max_winning_count;
 
-		MakeStatusInfo();
 		_bTimeDataLoaded = true;
+		MakeStatusInfo();
 	}
 	public void MakeStartTime()
 	{
@@ -181,6 +181,7 @@ partial class WinningStreaksManager : Singleton<WinningStreaksManager>
         {
 			_curStatus = Status.STATUS_CLOSED;
 			_nextStatusChangeTime = 0;
+			return;
 		}
 
 		MakeStartTime();
