@@ -581,6 +581,7 @@ public class block_control : MonoBehaviour
 		if (GameGlobal._bReconnectServer == false && GameGlobal.Instance().isIngameTutorial == false) {
 			if (this._control.IsGameStart == true && block.BlockType() != ingame_main.Block.Type.BT_PRISON && block.BlockType() != ingame_main.Block.Type.BT_PRISON_TAX) {
 				MLog.LogCritical ("[DirectionPrison] BlockType is not prision : " + block.BlockType());
+				sync.SetFinish();
 				yield break;
 			}
 		}
