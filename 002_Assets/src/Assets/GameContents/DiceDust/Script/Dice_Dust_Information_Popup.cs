@@ -62,7 +62,7 @@ public class Dice_Dust_Information_Popup : POPUP_Base
     private long _needGold; // 요구되는 골드
     private Camera _effectCamera;
 
-    private int _layer_ui_3 = LayerMask.NameToLayer("UI_3");
+    private int _layer_ui_3;
 
     private bool _isDice3DModelCreated = false;
     #endregion Member Variable
@@ -70,6 +70,7 @@ public class Dice_Dust_Information_Popup : POPUP_Base
     #region Unity_CallBack_Functions
     public override void Initialize()
     {
+        _layer_ui_3 = LayerMask.NameToLayer("UI_3");
         InitComponent();
     }
 
