@@ -283,15 +283,17 @@ public class ITEM_shop_list : UIRootEx
 					var goSkillcard = NGUITools.AddChild(goSlot, ResourceManager.Load<GameObject>("UI/Prefab/OutGame/Skillcard_Large_List"));
 					goSkillcard.transform.localScale = new Vector3(.85f,.85f,1f);
 					_goSkillcard = goSkillcard;
-
-					USER_ITEM_SKILL _useritem = new USER_ITEM_SKILL();
-					_useritem.iteminfo_skill_ID = itemSkillCard.id;
-					_useritem.grade = itemSkillCard.display_grade;
-					SkillCard _skillCard = SkillCard.Create(_useritem);
-
-					var _itemSlot = goSkillcard.AddComponent<ITEM_skillcard_large_list>();
-					_itemSlot.Initialize(_skillCard, 1);
+					goSkillcard.AddComponent<ITEM_skillcard_large_list>();
 				}
+				_goSkillcard.SetActive(true);
+
+				USER_ITEM_SKILL _useritem = new USER_ITEM_SKILL();
+				_useritem.iteminfo_skill_ID = itemSkillCard.id;
+				_useritem.grade = itemSkillCard.display_grade;
+				SkillCard _skillCard = SkillCard.Create(_useritem);
+
+				var _itemSlot = _goSkillcard.GetComponent<ITEM_skillcard_large_list>();
+				_itemSlot.Initialize(_skillCard, 1);
 
 				string textureName = StringManager.Instance().GetFullTextureName((Define.ITEM_TYPE)rewardItemInfo.reward_ItemType, itemSkillCard.spriteName);
 				UtilForNGUI.SetTexture2(_txItem, textureName);
@@ -300,6 +302,10 @@ public class ITEM_shop_list : UIRootEx
 		else
 		{
 			_txItem.gameObject.SetActive(true);
+			if (_goSkillcard != null)
+			{
+				_goSkillcard.SetActive(false);
+			}
 			string textureName = StringManager.Instance().GetFullTextureName(UITEXTURE_PATH_TYPE.SHOP, displayResource);
 			UtilForNGUI.SetTexture2(_txItem, textureName);
 		}
