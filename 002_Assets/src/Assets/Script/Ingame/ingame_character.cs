@@ -66,7 +66,7 @@ public class ingame_character : MonoBehaviour
 		this._upMove = upMove;
 		if (this._upMove)
 		{
-			this._center = Vector3.Lerp(this._start, this._destination, 0.5f);
+			this._center = Vector3.Lerp(base.gameObject.transform.position, dst, 0.5f);
 			this._center = new Vector3(this._center.x, 5f, this._center.y);
 			this._start = base.gameObject.transform.position;
 		}
