@@ -21,7 +21,7 @@ public class SteeringWheelEventRepeater : MonoBehaviour
 
 	void OnDisable()
 	{
-		if (steeringWheel && NGUITools.GetActive(this))
+		if (steeringWheel)
 		{
 			steeringWheel.OnPress(false);
 		}
