@@ -936,6 +936,11 @@ public class GUIcharacter : UIRootEx
 		{
 			Character upgradableChar = GameGlobal.Instance().Inventory.GetCharacter(_selectCharacterID);
 			CHARACTER_LEVELUP levelupInfo = DataManager.instance.GetCharacterLevelUp(upgradableChar.grade, (int)upgradableChar.enchant_value);
+			if (levelupInfo == null)
+			{
+				ProcessLevelUp();
+				return;
+			}
 			string count = StringManager.Instance().GetCountStringFromItemType((Define.ITEM_TYPE)levelupInfo.assetType, levelupInfo.assetPrice);
 			string msg = StringManager.Instance().GetSpecialString("Character_LevelUP_PopUp_Context", count);
 			PopupManager.ShowPopupEx(new PopupInfo()
