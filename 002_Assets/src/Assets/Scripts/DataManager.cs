@@ -388,7 +388,10 @@ public partial class DataManager : MonoBehaviour
             emotionInfo.emotionInfos[info.emotionType] = info;
         }
 
-        _characterEmotionMap.Add(index, emotionInfo);
+        if (!_characterEmotionMap.ContainsKey(index))
+        {
+            _characterEmotionMap.Add(index, emotionInfo);
+        }
     }
 
     private void LoadCharacterSkillInfo(string fileName, SKILL_INFO[] skillInfos)
