@@ -150,6 +150,7 @@ public class Gacha_Result_Popup : POPUP_Base
 			_goBtnSkip.SetActive(false);
 			_goBtnSell.SetActive(false);
 			ProcessSkillCardMix(_arg._lstSkillCard[0]);
+			SoundManager.instance.SetVolume(0.60f, true);
 		}
 
 		GameGlobal.Instance().SetActiveUICameraInput(true);
@@ -323,6 +324,7 @@ public class Gacha_Result_Popup : POPUP_Base
 		if (secondSound == null)
 		{
 			GodLib.MLog.LogError("secondSound == null");
+			SoundManager.instance.SetVolume(0.60f, true);
 			yield break;
 		}
 		else
