@@ -185,7 +185,7 @@ public class GUIGuildBoard : MonoBehaviour
 					if ( GuildManager.instance._lstSearchResultInviteGuildUserInfo.Count > 0 )
 					{
 						GuildUserInfo leaveUserInfo = GuildManager.instance._lstSearchResultInviteGuildUserInfo[0];
-						if(!_lstLeaveUser.ContainsValue(leaveUserInfo))
+						if(!_lstLeaveUser.ContainsKey(leaveUserInfo.account_seq))
 						{
 							_lstLeaveUser.Add(leaveUserInfo.account_seq, leaveUserInfo);
 						}
