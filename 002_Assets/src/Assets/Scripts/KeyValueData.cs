@@ -64,7 +64,7 @@ public class KeyValueData : MonoBehaviour
 		}
 		
 		float ret;
-		float.TryParse(_KV[keyIndex].value, out ret);
+		float.TryParse(_KV[keyIndex].value, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out ret);
 		return ret;
 	}
 }
