@@ -156,6 +156,11 @@ internal class LocalPushController : MonoBehaviour
         }
         PlayerPrefs.DeleteKey("LOCALPUSH_CHARGE");
 
+        foreach (TYPE type in Enum.GetValues(typeof(TYPE)))
+        {
+            LP_Unregist(type);
+        }
+
         yield return null;
     }
 
