@@ -373,10 +373,9 @@ public class LobbySceneMessage : SceneMessageEx
 
 	private IEnumerator ShowPopups()
 	{
-		if (GUIManager.Instance == null)
+		while (GUIManager.Instance == null)
 		{
-			StartCoroutine(ShowPopups());
-			yield break;
+			yield return null;
 		}
 
 		while (!_bFinishResponseRanking && _rankingRequestTick > 0L && _rankingRequestTick + 3L > TimeManager.GetCurrntUTCTime())
