@@ -162,7 +162,14 @@ public class GUIManager : UnityEngine.MonoBehaviour {
     public void ReleaseCurrentRootUI() {
         if ((UnityEngine.Object)this._goCurrentRootUI == (UnityEngine.Object)null)
             return;
+        foreach (System.Collections.Generic.KeyValuePair<GameGlobal.SCENE, UnityEngine.GameObject> pair in this._dicGoUiRoot) {
+            if ((UnityEngine.Object)pair.Value == (UnityEngine.Object)this._goCurrentRootUI) {
+                this._dicGoUiRoot.Remove(pair.Key);
+                break;
+            }
+        }
         UnityEngine.Object.Destroy((UnityEngine.Object)this._goCurrentRootUI);
+        this._goCurrentRootUI = (UnityEngine.GameObject)null;
     }
     public void SetAlwaysOnTop(UnityEngine.GameObject go) {
         go.transform.parent = this._PivotAlwaysOnTop;
