@@ -85,6 +85,7 @@ public class ranking_reward_popup_item : UIRootEx
 		UtilForNGUI.SetTexture2(_texReward, itemTextureName);
 
 		string rewardCount = reward_count.ToString("N0");
+		_lblRewardCount.text = rewardCount;
 
 	}
 }
