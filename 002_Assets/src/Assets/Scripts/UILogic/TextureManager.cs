@@ -60,7 +60,8 @@ public class TextureManager : MonoBehaviour {
         }
 
         if(null != uiTex.mainTexture) {
-            ReleaseTexture(uiTex, textureName);
+            string oldName = _resources.FirstOrDefault(p => p.Value == uiTex.mainTexture).Key;
+            ReleaseTexture(uiTex, oldName ?? string.Empty);
         }
 
         Texture tex = null;
@@ -174,7 +175,8 @@ public class TextureManager : MonoBehaviour {
         Texture tex = null;
 
         if(null != uiTex.mainTexture) {
-            ReleaseTexture(uiTex, url);
+            string oldName = _resources.FirstOrDefault(p => p.Value == uiTex.mainTexture).Key;
+            ReleaseTexture(uiTex, oldName ?? string.Empty);
         }
 
         // 저장되여 있는텍스추어는elite 새로만들지 않고이전Texture이용
@@ -184,6 +186,9 @@ public class TextureManager : MonoBehaviour {
 
         if(null == tex) {
             WWW downloadFile = new WWW(url);
+            yield return new Ev.WaitForCondition(() => {
+                return downloadFile.isDone;
+            });
             if(downloadFile.error != null) {
                 MLog.LogError(downloadFile.error.ToString());
                 downloadFile.Dispose();
@@ -191,9 +196,6 @@ public class TextureManager : MonoBehaviour {
                 uiTex.gameObject.SetActive(false);
                 yield break;
             }
-            yield return new Ev.WaitForCondition(() => {
-                return downloadFile.isDone;
-            });
             tex = downloadFile.textureNonReadable;
             downloadFile.Dispose();
             downloadFile = null;
@@ -241,11 +243,12 @@ public class TextureManager : MonoBehaviour {
         if(this._textures.ContainsKey(textureName)) {
             this._textures[textureName]--;
             if(this._textures[textureName] <= 0) {
+                Texture oldTex = targetTex.mainTexture;
                 targetTex.mainTexture = null;
                 targetTex.material = null;
                 this._textures.Remove(textureName);
                 this._resources.Remove(textureName);
-                Resources.UnloadAsset(targetTex.mainTexture);
+                Resources.UnloadAsset(oldTex);
             }
         }
     }
@@ -253,11 +256,12 @@ public class TextureManager : MonoBehaviour {
     public void ReleaseAllTextures() {
         for (int i = 0; i < _textureList.Count; i++) {
             if (null != _textureList[i]) {
+                Texture oldTex = _textureList[i].mainTexture;
                 if (null != _textureList[i].material) {
                     _textureList[i].material.mainTexture = null;
                 }
                 _textureList[i].material = null;
-                Resources.UnloadAsset(_textureList[i].mainTexture);
+                Resources.UnloadAsset(oldTex);
             }
         }
         _textureList.Clear();
