@@ -152,7 +152,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>A guild member (he joined another player's guild on the screens) who logs in again is still in it: the guild
-		/// button opens his guild.</summary>
+		/// button opens his guild. The join clears the invitations that waited for him, two of them side by side.</summary>
 		[Fact]
 		public void A_guild_member_who_logs_in_again_is_still_in_his_guild()
 		{
@@ -163,6 +163,11 @@ namespace Game.Tests
 			Guild guild = Server.Social.GuildOf(master.AccountSeq);
 			if (guild == null)
 				Assert.Equal(0, Server.Social.CreateGuild(master.AccountSeq, "Keepers" + (master.AccountSeq % 1000), 0, out guild));
+			Account inviter = Other("social-tests-inviter");
+			if (Server.Social.GuildOf(inviter.AccountSeq) == null)
+				Assert.Equal(0, Server.Social.CreateGuild(inviter.AccountSeq, "Inviters" + (inviter.AccountSeq % 1000), 0, out _));
+			foreach (Account m in new[] { master, inviter })
+				Web("/guild/GuildInvite", m.AccountSeq, "target_seq", Me.ToString());
 			OpenGuildScreen();
 			Assert.True(Click("Anchor/Right/tab/btn_tab_search"));
 			Commands.Run("type Anchor/Right/search/search/Input " + master.NickName);
@@ -171,6 +176,7 @@ namespace Game.Tests
 			Assert.True(Click("Anchor/Left/select/btn_join"));
 			Assert.True(Harness.RunUntil(() => GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_GUILD, 30), "the guild scene did not come up");
 			Assert.Equal(guild, Server.Social.GuildOf(Me));
+			Assert.True(Harness.RunUntil(() => !Server.Social.GuildEvents(Me).Any(e => e.Type == GuildEventType.Invite), 10), "an invitation is left after the join");
 			BackToLobby();
 
 			Harness.LogOut();

@@ -94,7 +94,7 @@ public class GuildCreateSceneMessage : SceneMessageEx {
 	private void ClearGuildInvite()
 	{
 		_tryJoinGuildEventSeq = 0;
-		for(int i = 0; i < GuildManager.instance._lstGuildEventInfo.Count; i++){
+		for(int i = GuildManager.instance._lstGuildEventInfo.Count - 1; i >= 0; i--){
 			USER_GUILD_EVENT_INFO tempEvent = GuildManager.instance._lstGuildEventInfo[i];
 			if((int)tempEvent.type == 0){
 				NetworkProcess.Instance().Send_CG_DELETE_USER_GUILD_EVENT(tempEvent.seq);
