@@ -60,6 +60,7 @@ public class SetRenderQueue : MonoBehaviour
 		var newMat = new Material(standardMat);
 		newMat.renderQueue = queue;
 		renderer.material = newMat;
+		mMat = newMat;
 	}
 
 	void OnDestroy ()
