@@ -106,7 +106,7 @@ public class Block
 
 	public int SetId( int id )
 	{
-		if(_id != -1)
+		if(_id != 0)
 		{
 			return _id;
 		}
