@@ -870,6 +870,11 @@ public class money_control : MonoBehaviour
 
         if (-1 == _control.GetHUDIndex(from.AccountId()) || -1 == _control.GetHUDIndex(to.AccountId()))
         {
+            if (null != alert)
+            {
+                _control.GetCharAlert(from.AccountId()).Off("INGAME_STATUS_ALERT_PAY_TOLL");
+            }
+            sync.SetFinish();
             yield break;
         }
 
