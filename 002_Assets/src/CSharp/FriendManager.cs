@@ -150,7 +150,7 @@ public class FriendManager : Singleton<FriendManager>
     {
         MLog.Log("OnLoadFriendFinish: " + success);
 
-        _lastLoadFriendTime = TimeManager.GetCurrntUTCTime();
+        if (success) _lastLoadFriendTime = TimeManager.GetCurrntUTCTime();
 
         if (null != _loadFriendFinishCb)
         {
