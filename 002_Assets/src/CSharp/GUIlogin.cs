@@ -562,10 +562,13 @@ public class GUIlogin : UIRootEx
             _randomList.Add(((TitleTipInfo)iter.Current).tip_stringIndex);
         }
 
-        _randomList.Sort((string rhs, string lhs) =>
+        for (int i = _randomList.Count - 1; i > 0; --i)
         {
-            return UnityEngine.Random.Range(-1, 1);
-        });
+            int j = UnityEngine.Random.Range(0, i + 1);
+            string tmp = _randomList[i];
+            _randomList[i] = _randomList[j];
+            _randomList[j] = tmp;
+        }
         _randomIter = _randomList.GetEnumerator();
 
         StartCoroutine("ShowPrograss");
