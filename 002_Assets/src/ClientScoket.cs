@@ -41,7 +41,7 @@ public class ClientScoket
 	{
     	PACKET_BASE packetBase = new PACKET_BASE();
 		
-		if (null == _socket)
+		if (null == _socket && !_callBackDisconnect)
 		    return;
 
 		lock (_thisLock)
