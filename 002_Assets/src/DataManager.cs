@@ -158,6 +158,9 @@ public partial class DataManager : MonoBehaviour
         if (!_urlList.ContainsKey((int)type))
             return string.Empty;
 
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
+            return _urlList[(int)type].url_ios;
+
         return _urlList[(int)type].url_android;
     }
 
