@@ -59,6 +59,7 @@ namespace Aether.Facebook
                 {
                     finishCb(false);
                 }
+                return;
             }
 
             Manager.userAdapter.RequestPermissionAndDo(Permission.FRIENDS, (result) => {
