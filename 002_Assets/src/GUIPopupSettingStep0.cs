@@ -365,7 +365,7 @@ public class GUIPopupSettingStep0 : MonoBehaviour
 				PopupManager.ShowToast(StringManager.Instance().GetString("not_enough_joy"));
 			}
 			else {
-				CLASS_GRADE_INFO info = DataManager.instance._classGradeInfoMap[(int) GameGlobal.Instance().currentGradeType];
+				CLASS_GRADE_INFO info = DataManager.instance.GetClassGradeInfo(22);
 				if (info == null) return;
 
 				long curJoy = GameGlobal.Instance().WalletInfo.joy_value;
@@ -416,7 +416,7 @@ public class GUIPopupSettingStep0 : MonoBehaviour
 				PopupManager.ShowToast(StringManager.Instance().GetString("not_enough_joy"));
 			}
 			else {
-				CLASS_GRADE_INFO info = DataManager.instance._classGradeInfoMap[(int) GameGlobal.Instance().currentGradeType];
+				CLASS_GRADE_INFO info = DataManager.instance.GetClassGradeInfo(23);
 				if (info == null) return;
 
 				long curJoy = GameGlobal.Instance().WalletInfo.joy_value;
