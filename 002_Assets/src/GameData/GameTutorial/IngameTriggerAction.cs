@@ -110,6 +110,14 @@ public abstract class IngameTriggerActionBase
         {
             return new Action_Instantiate();
         }
+        else if (type == ActionType.DESTROY)
+        {
+            return new Action_Destroy();
+        }
+        else if (type == ActionType.DESTROY_WITH_TAG)
+        {
+            return new Action_DestroyWithTag();
+        }
         else if (type == ActionType.SHOW_INGAME_POPUP)
         {
             return new Action_ShowIngamePopup();
