@@ -82,11 +82,12 @@ public class Megaphone_Popup : POPUP_Base
 	/// <param name="message"></param>
 	public void SetMessage(string message)
 	{
-		if(_message.CompareTo(message) == 0)
+		if(string.Equals(_message, message))
 			return;
 
 		_message = message;
-		_lblMessage.SetText(_message);
+		if(_lblMessage != null)
+			_lblMessage.SetText(_message);
 	}
 
 	public void OnFinishToast()
