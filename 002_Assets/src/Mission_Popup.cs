@@ -363,7 +363,7 @@ public class Mission_Popup : POPUP_Base
                     {
                         // 보상을 받지 않은 것은 스텝이 낮은 것을 넣는다.
                         if (info.group_step < header.group_step &&
-                            info.platform_apple_rewarded == 0)
+                            info.platform_facebook_rewarded == 0)
                         {
                             groupList[group_seq] = info;
                         }
