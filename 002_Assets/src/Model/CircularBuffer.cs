@@ -89,7 +89,7 @@ public class CircularBuffer
 
     public bool PeekBytes(long nLength)
     {
-        if (nLength < 0 || _ReadHead + nLength > _bufferSize)
+        if (nLength < 0 || _ReadHead + nLength > _WriteHead)
         {
             return false;
         }
@@ -127,7 +127,7 @@ public class CircularBuffer
 
     public long Length()
     {
-        return Count() - _ReadHead;
+        return _WriteHead - _ReadHead;
     }
 
     public byte[] ToArray()
