@@ -918,6 +918,9 @@ public class PopupManager : MonoBehaviour
             _delegateList.Remove(popupObj);
         }
 
+        if (popupBase != null && popupBase._PopupInfo != null && _popupTypes.Remove(popupBase._PopupInfo.popupType))
+            GameGlobal.Instance()._PopupCnt--;
+
         Destroy(popupObj);
     }
 
