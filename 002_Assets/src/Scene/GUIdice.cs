@@ -132,7 +132,7 @@ public class GUIdice : UIRootEx
         {
             ITEM_DICE diceInfo = lstItemDice[i];
 
-            if (diceInfoCount <= itemDiceCount)
+            if (i < itemDiceCount)
             {
                 ChangeItemList(i, diceInfo);
             }
