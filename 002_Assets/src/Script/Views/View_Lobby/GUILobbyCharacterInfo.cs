@@ -20,6 +20,7 @@ public class GUILobbyCharacterInfo : MonoBehaviour
     private bool _firstLobby = true;
     private GameObject _goBuffStatInfo;
     private CharacterMotionControl _motionControl = null;
+    private Coroutine _idleCoroutine = null;
     [HideInInspector]
     public GameObject _characterList = null;
 
@@ -120,9 +121,9 @@ public class GUILobbyCharacterInfo : MonoBehaviour
             //로비에서 처음 플레이 하는 경우
             if (_firstLobby)
             {
-                StopCoroutine(_motionControl.UpdateIdleAni(_charAnimation));
+                if (_idleCoroutine != null) StopCoroutine(_idleCoroutine);
                 _motionControl.SetIdleMotionList(IDLE_MOTION_STATE.LOBBY);
-				StartCoroutine(_motionControl.UpdateIdleAni(_charAnimation));
+				_idleCoroutine = StartCoroutine(_motionControl.UpdateIdleAni(_charAnimation));
             }
             else
             {
@@ -139,9 +140,9 @@ public class GUILobbyCharacterInfo : MonoBehaviour
     {
         if (_charAnimation != null)
         {
-            StopCoroutine(_motionControl.UpdateIdleAni(_charAnimation));
+            if (_idleCoroutine != null) StopCoroutine(_idleCoroutine);
             _motionControl.SetIdleMotionList(IDLE_MOTION_STATE.LOBBY);
-            StartCoroutine(_motionControl.UpdateIdleAni(_charAnimation));
+            _idleCoroutine = StartCoroutine(_motionControl.UpdateIdleAni(_charAnimation));
         }
           
     }  
@@ -158,9 +159,9 @@ public class GUILobbyCharacterInfo : MonoBehaviour
          
 		_charAnimation.Play(motionName);
         yield return new WaitForSeconds(_charAnimation.GetClip(motionName).length);
-        StopCoroutine(_motionControl.UpdateIdleAni(_charAnimation));
+        if (_idleCoroutine != null) StopCoroutine(_idleCoroutine);
         _motionControl.SetIdleMotionList(IDLE_MOTION_STATE.LOBBY);
-		StartCoroutine(_motionControl.UpdateIdleAni(_charAnimation));
+		_idleCoroutine = StartCoroutine(_motionControl.UpdateIdleAni(_charAnimation));
     }
     
     public void RefreshJoy()
