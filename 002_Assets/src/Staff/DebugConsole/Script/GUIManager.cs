@@ -16,7 +16,7 @@ public class GUIManager : MonoBehaviour
 					GameObject go = new GameObject();
 					
 					go.name = "GUIManager";
-					go.AddComponent<GUIManager>();
+					_instance = go.AddComponent<GUIManager>();
 				}
 			}
 			
