@@ -1653,9 +1653,12 @@ public class GameGuideManager : MonoBehaviour
             }
 
             USER_ITEM_OTHER info_other = new USER_ITEM_OTHER();
-            info_other.itemtype = _recvPacket.userItemInfo_DiceDust.itemtype;
-            info_other.iteminfo_ID = _recvPacket.userItemInfo_DiceDust.iteminfo_ID;
-            info_other.value = Math.Max(0, _recvPacket.userItemInfo_DiceDust.value - _diceDustOldCount);
+            if (_recvPacket != null)
+            {
+                info_other.itemtype = _recvPacket.userItemInfo_DiceDust.itemtype;
+                info_other.iteminfo_ID = _recvPacket.userItemInfo_DiceDust.iteminfo_ID;
+                info_other.value = Math.Max(0, _recvPacket.userItemInfo_DiceDust.value - _diceDustOldCount);
+            }
             _diceDustOldCount = 0;
 
             if (_recvPacket != null && info_other != null && info_other.iteminfo_ID > 0)
