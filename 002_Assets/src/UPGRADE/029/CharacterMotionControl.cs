@@ -61,6 +61,7 @@ public class CharacterMotionControl : MonoBehaviour
                             basic_idle = false;
                         }
 
+                        string playName = ani.GetClip(_idleMotionList[i].motionName) == null ? _idleMotionList[0].motionName : _idleMotionList[i].motionName;
                         if (ani.GetClip(_idleMotionList[i].motionName) == null)
                         {
                             ani.Play(_idleMotionList[0].motionName);
@@ -78,7 +79,7 @@ public class CharacterMotionControl : MonoBehaviour
                                 break;
                             }
                         }
-                        while (ani[_idleMotionList[i].motionName].normalizedTime < 1.0f && ani[_idleMotionList[i].motionName].enabled);
+                        while (ani[playName].normalizedTime < 1.0f && ani[playName].enabled);
                         break;
                     }
                 }
