@@ -8,7 +8,12 @@ public static class UnityUtil
 
 		if(null == target)
 		{
-			retValue = GameObject.Find(FindName).transform;
+			GameObject found = GameObject.Find(FindName);
+			if (null == found)
+			{
+				return null;
+			}
+			retValue = found.transform;
 		}
 		else
 		{
