@@ -461,7 +461,10 @@ public static class ResourceManager
                 isError = true;
                 MLog.LogError("CheckInternalBundle Error LoadBundleInfoList return false");
             }
-            AddBundleNameToTable(bundleInfoDataString);
+            else
+            {
+                AddBundleNameToTable(bundleInfoDataString);
+            }
         }
         if (isError)
         {
