@@ -328,7 +328,7 @@ public class ChatManager : MonoBehaviour
             // local - utc
             TimeSpan diff = DateTime.Now - DateTime.UtcNow;
             DateTime time = DateTime.Parse(lstArgs[1]);
-            return (time - diff).ToShortTimeString();
+            return (time + diff).ToShortTimeString();
         }
 
         if (lstArgs[0] == "local") {
