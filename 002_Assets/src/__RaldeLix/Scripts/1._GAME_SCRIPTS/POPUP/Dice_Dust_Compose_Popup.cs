@@ -56,7 +56,7 @@ public class Dice_Dust_Compose_Popup : POPUP_Base {
 	long _needDiceDustCount;
 	long _needGold;
 	int _curDiceGrade;
-	int _layer_ui_2 = LayerMask.NameToLayer("UI_2");
+	int _layer_ui_2;
 	bool _isDice3DModelCreated;
 
 	public override void Initialize() {
@@ -155,6 +155,7 @@ public class Dice_Dust_Compose_Popup : POPUP_Base {
 	}
 
 	public override void OnInitialized() {
+		_layer_ui_2 = LayerMask.NameToLayer("UI_2");
 		NGUITools.SetLayer(_aniDice.gameObject, _layer_ui_2);
 	}
 
