@@ -96,7 +96,7 @@ public class util
     public static bool IsValidPassward(string input)
     {
         System.Text.RegularExpressions.Regex regex =
-        new System.Text.RegularExpressions.Regex("^(?=.*[a-zA-Z]+)(?=.*[~!#$%^&*?<>-_=+//(//)///]|.*[0-9]+).{8,20}$");
+        new System.Text.RegularExpressions.Regex("^(?=.*[a-zA-Z]+)(?=.*[~!#$%^&*?<>\\-_=+//(//)///]|.*[0-9]+).{8,20}$");
         return regex.IsMatch(input);
     }
 
@@ -746,6 +746,7 @@ public class util
             UIGridReuseItem item = child.gameObject.GetComponent<UIGridReuseItem>();
             if(item == null)
             {
+                child = null;
                 continue;
             }
 
@@ -753,6 +754,7 @@ public class util
             {
                 break;
             }
+            child = null;
             
         }
 
