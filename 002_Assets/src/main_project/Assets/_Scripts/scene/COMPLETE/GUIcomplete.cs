@@ -1243,8 +1243,11 @@ public class GUIcomplete : UIRootEx
         else if( item_type == (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD )
         {
             grade = grade - 2;
-            _complete_item_reward_data._go_small_root.SetActive(true);
-            _complete_item_reward_data._go_small_grade[grade].SetActive(true);
+            if( grade < _complete_item_reward_data._go_small_grade.Length )
+            {
+                _complete_item_reward_data._go_small_root.SetActive(true);
+                _complete_item_reward_data._go_small_grade[grade].SetActive(true);
+            }
             _complete_item_reward_data._go_skill_card_grade[grade].SetActive(true);
         }
     }
@@ -1373,6 +1376,11 @@ public class GUIcomplete : UIRootEx
 
 
         CompleteInfo complete_info = GetCompleteInfo(_select_complete_index);
+        if( complete_info == null )
+        {
+            _go_reward_effect_input.SetActive(false);
+            return;
+        }
         complete_info.UpdatePartsData();
         
 
