@@ -1,4 +1,4 @@
-// The project's network address settings (new; issue 3 item 3): where a run points the client's sockets and
+// The project's network address settings: where a run points the client's sockets and
 // web requests. The code's own addresses stay as they are; these settings, when set, are read at the one
 // place each address is used (ClientScoket.Connect for the sockets, WebNetworkMgr for the web requests).
 //   GAME_SERVER_HOST  (environment variable, else PlayerPrefs key of the same name): the host every game,
