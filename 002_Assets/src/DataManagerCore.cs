@@ -3,8 +3,8 @@ using System;
 using System.Collections.Generic;
 using GodLib;
 
-// The core piece of DataManager: the members every other piece (DataManager.cs, SCRIPTS/DataManager.cs,
-// Assets/Scripts/DataManager.cs, ROAD_SIDE_REALESTATE/.../Data_Manager/DataManager.cs) works on,
+// The core piece of DataManager: the members every other piece (DataManager.cs, SCRIPTS/DataManager.DiceAndSkillCards.cs,
+// Assets/Scripts/DataManager.ItemsAndCharacters.cs, ROAD_SIDE_REALESTATE/.../Data_Manager/DataManager.MapsRanksAndMalls.cs) works on,
 // and LoadData(), which runs their loaders before LoadCommonData() (see LoadAllData).
 public partial class DataManager : MonoBehaviour
 {
@@ -70,7 +70,7 @@ public partial class DataManager : MonoBehaviour
 	public Dictionary<int, NationalFlagInfo> _dicNationalFlag = new Dictionary<int, NationalFlagInfo>();
 	public List<TitleTipInfo> _titleTipInfoList = new List<TitleTipInfo>();
 
-	// Assets/Scripts/DataManager.cs
+	// Assets/Scripts/DataManager.ItemsAndCharacters.cs
 	public Dictionary<int, PRICE_TIER> _priceTierMap = new Dictionary<int, PRICE_TIER>();
 	public Dictionary<int, double> _valuePerAbilityMap = new Dictionary<int, double>();
 	public Dictionary<int, ITEM_CHARACTER> _itemCharacterMap = new Dictionary<int, ITEM_CHARACTER>();
@@ -107,7 +107,7 @@ public partial class DataManager : MonoBehaviour
 	// key: map id
 	public Dictionary<int, List<LoadingTipInfo>> _loadingTipInfoListMap = new Dictionary<int, List<LoadingTipInfo>>();
 
-	// ROAD_SIDE_REALESTATE/.../DataManager.cs
+	// ROAD_SIDE_REALESTATE/.../DataManager.MapsRanksAndMalls.cs
 	public Dictionary<int, MAP_LOGIC_INFO> _mapLogicInfoMap = new Dictionary<int, MAP_LOGIC_INFO>();
 	public Dictionary<int, EVENT_GET_SKILL_CARD_INFO> _eventGetSkillCardInfoMap = new Dictionary<int, EVENT_GET_SKILL_CARD_INFO>();
 	public Dictionary<int, List<EVENT_DROP_ITEM_PROB_INFO>> _eventDropItemProbInfoListMap = new Dictionary<int, List<EVENT_DROP_ITEM_PROB_INFO>>();
