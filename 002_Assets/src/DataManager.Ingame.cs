@@ -147,7 +147,7 @@ public partial class DataManager
 			return;
 
 		DICE_ABILITY ability = info.abilityInfo[slot];
-		int grade = (int)System.Math.Max(0L, System.Math.Min(enchantGrade, (long)(ability.abilityValue.Length - 1)));
+		int grade = (int)System.Math.Max(0L, System.Math.Min(enchantGrade, ability.abilityValue.Length - 1));
 		abilityType = ability.abilityType;
 		abilityValue = ability.abilityValue[grade];
 	}

@@ -58,7 +58,7 @@ public partial class DataManager
 		{
 			if (ability == null || ability.abilityType != abilityType)
 				continue;
-			int idx = (int)Math.Max(0L, Math.Min(enchantValue, (long)(ability.abilityValue.Length - 1)));
+			int idx = (int)Math.Max(0L, Math.Min(enchantValue, ability.abilityValue.Length - 1));
 			return ability.abilityValue[idx];
 		}
 		return -1;
@@ -78,7 +78,7 @@ public partial class DataManager
 		{
 			if (ability == null || ability.abilityType != (int)abilityType)
 				continue;
-			int idx = (int)Math.Max(0L, Math.Min(enchantValue, (long)(ability.abilityValue.Length - 1)));
+			int idx = (int)Math.Max(0L, Math.Min(enchantValue, ability.abilityValue.Length - 1));
 			return ability.abilityValue[idx];
 		}
 		return -1;

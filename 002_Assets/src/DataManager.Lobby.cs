@@ -25,7 +25,7 @@ public partial class DataManager
 			foreach (var f in typeof(T).GetFields())
 			{
 				var field = record.GetField(f.Name);
-				f.SetValue(row, f.FieldType == typeof(int) ? field.Get<int>() : f.FieldType == typeof(bool) ? field.Get<bool>() : (object)field.Get<string>());
+				f.SetValue(row, f.FieldType == typeof(int) ? field.Get<int>() : f.FieldType == typeof(bool) ? field.Get<bool>() : field.Get<string>());
 			}
 			list.Add(row);
 		}

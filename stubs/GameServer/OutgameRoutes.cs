@@ -57,8 +57,8 @@ namespace GameServer
 						return new JsonObject
 						{
 							["result"] = 0,
-							["event_list"] = new JsonArray(store.SpecialEvents.Select(e => (JsonNode)e.DeepClone()).ToArray()),
-							["product_list"] = new JsonArray(store.SpecialProducts.Select(p => (JsonNode)p.DeepClone()).ToArray()),
+							["event_list"] = new JsonArray(store.SpecialEvents.Select(e => e.DeepClone()).ToArray()),
+							["product_list"] = new JsonArray(store.SpecialProducts.Select(p => p.DeepClone()).ToArray()),
 						};
 					case "/billing/BuyGameToolSpecialShop":
 					case "/billing/BuyGameToolSpecialShopDradevoSkip":

@@ -112,7 +112,7 @@ namespace GameServer
 						if (string.IsNullOrEmpty(userKey) || userKey == "0")
 							userKey = query["access_token"] ?? "";
 						if (string.IsNullOrEmpty(userKey))
-							return new JsonObject { ["result"] = (int)40001 };
+							return new JsonObject { ["result"] = 40001 };
 						Account account = _store.Login(userKey);
 						Log.Write("web: login user " + userKey + " -> account " + account.AccountSeq);
 						return new JsonObject

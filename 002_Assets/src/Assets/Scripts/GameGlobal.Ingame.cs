@@ -158,7 +158,7 @@ public partial class GameGlobal
 			return;
 		}
 
-		GameObject go = Instantiate(prefab) as GameObject;
+		GameObject go = Instantiate(prefab);
 		DontDestroyOnLoad(go);
 		_ingameLoading = go.GetComponent<IngameLoading>();
 		if (_ingameLoading == null)

@@ -735,7 +735,7 @@ public partial class ingame_main : MonoBehaviour
 				{
 					P_GC_GIVE_TURN packetData = packet as P_GC_GIVE_TURN;
 					_prevServerRemainedCycle = _serverRemainedCycle;
-					_serverRemainedCycle = (int)packetData.remainedCycle;
+					_serverRemainedCycle = packetData.remainedCycle;
 					_serverCurPlayerID = packetData.toId;
 					_packetQueue.Enqueue(packet);
 				}
