@@ -58,10 +58,7 @@ namespace UnityEngine
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			if (original is GameObject go)
-			{
-				var copy = GameObjectCloner.Clone(go, parent);
-				return copy;
-			}
+				return GameObjectCloner.Clone(go, parent);
 			if (original is Component c)
 			{
 				var copy = GameObjectCloner.Clone(c.gameObject, parent);
