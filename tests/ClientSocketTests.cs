@@ -98,7 +98,7 @@ namespace Game.Tests
 		[Fact]
 		public void A_closed_connection_hands_on_the_disconnect_packet()
 		{
-			var disconnect = Packet(20003, 0x1b, 0x27, 0, 0);
+			var disconnect = Packet((int)Packet_GC.PACKET_GC.GC_ERROR, 0x1b, 0x27, 0, 0);
 			using (var link = new Link(disconnect))
 			{
 				link.CloseServer();

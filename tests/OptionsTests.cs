@@ -396,7 +396,7 @@ namespace Game.Tests
 			lock (store.Lock)
 			{
 				GameRecord r = store.Record(store.Find(GameGlobal.Instance()._account_Seq));
-				r.WeeklyTime = Store.WeekStart() - 7 * 86400;
+				r.WeeklyTime = Store.WeekStart() - SocialStore.Week;
 				r.WeeklyBest = 3;
 			}
 			Click("btn_setting");

@@ -94,8 +94,8 @@ namespace GameServer
 		}
 
 		/// <summary>Today's and this week's start (UTC seconds, as the client's WinningStreaksManager works them out).</summary>
-		public static long DayStart() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400 * 86400; }
-		public static long WeekStart() { return DayStart() - (int)DateTime.UtcNow.DayOfWeek * 86400L; }
+		public static long DayStart() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds() / SocialStore.Day * SocialStore.Day; }
+		public static long WeekStart() { return DayStart() - (int)DateTime.UtcNow.DayOfWeek * SocialStore.Day; }
 
 		/// <summary>A winning streaks game's end for the owner: a win adds to the day's streak (and the week's best), a
 		/// loss counts against the day; a day or week gone starts its count again.</summary>

@@ -133,7 +133,7 @@ namespace GameServer
 						long.TryParse(query["account_seq"], out seq);
 						Account account = _store.Find(seq);
 						if (account == null)
-							return new JsonObject { ["result"] = 30001 };
+							return new JsonObject { ["result"] = SocialError.NO_USER };
 						return new JsonObject
 						{
 							["result"] = 0,
