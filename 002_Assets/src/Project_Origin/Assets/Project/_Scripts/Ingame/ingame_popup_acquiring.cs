@@ -18,27 +18,19 @@ public class popup_acquiring : popup_base
 		GameObject obj = util.FindChildRecursive( gameObject.transform, "ingame_text_item_number" ).gameObject;
 		obj.GetComponent<UILabel>().text = StringManager.Instance().Format("i_acquiring", buyoutCount);
 
-		UIEventTrigger trigger = GetTrigger( util.Find( gameObject, "ingame_button_takeover" ) );
+		UIEventTrigger trigger = util.GetOrAddComponent<UIEventTrigger>( util.Find( gameObject, "ingame_button_takeover" ) );
 		EventDelegate del = new EventDelegate();
 		del.Set( this, "Ok" );
 		trigger.onClick.Clear();
 		trigger.onClick.Add(del);
 
-		UIEventTrigger trigger2 = GetTrigger( util.Find( gameObject, "ingame_button_takeover_cancel" ) );
+		UIEventTrigger trigger2 = util.GetOrAddComponent<UIEventTrigger>( util.Find( gameObject, "ingame_button_takeover_cancel" ) );
 		EventDelegate del2 = new EventDelegate();
 		del2.Set( this, "Cancel" );
 		trigger2.onClick.Clear();
 		trigger2.onClick.Add(del2);
 
 		base.Show();
-	}
-
-	private UIEventTrigger GetTrigger( GameObject button )
-	{
-		UIEventTrigger trigger = button.GetComponent<UIEventTrigger>();
-		if ( trigger == null )
-			trigger = button.AddComponent<UIEventTrigger>();
-		return trigger;
 	}
 
 	override protected IEnumerator Close( bool need )
