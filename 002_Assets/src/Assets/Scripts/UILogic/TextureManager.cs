@@ -60,8 +60,7 @@ public class TextureManager : MonoBehaviour {
         }
 
         if(null != uiTex.mainTexture) {
-            string oldName = _resources.FirstOrDefault(p => p.Value == uiTex.mainTexture).Key;
-            ReleaseTexture(uiTex, oldName ?? string.Empty);
+            ReleaseShownTexture(uiTex);
         }
 
         Texture tex = null;
@@ -171,12 +170,17 @@ public class TextureManager : MonoBehaviour {
         yield break;
     }
     
+    // the texture the widget shows, released under its own name (not the name of the one that replaces it)
+    private void ReleaseShownTexture(UITexture uiTex) {
+        string oldName = _resources.FirstOrDefault(p => p.Value == uiTex.mainTexture).Key;
+        ReleaseTexture(uiTex, oldName ?? string.Empty);
+    }
+
     public IEnumerator DownLoadApplyTexture(UITexture uiTex, string url) {
         Texture tex = null;
 
         if(null != uiTex.mainTexture) {
-            string oldName = _resources.FirstOrDefault(p => p.Value == uiTex.mainTexture).Key;
-            ReleaseTexture(uiTex, oldName ?? string.Empty);
+            ReleaseShownTexture(uiTex);
         }
 
         // 저장되여 있는텍스추어는elite 새로만들지 않고이전Texture이용
