@@ -145,7 +145,6 @@ public class GUISpotLight : MonoBehaviour
 		_goFollow = follow_target;
 		if(follow_target != null)
 		{
-			_goFollow = follow_target;
 			_offset = new Vector3(xOffset, yOffset);
 			// 사용자가 지정한 인게임 오브젝트의 위치를 NGUI오브젝트에 표현해야 한다.
 			Camera cam = NGUITools.FindCameraForLayer(_goFollow.layer);
