@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine;
 using GodLib;
@@ -266,7 +267,7 @@ public class GameGuideManager : MonoBehaviour
             float toast_delay = 2f;
             if (info.eventSubData2.Count >= 1)
             {
-                float.TryParse(info.eventSubData2[0], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out toast_delay);
+                float.TryParse(info.eventSubData2[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out toast_delay);
             }
 
 			if (info.eventSubData1.Count == 1) {
@@ -306,7 +307,7 @@ public class GameGuideManager : MonoBehaviour
 				&& info.finishType != GAME_GUIDE_FINISH_TYPE.CUSTOM
 				&& info.finishSubData.Count > 0)
 			{
-				float.TryParse (info.finishSubData [0], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out delayed_touch);
+				float.TryParse (info.finishSubData [0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out delayed_touch);
 			}
 			
 			GenerateTooltip (info.eventSubData1, info.eventSubData2, tutorialID, true, delayed_touch);
@@ -395,7 +396,7 @@ public class GameGuideManager : MonoBehaviour
 			StopCoroutine ("OnTimeOutGameGuide");
 			
 			float delay = 0f;
-			if (!float.TryParse (info.finishSubData [0], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out delay)) {
+			if (!float.TryParse (info.finishSubData [0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out delay)) {
 				MLog.LogError ("GameGuideManager DoGameGuide - finish_type time is not FLOAT TYPE !! (" + tutorialID + ")");
 				return false;
 			}
@@ -405,7 +406,7 @@ public class GameGuideManager : MonoBehaviour
 			setTouchScreen (true, tutorialID, order);
 		} else if (info.finishType == GAME_GUIDE_FINISH_TYPE.WAIT_TOUCH_SCREEN) {
 			float touch_delay = 0f;
-			if (!float.TryParse (info.finishSubData [0], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out touch_delay)) {
+			if (!float.TryParse (info.finishSubData [0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out touch_delay)) {
 				MLog.LogError ("GameGuideManager DoGameGuide - finish_type time is not FLOAT TYPE !! (" + tutorialID + ")");
 				return false;
 			}
@@ -497,7 +498,7 @@ public class GameGuideManager : MonoBehaviour
 		GameObject tooltip = ResourceManager.Instantiate (_tooltipPrefab, obj.transform, obj.layer);
 		var tutorialtooltip = tooltip.AddComponent<GameGuideLobbyTooltip> ();
 		tutorialtooltip.Initialize (tooltipMsg, goinfo.arrowDirection, goinfo.arrowPosition
-		                            , goinfo.gap, float.Parse (eventSubData1 [2], System.Globalization.CultureInfo.InvariantCulture), float.Parse (eventSubData1 [3], System.Globalization.CultureInfo.InvariantCulture)
+		                            , goinfo.gap, float.Parse (eventSubData1 [2], CultureInfo.InvariantCulture), float.Parse (eventSubData1 [3], CultureInfo.InvariantCulture)
 		                            , goinfo.fontSize, goinfo.needClipping, goinfo.resizeDirection, goinfo.playIdleMode
 		                            , bTouchMark, delayedTouch);
 
