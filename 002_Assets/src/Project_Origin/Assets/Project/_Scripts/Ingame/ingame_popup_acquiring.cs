@@ -35,6 +35,7 @@ public class popup_acquiring : popup_base
 
 	override protected IEnumerator Close( bool need )
 	{
+		StopCoroutine("CheckTime");
 		_main.InGamePopupManager.ResetCurPopup( INGAME_POPUP_TYPE.ACQUIRING );
 
 		SoundManager.instance.Play
