@@ -34,7 +34,7 @@ public class BlockMultipleToll : MonoBehaviour
 	public IEnumerator OnChangeMultiplyBlockToll()
 	{
 		if (!_shown)
-			yield return StartCoroutine(Show(true));
+			yield return Show(true);
 		else
 			RefreshLabel();
 		yield return null;
