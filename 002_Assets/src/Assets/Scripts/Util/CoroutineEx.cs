@@ -26,6 +26,7 @@ public static class CoroutineEx
 			GodLib.MLog.LogError("StartCoroutineEx: no method " + method + " on " + mb.GetType().Name);
 			return null;
 		}
+		ForgetStopped();
 		var routine = (IEnumerator)info.Invoke(mb, args);
 		var running = new Running { method = method };
 		List<Running> list;
@@ -61,15 +62,25 @@ public static class CoroutineEx
 		}
 	}
 
+	/// <summary>Forgets the coroutines of destroyed behaviours and of inactive objects: the engine stopped them, so their Track never ends.</summary>
+	static void ForgetStopped()
+	{
+		foreach (var mb in new List<MonoBehaviour>(_running.Keys))
+			if (mb == null || !mb.gameObject.activeInHierarchy)
+				_running.Remove(mb);
+	}
+
 	public static bool IsCoroutineEx(MonoBehaviour mb)
 	{
 		List<Running> list;
+		ForgetStopped();
 		return mb != null && _running.TryGetValue(mb, out list) && list.Exists(x => !x.done);
 	}
 
 	public static bool IsCoroutineEx(MonoBehaviour mb, string method)
 	{
 		List<Running> list;
+		ForgetStopped();
 		return mb != null && _running.TryGetValue(mb, out list) && list.Exists(x => !x.done && x.method == method);
 	}
 
@@ -126,9 +137,16 @@ public static class CoroutineEx
 					onException(e);
 				yield break;
 			}
+			Exception nested = null;
 			if (current is IEnumerator)
-				current = RunThrowing((IEnumerator)current, onException);
+				current = RunThrowing((IEnumerator)current, e => nested = e);
 			yield return current;
+			if (nested != null)
+			{
+				if (onException != null)
+					onException(nested);
+				yield break;
+			}
 		}
 		if (onException != null)
 			onException(null);
