@@ -57,14 +57,14 @@ public class Setting_Skill_Popup : POPUP_Base
             sprOriginalMap.gameObject.SetActive(false);
             sprSmallMap.gameObject.SetActive(true);
 
-            lblMap.text = StringManager.Instance().GetString("name_original_map");
+            lblMap.text = StringManager.Instance().GetString("name_small_map");
         }
         else if(roomInfo.mapID == 1)
         {
             sprOriginalMap.gameObject.SetActive(true);
             sprSmallMap.gameObject.SetActive(false);
 
-            lblMap.text = StringManager.Instance().GetString("name_small_map");
+            lblMap.text = StringManager.Instance().GetString("name_original_map");
         }
         else
         {
