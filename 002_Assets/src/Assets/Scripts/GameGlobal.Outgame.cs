@@ -114,10 +114,11 @@ public partial class GameGlobal
 
 	readonly Dictionary<UnityEngine.Object, Coroutine> _timers = new Dictionary<UnityEngine.Object, Coroutine>();
 
-	/// <summary>Seconds until the UTC time kept in PlayerPrefs under the key; 0 when it is past (or unset).</summary>
+	/// <summary>Seconds until the UTC time kept in PlayerPrefs under the key (as text: a float keeps only every 128th second);
+	/// 0 when it is past (or unset).</summary>
 	public long GetRemindTime(string prefsKey)
 	{
-		long endTime = (long)PlayerPrefs.GetFloat(prefsKey, 0f);
+		long endTime = long.Parse(PlayerPrefs.GetString(prefsKey, "0"));
 		return Math.Max(0L, endTime - TimeManager.GetCurrntUTCTime());
 	}
 

@@ -130,7 +130,7 @@ public class Special_Shop_Base : POPUP_Base
 		_goOneTime.SetActive(true);
 		_lbPurcharse.text = StringManager.Instance().GetString("Special_Product_UI_002", _classDownInfo.buyMax);
 		
-		long duration = (long)PlayerPrefs.GetFloat(PlayerPrefsKey.CLASS_DOWN_DURATION_TIME, 0f);
+		long duration = long.Parse(PlayerPrefs.GetString(PlayerPrefsKey.CLASS_DOWN_DURATION_TIME, "0"));
 		DataManager.instance._gameToolManager.SpecialShopTimeSetting(_lbTime, duration);
 	}
 

@@ -1122,7 +1122,7 @@ public class LobbySceneMessage : SceneMessageEx
 			return;
 		}
 
-		PlayerPrefs.SetFloat(PlayerPrefsKey.SPECIAL_SHOP_COOL_TIME, TimeManager.GetCurrntUTCTime() + TimeManager.DAY_SEC);
+		PlayerPrefs.SetString(PlayerPrefsKey.SPECIAL_SHOP_COOL_TIME, (TimeManager.GetCurrntUTCTime() + TimeManager.DAY_SEC).ToString());
 
 		int popupShowRegionIdx = _specialEventID.popupShowRegionIdx;
 		bool popupShowConditionIsNot = _specialEventID.popupShowConditionIsNot;
@@ -1211,7 +1211,7 @@ public class LobbySceneMessage : SceneMessageEx
 			return false;
 
 		lRemind = TimeManager.GetCurrntUTCTime() + ((long)downInfo.durationTime * 60);
-		PlayerPrefs.SetFloat(PlayerPrefsKey.CLASS_DOWN_DURATION_TIME, lRemind);
+		PlayerPrefs.SetString(PlayerPrefsKey.CLASS_DOWN_DURATION_TIME, lRemind.ToString());
 		PlayerPrefs.SetInt(PlayerPrefsKey.CLASS_DOWN_TYPE, GameGlobal.Instance()._lastClassType);
 		PlayerPrefs.SetInt(PlayerPrefsKey.CLASS_DOWN_BUY_COUNT, 0);
 

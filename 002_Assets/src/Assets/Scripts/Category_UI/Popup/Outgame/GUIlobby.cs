@@ -837,7 +837,7 @@ public class GUIlobby : UIRootEx {
         string texPath = DataManager.instance._specialShopUI[5].lobbyIconPath.Replace("\\", "/"); ;
         _txSpecialIcon.SetTexture2(texPath);
 
-        GameGlobal.Instance().SetTimer(_lbSpecialTime, (long)PlayerPrefs.GetFloat(PlayerPrefsKey.CLASS_DOWN_DURATION_TIME, 0), string.Empty, () =>
+        GameGlobal.Instance().SetTimer(_lbSpecialTime, long.Parse(PlayerPrefs.GetString(PlayerPrefsKey.CLASS_DOWN_DURATION_TIME, "0")), string.Empty, () =>
         {
             SpecialShop_Soldout();
         });
