@@ -25,7 +25,7 @@ public partial class MovieTextureEx
 
 	public bool IsPlaying
 	{
-		get { return _playing != null; }
+		get { return !string.IsNullOrEmpty(_CurrentMovie); }
 	}
 
 	/// <summary>Takes the movies to play (their file names) and what runs when the last one ends.</summary>
